@@ -1,0 +1,8 @@
+namespace TORTEZA.SysMessagingItems
+{
+    public class Attachment
+    {
+        public bool AttachmentContactPhoto;
+        public byte[] AsArray;
+    }
+}
