@@ -1,0 +1,7 @@
+namespace Forensic.FileCommon
+{
+    public class AddItemParams
+    {
+        public FileItems.Record objRecord;
+    }
+}

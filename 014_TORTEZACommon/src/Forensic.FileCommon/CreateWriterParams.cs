@@ -1,0 +1,7 @@
+namespace Forensic.FileCommon
+{
+    public class CreateWriterParams
+    {
+        public CSVSettings CSVSettings;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Forensic.FileCommon
+{
+    public class InitializeParams
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Forensic.FileCommon
+{
+    public class ItemInfo
+    {
+        public string ErrorMsg;
+    }
+}

@@ -1,0 +1,4 @@
+namespace Forensic.IFileWriter
+{
+    public delegate void ExportDriveFull();
+}

@@ -1,0 +1,6 @@
+namespace TORTEZA.Writer
+{
+    public class ItemInfo
+    {
+    }
+}
