@@ -66,7 +66,7 @@ namespace CSVFileWriter
             catch (Exception ex)
             {
                 MessageClass.ObjLogger.Error("CSVManager->AddCSVHeader :: " + ex.Message);
-                MessageClass.ObjLogger.Error("StackTrace :: " + ex.Message);
+                MessageClass.ObjLogger.Error("StackTrace :: " + ex.StackTrace);
             }
         }
 
@@ -79,7 +79,7 @@ namespace CSVFileWriter
             catch (Exception ex)
             {
                 MessageClass.ObjLogger.Error("CSVManager->Initialize :: " + ex.Message);
-                MessageClass.ObjLogger.Error("StackTrace :: " + ex.Message);
+                MessageClass.ObjLogger.Error("StackTrace :: " + ex.StackTrace);
             }
         }
 
@@ -91,8 +91,7 @@ namespace CSVFileWriter
             try
             {
                 AddRecordToList(p_Params.objRecord);
-                // result is never set to true here, so every call raises OnExportFailure and
-                // returns false.
+                result = true;
                 if (result)
                 {
                     RaiseOnExportSuccess(objItemInfo);
@@ -106,7 +105,7 @@ namespace CSVFileWriter
             catch (Exception ex)
             {
                 MessageClass.ObjLogger.Error("CSVManager->AddItem :: " + ex.Message);
-                MessageClass.ObjLogger.Error("StackTrace :: " + ex.Message);
+                MessageClass.ObjLogger.Error("StackTrace :: " + ex.StackTrace);
             }
             finally { p_Params = null; objItemInfo = null; }
             return result;
@@ -138,15 +137,14 @@ namespace CSVFileWriter
             catch (Exception ex)
             {
                 MessageClass.ObjLogger.Error("CSVManager->AddRecordToDataTable :: " + ex.Message);
-                MessageClass.ObjLogger.Error("StackTrace :: " + ex.Message);
+                MessageClass.ObjLogger.Error("StackTrace :: " + ex.StackTrace);
             }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override bool Commit(string outputFile)
         {
-            // Exceptions are logged and swallowed, so true comes back even when the file was not
-            // written.
+            // Exceptions are logged, and false comes back when the file was not written.
             try
             {
                 // Only null falls back to the configured path; an empty string is passed on to
@@ -173,7 +171,8 @@ namespace CSVFileWriter
             catch (Exception ex)
             {
                 MessageClass.ObjLogger.Error("CSVManager->Commit :: " + ex.Message);
-                MessageClass.ObjLogger.Error("StackTrace :: " + ex.Message);
+                MessageClass.ObjLogger.Error("StackTrace :: " + ex.StackTrace);
+                return false;
             }
             return true;
         }
@@ -194,12 +193,14 @@ namespace CSVFileWriter
                     try
                     {
                         objItemInfo = new ItemInfo();
+                        result = false;
 
                         // A null record is logged and skipped, but it still reaches the failure
                         // event in finally.
                         if (p_objParams[iRecordCnt].objRecord != null)
                         {
                             AddRecordToList(p_objParams[iRecordCnt].objRecord);
+                            result = true;
                         }
                         else
                         {
@@ -214,8 +215,8 @@ namespace CSVFileWriter
                     }
                     finally
                     {
-                        // result stays false, so OnExportFailure is raised once for every element,
-                        // whether or not its record was added.
+                        // One event for every element: success when its record was added, failure
+                        // otherwise.
                         if (result)
                         {
                             RaiseOnExportSuccess(objItemInfo);
@@ -275,12 +276,12 @@ namespace CSVFileWriter
                     }
                     else
                     {
-                        // A value with quotes but no comma gets its quotes doubled and is not
-                        // wrapped: a"b becomes a""b.
+                        // A value with quotes but no comma gets its quotes doubled and is
+                        // wrapped too: a"b becomes "a""b".
                         if (retVal.Contains("\""))
                             retVal = retVal.Replace("\"", "\"\"");
 
-                        if (retVal.Contains(","))
+                        if (retVal.Contains(",") || retVal.Contains("\""))
                             retVal = "\"" + retVal + "\"";
                     }
 

@@ -35,7 +35,7 @@ namespace TORTEZA.YahooCSVWriter
         private bool m_GsuitCSVFileCreated;
         private bool m_iCloudCSVFileCreated;
         /// <summary>
-        /// Holds the outcome of the most recent contact written. AddItem returns it.
+        /// Holds the outcome of the current item. AddItem returns it.
         /// </summary>
         private bool m_ContactAdded;
 
@@ -114,6 +114,7 @@ namespace TORTEZA.YahooCSVWriter
         /// <returns>Success of the operation</returns>
         public bool AddItem(Folder p_objFolder, CreateParams p_objParams)
         {
+            m_ContactAdded = false;
             try
             {
                 // Free space is checked before the item's type, so the drive-full event can fire
@@ -147,8 +148,7 @@ namespace TORTEZA.YahooCSVWriter
                 m_ObjLogger.Error("CSVWriter->AddItem :: " + ex.Message);
                 m_ObjLogger.Error("StackTrace :: " + ex.StackTrace);
             }
-            // For an item that is not a contact, this returns whatever the previous call left in
-            // m_ContactAdded, not a fresh result.
+            // For an item that is not a contact, nothing is written and false comes back.
             return m_ContactAdded;
         }
 
@@ -751,7 +751,7 @@ namespace TORTEZA.YahooCSVWriter
             data = data + dataCol;
 
             // Multi-valued fields are joined into one column, with each entry followed by ";".
-            // Every inner quote then becomes a space, and one closing quote ends the column.
+            // Every inner quote then becomes a space, and the column is wrapped in quotes.
             if (m_Contact.ContactList.Count != 0)
             {
                 dataCol = null;
@@ -761,7 +761,7 @@ namespace TORTEZA.YahooCSVWriter
                         "\"" + m_Contact.ContactList[i].ToString() + ";";
 
                 }
-                str = dataCol.ToString().Replace("\"", " ") + "\"" + ",";
+                str = "\"" + dataCol.ToString().Replace("\"", " ") + "\"" + ",";
                 dataCol = null;
                 dataCol = str;
             }
@@ -795,7 +795,7 @@ namespace TORTEZA.YahooCSVWriter
 
                 }
 
-                str = dataCol.ToString().Replace("\"", " ") + "\"" + ",";
+                str = "\"" + dataCol.ToString().Replace("\"", " ") + "\"" + ",";
                 dataCol = null;
                 dataCol = str;
             }
@@ -812,7 +812,7 @@ namespace TORTEZA.YahooCSVWriter
                     dataCol = dataCol +
                         "\"" + m_Contact.URLList[i].ToString() + ";";
                 }
-                str = dataCol.ToString().Replace("\"", " ") + "\"" + ",";
+                str = "\"" + dataCol.ToString().Replace("\"", " ") + "\"" + ",";
                 dataCol = null;
                 dataCol = str;
             }
@@ -1069,7 +1069,7 @@ namespace TORTEZA.YahooCSVWriter
                 dataCol = null;
                 if (m_Contact.InternetFreeBusyAddress.Contains(carr[0]))
                 {
-                    m_Contact.InternetFreeBusyAddress = m_Contact.XFBURL.Replace(carr[0], "");
+                    m_Contact.InternetFreeBusyAddress = m_Contact.InternetFreeBusyAddress.Replace(carr[0], "");
                 }
                 dataCol = "\"" + m_Contact.InternetFreeBusyAddress.ToString().Replace("\"", " ") + "\"" + ",";
             }

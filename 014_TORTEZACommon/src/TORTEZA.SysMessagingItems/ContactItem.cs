@@ -61,7 +61,6 @@ namespace TORTEZA.SysMessagingItems
         public string GaduGadu;
         public string Notes;
         public string InternetFreeBusyAddress;
-        public string XFBURL;
         public string XPRODID;
         public string PHOTOURL;
         public ArrayList ContactList = new ArrayList();
