@@ -1,0 +1,9 @@
+namespace ICSWriter
+{
+    internal enum ICSErrorCode
+    {
+        PathNull,
+        ObjectNull,
+        FileNotSaved
+    }
+}
