@@ -288,8 +288,8 @@ namespace CSVFileWriter
                     // Runs after quoting, so a slash or backslash produced here is not escaped.
                     // %25 is decoded last; "%252F" gives "%2F", not "/".
                     retVal = retVal.Replace("%2F", "/");
-                    retVal = retVal.Replace("%25", "%");
                     retVal = retVal.Replace("%5C", "\\");
+                    retVal = retVal.Replace("%25", "%");
                 }
             }
             catch (Exception ex)
