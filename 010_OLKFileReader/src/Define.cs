@@ -33,7 +33,16 @@ namespace OLKFileReader
         /// <summary>
         /// This value is only partly confirmed, so treat records of this type with care.
         /// </summary>
-        TypeNewdateTime = 77    // semi-confirmed
+        TypeNewdateTime = 77,    // semi-confirmed
+
+        // The same codes under the names the olk14 task and note parsers use.
+        PtypInteger16 = TypeInt16,
+        PtypInteger32 = TypeInt32,
+        PtypeDateTime64 = TypeTimeApp,
+        PtypBoolean = TypeBool,
+        PtypBinary = TypeEmbedded,
+        PtypString = TypeString16,
+        PtypInteger64 = TypeId
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.Util.FileUtil;
 using log4net;
 using System;
 using System.Collections;
@@ -143,17 +142,17 @@ namespace OLKFileReader
                 // text mentioning "html" is treated as HTML.
                 if (!string.IsNullOrEmpty(f_objEmailItem.Body) && f_objEmailItem.Body.ToUpper().Contains("{\\RTF"))
                 {
-                    sysEmail.BodyFormat = BodyFormat.PR_NATIVE_BODY_INFO;
+                    sysEmail.BodyFormat = BodyFormat.RTF;
                     sysEmail.RTFBody = f_objEmailItem.Body;
                 }
                 else if (!string.IsNullOrEmpty(f_objEmailItem.Body) && (f_objEmailItem.Body.ToUpper().Contains("HTML") || f_objEmailItem.Body.ToUpper().Contains("</FONT>") || f_objEmailItem.Body.ToUpper().Contains("</DIV>") || f_objEmailItem.Body.ToUpper().Contains("</SPAN>")))
                 {
-                    sysEmail.BodyFormat = BodyFormat.PR_BODY_HTML;
+                    sysEmail.BodyFormat = BodyFormat.HTML;
                     sysEmail.HTMLBody = f_objEmailItem.Body;
                 }
                 else
                 {
-                    sysEmail.BodyFormat = BodyFormat.PR_BODY_PLAIN;
+                    sysEmail.BodyFormat = BodyFormat.Plain;
                     sysEmail.Body = f_objEmailItem.Body;
                 }
 
@@ -164,9 +163,9 @@ namespace OLKFileReader
                     switch (f_objEmailItem.Importance)
                     {
                         case "4":
-                            sysEmail.Importance = CDEnums.ImportanceFlag.High; break;
+                            sysEmail.Importance = Importance.High; break;
                         case "2":
-                            sysEmail.Importance = CDEnums.ImportanceFlag.Low; break;
+                            sysEmail.Importance = Importance.Low; break;
                     }
                 }
                 sysEmail.ReceivedDateTime = f_objEmailItem.ReceivedTime;
@@ -185,9 +184,9 @@ namespace OLKFileReader
                 {
                     sysEmail.FlagRequest = "Follow up";
                     if (f_objEmailItem.CompletedTime > DateTime.MinValue)
-                        sysEmail.FlagStatus = CDEnums.FlagStatus.Complete;
+                        sysEmail.FlagStatus = OlFlagStatus.olFlagComplete;
                     else
-                        sysEmail.FlagStatus = CDEnums.FlagStatus.Flagged;
+                        sysEmail.FlagStatus = OlFlagStatus.olFlagMarked;
                 }
                 sysEmail.ReminderSet = f_objEmailItem.ReminderSet;
                 sysEmail.InternetMessageID = f_objEmailItem.MessageId;
@@ -559,7 +558,7 @@ namespace OLKFileReader
                     if (oChilkatEML.HasPlainTextBody())
                     {
                         p_emailItem.Body = oChilkatEML.GetPlainTextBody();
-                        p_emailItem.BodyFormat = BodyFormat.PR_BODY_PLAIN;
+                        p_emailItem.BodyFormat = BodyFormat.Plain;
                     }
                     // HTML is checked after plain text, so a mail with both ends up HTML with Body
                     // cleared.
@@ -578,7 +577,7 @@ namespace OLKFileReader
                             p_emailItem.ByteArrHtmlBody = new System.Text.UTF8Encoding().GetBytes(strBody);
                             if (p_emailItem.ByteArrHtmlBody != null && p_emailItem.ByteArrHtmlBody.Length > 0)
                             {
-                                p_emailItem.BodyFormat = BodyFormat.PR_BODY_HTML;
+                                p_emailItem.BodyFormat = BodyFormat.HTML;
                                 p_emailItem.HTMLBody = strBody;
                                 p_emailItem.Body = null;
                             }
@@ -937,8 +936,8 @@ namespace OLKFileReader
                         // The id is recorded before the handler is called, so children can be
                         // matched even when no handler is attached.
                         lstraisedFolders.Add(objFolderObj.FolderId);
-                        if (folderFoundHandler != null)
-                            folderFoundHandler(folder);
+                        if (eGetFolder != null)
+                            eGetFolder(folder);
                     }
                 }
             }

@@ -85,8 +85,8 @@ namespace OLKFileReader
                         lstraisedFolders.Add(f.FolderId); /*** later we will traverse whether this folder 
 																	* contains any other child. ***/
                                                           /** if event is provided then raise an event..**/
-                        if (folderFoundHandler != null)
-                            folderFoundHandler(objOlkFolder);
+                        if (eGetFolder != null)
+                            eGetFolder(objOlkFolder);
                         /**** ends here ****/
                     }
                     else

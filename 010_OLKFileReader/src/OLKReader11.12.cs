@@ -163,7 +163,7 @@ namespace OLKFileReader
                 // The path is set only when the parent folder is known. Otherwise it is left
                 // unset.
                 if( m_objHshTable.ContainsKey( ObjContactItem.ParentId ) )
-                    objContact.FoldePath = getFolderPath(ref m_objHshTable, ObjContactItem.ParentId);
+                    objContact.FolderPath = getFolderPath(ref m_objHshTable, ObjContactItem.ParentId);
 
                 SysMapContactItemProp(ref objContact,ref  ObjContactItem);
                 // The most recently built contact is kept on the instance, so each call overwrites
@@ -250,9 +250,9 @@ namespace OLKFileReader
                 // The item is created first, so a failure after this point returns a NoteItem that
                 // is partly filled.
                 objNote = new NoteItem();
-                NoteID objNoteId = new NoteID( m_strReaderID, m_strMailBoxID, ObjNoteItem.ParentId, ObjNoteItem.ItemId, FolderType.Notes );
+                NoteID objNoteId = new NoteID( m_strReaderID, m_strMailBoxID, ObjNoteItem.ParentId, ObjNoteItem.ItemId, FolderType.NOTES );
                 objNote.Note_ID = objNoteId;
-                objNote.Note_ID.m_objFolderID.m_FolderType = FolderType.Notes;
+                objNote.Note_ID.m_objFolderID.m_FolderType = FolderType.NOTES;
                 objNote.Note_ID.strNoteID = objNoteId.ToString();
 
                 if( m_objHshTable.ContainsKey( ObjNoteItem.ParentId ) )
@@ -309,7 +309,7 @@ namespace OLKFileReader
                             if( p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsTaskFilter )
                             {
                                 objGeneralApplyFilter = new SysReader2CommanMethods();
-                                objGeneralApplyFilter.applyFilter( ref bFiltered, p_objGetParams, objmTaskItem, MailItemType.Task );
+                                objGeneralApplyFilter.applyFilter( ref bFiltered, p_objGetParams, objmTaskItem, MailItemType.Task_object );
                                 if( bFiltered )
                                 {
                                     objTaskItem = objmTaskItem;

@@ -185,7 +185,7 @@ namespace OLKFileReader
         {
             if (File.Exists(m_strSrcFilePath))
                 return AdvanceScanForSingleFile(p_objScanParams);
-            else if (p_objScanParams.m_objScanType == ScanType.ADVANCE)
+            else if (p_objScanParams.m_objScanType == ScanType.ADVANCE_SCAN)
                 return AdvanceScan(p_objScanParams);
             else return QuickScan(p_objScanParams);
         }
@@ -367,7 +367,7 @@ namespace OLKFileReader
                 updateReaderPercent(nPercentage);
                 // Must be set before messages are read so that forensic mode applies to them. It
                 // is never cleared here.
-                if (p_objScanParams.m_objMode.Equals(TORTEZA.MailExaminerCommon.Mode.FORENSIC)) blIscreateEml = true;
+                if (p_objScanParams.m_objMode.Equals(TORTEZA.MailExaminerCommon.Mode.GenerateEml)) blIscreateEml = true;
 
                 AllOlk14Files = getAllOlkFiles(".olk14Message");
                 // The readers index element 0, so they are called only when at least one file was
@@ -829,7 +829,7 @@ namespace OLKFileReader
                 updateReaderPercent(nPercentage);
                 
                 // Set before the messages are read so that forensic mode applies to them.
-                if (p_objScanParams.m_objMode.Equals(TORTEZA.MailExaminerCommon.Mode.FORENSIC)) blIscreateEml = true;
+                if (p_objScanParams.m_objMode.Equals(TORTEZA.MailExaminerCommon.Mode.GenerateEml)) blIscreateEml = true;
                 // read all msg to process here.
 
                 DirectoryInfo[] AllMessageFolders = dirBase.GetDirectories("Messages*", SearchOption.AllDirectories);
@@ -996,9 +996,9 @@ namespace OLKFileReader
             {
 
                 objTaskItem = new TaskItem();
-                objTaskID = new TaskID(m_strReaderID, m_strMailBoxID, objTask.ParentId, objTask.ItemId, FolderType.TASK);
+                objTaskID = new TaskID(m_strReaderID, m_strMailBoxID, objTask.ParentId, objTask.ItemId, FolderType.Task);
                 objTaskItem.Task_ID = objTaskID;
-                objTaskItem.m_objIPMClassType = IPMClassType.TASK;
+                objTaskItem.m_objIPMClassType = IPMClassType.Task;
                 SysMapTaskProperties(ref objTaskItem, ref objTask);
                 
                 // Records the task's file location under its parent folder id, but only during a

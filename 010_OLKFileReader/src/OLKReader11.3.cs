@@ -9,12 +9,10 @@ using System.Collections.Generic;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.SysReader2Helper;
 using TORTEZA.MailExaminerCommon;
-using TORTEZA.MessagingItems;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using TORTEZA.MessagingHelper;
 using TimeZoneConverter;
-using TORTEZA.Reader.Common;
 
 namespace OLKFileReader
 {
@@ -61,17 +59,17 @@ namespace OLKFileReader
                 // text is used.
                 if ((string.IsNullOrEmpty(objTask.HtmlBody) == false) && (objTask.HtmlBody.ToUpper().Contains("HTML") == true || objTask.HtmlBody.ToUpper().Contains("</FONT>") == true || objTask.HtmlBody.ToUpper().Contains("</DIV>") == true || objTask.HtmlBody.ToUpper().Contains("</SPAN>") == true))
                 {
-                    sysTasksItem.BodyFormat = BodyType.HTML;
+                    sysTasksItem.BodyFormat = (int)BodyFormat.HTML;
                     sysTasksItem.HTMLBody = objTask.HtmlBody;
                 }
                 else if ((string.IsNullOrEmpty(objTask.RtfBody) == false) && (objTask.RtfBody.ToUpper().Contains("{\\RTF") == true))
                 {
-                    sysTasksItem.BodyFormat = BodyType.RTF;
+                    sysTasksItem.BodyFormat = (int)BodyFormat.RTF;
                     sysTasksItem.RTFBody = objTask.RtfBody;
                 }
                 else
                 {
-                    sysTasksItem.BodyFormat = BodyType.PLAINTEXT;
+                    sysTasksItem.BodyFormat = (int)BodyFormat.Plain;
                     sysTasksItem.Body = objTask.TextBody;
                 }
                 // The status is left unchanged when the task is not complete and has no future
@@ -79,7 +77,7 @@ namespace OLKFileReader
                 if (sysTasksItem.Complete == true)
                     sysTasksItem.Status = TORTEZA.SysMessagingItems.Status.Completed;
                 else if (sysTasksItem.DueDate > DateTime.Now && sysTasksItem.StartDate < DateTime.Now)
-                    sysTasksItem.Status = TORTEZA.SysMessagingItems.Status.InProgress;
+                    sysTasksItem.Status = TORTEZA.SysMessagingItems.Status.Inprogress;
                 else if (sysTasksItem.StartDate > DateTime.Now)
                     sysTasksItem.Status = TORTEZA.SysMessagingItems.Status.NotStarted;
                 // Priority "2" means high and "4" means low. Any other non-empty value means
@@ -88,18 +86,18 @@ namespace OLKFileReader
                 {
                     if (objTask.Priority == "2")
                     {
-                        sysTasksItem.Priority = TORTEZA.SysMessagingItems.Priority.High;
-                        sysTasksItem.Importance = MessagePriority.ImportanceHigh;
+                        sysTasksItem.Priority = (int)TORTEZA.SysMessagingItems.Priority.High;
+                        sysTasksItem.Importance = (int)Importance.High;
                     }
                     else if (objTask.Priority == "4")
                     {
-                        sysTasksItem.Priority = TORTEZA.SysMessagingItems.Priority.Low;
-                        sysTasksItem.Importance = MessagePriority.ImportanceLow;
+                        sysTasksItem.Priority = (int)TORTEZA.SysMessagingItems.Priority.Low;
+                        sysTasksItem.Importance = (int)Importance.Low;
                     }
                     else
                     {
-                        sysTasksItem.Priority = TORTEZA.SysMessagingItems.Priority.Normal;
-                        sysTasksItem.Importance = MessagePriority.ImportanceNormal;
+                        sysTasksItem.Priority = (int)TORTEZA.SysMessagingItems.Priority.Normal;
+                        sysTasksItem.Importance = (int)Importance.Normal;
                     }
                 }
             }
@@ -161,11 +159,11 @@ namespace OLKFileReader
                     // folder can resolve its own path.
                     objFolder.m_folderPath = "\\" + m_strMailBoxName + objFolder.m_folderPath + "\\";
                     m_objOlkFolders[objFolder.m_objFolderID.m_strFolderID] = objFolder;
-                    if (folderFoundHandler != null)
-                        folderFoundHandler(objFolder);
+                    if (eGetFolder != null)
+                        eGetFolder(objFolder);
                 }
-                if (taskFoundHandler != null)
-                    taskFoundHandler(sysTasksItem);
+                if (eventTaskFound != null)
+                    eventTaskFound(sysTasksItem);
                 // The result is true even when no handler is attached.
                 eventSucceeded = true;
             }
@@ -822,11 +820,11 @@ namespace OLKFileReader
                     objFolder.FolderItemCount = 1;
                     objFolder.m_folderPath = "\\" + m_strMailBoxName + objFolder.m_folderPath + "\\";
                     m_objOlkFolders[objFolder.m_objFolderID.m_strFolderID] = objFolder;
-                    if (folderFoundHandler != null)
-                        folderFoundHandler(objFolder);
+                    if (eGetFolder != null)
+                        eGetFolder(objFolder);
                 }
-                if (noteFoundHandler != null)
-                    noteFoundHandler(sysNotesItem);
+                if (eventNoteFound != null)
+                    eventNoteFound(sysNotesItem);
                 eventSucceeded = true;
             }
             catch (Exception ex)
@@ -854,17 +852,17 @@ namespace OLKFileReader
                 if (string.IsNullOrEmpty(objNote.Subject) == false) sysNotesItem.Subject = objNote.Subject;
                 if ((string.IsNullOrEmpty(objNote.HtmlBody) == false) && (objNote.HtmlBody.ToUpper().Contains("HTML") == true || objNote.HtmlBody.ToUpper().Contains("</FONT>") == true || objNote.HtmlBody.ToUpper().Contains("</DIV>") == true || objNote.HtmlBody.ToUpper().Contains("</SPAN>") == true))
                 {
-                    sysNotesItem.BodyFormat = BodyType.HTML;
+                    sysNotesItem.BodyFormat = (int)BodyFormat.HTML;
                     sysNotesItem.HTMLBody = objNote.HtmlBody;
                 }
                 else if ((string.IsNullOrEmpty(objNote.RtfBody) == false) && (objNote.RtfBody.ToUpper().Contains("{\\RTF") == true))
                 {
-                    sysNotesItem.BodyFormat = BodyType.RTF;
+                    sysNotesItem.BodyFormat = (int)BodyFormat.RTF;
                     sysNotesItem.RTFBody = objNote.RtfBody;
                 }
                 else
                 {
-                    sysNotesItem.BodyFormat = BodyType.PLAINTEXT;
+                    sysNotesItem.BodyFormat = (int)BodyFormat.Plain;
                     sysNotesItem.Body = objNote.TextBody;
                 }
             }

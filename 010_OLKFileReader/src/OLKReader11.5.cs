@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Text;
-using MailExaminer.Common.Utils.FileSystem;
 using System.Data;
 using System.Diagnostics;
 using System.Data.OleDb;

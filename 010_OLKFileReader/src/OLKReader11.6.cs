@@ -556,16 +556,16 @@ namespace OLKFileReader
                     switch (objEvent.Status)
                     {
                         case "0":
-                            sysAppointmentItem.BusyStatus = BusyStatus.FREE;
+                            sysAppointmentItem.BusyStatus = BusyStatus.Free;
                             break;
                         case "1":
-                            sysAppointmentItem.BusyStatus = BusyStatus.TENTATIVE;
+                            sysAppointmentItem.BusyStatus = BusyStatus.Tentative;
                             break;
                         case "2":
-                            sysAppointmentItem.BusyStatus = BusyStatus.BUSY;
+                            sysAppointmentItem.BusyStatus = BusyStatus.Busy;
                             break;
                         case "3":
-                            sysAppointmentItem.BusyStatus = BusyStatus.OUTOFOFFICE;
+                            sysAppointmentItem.BusyStatus = BusyStatus.OutOfOffice;
                             break;
                     }
                 }
@@ -589,7 +589,7 @@ namespace OLKFileReader
                 // and plain text for everything else.
                 if (!string.IsNullOrEmpty(objEvent.Body) && (objEvent.Body.ToUpper().Contains("{\\RTF")))
                 {
-                    sysAppointmentItem.BodyFormat = BodyFormatSystem.RTF;
+                    sysAppointmentItem.BodyFormat = BodyFormat.RTF;
                     sysAppointmentItem.RTFBody = objEvent.Body;
 
                 }
@@ -597,12 +597,12 @@ namespace OLKFileReader
                 {
                     if (!string.IsNullOrEmpty(objEvent.Body) && ((objEvent.Body.ToUpper().Contains("HTML")) || (objEvent.Body.ToUpper().Contains("</FONT>")) || (objEvent.Body.ToUpper().Contains("</DIV>")) || (objEvent.Body.ToUpper().Contains("</SPAN>"))))
                     {
-                        sysAppointmentItem.BodyFormat = BodyFormatSystem.HTML;
+                        sysAppointmentItem.BodyFormat = BodyFormat.HTML;
                         sysAppointmentItem.HTMLBody = objEvent.Body;
                     }
                     else
                     {
-                        sysAppointmentItem.BodyFormat = BodyFormatSystem.PLAIN_TEXT;
+                        sysAppointmentItem.BodyFormat = BodyFormat.Plain;
                         sysAppointmentItem.Body = objEvent.Body;
                     }
                 }

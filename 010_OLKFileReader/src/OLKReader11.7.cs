@@ -120,7 +120,7 @@ namespace OLKFileReader
             {
 
                 // The folder type is forced to Contact here, whatever the id carried before.
-                sysContactsItem.Contact_ID.m_objFolderID.m_FolderType = (int)FolderType.Contact;
+                sysContactsItem.Contact_ID.m_objFolderID.m_FolderType = FolderType.Contact;
 
                 // A parent id that is already in the folder table gets its full path from that
                 // table. Any other parent id is treated as unknown and gets a new recovered
@@ -128,7 +128,7 @@ namespace OLKFileReader
                 if (this.m_objHshTable.ContainsKey(objContact.ParentId))
                 {
                     // Paths take the form \mailbox\...\ with a leading and a trailing backslash.
-                    sysContactsItem.FoldePath = "\\" + m_strMailBoxName +
+                    sysContactsItem.FolderPath = "\\" + m_strMailBoxName +
                         getFolderPath(ref m_objHshTable, objContact.ParentId) + "\\";
                     if (this.m_blScanningIsInProgress)
                     {
@@ -177,9 +177,9 @@ namespace OLKFileReader
                     this.m_objOlkFolders[objFolder.m_objFolderID.m_strFolderID] = objFolder;
                     // The folder event is raised before the contact event, so listeners see the
                     // folder before any item that belongs to it.
-                    folderFoundHandler?.Invoke(objFolder);
+                    eGetFolder?.Invoke(objFolder);
                 }
-                contactFoundHandler?.Invoke(sysContactsItem);
+                eventContactFound?.Invoke(sysContactsItem);
 
                 _Success = true;
             }
@@ -522,18 +522,18 @@ namespace OLKFileReader
             try
             {
                 objSysAppointmentItem = new AppointmentItem();
-                // Calendar and recovered-calendar items get an id marked as Calendar. User-defined
+                // Items of a calendar or contact folder get an id marked as Calendar. Mail
                 // folders use the constructor without a type. Any other folder type leaves
                 // objAppID null.
-                if (objEvent.FolderType == (int)CalItem.FolderType.Calendar || objEvent.FolderType == (int)CalItem.FolderType.RecoveredCalendar)
+                if (objEvent.FolderType == OLKFolderTypes.REGULAR_CALENDER_FOLDER || objEvent.FolderType == OLKFolderTypes.REGULAR_CONTACT_FOLDER)
                 {
                     objAppID = new AppointmentID(this.m_strReaderID, this.m_strMailBoxID, objEvent.ParentId, objEvent.ItemId, FolderType.Calendar);
                 }
-                else if (objEvent.FolderType == (int)CalItem.FolderType.UserDefined)
+                else if (objEvent.FolderType == OLKFolderTypes.REGULAR_MAIL_FOLDER)
                 {
                     objAppID = new AppointmentID(this.m_strReaderID, this.m_strMailBoxID, objEvent.ParentId, objEvent.ItemId);
                 }
-                objSysAppointmentItem.m_objIPMClassType = IPMClassType.Calender;
+                objSysAppointmentItem.m_objIPMClassType = IPMClassType.Appointment;
                 objSysAppointmentItem.Appointment_ID = objAppID;
 
                 SysMapAppointmentItemProp(ref objSysAppointmentItem, ref objEvent);
@@ -559,7 +559,7 @@ namespace OLKFileReader
                 if (p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsCalFilter)
                 {
                     objSysReader2CommanMethods = new SysReader2CommanMethods();
-                    objSysReader2CommanMethods.applyFilter(ref blnFilterResult, p_objGetParams, objSysAppointmentItem, MailItemType.Appointment);
+                    objSysReader2CommanMethods.applyFilter(ref blnFilterResult, p_objGetParams, objSysAppointmentItem, MailItemType.CALENDAR);
                     if (this.raiseCalenderFoundEvent(ref objSysAppointmentItem, ref objEvent, p_EventCount))
                         blnSuccess = true;
                 }
@@ -629,9 +629,9 @@ namespace OLKFileReader
                     objFolder.FolderItemCount = 1;
                     objFolder.m_folderPath = "\\" + this.m_strMailBoxName + objFolder.m_folderPath + "\\";
                     this.m_objOlkFolders[objFolder.m_objFolderID.m_strFolderID] = objFolder;
-                    folderFoundHandler?.Invoke(objFolder);
+                    eGetFolder?.Invoke(objFolder);
                 }
-                calendarFoundHandler?.Invoke(p_sysAppointmentItem);
+                eventCalendarFound?.Invoke(p_sysAppointmentItem);
 
                 Success = true;
             }

@@ -810,13 +810,13 @@ namespace OLKFileReader
                         f_WeekDaysEnum = WeekDays.Friday;
                         break;
                     case 0x3E:
-                        f_WeekDaysEnum = WeekDays.Weekday;
+                        f_WeekDaysEnum = WeekDays.Workday;
                         break;
                     case 0x41:
-                        f_WeekDaysEnum = WeekDays.WeekendDay;
+                        f_WeekDaysEnum = WeekDays.Weekend;
                         break;
                     case 0x7F:
-                        f_WeekDaysEnum = WeekDays.Day;
+                        f_WeekDaysEnum = WeekDays.AllWeekDays;
                         break;
                 }
             }

@@ -546,8 +546,8 @@ namespace OLKFileReader
         {
             try
             {
-                if (percentageCallback != null)
-                    percentageCallback(iPercentage);
+                if (eGetPercentage != null)
+                    eGetPercentage(iPercentage);
                 // The last sent value is stored here so that callers report only rising
                 // percentages.
                 m_PreviousPercent = iPercentage;
@@ -872,7 +872,7 @@ namespace OLKFileReader
                     f_objEmailItem.ItemId,
                     FolderType.MAILFOLDER);
                 sysMail.m_objMailID = mailID;
-                sysMail.m_objIPMClassType = IPMClassType.EMAIL;
+                sysMail.m_objIPMClassType = IPMClassType.Email;
 
                 SysMapEmailProperties(ref sysMail, ref f_objEmailItem);
                 
@@ -899,7 +899,7 @@ namespace OLKFileReader
                 if (p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsEmailFilter)
                 {
                     objComFunction = new SysReader2CommanMethods();
-                    objComFunction.applyFilter(ref blIsFilterMatch, p_objGetParams, (object)sysMail, MailItemType.OLK_MAIL);
+                    objComFunction.applyFilter(ref blIsFilterMatch, p_objGetParams, (object)sysMail, MailItemType.MAIL);
                     if (blIsFilterMatch)
                         if (raiseEmailFoundEvent(ref sysMail, ref f_objEmailItem, p_msgCount))
                             blIsEmailSuccess = true;
@@ -936,7 +936,7 @@ namespace OLKFileReader
             bool blIsEmailSuccess = false;
             try
             {
-                sysEmail.m_objMail_ID.m_objFolderID.m_FolderType = (int)FolderType.MAILFOLDER;
+                sysEmail.m_objMailID.m_objFolderID.m_FolderType = FolderType.MAILFOLDER;
 
                 // this if is to check for Recovered Folder & to create Recovered Folder
 
@@ -984,8 +984,8 @@ namespace OLKFileReader
                     m_objOlkFolders[newFolder.m_objFolderID.m_strFolderID] = newFolder;
 
                     // Listeners hear about the new folder before any mail in it is reported.
-                    if (folderFoundHandler != null)
-                        folderFoundHandler(newFolder);
+                    if (eGetFolder != null)
+                        eGetFolder(newFolder);
                 }
                 // The EML is written before the mail-found callback, so the callback already sees
                 // the EML file path. createEml handles its own errors, so this method still
@@ -994,8 +994,8 @@ namespace OLKFileReader
                 {
                     createEml(sysEmail, p_msgCount);
                 }
-                if (mailFoundCallback != null)
-                    mailFoundCallback(sysEmail);
+                if (eGetMail != null)
+                    eGetMail(sysEmail);
 
                 blIsEmailSuccess = true;
             }

@@ -9,14 +9,11 @@ using System.Data;
 using System.Text;
 using System.Runtime.CompilerServices;
 
-using SysLogger;
 using Reader = TORTEZA.Reader;
 using SysReader2 = TORTEZA.Reader.Reader2;
 using SysMessaging = TORTEZA.SysMessagingItems;
-using EmailExtractionLib;
 using TORTEZA.MessagingHelper;
 
-using ExceptionHandlerNameSpace;
 using System.Diagnostics;
 
 #endregion
@@ -175,19 +172,19 @@ namespace OLKFileReader
                 // plain text that mentions "html" is classed as HTML.
                 if (!string.IsNullOrEmpty(f_objEmailItem.Body) && f_objEmailItem.Body.ToUpper().Contains("{\\RTF"))
                 {
-                    sysEmail.BodyFormat = SysMessaging.BodyFormat.TextRtf;
+                    sysEmail.BodyFormat = SysMessaging.BodyFormat.RTF;
                     sysEmail.RTFBody = f_objEmailItem.Body;
                 }
                 else if (!string.IsNullOrEmpty(f_objEmailItem.Body) && ((f_objEmailItem.Body.ToUpper().Contains("HTML")) || (f_objEmailItem.Body.ToUpper().Contains("</FONT>")) || (f_objEmailItem.Body.ToUpper().Contains("</DIV>")) || (f_objEmailItem.Body.ToUpper().Contains("</SPAN>"))))
                 {
-                    sysEmail.BodyFormat = SysMessaging.BodyFormat.TextHtml;
+                    sysEmail.BodyFormat = SysMessaging.BodyFormat.HTML;
 
                     sysEmail.HTMLBody = f_objEmailItem.Body;
                 }
 
                 else
                 {
-                    sysEmail.BodyFormat = SysMessaging.BodyFormat.TextPlain;
+                    sysEmail.BodyFormat = SysMessaging.BodyFormat.Plain;
 
                     sysEmail.Body = f_objEmailItem.Body;
                 }
@@ -661,7 +658,7 @@ namespace OLKFileReader
                         // non-empty HTML body exists.
                         p_emailItem.Body = mailItem.GetPlainTextBody();
 
-                        p_emailItem.BodyFormat = SysMessaging.BodyFormat.TextPlain;
+                        p_emailItem.BodyFormat = SysMessaging.BodyFormat.Plain;
                     }
                     if (mailItem.HasHtmlBody())
                     {
@@ -679,7 +676,7 @@ namespace OLKFileReader
 
                             p_emailItem.ByteArrHtmlBody = new UTF8Encoding().GetBytes(htmlBody);
                             p_emailItem.HTMLBody = htmlBody;
-                            p_emailItem.BodyFormat = SysMessaging.BodyFormat.TextHtml;
+                            p_emailItem.BodyFormat = SysMessaging.BodyFormat.HTML;
                             // HTML takes priority: the plain body is cleared, so only one body
                             // form remains.
                             p_emailItem.Body = null;
@@ -889,8 +886,8 @@ namespace OLKFileReader
                     }
                     else if (folder.FolderType == "1")
                     {
-                        sfolder.m_objFolderID = new SysMessaging.FolderID(this.m_strReaderID, m_strMailBoxID, folder.FolderId, SysMessaging.FolderType.Calender);
-                        sfolder.m_FolderType = SysMessaging.FolderType.Calender;
+                        sfolder.m_objFolderID = new SysMessaging.FolderID(this.m_strReaderID, m_strMailBoxID, folder.FolderId, SysMessaging.FolderType.Calendar);
+                        sfolder.m_FolderType = SysMessaging.FolderType.Calendar;
                     }
                     else if (folder.FolderType == "5")
                     {
@@ -912,8 +909,8 @@ namespace OLKFileReader
                     if (lstraisedFolders.Contains(folder.ParentFolderId))
                     {
                         lstraisedFolders.Add(folder.FolderId);
-                        if (folderFoundHandler != null)
-                            folderFoundHandler(sfolder);
+                        if (eGetFolder != null)
+                            eGetFolder(sfolder);
                     }
 
 
@@ -981,8 +978,8 @@ namespace OLKFileReader
                     }
                     else if (s_strFolderType == "1")
                     {
-                        f_SysFolder.m_objFolderID = new SysMessaging.FolderID(this.m_strReaderID, m_strMailBoxID, s_strFolderId, SysMessaging.FolderType.Calender);
-                        f_SysFolder.m_FolderType = SysMessaging.FolderType.Calender;
+                        f_SysFolder.m_objFolderID = new SysMessaging.FolderID(this.m_strReaderID, m_strMailBoxID, s_strFolderId, SysMessaging.FolderType.Calendar);
+                        f_SysFolder.m_FolderType = SysMessaging.FolderType.Calendar;
                         f_SysFolder.FolderItemCount = 0;
                     }
                     else if (s_strFolderType == "5")
@@ -1014,9 +1011,9 @@ namespace OLKFileReader
                         // raised now or left waiting for its parent.
                         m_objOlkFolders[sFolder.FolderId] = f_SysFolder;
                         lstraisedFolders.Add(sFolder.FolderId);
-                        if (folderFoundHandler != null)
+                        if (eGetFolder != null)
                         {
-                            folderFoundHandler.Invoke(f_SysFolder);
+                            eGetFolder.Invoke(f_SysFolder);
                         }
                     }
                     else

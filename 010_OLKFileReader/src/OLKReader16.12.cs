@@ -123,7 +123,7 @@ namespace OLKFileReader
                 // and item IDs read from the file, not from the ID the caller passed in.
                 NoteID objNoteId = new NoteID(m_strReaderID, m_strMailBoxID, ObjNoteItem.ParentId, ObjNoteItem.ItemId, FolderType.NOTESFOLDER);
                 objnote.Note_ID = objNoteId;
-                objnote.Note_ID.m_objFolderID.m_FolderType = (int)FolderType.NOTESFOLDER;  //Assign folder type
+                objnote.Note_ID.m_objFolderID.m_FolderType = FolderType.NOTESFOLDER;  //Assign folder type
                 // The string ID is set from the built ID, so later lookups compare against this
                 // form.
                 objnote.Note_ID.strNoteID = objNoteId.ToString();  //Assign StrNoteId
@@ -256,7 +256,7 @@ namespace OLKFileReader
                 TaskID objTaskId = new TaskID(m_strReaderID, m_strMailBoxID, ObjTaskItem.ParentId, ObjTaskItem.ItemId, FolderType.TASKSFOLDER);
 
                 objTask.Task_ID = objTaskId;
-                objTask.Task_ID.m_objFolderID.m_FolderType = (int)FolderType.TASKSFOLDER;  //Assign folder type
+                objTask.Task_ID.m_objFolderID.m_FolderType = FolderType.TASKSFOLDER;  //Assign folder type
                 objTask.Task_ID.strTaskID = objTaskId.ToString();  //Assign StrTaskId
 
                 //Store the folder path

@@ -277,7 +277,7 @@ namespace OLKFileReader
             {
                 // Forces the folder type on the item's folder id to Task, whatever the id was
                 // built with.
-                sysTasksItem.Task_ID.m_objFolderID.m_FolderType = (int)FolderType.Task;
+                sysTasksItem.Task_ID.m_objFolderID.m_FolderType = FolderType.Task;
 
                 // A parent that is not in the folder table gets a recovered folder. Later items
                 // with the same parent then take the known-folder branch and add to its count.
@@ -326,10 +326,10 @@ namespace OLKFileReader
                     m_objOlkFolders[f_objFolder.m_objFolderID.m_strFolderID] = f_objFolder;
                     // The folder event is raised before the item event, so consumers see the
                     // folder first.
-                    if (folderFoundHandler != null) folderFoundHandler(f_objFolder);
+                    if (eGetFolder != null) eGetFolder(f_objFolder);
                 }
 
-                if (taskFound != null) taskFound(sysTasksItem);
+                if (eventTaskFound != null) eventTaskFound(sysTasksItem);
                 blnState = true;
             }
             catch (Exception ex)
@@ -492,7 +492,7 @@ namespace OLKFileReader
             try
             {
                 // Forces the folder type on the item's folder id to Note.
-                sysNotesItem.Note_ID.m_objFolderID.m_FolderType = (int)FolderType.Note;
+                sysNotesItem.Note_ID.m_objFolderID.m_FolderType = FolderType.Note;
 
                 // This uses the same recovered-folder handling as tasks, and the recovered folder
                 // counter is shared with them.
@@ -534,10 +534,10 @@ namespace OLKFileReader
                     f_objFolder.FolderItemCount = 1;
                     m_objOlkFolders[f_objFolder.m_objFolderID.m_strFolderID] = f_objFolder;
                     // The folder event is raised before the note event.
-                    if (folderFoundHandler != null) folderFoundHandler(f_objFolder);
+                    if (eGetFolder != null) eGetFolder(f_objFolder);
                 }
 
-                if (noteFound != null) noteFound(sysNotesItem);
+                if (eventNoteFound != null) eventNoteFound(sysNotesItem);
                 p_blnState = true;
             }
             catch (Exception ex)

@@ -320,7 +320,7 @@ namespace OLKFileReader
                 if (p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsEmailFilter)
                 {
                     objSysReader2CommanMethods = new SysReader2CommanMethods();
-                    objSysReader2CommanMethods.applyFilter(ref blFiltersPassed, p_objGetParams, sysContactsItem, MailItemType.Contacts);
+                    objSysReader2CommanMethods.applyFilter(ref blFiltersPassed, p_objGetParams, sysContactsItem, MailItemType.Contact);
                     if (this.raiseContactFoundEvent(ref sysContactsItem, ref objContact, p_EventCount))
                         blRetValue = true;
                 }
@@ -351,12 +351,12 @@ namespace OLKFileReader
             try
             {
                 // The folder type is forced to Contact whatever the id was built with.
-                sysContactsItem.Contact_ID.m_objFolderID.m_FolderType = ((Int32)SysMessagingItems::FolderType.Contact);
+                sysContactsItem.Contact_ID.m_objFolderID.m_FolderType = SysMessagingItems::FolderType.Contact;
                 // A known parent folder gives the path "\MailboxName<folder path>\". An unknown
                 // parent gets a recovered folder instead.
                 if (m_objHshTable.ContainsKey(objContact.ParentId))
                 {
-                    sysContactsItem.FoldePath = "\\" + this.m_strMailBoxName + this.getFolderPath(ref this.m_objHshTable, objContact.ParentId) + "\\";
+                    sysContactsItem.FolderPath = "\\" + this.m_strMailBoxName + this.getFolderPath(ref this.m_objHshTable, objContact.ParentId) + "\\";
                     if (this.m_blScanningIsInProgress)
                     {
                         try
@@ -397,12 +397,12 @@ namespace OLKFileReader
                     this.m_objOlkFolders[objContactFolder.m_objFolderID.m_strFolderID] = objContactFolder;
                     // The folder is announced before the contact, so handlers see a contact's
                     // folder before the contact itself.
-                    if (this.folderFoundHandler != null)
-                        this.folderFoundHandler(objContactFolder);
+                    if (this.eGetFolder != null)
+                        this.eGetFolder(objContactFolder);
                 }
 
-                if (this.contactFoundHandler != null)
-                    this.contactFoundHandler(sysContactsItem);
+                if (this.eventContactFound != null)
+                    this.eventContactFound(sysContactsItem);
                 blRetValue = true;
             }
             catch (Exception ex)
@@ -486,7 +486,7 @@ namespace OLKFileReader
                     // Contact notes are treated as HTML. Notes gets a plain-text copy with the
                     // tags removed.
                     sysContactsItem.HTMLBody = objContact.ContactNotesBody;
-                    sysContactsItem.BodyFormat = SysMessagingItems::BodyFormat.olFormatHTML;
+                    sysContactsItem.BodyFormat = SysMessagingItems::BodyFormat.HTML;
                     sysContactsItem.Notes = ConvertHTML_to_PlainText(objContact.ContactNotesBody);
                 }
                 if (!string.IsNullOrEmpty(objContact.Spouse))

@@ -1,16 +1,13 @@
 using System.IO;
 using TORTEZA.Reader;
 using System;
-using MessagingItems;
 using log4net;
 using System.Collections;
 using System.Text;
 using TORTEZA.Reader.Reader2;
-using OSTReader;
 using Microsoft.Win32;
 using System.Data;
 using System.Collections.Concurrent;
-using MailExaminerCommon;
 
 namespace OLKFileReader
 {

@@ -36,11 +36,11 @@ namespace OLKFileReader
 
                 if (objEvent.FolderType == OLKFolderTypes.REGULAR_CONTACT_FOLDER)
                 {
-                    l_objEventID = new TORTEZA.SysMessagingItems.AppointmentID(this.m_strReaderID, this.m_strMailBoxID, objEvent.ParentId, objEvent.ItemId, TORTEZA.SysMessagingItems.FolderType.CALENDAR);
+                    l_objEventID = new TORTEZA.SysMessagingItems.AppointmentID(this.m_strReaderID, this.m_strMailBoxID, objEvent.ParentId, objEvent.ItemId, TORTEZA.SysMessagingItems.FolderType.Calendar);
                 }
                 else if (objEvent.FolderType == OLKFolderTypes.REGULAR_CALENDER_FOLDER)
                 {
-                    l_objEventID = new TORTEZA.SysMessagingItems.AppointmentID(this.m_strReaderID, this.m_strMailBoxID, objEvent.ParentId, objEvent.ItemId, TORTEZA.SysMessagingItems.FolderType.CALENDAR);
+                    l_objEventID = new TORTEZA.SysMessagingItems.AppointmentID(this.m_strReaderID, this.m_strMailBoxID, objEvent.ParentId, objEvent.ItemId, TORTEZA.SysMessagingItems.FolderType.Calendar);
                 }
                 else if (objEvent.FolderType == OLKFolderTypes.REGULAR_MAIL_FOLDER)
                 {
@@ -112,7 +112,7 @@ namespace OLKFileReader
             bool l_blRetVal = false;
             try
             {
-                p_sysAppointmentItem.Appointment_ID.m_objFolderID.m_FolderType = TORTEZA.SysMessagingItems.FolderType.CALENDAR;
+                p_sysAppointmentItem.Appointment_ID.m_objFolderID.m_FolderType = TORTEZA.SysMessagingItems.FolderType.Calendar;
 
                 // A parent already known in the folder table gets its path and, during a scan, its
                 // item count bumped; a missing entry in m_objOlkFolders is ignored by the empty
@@ -145,7 +145,7 @@ namespace OLKFileReader
                     l_objNewRecoveredFolder.FolderId = p_objEvent.ParentId;
                     l_objNewRecoveredFolder.ParentFolderId = this.m_strMailBoxID;
                     l_objNewRecoveredFolder.strFolderName = "Recovered Folder(" + this.f_RecoveredFolderCnt + ")";
-                    l_objNewRecoveredFolder.FolderType = TORTEZA.SysMessagingItems.FolderType.CALENDAR.ToString();
+                    l_objNewRecoveredFolder.FolderType = TORTEZA.SysMessagingItems.FolderType.Calendar.ToString();
 
                     this.m_objHshTable[l_objNewRecoveredFolder.FolderId] = l_objNewRecoveredFolder;
 
@@ -154,19 +154,19 @@ namespace OLKFileReader
                     l_objNewOlkFolder = new Folder(new FolderID(this.m_strReaderID, this.m_strMailBoxID, l_objNewRecoveredFolder.FolderId),
                                         this.m_strMailBoxName, this.m_strMailBoxID, l_objNewRecoveredFolder.strFolderName);
                     l_objNewOlkFolder.m_folderPath = getFolderPath(ref this.m_objHshTable, ref l_objNewRecoveredFolder);
-                    l_objNewOlkFolder.m_FolderType = TORTEZA.SysMessagingItems.FolderType.CALENDAR;
+                    l_objNewOlkFolder.m_FolderType = TORTEZA.SysMessagingItems.FolderType.Calendar;
                     // Count starts at 1 for the event that caused the folder to be created.
                     l_objNewOlkFolder.FolderItemCount = 1;
                     // Overwrites the path set above with the same bracketed form used for known
                     // folders.
                     l_objNewOlkFolder.m_folderPath = "\\" + this.m_strMailBoxName + getFolderPath(ref this.m_objHshTable, p_objEvent.ParentId) + "\\";
                     this.m_objOlkFolders[l_objNewOlkFolder.m_objFolderID.m_strFolderID] = l_objNewOlkFolder;
-                    if (folderFoundHandler != null) folderFoundHandler.Invoke(l_objNewOlkFolder);
+                    if (eGetFolder != null) eGetFolder.Invoke(l_objNewOlkFolder);
                 }
 
                 // Folder listeners are always told before the appointment that belongs to the
                 // folder.
-                if (calendarFoundHandler != null) calendarFoundHandler.Invoke(p_sysAppointmentItem);
+                if (eventCalendarFound != null) eventCalendarFound.Invoke(p_sysAppointmentItem);
                 l_blRetVal = true;
             }
             catch (Exception ex)
@@ -343,7 +343,7 @@ namespace OLKFileReader
                 }
                 else
                 {
-                    sysAppointmentItem.BodyFormat = TORTEZA.SysMessagingItems.BodyFormat.TEXT_PLAIN;
+                    sysAppointmentItem.BodyFormat = TORTEZA.SysMessagingItems.BodyFormat.Plain;
                     sysAppointmentItem.Body = objEvent.Body;
                 }
 

@@ -2,14 +2,11 @@ using System;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.Reader;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysMessagingItems.FolderItem;
-using TORTEZA.SysMessaging.Helper;
 using System.IO;
 using System.Collections;
 using log4net;
 using System.Data;
 using System.Data.SqlClient;
-using TORTEZA.Helper;
 using System.Text;
 using System.Linq;
 using TimeZoneConverter;
@@ -623,10 +620,10 @@ namespace OLKFileReader
                         long lngValue = br.ReadInt32();
                         uint uilngValue = (uint)lngValue;
                         if (uilngValue == 2)
-                            f_oYearly.RecSubType = RecSubType.ofMonthNth;
+                            f_oYearly.RecSubType = RecSubType.Monthly;
                         else
                             if (uilngValue == 3)
-                            f_oYearly.RecSubType = RecSubType.ofType;
+                            f_oYearly.RecSubType = RecSubType.Yearly;
                     }
                     //0x06 - Month of Year
                     else
@@ -672,7 +669,7 @@ namespace OLKFileReader
                     }
                     //Day of Month
                     else
-                                    if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x08 && f_oYearly.RecSubType == RecSubType.ofMonthNth)
+                                    if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x08 && f_oYearly.RecSubType == RecSubType.Monthly)
                     {
                         long lngValue = br.ReadInt32();
                         uint uilngValue = (uint)lngValue;

@@ -4,8 +4,6 @@ using System.IO;
 using System.Data;
 using System.Text;
 using System.Collections;
-using EDBFRW;
-using PSTReader;
 using System.Globalization;
 using log4net;
 using System.Runtime.InteropServices;
@@ -38,7 +36,7 @@ namespace OLKFileReader
                 {
                     RecordInfo record = (RecordInfo)f_objArrayList[i];
                     // This sub-type record has to come before record 8 in the list. Record 8 is
-                    // decoded only once RecSubType is DayOfMonth; otherwise it falls through to
+                    // decoded only once RecSubType is Monthly; otherwise it falls through to
                     // the size skip.
                     if (record.DataType == 3 && record.Indentifier == 1) //Type of Monthly Reccur dayOfMonth / Third Satur day etc
                     {
@@ -49,9 +47,9 @@ namespace OLKFileReader
                         // Only 2 and 3 set a sub-type. Any other value leaves RecSubType as it
                         // was.
                         if (temValue == 2)
-                            f_oMonthly.RecSubType = RecSubType.DayOfMonth;
+                            f_oMonthly.RecSubType = RecSubType.Monthly;
                         else if (temValue == 3)
-                            f_oMonthly.RecSubType = RecSubType.MonthNth;
+                            f_oMonthly.RecSubType = RecSubType.Yearly;
                     }
                     else if (record.DataType == 3 && record.Indentifier == 10) //No of weeks
                     {
@@ -110,7 +108,7 @@ namespace OLKFileReader
                         // Read only to step past this record. The value is not kept.
                         int StartTime = br.ReadInt32();
                     }
-                    else if (record.DataType == 3 && record.Indentifier == 8 && f_oMonthly.RecSubType == RecSubType.DayOfMonth)  // if order of Month Repeat : fifth day of month OR 23rd day of month
+                    else if (record.DataType == 3 && record.Indentifier == 8 && f_oMonthly.RecSubType == RecSubType.Monthly)  // if order of Month Repeat : fifth day of month OR 23rd day of month
                     {
                         int NumofDay = br.ReadInt32();
 
@@ -1264,8 +1262,8 @@ namespace OLKFileReader
         {
             try
             {
-                if (this.progressCallback != null)
-                    this.progressCallback(iPercentage);
+                if (this.eGetPercentage != null)
+                    this.eGetPercentage(iPercentage);
 
                 // The last percentage is stored even when no callback is registered.
                 m_PreviousPercent = iPercentage;

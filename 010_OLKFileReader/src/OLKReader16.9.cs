@@ -11,8 +11,6 @@ using TORTEZA.MailExaminerCommon;
 using TORTEZA.MessagingHelper;
 using TORTEZA.SysMessagingItems;
 using log4net;
-using FileType = TORTEZA.MailExaminerCommon.FileType;
-using MailPriority = TORTEZA.SysMessagingItems.MailPriority;
 using TORTEZA.SysReader2Helper;
  
 namespace OLKFileReader
@@ -22,7 +20,6 @@ namespace OLKFileReader
 
         #region Public Member Variables
 
-        public string m_strDestFolderPath { get; set; }
   #endregion
 
         #region Implementation Of Reader API
@@ -260,7 +257,7 @@ namespace OLKFileReader
                   // item, so ParentId links the mail to its folder.
                   newEmailID = new MailID(m_strReaderID, m_strMailBoxID, f_objEmailItem.ParentId, f_objEmailItem.ItemId);
                   sysEmail.m_objMailID = newEmailID;
-                  sysEmail.m_objIPMClassType= IPMClassType.MAIL;
+                  sysEmail.m_objIPMClassType= IPMClassType.Email;
                   //Map all info to mail item
                   SysMapEmailProperties(ref sysEmail, ref f_objEmailItem);
 
@@ -325,7 +322,7 @@ namespace OLKFileReader
               {
 
                   // The folder type is set to NOTES before the mail is handed on.
-                  sysEmail.m_objMail_ID.m_objFolderID.m_FolderType = FolderType.NOTES;
+                  sysEmail.m_objMailID.m_objFolderID.m_FolderType = FolderType.NOTES;
                   // A ParentId that is not in the folder table belongs to no known folder, so a
                   // recovered folder is made under the mailbox root.
                   if (m_objHshTable.ContainsKey(f_objEmailItem.ParentId))
@@ -375,19 +372,19 @@ namespace OLKFileReader
                       m_objOlkFolders[NewMailfolder.m_objFolderID.m_strFolderID] = NewMailfolder; // Added to Hash so that item count can be procesed
                       // The new folder is announced before the mail is raised, so listeners know
                       // the folder before they see its first mail.
-                      if (folderFoundHandler != null)
-                          folderFoundHandler(NewMailfolder);
+                      if (eGetFolder != null)
+                          eGetFolder(NewMailfolder);
                   }
 
-                  // The EML file is written before onMailFound, so m_strEMLFilePath is already set
+                  // The EML file is written before eGetMail is raised, so m_strEMLFilePath is already set
                   // when handlers run. If writing fails, the error is logged and the mail is still
                   // raised.
                   if (blIscreateEml)
                   {
                       createEml(sysEmail, p_msgCount);
                   }
-                  if (onMailFound != null)
-                      onMailFound(sysEmail);
+                  if (eGetMail != null)
+                      eGetMail(sysEmail);
                   f_blnReturn = true;
               }
               catch (Exception ex)

@@ -1,0 +1,8 @@
+namespace TORTEZA.MailExaminerCommon
+{
+    public enum ScanType
+    {
+        QUICK_SCAN,
+        ADVANCE_SCAN
+    }
+}

@@ -1,0 +1,6 @@
+using TORTEZA.SysMessagingItems;
+
+namespace TORTEZA.Reader.Reader2
+{
+    public delegate void NoteFound(NoteItem p_objNote);
+}

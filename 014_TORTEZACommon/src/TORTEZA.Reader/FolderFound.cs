@@ -1,0 +1,6 @@
+using TORTEZA.SysMessagingItems;
+
+namespace TORTEZA.Reader
+{
+    public delegate void FolderFound(Folder p_objFolder);
+}

@@ -1,0 +1,10 @@
+namespace TORTEZA.SysMessagingItems
+{
+    /// <summary>Importance of a mail or task.</summary>
+    public enum Importance
+    {
+        Low,
+        Normal,
+        High
+    }
+}

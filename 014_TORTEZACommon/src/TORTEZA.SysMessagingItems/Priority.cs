@@ -1,0 +1,10 @@
+namespace TORTEZA.SysMessagingItems
+{
+    /// <summary>Priority of a task.</summary>
+    public enum Priority
+    {
+        Low,
+        Normal,
+        High
+    }
+}

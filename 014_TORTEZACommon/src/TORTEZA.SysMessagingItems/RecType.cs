@@ -1,0 +1,11 @@
+namespace TORTEZA.SysMessagingItems
+{
+    /// <summary>How often a recurring appointment repeats.</summary>
+    public enum RecType
+    {
+        Daily,
+        Weekly,
+        Monthly,
+        Yearly
+    }
+}
