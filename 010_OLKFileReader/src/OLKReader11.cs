@@ -3,6 +3,7 @@ using TORTEZA.SysMessagingItems;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using TORTEZA.Reader;
@@ -217,6 +218,250 @@ namespace OLKFileReader
         }
         #endregion
         #endregion
+
+        #region ..Record ids..
+        // Each .olk14 record file holds records of a type byte, an id byte and a big-endian size
+        // (readOlk14File). Folder files (.olk14Folder), read by getColumnNameForFolder:
+        //   0x1F/0x01 FolderName    0x03/0x01 ParentId (0 or 4294967294 at the top)
+        //   0x20/0x00 FolderId      0x20/0x01 FolderType ("1" sent, "2" inbox, "4" deleted, "5" drafts)
+        // Message files (.olk14Message), read by getColumnNameForEmail; the ids follow the note,
+        // task and event files:
+        //   0x20/0x00 ItemId        0x03/0x01 ParentId      0x03/0x07 number n of x27_<n>.olk14MsgSource
+        //   0x1F/0x01 Subject       0x1F/0x02 Body          0x1F/0x03 ConversationTopic
+        //   0x1E/0x04 MessageId     0x1E/0x05 HeaderInfo    0x1E/0x06 CalAttachment (iCalendar text)
+        //   0x0D/0x01 From          0x0D/0x0B To            0x0D/0x0C CC
+        //   0x0D/0x0D Bcc           0x0D/0x0E SentOnBehalfOfEmailAddress (lists read by readEmbeededValue)
+        //   0x0D/0x21, 0x0D/0x05 attachment list (readAttachmentProperty)   0x0D/0x80 category ids
+        //   0x07/0x01 SentTime      0x07/0x02 ReceivedTime  0x07/0x80 LastModificationTime
+        //   0x07/0x0C FlagStartBy   0x07/0x05 FlagDueBy     0x07/0x09 ReminderTime    0x07/0x0B CompletedTime
+        //   0x0B/0x7D Unread        0x0B/0x09 ReminderSet (stored inverted: 0 means set)
+        //   0x02/0x81 Importance ("4" high, "2" low)
+        // Attachment records (getAttColumnName): 0x1F/0x01 file name, 0x03/0x07 number n of
+        // x26_<n>.olk14MsgAttach.
+        #endregion
+
+        /// <summary>
+        /// Names the mailbox after the scanned folder or file, keeps one mailbox id per reader, and
+        /// raises eGetMailbox. Folders and items carry this id and name.
+        /// </summary>
+        private void raiseMailboxFoundEvent()
+        {
+            try
+            {
+                m_strMailBoxName = m_StrFileName;
+                if (string.IsNullOrEmpty(m_strMailBoxID))
+                    m_strMailBoxID = Guid.NewGuid().ToString();
+                if (eGetMailbox != null)
+                    eGetMailbox(m_strMailBoxID, m_strMailBoxName);
+            }
+            catch (Exception e)
+            {
+                m_objLogger.Error(e.Message);
+                m_objLogger.Error(e.StackTrace.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Immediate subdirectories of a folder, by name; empty when the folder cannot be read.
+        /// </summary>
+        private DirectoryInfo[] getDirectoryInfo(string p_strPath)
+        {
+            try
+            {
+                return new DirectoryInfo(p_strPath).GetDirectories().OrderBy(d => d.Name, StringComparer.OrdinalIgnoreCase).ToArray();
+            }
+            catch (Exception e)
+            {
+                m_objLogger.Error(e.Message);
+                return new DirectoryInfo[0];
+            }
+        }
+
+        /// <summary>
+        /// Files of one folder matching the pattern, by name; empty when the folder cannot be read.
+        /// </summary>
+        private FileInfo[] getAllFiles(string p_strPath, string p_strPattern)
+        {
+            try
+            {
+                return new DirectoryInfo(p_strPath).GetFiles(p_strPattern).OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase).ToArray();
+            }
+            catch (Exception e)
+            {
+                m_objLogger.Error(e.Message);
+                return new FileInfo[0];
+            }
+        }
+
+        /// <summary>
+        /// Column of a folder record (ids above); empty for records that are skipped.
+        /// </summary>
+        private string getColumnNameForFolder(RecordInfo p_record)
+        {
+            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            {
+                case 0x1F01: return FolderProp.FolderName;
+                case 0x0301: return FolderProp.ParentId;
+                case 0x2000: return FolderProp.FolderId;
+                case 0x2001: return FolderProp.FolderType;
+                default: return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Column of a message record (ids above); empty for records that are skipped.
+        /// </summary>
+        private string getColumnNameForEmail(RecordInfo p_record)
+        {
+            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            {
+                case 0x2000: return EmailProp.ItemId;
+                case 0x0301: return EmailProp.ParentId;
+                case 0x0307: return EmailProp.MessageSourceFileName;
+                case 0x1F01: return EmailProp.Subject;
+                case 0x1F02: return EmailProp.Body;
+                case 0x1F03: return EmailProp.ConversationTopic;
+                case 0x1E04: return EmailProp.MessageId;
+                case 0x1E05: return EmailProp.HeaderInfo;
+                case 0x1E06: return EmailProp.CalAttachment;
+                case 0x0D01: return EmailProp.From;
+                case 0x0D0B: return EmailProp.To;
+                case 0x0D0C: return EmailProp.CC;
+                case 0x0D0D: return EmailProp.Bcc;
+                case 0x0D0E: return EmailProp.SentOnBehalfOfEmailAddress;
+                case 0x0D21:
+                case 0x0D05: return EmailProp.AttachmentName;
+                case 0x0D80: return EmailProp.Categories;
+                case 0x0701: return EmailProp.SentTime;
+                case 0x0702: return EmailProp.ReceivedTime;
+                case 0x0780: return EmailProp.LastModificationTime;
+                case 0x070C: return EmailProp.FlagStartBy;
+                case 0x0705: return EmailProp.FlagDueBy;
+                case 0x0709: return EmailProp.ReminderTime;
+                case 0x070B: return EmailProp.CompletedTime;
+                case 0x0B7D: return EmailProp.Unread;
+                case 0x0B09: return EmailProp.ReminderSet;
+                case 0x0281: return EmailProp.Importance;
+                default: return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Column of an attachment record (ids above); empty for records that are skipped.
+        /// </summary>
+        private string getAttColumnName(RecordInfo p_record)
+        {
+            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            {
+                case 0x1F01: return AttachmentProp.AttachmentName;
+                case 0x0307: return AttachmentProp.AttachmentSourceFileNo;
+                default: return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Swaps a big-endian value read by BinaryReader into host order.
+        /// </summary>
+        private ushort ReverseBytes(ushort p_value)
+        {
+            return (ushort)((p_value >> 8) | (p_value << 8));
+        }
+
+        private uint ReverseBytes(uint p_value)
+        {
+            return (p_value >> 24) | ((p_value >> 8) & 0xFF00) | ((p_value << 8) & 0xFF0000) | (p_value << 24);
+        }
+
+        private ulong ReverseBytes(ulong p_value)
+        {
+            return ((ulong)ReverseBytes((uint)p_value) << 32) | ReverseBytes((uint)(p_value >> 32));
+        }
+
+        /// <summary>
+        /// Reads a list of people (big-endian): a 4-byte count, a 2-byte size per entry, then the
+        /// entries; each is decoded by readSingleItem and followed by ";". For example
+        /// "Ann<ann@x.org>;Bob<bob@x.org>;".
+        /// </summary>
+        private void readEmbeededValue(byte[] bt, ref DataRow f_Row, string p_colName)
+        {
+            try
+            {
+                using (BinaryReader br = new BinaryReader(new MemoryStream(bt)))
+                {
+                    uint count = ReverseBytes(br.ReadUInt32());
+                    List<ushort> sizes = new List<ushort>();
+                    for (uint i = 0; i < count; i++)
+                        sizes.Add(ReverseBytes(br.ReadUInt16()));
+                    string strValues = string.Empty;
+                    foreach (ushort size in sizes)
+                        strValues += readSingleItem(br.ReadBytes(size)) + ";";
+                    f_Row[p_colName] = strValues;
+                }
+            }
+            catch (Exception e)
+            {
+                m_objLogger.Error(e.Message);
+                m_objLogger.Error(e.StackTrace.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Attendee lists of events have the layout of readEmbeededValue; the cell is written only
+        /// while empty.
+        /// </summary>
+        private void readEmbeededValueForEvent(byte[] bt, ref DataRow f_Row, string p_strColumnName)
+        {
+            if (string.IsNullOrEmpty(f_Row[p_strColumnName].ToString()))
+                readEmbeededValue(bt, ref f_Row, p_strColumnName);
+        }
+
+        /// <summary>
+        /// One entry of a people list: a 2-byte record count, 12 bytes, then records as in the item
+        /// files: 0x03/0x01 role (0 required, 1 optional, 2 resource), 0x1E/0x01 address,
+        /// 0x1F/0x01 name. Gives "[role ]name&lt;address&gt;", or the address alone without a name.
+        /// </summary>
+        private string readSingleItem(byte[] btItem)
+        {
+            string strRole = string.Empty, strAddress = string.Empty, strName = string.Empty;
+            try
+            {
+                using (BinaryReader br = new BinaryReader(new MemoryStream(btItem)))
+                {
+                    ushort count = ReverseBytes(br.ReadUInt16());
+                    br.BaseStream.Position += 12;
+                    List<RecordInfo> records = new List<RecordInfo>();
+                    for (int i = 0; i < count; i++)
+                    {
+                        RecordInfo rec = new RecordInfo();
+                        rec.DataType = br.ReadByte();
+                        rec.Indentifier = br.ReadByte();
+                        rec.Size = (int)ReverseBytes(br.ReadUInt32());
+                        br.BaseStream.Position += 2;
+                        records.Add(rec);
+                    }
+                    br.BaseStream.Position -= 2;
+                    foreach (RecordInfo rec in records)
+                    {
+                        byte[] value = br.ReadBytes(rec.Size);
+                        if (rec.DataType == 0x03 && rec.Indentifier == 0x01 && value.Length == 4)
+                        {
+                            uint role = ReverseBytes(BitConverter.ToUInt32(value, 0));
+                            strRole = role == 0 ? "required " : role == 1 ? "optional " : role == 2 ? "resource " : string.Empty;
+                        }
+                        else if (rec.DataType == 0x1E && rec.Indentifier == 0x01)
+                            strAddress = System.Text.Encoding.ASCII.GetString(value);
+                        else if (rec.DataType == 0x1F && rec.Indentifier == 0x01)
+                            strName = System.Text.Encoding.BigEndianUnicode.GetString(value);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                m_objLogger.Error(e.Message);
+                m_objLogger.Error(e.StackTrace.ToString());
+            }
+            return strRole + (string.IsNullOrEmpty(strName) ? strAddress : strName + "<" + strAddress + ">");
+        }
 
         /// <summary>
         /// Reads all category files found under the source path
