@@ -140,7 +140,8 @@ namespace WMPLib
                             // next add runs Init again.
                             if (count == 1)
                             {
-                                Marshal.ReleaseComObject(m_ConnectionPoint);
+                                if (Marshal.IsComObject(m_ConnectionPoint))
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
                                 m_ConnectionPoint = null;
                                 m_aEventSinkHelpers = null;
                             }
@@ -201,7 +202,8 @@ namespace WMPLib
                             m_ConnectionPoint.Unadvise(h.m_dwCookie);
                             if (count == 1)
                             {
-                                Marshal.ReleaseComObject(m_ConnectionPoint);
+                                if (Marshal.IsComObject(m_ConnectionPoint))
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
                                 m_ConnectionPoint = null;
                                 m_aEventSinkHelpers = null;
                             }
@@ -262,7 +264,8 @@ namespace WMPLib
                             m_ConnectionPoint.Unadvise(h.m_dwCookie);
                             if (count == 1)
                             {
-                                Marshal.ReleaseComObject(m_ConnectionPoint);
+                                if (Marshal.IsComObject(m_ConnectionPoint))
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
                                 m_ConnectionPoint = null;
                                 m_aEventSinkHelpers = null;
                             }
@@ -290,7 +293,9 @@ namespace WMPLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
-            Finalize();
+            typeof(IWMPCustomSliderCtrlEvents_EventProvider)
+                .GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(this, null);
             GC.SuppressFinalize(this);
         }
     }
