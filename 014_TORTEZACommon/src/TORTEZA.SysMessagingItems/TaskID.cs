@@ -6,12 +6,6 @@ namespace TORTEZA.SysMessagingItems
         public FolderID m_objFolderID;
         public string strTaskID;
 
-        public TaskID(string p_strReaderID, string p_strMailboxID, string p_strFolderID, string p_strItemID)
-        {
-            m_objFolderID = new FolderID(p_strReaderID, p_strMailboxID, p_strFolderID);
-            strTaskID = p_strItemID;
-        }
-
         public TaskID(string p_strReaderID, string p_strMailboxID, string p_strFolderID, string p_strItemID, FolderType p_objFolderType)
         {
             m_objFolderID = new FolderID(p_strReaderID, p_strMailboxID, p_strFolderID, p_objFolderType);
