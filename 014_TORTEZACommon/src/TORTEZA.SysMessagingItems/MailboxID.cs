@@ -3,6 +3,5 @@ namespace TORTEZA.SysMessagingItems
     /// <summary>Identifies a mailbox read by one reader.</summary>
     public class MailboxID
     {
-        public string m_strMailboxID;
     }
 }
