@@ -307,5 +307,216 @@ namespace OLKFileReader
         }
         #endregion
 
+        #region Record ids
+        // .olk15 record files (readOlk15File) are little-endian: descriptors [id][2 bytes][type]
+        // [Int32 size], then the values in the same order. Ids are given as type/id, in hex.
+        // The item and parent ids are the ones the note, task, contact and event files use.
+        // Folder files (.olk15Folder), read by getColumnNameForFolder:
+        //   03/00 FolderId         03/52 ParentId (-2 or -4 at the top)
+        //   03/01 FolderType (1 calendar, 2 mail, 4 journal, 5 contacts)   1F/01 FolderName
+        // Message files (.olk15Message), read by getColumnNameForEmail; texts, dates and flags
+        // follow the event file (1F/01 body, 1F/02 subject, 4D/01 sent, 4D/02 received,
+        // 0B/7D unread, 0B/09 reminder set, 0D/0B To), the follow-up dates follow the task file:
+        //   03/00 ItemId           03/52 ParentId          03/07 message source reference
+        //   1F/01 Body             1F/02 Subject           1F/03 ConversationTopic
+        //   1E/04 MessageId        1E/05 HeaderInfo        1E/06 CalAttachment (iCalendar text)
+        //   0D/01 From             0D/0B To                0D/0C CC
+        //   0D/0D Bcc              0D/0E SentOnBehalfOfEmailAddress (lists read by readEmbeededValue)
+        //   0D/21, 0D/05 attachment list (readAttachmentProperty)   0D/80 category ids
+        //   4D/01 SentTime         4D/02 ReceivedTime      4D/10 LastModificationTime
+        //   4D/09 FlagStartBy      4D/0B FlagDueBy         4D/0C ReminderTime    4D/0A CompletedTime
+        //   0B/7D Unread           0B/09 ReminderSet (both stored inverted: 0 means set)
+        //   02/81 Importance ("2" high, "4" low, as the task priority)
+        // Attachment entries (getAttColumnName): 1F/01 file name, 14/2C reference of the
+        // .olk15MsgAttachment file.
+        // People entries (readSingleItem): 1E/01 address, 1F/01 name.
+        #endregion
+
+        #region Helpers
+        /// <summary>
+        /// Names the mailbox after the scanned folder or file, keeps one mailbox id per reader and
+        /// raises eGetMailbox. Folders and items carry this id and name.
+        /// </summary>
+        private void raiseMailboxFoundEvent()
+        {
+            try
+            {
+                m_strMailBoxName = m_StrFileName;
+                if (string.IsNullOrEmpty(m_strMailBoxID))
+                    m_strMailBoxID = System.Guid.NewGuid().ToString();
+                if (eGetMailbox != null)
+                    eGetMailbox(m_strMailBoxID, m_strMailBoxName);
+            }
+            catch (Exception Ex)
+            {
+                m_objLogger.Error(Ex.Message);
+                m_objLogger.Error(Ex.StackTrace.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Subfolders of a folder, by name; empty when the folder cannot be read.
+        /// </summary>
+        private DirectoryInfo[] getDirectoryInfo(string p_strPath)
+        {
+            try
+            {
+                DirectoryInfo[] l_arrDirs = new DirectoryInfo(p_strPath).GetDirectories();
+                Array.Sort(l_arrDirs, (a, b) => string.Compare(a.Name, b.Name, StringComparison.OrdinalIgnoreCase));
+                return l_arrDirs;
+            }
+            catch (Exception Ex)
+            {
+                m_objLogger.Error(Ex.Message);
+                return new DirectoryInfo[0];
+            }
+        }
+
+        /// <summary>
+        /// Files of one folder that match the pattern, by name; empty when the folder cannot be
+        /// read.
+        /// </summary>
+        private FileInfo[] getAllFiles(string p_strPath, string p_strPattern)
+        {
+            try
+            {
+                FileInfo[] l_arrFiles = new DirectoryInfo(p_strPath).GetFiles(p_strPattern);
+                Array.Sort(l_arrFiles, (a, b) => string.Compare(a.Name, b.Name, StringComparison.OrdinalIgnoreCase));
+                return l_arrFiles;
+            }
+            catch (Exception Ex)
+            {
+                m_objLogger.Error(Ex.Message);
+                return new FileInfo[0];
+            }
+        }
+
+        /// <summary>
+        /// Column of a folder record (ids above); empty for values that are skipped.
+        /// </summary>
+        private string getColumnNameForFolder(RecordInfo p_record)
+        {
+            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            {
+                case 0x0300: return FolderProp.FolderId;
+                case 0x0352: return FolderProp.ParentId;
+                case 0x0301: return FolderProp.FolderType;
+                case 0x1F01: return FolderProp.FolderName;
+                default: return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Column of a message record (ids above); empty for values that are skipped.
+        /// </summary>
+        private string getColumnNameForEmail(RecordInfo p_record)
+        {
+            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            {
+                case 0x0300: return EmailProp.ItemId;
+                case 0x0352: return EmailProp.ParentId;
+                case 0x0307: return EmailProp.MessageSourceFileName;
+                case 0x1F01: return EmailProp.Body;
+                case 0x1F02: return EmailProp.Subject;
+                case 0x1F03: return EmailProp.ConversationTopic;
+                case 0x1E04: return EmailProp.MessageId;
+                case 0x1E05: return EmailProp.HeaderInfo;
+                case 0x1E06: return EmailProp.CalAttachment;
+                case 0x0D01: return EmailProp.From;
+                case 0x0D0B: return EmailProp.To;
+                case 0x0D0C: return EmailProp.CC;
+                case 0x0D0D: return EmailProp.Bcc;
+                case 0x0D0E: return EmailProp.SentOnBehalfOfEmailAddress;
+                case 0x0D21:
+                case 0x0D05: return EmailProp.AttachmentName;
+                case 0x0D80: return EmailProp.Categories;
+                case 0x4D01: return EmailProp.SentTime;
+                case 0x4D02: return EmailProp.ReceivedTime;
+                case 0x4D10: return EmailProp.LastModificationTime;
+                case 0x4D09: return EmailProp.FlagStartBy;
+                case 0x4D0B: return EmailProp.FlagDueBy;
+                case 0x4D0C: return EmailProp.ReminderTime;
+                case 0x4D0A: return EmailProp.CompletedTime;
+                case 0x0B7D: return EmailProp.Unread;
+                case 0x0B09: return EmailProp.ReminderSet;
+                case 0x0281: return EmailProp.Importance;
+                default: return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Column of a value inside one attachment entry (ids above); empty for values that are
+        /// skipped.
+        /// </summary>
+        private string getAttColumnName(RecordInfo p_record)
+        {
+            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            {
+                case 0x1F01: return AttachmentProp.AttachmentName;
+                case 0x142C: return AttachmentProp.AttachmentFileName;
+                default: return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// One entry of a people list, laid out as in readSingleItemForEvent: a 2-byte count, 10
+        /// skipped bytes, descriptors [id][2 bytes][type][Int32 size], then the values. Gives
+        /// "name&lt;address&gt;", or the address alone when there is no name.
+        /// </summary>
+        private string readSingleItem(byte[] p_btItem)
+        {
+            string l_strAddress = string.Empty;
+            string l_strName = string.Empty;
+            try
+            {
+                using (BinaryReader l_objBr = new BinaryReader(new MemoryStream(p_btItem)))
+                {
+                    ushort l_count = l_objBr.ReadUInt16();
+                    l_objBr.BaseStream.Position += 10;
+                    List<RecordInfo> l_lstRecords = new List<RecordInfo>();
+                    for (int i = 0; i < l_count; i++)
+                    {
+                        RecordInfo l_Record = new RecordInfo();
+                        l_Record.Indentifier = l_objBr.ReadByte();
+                        l_objBr.BaseStream.Position += 2;
+                        l_Record.DataType = l_objBr.ReadByte();
+                        l_Record.Size = l_objBr.ReadInt32();
+                        l_lstRecords.Add(l_Record);
+                    }
+                    foreach (RecordInfo l_Record in l_lstRecords)
+                    {
+                        byte[] l_btValue = l_objBr.ReadBytes(l_Record.Size);
+                        if (l_Record.DataType == 0x1E && l_Record.Indentifier == 1)
+                            l_strAddress = System.Text.Encoding.UTF8.GetString(l_btValue);
+                        else if (l_Record.DataType == 0x1F && l_Record.Indentifier == 1)
+                            l_strName = System.Text.Encoding.Unicode.GetString(l_btValue);
+                    }
+                }
+            }
+            catch (Exception Ex)
+            {
+                m_objLogger.Error(Ex.Message);
+                m_objLogger.Error(Ex.StackTrace.ToString());
+            }
+            return string.IsNullOrEmpty(l_strName) ? l_strAddress : l_strName + "<" + l_strAddress + ">";
+        }
+
+        /// <summary>
+        /// Swaps the byte order of a 2-byte value.
+        /// </summary>
+        private ushort ReverseBytes(ushort p_value)
+        {
+            return (ushort)((p_value >> 8) | (p_value << 8));
+        }
+
+        /// <summary>
+        /// Swaps the byte order of a 4-byte value, e.g. a big-endian id read by BinaryReader.
+        /// </summary>
+        private uint ReverseBytes(uint p_value)
+        {
+            return (p_value >> 24) | ((p_value >> 8) & 0xFF00) | ((p_value << 8) & 0xFF0000) | (p_value << 24);
+        }
+        #endregion
+
     }
 }
