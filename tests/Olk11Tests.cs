@@ -3,6 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using MimeKit;
+using OLKFileReader;
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader.Reader2;
+using TORTEZA.SysMessagingItems;
 using Xunit;
 
 namespace Tests
@@ -120,6 +125,155 @@ namespace Tests
                 R(0x02, 0x81, U16(2)), R(0x07, 5, Date(Start.Date)), R(0x07, 12, Date(Sent.Date)), R(0x0B, 8, new byte[] { 0 }),
                 R(0x07, 11, Date(Start)), R(0x0D, 0x80, U32(5)));
             return root;
+        }
+    }
+
+    /// <summary>OLKReader11 (issues 8 and 9), created through the factory as the host does.</summary>
+    public class Olk11Tests : IDisposable
+    {
+        const string Key = "<READER_ACCESS_KEY>";
+        readonly string m_strTemp = Path.Combine(Path.GetTempPath(), "olk11-" + Guid.NewGuid().ToString("N"));
+        readonly string m_strStore, m_strDest;
+
+        public Olk11Tests()
+        {
+            m_strStore = Olk14Store.Make(m_strTemp);
+            m_strDest = Directory.CreateDirectory(Path.Combine(m_strTemp, "out")).FullName;
+        }
+
+        public void Dispose() { Directory.Delete(m_strTemp, true); }
+
+        /// <summary>What one scan raised, in order.</summary>
+        class Run
+        {
+            public IReader2 Reader;
+            public bool Result;
+            public string MailboxID, MailboxName;
+            public List<object> Raised = new List<object>();
+            public List<short> Percents = new List<short>();
+            public IEnumerable<T> Of<T>() { return Raised.OfType<T>(); }
+        }
+
+        Run Scan(string src, ScanType type = ScanType.ADVANCE_SCAN, Mode mode = Mode.Normal, IReader2 reader = null)
+        {
+            Run run = new Run { Reader = reader ?? new OLKFileReaderFactory().CreateInstance(new CreateParam { m_strSourcePath = src, m_strDestinationPath = m_strDest }, Key) };
+            run.Reader.eGetMailbox += (id, name) => { run.MailboxID = id; run.MailboxName = name; };
+            run.Reader.eGetFolder += f => run.Raised.Add(f);
+            run.Reader.eGetMail += m => run.Raised.Add(m);
+            run.Reader.eventCalendarFound += e => run.Raised.Add(e);
+            run.Reader.eventContactFound += c => run.Raised.Add(c);
+            run.Reader.eventNoteFound += n => run.Raised.Add(n);
+            run.Reader.eventTaskFound += t => run.Raised.Add(t);
+            run.Reader.eGetPercentage += p => run.Percents.Add(p);
+            run.Result = run.Reader.Scan(new ScanParams { m_objScanType = type, m_objMode = mode });
+            return run;
+        }
+
+        static string Content(Attachment a) { return Encoding.UTF8.GetString(a.AsArray); }
+
+        [Theory]
+        [InlineData(ScanType.ADVANCE_SCAN)]
+        [InlineData(ScanType.QUICK_SCAN)]
+        public void ScanReportsMailboxFoldersAndMails(ScanType type)
+        {
+            Run run = Scan(m_strStore, type);
+            Assert.True(run.Result);
+            Assert.Equal("Max Identity", run.MailboxName);
+            Folder inbox = run.Of<Folder>().Single(f => f.m_strFolderName == "Inbox"), projects = run.Of<Folder>().Single(f => f.m_strFolderName == "Projects");
+            Assert.Equal(FolderType.InboxFolder, inbox.m_FolderType);
+            Assert.Equal(run.MailboxID, inbox.m_strParentFolderID);
+            Assert.Equal("10", projects.m_strParentFolderID);
+            Assert.Equal("Max Identity\\Inbox\\Projects\\", projects.m_folderPath);
+
+            Mail first = run.Of<Mail>().Single(m => m.m_objMailID.m_strMailID == "101");
+            Assert.Equal("11", first.m_objMailID.m_objFolderID.m_strFolderID);
+            Assert.Equal("Quarterly figures", first.Subject);
+            Assert.Equal("Ann Lee", first.SenderName);
+            Assert.Equal("ann@example.org", first.SenderEmailAddress);
+            Assert.Contains("bob@example.org", first.To);
+            Assert.Contains("cy@example.org", first.To);
+            Assert.Contains("dee@example.org", first.CC);
+            Assert.Equal(Olk14Store.Sent, first.SentOn);
+            Assert.Equal(Olk14Store.Sent.AddMinutes(5), first.ReceivedDateTime);
+            Assert.True(first.UnRead);
+            Assert.Equal("Work", first.Categories);
+            Assert.Equal("\\Max Identity\\Inbox\\Projects\\", first.FolderPath);
+            Assert.Equal(new[] { "notes.txt", "Invitation.ics" }, first.Attachments.Cast<Attachment>().Select(a => a.FileName));
+            Assert.Equal("first line", Content((Attachment)first.Attachments[0]));
+            Assert.Contains("Subject: Quarterly figures", File.ReadAllText(first.m_strEMLFilePath));
+
+            // The mail of unknown folder 99 comes after a new recovered folder.
+            Mail lost = run.Of<Mail>().Single(m => m.Subject == "Lost and found");
+            Folder recovered = (Folder)run.Raised[run.Raised.IndexOf(lost) - 1];
+            Assert.Equal("Recovered Folder(1)", recovered.m_strFolderName);
+            Assert.Equal("99", recovered.m_objFolderID.m_strFolderID);
+            Assert.Equal("99", lost.m_objMailID.m_objFolderID.m_strFolderID);
+            Assert.Equal("eve@example.org", lost.SenderEmailAddress);
+            Assert.Equal(100, run.Percents.Last());
+        }
+
+        [Fact]
+        public void SingleFileAndParentScansReadTheStoreFolders()
+        {
+            string file = Directory.GetFiles(m_strStore, "x0_101.olk14Message", SearchOption.AllDirectories)[0];
+            Run single = Scan(file);
+            Assert.True(single.Result);
+            Assert.Equal("x0_101.olk14Message", single.MailboxName);
+            Assert.Equal("Quarterly figures", single.Of<Mail>().Single().Subject);
+            Assert.DoesNotContain(single.Of<Folder>(), f => f.m_strFolderName.StartsWith("Recovered"));
+            Assert.EndsWith("\\Inbox\\Projects\\", single.Of<Mail>().Single().FolderPath);
+
+            OLKReader11 reader = (OLKReader11)new OLKFileReaderFactory().CreateInstance(new CreateParam { m_strSourcePath = file, m_strDestinationPath = m_strDest }, Key);
+            Run parent = new Run();
+            reader.eGetMail += m => parent.Raised.Add(m);
+            reader.eventTaskFound += t => parent.Raised.Add(t);
+            Assert.True(reader.AdvanceParentScan(new ScanParams()));
+            Assert.Equal(2, parent.Of<Mail>().Count());
+            Assert.Single(parent.Of<TaskItem>());
+        }
+
+        [Fact]
+        public void EmlModeWritesOneEmlPerMailThatMimeKitReads()
+        {
+            Run run = Scan(m_strStore, ScanType.ADVANCE_SCAN, Mode.GenerateEml);
+            Mail first = run.Of<Mail>().Single(m => m.Subject == "Quarterly figures");
+            Assert.Matches("^" + run.Reader.GetReaderGuid() + "_11_[01].eml$", Path.GetFileName(first.m_strEMLFilePath));
+            MimeMessage eml = MimeMessage.Load(first.m_strEMLFilePath);
+            Assert.Equal("Quarterly figures", eml.Subject);
+            Assert.Equal("ann@example.org", eml.From.Mailboxes.Single().Address);
+            Assert.Equal(new[] { "bob@example.org", "cy@example.org" }, eml.To.Mailboxes.Select(m => m.Address));
+            Assert.Contains("See attached.", eml.TextBody);
+            Assert.Equal(new[] { "notes.txt", "Invitation.ics" }, eml.Attachments.OfType<MimePart>().Select(a => a.FileName));
+            MimeMessage lost = MimeMessage.Load(run.Of<Mail>().Single(m => m.Subject == "Lost and found").m_strEMLFilePath);
+            Assert.Equal("Lost and found", lost.Subject);
+            Assert.Equal("eve@example.org", lost.From.Mailboxes.Single().Address);
+        }
+
+        [Fact]
+        public void RecordParserReadsEachTypeAndSurvivesBrokenFiles()
+        {
+            string dir = Path.Combine(m_strTemp, "broken");
+            // Every message type code, with a source number whose file is missing.
+            Olk14Store.Item(dir, "Messages", "x0_7.olk14Message", Olk14Store.R(0x20, 0, Olk14Store.U32(0x01020304)), Olk14Store.R(0x03, 1, Olk14Store.U32(4294967294)),
+                Olk14Store.R(0x1F, 1, Olk14Store.Text("Ünïcode")), Olk14Store.R(0x1E, 4, Olk14Store.Ascii("<id@example.org>")), Olk14Store.R(0x02, 0x81, Olk14Store.U16(2)),
+                Olk14Store.R(0x0B, 0x7D, new byte[] { 1 }), Olk14Store.R(0x0B, 9, new byte[] { 0 }), Olk14Store.R(0x07, 9, Olk14Store.Date(new DateTime(1904, 1, 2))),
+                Olk14Store.R(0x07, 5, Olk14Store.Date(new DateTime(2040, 2, 29, 23, 59, 59))), Olk14Store.R(0x03, 7, Olk14Store.U32(8)));
+            string good = Olk14Store.Item(dir, "Messages", "x0_8.olk14Message", Olk14Store.R(0x20, 0, Olk14Store.U32(8)), Olk14Store.R(0x03, 1, Olk14Store.U32(1)));
+            File.WriteAllBytes(good.Replace("x0_8", "x0_9"), File.ReadAllBytes(good).Take(30).ToArray());
+            Run run = Scan(dir);
+            Assert.True(run.Result);
+            Mail mail = run.Of<Mail>().Single(m => m.Subject != null);
+            Assert.Equal("16909060", mail.m_objMailID.m_strMailID);
+            Assert.Equal("4294967294", mail.m_objMailID.m_objFolderID.m_strFolderID);
+            Assert.Equal("Ünïcode", mail.Subject);
+            Assert.Equal("<id@example.org>", mail.InternetMessageID);
+            Assert.Equal(Importance.Low, mail.Importance);
+            Assert.False(mail.UnRead);
+            Assert.True(mail.ReminderSet);
+            Assert.Equal(new DateTime(1904, 1, 2), mail.ReminderTime);
+            Assert.Equal(new DateTime(2040, 2, 29, 23, 59, 59), mail.FlagDueBy);
+            Assert.Null(mail.m_strEMLFilePath);
+            Assert.Equal(2, run.Of<Mail>().Count());
         }
     }
 }

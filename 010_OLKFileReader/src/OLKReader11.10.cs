@@ -432,8 +432,7 @@ namespace OLKFileReader
         }
         /// <summary>
         /// Loads an EML with Chilkat and overwrites parts of the Mail with what it finds. Fields
-        /// whose EML count or value is empty keep their old values. The EML file is deleted after a
-        /// successful load.
+        /// whose EML count or value is empty keep their old values.
         /// </summary>
         private void ConvertEmlToMailObj(ref Mail p_emailItem, string f_strEmlPath)
         {
@@ -587,9 +586,6 @@ namespace OLKFileReader
                     //retrieving and filling header information of email.
                     if (!string.IsNullOrEmpty(oChilkatEML.Header))
                         p_emailItem.TransportMessageHeader = oChilkatEML.Header;
-
-                    if (File.Exists(f_strEmlPath))
-                        File.Delete(f_strEmlPath);
                 }
 
             }
@@ -644,10 +640,10 @@ namespace OLKFileReader
                     char[] chData = strFileName.ToCharArray();
                     strFileName = chData[0] + "" + chData[1] + "K";
                 }
-                // The path is cut one character before its first 'x' and then back to the last
-                // backslash. This yields the folder above the item's numbered folder.
-                string strArchiveFilePath = p_strOlkFilePath.Substring(0, p_strOlkFilePath.IndexOf("x") - 1);
-                strArchiveFilePath = strArchiveFilePath.Substring(0, strArchiveFilePath.LastIndexOf("\\"));
+                // The item's own folder is cut back to its parent. This yields the folder above
+                // the item's numbered folder.
+                string strArchiveFilePath = Path.GetDirectoryName(p_strOlkFilePath);
+                strArchiveFilePath = strArchiveFilePath.Substring(0, strArchiveFilePath.LastIndexOf(Path.DirectorySeparatorChar));
                 strArchiveFilePath = (strArchiveFilePath + "\\" + strFileName);
                 if (strArchiveFilePath.Contains("Events"))
                 {
@@ -697,14 +693,12 @@ namespace OLKFileReader
                     string fullFilePath = string.Empty;
                     foreach (var file in olkFiles)
                     {
-                        // In this branch the name is taken before the comparison. When no file
-                        // matches, the last file listed is returned.
-                        fullFilePath = file.Name;
                         string fileName = file.Name;
                         fileName = fileName.Substring(fileName.IndexOf('_') + 1, (fileName.IndexOf('.') - 4));
                         int attFileNo = int.Parse(fileName);
                         if (attFileNo == fileNo)
                         {
+                            fullFilePath = file.Name;
                             break;
                         }
                     }
@@ -758,8 +752,8 @@ namespace OLKFileReader
                     char[] chData = strFileName.ToCharArray();
                     strFileName = chData[0] + "" + chData[1] + "K";
                 }
-                string strArchiveFilePath = p_strOlkFilePath.Substring(0, p_strOlkFilePath.IndexOf("x") - 1);
-                strArchiveFilePath = strArchiveFilePath.Substring(0, strArchiveFilePath.LastIndexOf("\\"));
+                string strArchiveFilePath = Path.GetDirectoryName(p_strOlkFilePath);
+                strArchiveFilePath = strArchiveFilePath.Substring(0, strArchiveFilePath.LastIndexOf(Path.DirectorySeparatorChar));
                 strArchiveFilePath = (strArchiveFilePath + "\\" + strFileName);
                 // Every "Message" in the path is replaced, including the one inside "Messages",
                 // which becomes "Message Sources".

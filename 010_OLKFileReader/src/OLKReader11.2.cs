@@ -287,7 +287,9 @@ namespace OLKFileReader
                 raiseMailboxFoundEvent();                   
 
                 getDictAllOlkPaths();
-                if (!m_blStopScanning) readAllOlkFolders(AllOlk14Files);
+                // The folder files of the store the item sits in (<store>\Folders, five levels above the item's folder).
+                DirectoryInfo dirFolders = new DirectoryInfo(Path.Combine(Path.GetDirectoryName(fileFullName), "..", "..", "..", "..", "..", "Folders"));
+                if (!m_blStopScanning) readAllOlkFolders(dirFolders.Exists ? dirFolders.GetFiles("*.olk14Folder", SearchOption.AllDirectories) : new FileInfo[0]);
                 string fileExtension = Path.GetExtension(fileFullName);
 
                 // The extension checks are exact and case-sensitive. At most one of them can
@@ -363,6 +365,8 @@ namespace OLKFileReader
                 FileInfo[] AllOlk14Files = getAllOlkFiles(".olk14Folder");  
                 if (!m_blStopScanning) readAllOlkFolders(AllOlk14Files);
                 AllOlk14Files = null;
+                if (m_dicCategories.Count == 0)
+                    m_readAllCategories();
                 nPercentage = 10;
                 updateReaderPercent(nPercentage);
                 // Must be set before messages are read so that forensic mode applies to them. It

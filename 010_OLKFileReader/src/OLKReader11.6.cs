@@ -509,7 +509,7 @@ namespace OLKFileReader
                 // too, so the last catch is reached with the name still null.
                 p_strIanaTimeZone = p_strIanaTimeZone.Trim(' ');
                 string strWindowsTimeZone = TZConvert.IanaToWindows(p_strIanaTimeZone);
-                TimeZoneInfo targetZone = TimeZoneInfo.FindSystemTimeZoneById(strWindowsTimeZone);
+                TimeZoneInfo targetZone = TZConvert.GetTimeZoneInfo(strWindowsTimeZone);
                 dt_CalenderDateTime = TimeZoneInfo.ConvertTimeToUtc(f_CalenderDate, targetZone).ToLocalTime();
                 // The display name is wrapped in double quotes for use in a header.
                 p_str_TZdisplayName = "\"" + targetZone.DisplayName + "\"";
@@ -519,7 +519,7 @@ namespace OLKFileReader
             {
                 try
                 {
-                    TimeZoneInfo targetZone = TimeZoneInfo.FindSystemTimeZoneById(p_strIanaTimeZone);
+                    TimeZoneInfo targetZone = TZConvert.GetTimeZoneInfo(p_strIanaTimeZone);
                     dt_CalenderDateTime = TimeZoneInfo.ConvertTimeToUtc(f_CalenderDate, targetZone).ToLocalTime();
                     p_str_TZdisplayName = "\"" + targetZone.DisplayName + "\"";
                 }

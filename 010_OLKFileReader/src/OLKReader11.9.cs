@@ -500,7 +500,7 @@ namespace OLKFileReader
                 {
                     return l_strColName = AppointmentItemProp.Subject;
                 }
-                else if (p_record.DataType == 0x1E && p_record.Indentifier == 0x01)
+                else if (p_record.DataType == 0x0D && p_record.Indentifier == 0x01)
                 {
                     return l_strColName = AppointmentItemProp.From;
                 }
