@@ -13,7 +13,7 @@ namespace AxWMPLib
     /// </summary>
     public class AxWindowsMediaPlayer : Control
     {
-        private AxWindowsMediaPlayerEventMulticaster eventMulticaster;
+        private AxWindowsMediaPlayerEventMulticaster m_EventMulticaster;
         private IConnectionPoint m_ConnectionPoint;
         private int m_dwCookie;
 
@@ -25,8 +25,8 @@ namespace AxWMPLib
         {
             Guid riid = typeof(_WMPOCXEvents).GUID;
             ((IConnectionPointContainer)ocx).FindConnectionPoint(ref riid, out m_ConnectionPoint);
-            eventMulticaster = new AxWindowsMediaPlayerEventMulticaster(this);
-            m_ConnectionPoint.Advise(eventMulticaster, out m_dwCookie);
+            m_EventMulticaster = new AxWindowsMediaPlayerEventMulticaster(this);
+            m_ConnectionPoint.Advise(m_EventMulticaster, out m_dwCookie);
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace AxWMPLib
             {
                 m_ConnectionPoint.Unadvise(m_dwCookie);
                 m_ConnectionPoint = null;
-                eventMulticaster = null;
+                m_EventMulticaster = null;
             }
         }
 
