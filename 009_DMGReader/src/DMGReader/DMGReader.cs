@@ -242,7 +242,7 @@ namespace DMGReader
                         if (objFolder != null)
                         {
                             // It attaches parent folder name in the begining
-                            p_strName = objFolder.Name + Path.DirectorySeparatorChar + p_strName;
+                            p_strName = objFolder.Name + @"\" + p_strName;
                         }
 
                         //Raised folder's ParentFolderID will be for itself like for parent of 
@@ -524,53 +524,21 @@ namespace DMGReader
                         {
                             for (int i = 0; i < objFile.Offsets.Count; i++)
                             {
-                                // With several extents, the requested offset is checked against
-                                // each extent's size. The first extent that holds it starts the
-                                // read. Later extents continue into the buffer at intReadPos until
-                                // p_intSize bytes are filled.
-                                if (p_lngOffset < objFile.Sizes[i])
+                                // With several extents, lngTotalRead is the file offset where
+                                // extent i starts. The part of the request that lies in the
+                                // extent is read into the buffer at intReadPos, and later
+                                // extents continue until p_intSize bytes are filled. For
+                                // example, 4000 bytes at 6000 over two 8192-byte extents read
+                                // 2192 bytes from the first and 1808 from the second.
+                                if (p_lngOffset + intReadPos < lngTotalRead + objFile.Sizes[i])
                                 {
-                                    if (lngTotalRead == 0)
-                                        lngToRead = objFile.Offsets[i] + p_lngOffset;
-                                    else
-                                        lngToRead = objFile.Offsets[i] + (p_lngOffset - lngTotalRead);
-                                    if (p_intSize <= objFile.Sizes[i] && btTmpBuffer == null)
-                                    {
-                                        objFilestream.Seek(lngToRead, SeekOrigin.Begin);
-                                        intFlRdSz = objFilestream.Read(p_btBuffer, 0, p_intSize);
-                                    }
-                                    else
-                                    {
-                                        // When the rest of the request is at least a whole extent,
-                                        // the whole extent is copied. Otherwise only the remaining
-                                        // byte count is copied. For example, a 10000-byte request
-                                        // over a 4096-byte extent copies 4096 bytes, then 4096
-                                        // more, then 1808.
-                                        if (p_intSize - intReadPos >= objFile.Sizes[i])
-                                        {
-                                            btTmpBuffer = new byte[(int)objFile.Sizes[i]];
-                                            objFilestream.Seek(lngToRead, SeekOrigin.Begin);
-                                            intFlRdSz = objFilestream.Read(btTmpBuffer, 0, (int)objFile.Sizes[i]);
-                                        }
-                                        else
-                                        {
-                                            btTmpBuffer = new byte[p_intSize - intReadPos];
-                                            objFilestream.Seek(lngToRead, SeekOrigin.Begin);
-                                            intFlRdSz = objFilestream.Read(btTmpBuffer, 0, p_intSize - intReadPos);
-                                        }
-                                        Array.Copy(btTmpBuffer, 0, p_btBuffer, intReadPos, btTmpBuffer.Length);
-                                    }
+                                    lngToRead = Math.Min(p_intSize - intReadPos, lngTotalRead + objFile.Sizes[i] - (p_lngOffset + intReadPos));
+                                    objFilestream.Seek(objFile.Offsets[i] + (p_lngOffset + intReadPos - lngTotalRead), SeekOrigin.Begin);
+                                    intFlRdSz = objFilestream.Read(p_btBuffer, intReadPos, (int)lngToRead);
                                 }
                                 else
-                                {
-                                    if (p_lngOffset < (lngTotalRead + objFile.Sizes[i]))
-                                    {
-                                        objFilestream.Seek(objFile.Offsets[i] + (p_lngOffset - lngTotalRead), SeekOrigin.Begin);
-                                        intFlRdSz = objFilestream.Read(p_btBuffer, 0, p_intSize);
-                                    }
-                                    else
-                                        lngTotalRead += objFile.Sizes[i];
-                                }
+                                    intFlRdSz = 0;
+                                lngTotalRead += objFile.Sizes[i];
                                 intReadPos += intFlRdSz;
                                 intBytesRead = intReadPos;
                                 if (intReadPos == p_intSize)
@@ -1076,7 +1044,10 @@ namespace DMGReader
                                         lngToBeWritten = objFileToSave.m_objFile.ActualSize - lngTmpSavedBytes;
 
                                     intCount = Read(objFileToSave.m_objFile.FileID, out btBuffer, lngTmpSavedBytes, (int)lngToBeWritten);
-                                    objStrm.Write(btBuffer, 0, btBuffer.Length);
+                                    // Nothing read (the offset lies past the listed extents) ends the copy.
+                                    if (intCount <= 0)
+                                        break;
+                                    objStrm.Write(btBuffer, 0, intCount);
                                     lngTmpSavedBytes += intCount;
                                     btBuffer = null;
                                 }
@@ -1162,8 +1133,7 @@ namespace DMGReader
         private void ReadRWDmg(BinaryReader p_objReader)
         {
             int intCount = 0;
-            // This is the starting record block size. The backward search below adds 4096 for
-            // every empty block it passes.
+            // This is the record block size: one 4096-byte catalog node.
             int intNextRow = 4096;
 
             Int16 intNoOfpart = 0;
@@ -1218,10 +1188,6 @@ namespace DMGReader
                             p_objReader.BaseStream.Position -= 4;
                             p_objReader.BaseStream.Position = p_objReader.BaseStream.Position - 0x1000;
                             lngPosser = lngStrtPos = p_objReader.BaseStream.Position;
-                            // Each empty block passed grows the record block size handed to
-                            // ProcessBlks by 4096. After two zero reads the size is 4096 + 8192 =
-                            // 12288.
-                            intNextRow += 4096;
                         }
                     }
                     // This step backs over the value that was just read, so ProcessBlks starts at
@@ -1804,25 +1770,26 @@ namespace DMGReader
                 objFile.FileID = new FileID();
                 objFile.ParentFolderIDs = new List<FolderID>();
 
-                // The record layout is: parent ID, 3 skipped bytes, the UTF-16 name, 7 skipped
-                // bytes, then the node number and three timestamps. The offsets below depend on
-                // this order.
+                // The record layout is: parent ID, 2-byte name length, the big-endian UTF-16 name, 8
+                // skipped bytes, then the node number and four timestamps, of which the third is
+                // skipped. The offsets below depend on this order.
                 objPrntFldrID.FolderNodeNumber = ReadUInt32(p_objReader);
                 objPrntFldrID.PartitionID = LstPartitions[0].PartitionID;
-                p_objReader.BaseStream.Position += 3;
-                objFile.Name = Encoding.Unicode.GetString(p_objReader.ReadBytes(f_intNameLen)).Trim('\0');
+                p_objReader.BaseStream.Position += 2;
+                objFile.Name = Encoding.BigEndianUnicode.GetString(p_objReader.ReadBytes(f_intNameLen)).Trim('\0');
                 objFile.Name = RemoveInvalidCharsFromFileName(objFile.Name);
                 objFile.ShortName = objFile.Name;
-                p_objReader.BaseStream.Position += 7;
+                p_objReader.BaseStream.Position += 8;
                 objFile.FileID.FileNodeNumber = ReadUInt32(p_objReader);
                 objFile.FileID.ParentFolderID = objPrntFldrID;
                 objFile.Created = this.FromUnixTime(ReadUInt32(p_objReader));
                 objFile.Modified = this.FromUnixTime(ReadUInt32(p_objReader));
+                p_objReader.BaseStream.Position += 4;
                 objFile.LastAccess = this.FromUnixTime(ReadUInt32(p_objReader));
 
-                p_objReader.BaseStream.Position += 68;
+                p_objReader.BaseStream.Position += 60;
 
-                objFile.ActualSize = ReadUInt32(p_objReader);
+                objFile.ActualSize = (long)ReadUInt64(p_objReader);
 
                 p_objReader.BaseStream.Position += 5;
 
@@ -1917,6 +1884,8 @@ namespace DMGReader
                             strFullFilePath = strFullFilePath.TrimStart('\\');
 
                             objSelFile.FilePath[0] = strPath + strFullFilePath;
+                            // ReadFile parked the file in the ID map; ApplyFilter adds and reports it.
+                            IDToObjMap.Remove(intId);
                             ApplyFilter(objSelFile);
                         }
                     }
@@ -1959,6 +1928,8 @@ namespace DMGReader
                                 // the same ID is only logged.
                                 if (!IDToObjMap.ContainsKey(p_objFile.FileID.FileNodeNumber))
                                 {
+                                    // Read finds the file through the map while SaveFile copies it.
+                                    IDToObjMap.Add(p_objFile.FileID.FileNodeNumber, p_objFile);
 
                                     // In pre-sort scans a matching file is copied to temp storage
                                     // before it is reported. FolderPath is its path with the file
@@ -1976,16 +1947,10 @@ namespace DMGReader
                                         p_objFile.FolderPath = strReader;
                                         p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
                                     }
-                                    IDToObjMap.Add(p_objFile.FileID.FileNodeNumber, p_objFile);
-
                                     AddToCollection(p_objFile);
 
-                                    // Waiting files are left unreported here.
-                                    if (!m_lstWaitingIds.Contains((int)p_objFile.FileID.FileNodeNumber))
-                                    {
-                                        if (eFileFound != null)
-                                            eFileFound(p_objFile);
-                                    }
+                                    if (eFileFound != null)
+                                        eFileFound(p_objFile);
                                 }
                                 else
                                 {
@@ -2090,7 +2055,7 @@ namespace DMGReader
                                         objTmp.m_objDone.WaitOne();
                                         string strHeader = @"\" + Path.GetFileName(FilePath);
 
-                                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.Name;
+                                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                                         strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
 
                                         p_objFile.FolderPath = strReader;
@@ -2283,13 +2248,13 @@ namespace DMGReader
                 }
                 else
                     objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID; 
-                p_objReader.BaseStream.Position += 3;
+                p_objReader.BaseStream.Position += 2;
 
-                objFolder.Name = Encoding.Unicode.GetString(p_objReader.ReadBytes(f_intNameLen)).Trim('\0');
+                objFolder.Name = Encoding.BigEndianUnicode.GetString(p_objReader.ReadBytes(f_intNameLen)).Trim('\0');
                 objFolder.Name = RemoveInvalidCharsFromFileName(objFolder.Name);
                 strCurPath = objFolder.ShortName = objFolder.Name;
 
-                p_objReader.BaseStream.Position += 7;
+                p_objReader.BaseStream.Position += 8;
 
                 objFolder.FolderID.FolderNodeNumber = ReadUInt32(p_objReader);
                 // Node numbers are unique keys in IDToObjMap. A repeat folder record is logged and
@@ -2299,6 +2264,7 @@ namespace DMGReader
                     {
                         objFolder.Created = this.FromUnixTime(ReadUInt32(p_objReader));
                         objFolder.Modified = this.FromUnixTime(ReadUInt32(p_objReader));
+                        p_objReader.BaseStream.Position += 4;
                         objFolder.LastAccess = this.FromUnixTime(ReadUInt32(p_objReader));
 
                         GetParentName((int)objFolder.ParentFolderID, ref strCurPath);
@@ -2434,10 +2400,10 @@ namespace DMGReader
             hexNumber = hexNumber.Replace("x", string.Empty);
             long value = 0;
             Int64.TryParse(hexNumber, System.Globalization.NumberStyles.HexNumber, null, out value);
-            // The hex string is parsed straight back to the same value, which then has 2082801600
-            // taken off and is counted in seconds from 1970 UTC. For example, 2082801660 gives
+            // The hex string is parsed straight back to the same value, which then has 2082844800
+            // (1904 to 1970) taken off and is counted in seconds from 1970 UTC. For example, 2082844860 gives
             // 1970-01-01 00:01:00.
-            value = value - 2082801600;
+            value = value - 2082844800;
             return value; ;
         }
 
@@ -2604,7 +2570,8 @@ namespace DMGReader
                         }
                         lstFileToDelete.Add(path);
                         // Only the first file ending in "hfs" is used. It is recorded in
-                        // HFSFilePath so that ExtrctFrmArch opens the same file later.
+                        // HFSFilePath until the cleanup below deletes it; ExtrctFrmArch then
+                        // opens the image itself.
                         if (string.IsNullOrEmpty(HFSFilePath) && path.EndsWith("hfs",System.StringComparison.OrdinalIgnoreCase))
                         {
                             HFSFilePath = path;
@@ -2648,10 +2615,12 @@ namespace DMGReader
                     }
                     lstFileToDelete.Clear();
                     lstFileToDelete = null;
+                    HFSFilePath = null;
                 }
                 // In OLK mode the extracted files are kept in TmpStorage. Otherwise the
-                // OlKIdentity folder is emptied once extraction and saving are done.
-                if (!m_IsOLKFlag)
+                // OlKIdentity folder, if the image was opened and it was made, is emptied once
+                // extraction and saving are done.
+                if (!m_IsOLKFlag && Directory.Exists(strTmpPath))
                 {
                     string[] arrPath = Directory.GetDirectories(strTmpPath);
                     if (arrPath != null)
@@ -2871,7 +2840,7 @@ namespace DMGReader
                     RaiseFileFound(ref objFileInfo);
                 // Each entry is recorded under "Root-Folder<counter>\" plus its archive path, so
                 // children look up their parent's index by that key.
-                if (!PathToIndexMap.ContainsKey(objFileInfo.FileName))
+                if (!PathToIndexMap.ContainsKey("Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + objFileInfo.FileName))
                     PathToIndexMap.Add("Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + objFileInfo.FileName, objFileInfo.Index);
             }
             catch (Exception exp)
@@ -2910,16 +2879,17 @@ namespace DMGReader
                     objFile.Name = p_objFileInfo.FileName;
                 objFile.Name = RemoveInvalidCharsFromFileName(objFile.Name);
                 if (!string.IsNullOrEmpty(p_objFileInfo.FileName) && p_objFileInfo.FileName.Contains(@"\"))
-                    strPrntFld = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf(Path.DirectorySeparatorChar));
+                    strPrntFld = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf('\\'));
                 else
                     strPrntFld = p_objFileInfo.FileName;
-                // Without a matching parent entry, the file gets no ParentFolderIDs.
-                // AddToCollection then fails on it, and the catch logs the failure.
-                if (PathToIndexMap.ContainsKey("Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld))
+                // A top-level file hangs under the synthetic root folder. Without a matching parent
+                // entry, the file gets no ParentFolderIDs. AddToCollection then fails on it, and
+                // the catch logs the failure.
+                if (strPrntFld == p_objFileInfo.FileName || PathToIndexMap.ContainsKey("Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld))
                 {
                     objFile.ParentFolderIDs = new List<FolderID>();
                     FolderID objParntID = new FolderID();
-                    objParntID.FolderNodeNumber = PathToIndexMap["Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld];
+                    objParntID.FolderNodeNumber = strPrntFld == p_objFileInfo.FileName ? 123456789 : PathToIndexMap["Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld];
                     objParntID.PartitionID = LstPartitions[0].PartitionID;
                     objFile.ParentFolderIDs.Add(objParntID);
                     objFile.FileID.ParentFolderID = objParntID;
@@ -2964,7 +2934,7 @@ namespace DMGReader
                 objFolder.LastAccess = p_objFileInfo.LastAccessTime;
                 objFolder.Modified = p_objFileInfo.LastWriteTime;
                 if (p_objFileInfo.FileName.Contains(@"\"))
-                    strPrntFld = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf(Path.DirectorySeparatorChar));
+                    strPrntFld = p_objFileInfo.FileName.Substring(0, p_objFileInfo.FileName.LastIndexOf('\\'));
                 else
                     strPrntFld = p_objFileInfo.FileName;
                 if (p_objFileInfo.FileName.Contains(@"\"))

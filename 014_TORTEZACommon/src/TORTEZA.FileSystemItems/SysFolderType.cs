@@ -1,0 +1,8 @@
+namespace TORTEZA.FileSystemItems
+{
+    public enum SysFolderType
+    {
+        NONE,
+        ROOT_FOLDER
+    }
+}
