@@ -520,8 +520,8 @@ namespace OLKFileReader
         private void ConvertEmlToMsgObj(ref SysMessaging.Mail p_emailItem, string f_strEmlPath)
         {
             // Reads an .eml from disk with Chilkat and overwrites the attachment, recipient,
-            // sender, subject, size, body and header fields of the mail. After a successful load
-            // the .eml file is deleted.
+            // sender, subject, size, body and header fields of the mail. The .eml file stays, as
+            // the mail's m_strEMLFilePath names it.
             int m_intAttachIdentifier = 0;
             int Count = 0;
 
@@ -686,10 +686,6 @@ namespace OLKFileReader
                     //TransportMessageHeader
                     if (!string.IsNullOrEmpty(mailItem.Header))
                         p_emailItem.TransportMessageHeader = mailItem.Header;
-
-                    //Delete temp EML file
-                    if (File.Exists(f_strEmlPath))
-                        File.Delete(f_strEmlPath);
                 }
             }
             catch (System.Exception sysEx)

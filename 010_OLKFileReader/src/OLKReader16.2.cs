@@ -66,6 +66,8 @@ namespace OLKFileReader
                         case "Images":
                         case "Main":
                         case "Messages":
+                        case "Notes":
+                        case "Tasks":
                             strParentFolderName = strParentFolderPath;
                             break;
 
@@ -118,11 +120,14 @@ namespace OLKFileReader
                 // Raise ScanningstartedFunction to add root node
                 raiseMailboxFoundEvent();
 
-                //Extract all the file names and its path
+                //Extract all the file names, folders and categories of the store, <root>/<kind>/<n>/file
+                m_strSrcFilePath = new FileInfo(strPath).Directory.Parent.Parent.FullName;
                 getDictAllOlkPaths();
+                m_readAllCategories();
+                m_strSrcFilePath = strPath;
                 // Read and raise the all folders
                 if (!m_blStopScanning)
-                    readAllOlkFolders(f_AllOlk15Files);
+                    readAllOlkFolders(getAllOlkFiles(".olk15Folder"));
                 // The comparison is ordinal and case-sensitive, so an extension in different
                 // letter case matches no branch. The scan is still reported as successful.
                 String strExt = Path.GetExtension(strPath);
@@ -195,6 +200,8 @@ namespace OLKFileReader
 
                 //Extract all the file names and its path
                 getDictAllOlkPaths();
+                if (m_dicCategories.Count == 0)
+                    m_readAllCategories();
                 //Get all folder files with olk15Folder  pattern
                 FileInfo[] f_AllOlk15Files = getAllOlkFiles(".olk15Folder");
 

@@ -578,6 +578,15 @@ namespace OLKFileReader
                         case 15:
                             l_strColumnHashMapIndex = ContactsItemProp.Home2TelephoneNumber;
                             break;
+                        case 16:
+                            l_strColumnHashMapIndex = ContactsItemProp.HomeEmail;
+                            break;
+                        case 17:
+                            l_strColumnHashMapIndex = ContactsItemProp.WorkEmail;
+                            break;
+                        case 18:
+                            l_strColumnHashMapIndex = ContactsItemProp.OtherEmail;
+                            break;
                         //Business prop
                         case 20:
                             l_strColumnHashMapIndex = ContactsItemProp.CompanyName;

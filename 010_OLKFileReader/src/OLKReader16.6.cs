@@ -197,7 +197,7 @@ namespace OLKFileReader
                 // directly as a Windows id, and if that also fails the time is returned as given
                 // with the raw name as display.
                 string windowsTimeZoneString = TZConvert.IanaToWindows(p_strIanaTimeZone);
-                TimeZoneInfo l_objTimeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(windowsTimeZoneString);
+                TimeZoneInfo l_objTimeZoneInfo = TZConvert.GetTimeZoneInfo(windowsTimeZoneString);
                 // The event time is treated as wall time in its zone and shifted into the
                 // scanner's local zone, e.g. 09:00 in a UTC+1 zone becomes 10:00 on a UTC+2
                 // machine.
@@ -208,7 +208,7 @@ namespace OLKFileReader
             {
                 try
                 {
-                    TimeZoneInfo l_objTimeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(p_strIanaTimeZone);
+                    TimeZoneInfo l_objTimeZoneInfo = TZConvert.GetTimeZoneInfo(p_strIanaTimeZone);
                     l_dttmTimeZone = TimeZoneInfo.ConvertTimeToUtc(f_CalenderDate, l_objTimeZoneInfo).ToLocalTime();
                     p_str_TZdisplayName = "\"" + l_objTimeZoneInfo.DisplayName + "\"";
                 }

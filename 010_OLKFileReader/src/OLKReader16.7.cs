@@ -85,6 +85,7 @@ namespace OLKFileReader
                                 break;
                             case "Organizer":
                                 objEvent.Organizer = row[column.ColumnName].ToString();
+                                objEvent.From = objEvent.Organizer;
                                 break;
                             case "Subject":
                                 objEvent.Subject = row[column.ColumnName].ToString();

@@ -1100,8 +1100,8 @@ namespace OLKFileReader
             string sColumnName = string.Empty;
             try
             {
-                // The checks run in order and the first match wins. Adding a pair after an earlier
-                // check with the same pair has no effect.
+                // The checks run in order and the first match wins, so 30/1 is the Organizer column;
+                // readDataTableForEvent takes the sender (From) from it too.
                 if (p_record.DataType == 30 && p_record.Indentifier == 1)
                     return sColumnName = AppointmentItemProp.Organizer;
 

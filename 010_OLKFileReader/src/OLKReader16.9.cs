@@ -369,6 +369,7 @@ namespace OLKFileReader
                       // The path is wrapped as \Mailbox...\ in the same form that known folders
                       // use.
                       NewMailfolder.m_folderPath = @"\" + m_strMailBoxName + NewMailfolder.m_folderPath + "\\";
+                      sysEmail.FolderPath = NewMailfolder.m_folderPath;
                       m_objOlkFolders[NewMailfolder.m_objFolderID.m_strFolderID] = NewMailfolder; // Added to Hash so that item count can be procesed
                       // The new folder is announced before the mail is raised, so listeners know
                       // the folder before they see its first mail.
