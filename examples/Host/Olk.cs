@@ -42,15 +42,16 @@ namespace Host
             reader.eGetPercentage += p => Console.WriteLine("progress: " + p + "%");
             reader.eFolderItemsCompletion += f => Console.WriteLine("folder done: " + f.m_folderPath + " items=" + f.FolderItemCount);
             reader.eventCalendarFound += e => Console.WriteLine("event: subject=" + e.Subject + " start=" + e.Start + " end=" + e.End
-                + " timezone=" + (e.StartTimeZone ?? e.TimeZone) + " location=" + e.Location + " organizer=" + e.Organizer
+                + " timezone=" + (e.StartTimeZone ?? e.TimeZone) + " location=" + e.Location + " organizer=" + e.Organizer + " sender=" + e.SenderName
+                + " required=" + e.RequiredAttendees + " optional=" + e.OptionalAttendees + " busy=" + e.BusyStatus + " body=" + e.Body
                 + " recurrence=" + e.RecurrenceString + " categories=" + e.Categories + " attachments=[" + Names(e.Attachments) + "] folder=" + e.FolderPath);
             reader.eventContactFound += c => Console.WriteLine("contact: name=" + c.FullName + " e-mails=" + string.Join(";", new[] { c.Email1Address, c.Email2Address, c.Email3Address })
                 + " photo=" + PhotoSize(c.Attachments) + " bytes categories=" + c.Categories + " folder=" + c.FolderPath);
             reader.eventDistListFound += d => Console.WriteLine("distribution list: " + d);
             reader.eventJournalFound += j => Console.WriteLine("journal: " + j);
-            reader.eventNoteFound += n => Console.WriteLine("note: subject=" + n.Subject + " body=" + n.Body + " created=" + n.CreationTime
+            reader.eventNoteFound += n => Console.WriteLine("note: subject=" + n.Subject + " body=" + n.Body + n.HTMLBody + " created=" + n.CreationTime
                 + " modified=" + n.LastModificationTime + " categories=" + n.Categories + " folder=" + n.FolderPath);
-            reader.eventTaskFound += t => Console.WriteLine("task: subject=" + t.Subject + " start=" + t.StartDate + " due=" + t.DueDate
+            reader.eventTaskFound += t => Console.WriteLine("task: subject=" + t.Subject + " body=" + t.Body + t.HTMLBody + " done=" + t.Complete + " start=" + t.StartDate + " due=" + t.DueDate
                 + " status=" + t.Status + " complete=" + t.PercentComplete + "% priority=" + t.Priority + " categories=" + t.Categories + " folder=" + t.FolderPath);
 
             ScanParams scan = new ScanParams
