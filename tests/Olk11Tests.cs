@@ -6,8 +6,10 @@ using System.Text;
 using MimeKit;
 using OLKFileReader;
 using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.SysMessagingItems;
+using TimeZoneConverter;
 using Xunit;
 
 namespace Tests
@@ -79,7 +81,7 @@ namespace Tests
         /// <summary>
         /// Folders Inbox(10) > Projects(11), Calendar(20), Contacts(30), Notes(40), Tasks(50);
         /// category 5 "Work"; mail 101 in Projects with attachment x26_5 and source x27_7; mail 102
-        /// in unknown folder 99; a weekly event with time zone, attendees and attachment x29_9; a
+        /// in unknown folder 99 naming a missing attachment x26_6; a weekly event with time zone, attendees and attachment x29_9; a
         /// contact with photo x22_3; a note; a task. Returns the store folder.
         /// </summary>
         public static string Make(string parent)
@@ -100,7 +102,7 @@ namespace Tests
                 + "Cc: Dee <dee@example.org>\r\nSubject: Quarterly figures\r\nDate: Mon, 04 Mar 2024 09:30:00 +0000\r\nMessage-ID: <q1@example.org>\r\n\r\nSee attached.\r\n")));
             Item(root, "Messages", "x0_102.olk14Message", R(0x20, 0, U32(102)), R(0x03, 1, U32(99)), R(0x1F, 1, Text("Lost and found")),
                 R(0x1F, 2, Text("Where am I?")), R(0x0D, 1, People(("Eve", "eve@example.org", -1))), R(0x0D, 0x0B, People(("Bob", "bob@example.org", -1))),
-                R(0x07, 2, Date(Sent)));
+                R(0x07, 2, Date(Sent)), R(0x0D, 0x21, Attachments(("gone.txt", 6))));
 
             Item(root, "Events", "x0_301.olk14Event", R(0x20, 0, U32(301)), R(0x03, 1, U32(20)), R(0x1F, 2, Text("Team meeting")),
                 R(0x1F, 4, Text("Room 4")), R(0x1F, 1, Text("Weekly sync")), R(0x03, 0x17, Minutes(Start)), R(0x03, 0x18, Minutes(Start.AddHours(1))),
@@ -209,6 +211,7 @@ namespace Tests
             Assert.Equal("99", recovered.m_objFolderID.m_strFolderID);
             Assert.Equal("99", lost.m_objMailID.m_objFolderID.m_strFolderID);
             Assert.Equal("eve@example.org", lost.SenderEmailAddress);
+            Assert.Empty(lost.Attachments);
             Assert.Equal(100, run.Percents.Last());
         }
 
@@ -274,6 +277,115 @@ namespace Tests
             Assert.Equal(new DateTime(2040, 2, 29, 23, 59, 59), mail.FlagDueBy);
             Assert.Null(mail.m_strEMLFilePath);
             Assert.Equal(2, run.Of<Mail>().Count());
+        }
+        [Fact]
+        public void EventIsRaisedWithTimeZoneRecurrenceAttendeesAndAttachment()
+        {
+            AppointmentItem e = Scan(m_strStore, ScanType.QUICK_SCAN).Of<AppointmentItem>().Single();
+            Assert.Equal("301", e.Appointment_ID.strCalendarID);
+            Assert.Equal(new[] { "Team meeting", "Room 4", "Weekly sync", "Work", "\\Max Identity\\Calendar\\" }, new[] { e.Subject, e.Location, e.Body, e.Categories, e.FolderPath });
+            Assert.Equal(Olk14Store.Start, e.Start);
+            Assert.Equal(Olk14Store.Start.AddHours(1), e.End);
+            Assert.Equal("\"" + TZConvert.GetTimeZoneInfo("America/New_York").DisplayName + "\"", e.TimeZone);
+            Assert.Equal("ann@example.org", e.Organizer);
+            Assert.Equal("Ann Lee", e.SenderName);
+            Assert.Equal("ann@example.org", e.SenderEmailAddress);
+            Assert.Contains("Bob <bob@example.org>", e.RequiredAttendees);
+            Assert.Contains("Cy <cy@example.org>", e.OptionalAttendees);
+            Assert.Equal(BusyStatus.Busy, e.BusyStatus);
+            Assert.True(e.IsRecurring);
+            Assert.StartsWith("Every 1 week(s) on Tuesday", e.RecurrenceString);
+            Attachment agenda = e.Attachments.Cast<Attachment>().Single();
+            Assert.Equal("agenda.txt", agenda.FileName);
+            Assert.Equal("1. budget", Content(agenda));
+        }
+
+        [Theory]
+        [InlineData(0x200A, "America/New_York", "America/New_York", "Every 2 day(s), for 5 occurrence(s)", new long[] { 2, 2880, 3, 0x2022, 4, 5 })]
+        [InlineData(0x200B, "Eastern Standard Time", "America/New_York", "Every 1 week(s) on Monday, Wednesday", new long[] { 2, 1, 7, 0x0A })]
+        [InlineData(0x200C, "Europe/Berlin", "Europe/Berlin", "Day 15 of every 3 month(s)", new long[] { 1, 2, 2, 3, 8, 15 })]
+        [InlineData(0x200D, "W. Europe Standard Time", "Europe/Berlin", "Every year on July 4, effective 07/04/2024", new long[] { 1, 2, 2, 12, 8, 4, 15, 222742080 })]
+        public void RecurrenceKindsAndTimeZones(int pattern, string zone, string iana, string text, long[] idsAndValues)
+        {
+            var recs = new List<(int, int, byte[])> { Olk14Store.R(0x02, 0, Olk14Store.U16(pattern)) };
+            for (int i = 0; i < idsAndValues.Length; i += 2)
+                recs.Add(Olk14Store.R(0x03, (int)idsAndValues[i], Olk14Store.U32(idsAndValues[i + 1])));
+            string file = Olk14Store.Item(m_strTemp, "Events", "x0_1.olk14Event", Olk14Store.R(0x20, 0, Olk14Store.U32(1)), Olk14Store.R(0x03, 1, Olk14Store.U32(20)),
+                Olk14Store.R(0x03, 0x17, Olk14Store.Minutes(Olk14Store.Start)),
+                Olk14Store.R(0x0D, 9, Olk14Store.Blob(Olk14Store.R(0x74, 0x7A, Olk14Store.Ascii(zone)))), Olk14Store.R(0x0B, 3, new byte[] { 1 }), Olk14Store.R(0x0D, 2, Olk14Store.Blob(recs.ToArray())));
+            AppointmentItem e = Scan(file).Of<AppointmentItem>().Single();
+            Assert.Equal(text, e.RecurrenceString);
+            Assert.Equal("\"" + TZConvert.GetTimeZoneInfo(iana).DisplayName + "\"", e.TimeZone);
+        }
+
+        [Fact]
+        public void ContactIsRaisedWithPhoto()
+        {
+            ContactItem c = Scan(m_strStore, ScanType.QUICK_SCAN).Of<ContactItem>().Single();
+            Assert.Equal("401", c.Contact_ID.strContactID);
+            Assert.Equal("30", c.Contact_ID.m_objFolderID.m_strFolderID);
+            Assert.Equal(new[] { "Dana", "Ray", "Dana Ray", "Acme", "555-0100", "Work", "\\Max Identity\\Contacts\\" },
+                new[] { c.FirstName, c.LastName, c.FullName.Trim(), c.CompanyName, c.MobileTelephoneNumber, c.Categories, c.FolderPath });
+            Assert.Equal("dana@home.example", c.Email1Address);
+            Assert.Equal("dana@work.example", c.Email2Address);
+            Attachment photo = c.Attachments.Cast<Attachment>().Single();
+            Assert.True(photo.AttachmentContactPhoto);
+            Assert.Equal("JFIF..", Content(photo));
+        }
+
+        [Fact]
+        public void NoteIsRaised()
+        {
+            NoteItem n = Scan(m_strStore).Of<NoteItem>().Single();
+            Assert.Equal(new[] { "Shopping", "milk, eggs", "Work", "\\Max Identity\\Notes\\" }, new[] { n.Subject, n.Body, n.Categories, n.FolderPath });
+            Assert.Equal(Olk14Store.Sent, n.CreationTime);
+            Assert.Equal(Olk14Store.Sent.AddDays(1), n.LastModificationTime);
+        }
+
+        [Fact]
+        public void TaskIsRaisedWithStatusPriorityAndDates()
+        {
+            TaskItem t = Scan(m_strStore).Of<TaskItem>().Single();
+            Assert.Equal(new[] { "File report", "Work", "\\Max Identity\\Tasks\\" }, new[] { t.Subject, t.Categories, t.FolderPath });
+            Assert.Equal((int)Priority.High, t.Priority);
+            Assert.True(t.Complete);
+            Assert.Equal(Status.Completed, t.Status);
+            Assert.Equal(100, t.PercentComplete);
+            Assert.Equal(Olk14Store.Sent.Date, t.StartDate);
+            Assert.Equal(Olk14Store.Start.Date, t.DueDate);
+            Assert.Equal(Olk14Store.Start, t.DateCompleted);
+        }
+
+        [Fact]
+        public void GetContactNoteAndTaskReturnTheScannedItem()
+        {
+            Run run = Scan(m_strStore);
+            OLKReader11 reader = (OLKReader11)run.Reader;
+            ContactItem c = run.Of<ContactItem>().Single();
+            TaskItem t = run.Of<TaskItem>().Single();
+            Assert.Equal("Dana", reader.GetContact(null, c.Contact_ID).FirstName);
+            Assert.Equal("Shopping", reader.GetNote(null, run.Of<NoteItem>().Single().Note_ID).Subject);
+            Assert.Equal("File report", reader.GetTask(new GetParams { ObjectFilter = new ObjectFilter { bIsTaskFilter = true } }, t.Task_ID).Subject);
+            Assert.Null(reader.GetTask(new GetParams { ObjectFilter = new ObjectFilter { bIsTaskFilter = true, dtFromDate = new DateTime(2100, 1, 1) } }, t.Task_ID));
+            Assert.Null(reader.GetContact(null, new ContactID(run.Reader.GetReaderGuid().ToString(), run.MailboxID, "30", "999", FolderType.Contact)));
+            Assert.Null(reader.GetNote(null, new NoteID(run.Reader.GetReaderGuid().ToString(), run.MailboxID, "77", "501", FolderType.NOTES)));
+        }
+
+        [Fact]
+        public void StopProcessEndsTheScanBetweenFilesAndResetAllowsANewOne()
+        {
+            IReader2 reader = new OLKFileReaderFactory().CreateInstance(new CreateParam { m_strSourcePath = m_strStore, m_strDestinationPath = m_strDest }, Key);
+            Assert.Equal("2011", reader.GetReaderSubType());
+            Assert.NotEqual(Guid.Empty, reader.GetReaderGuid());
+            MailFound stop = m => reader.StopProcess();
+            reader.eGetMail += stop;
+            Run stopped = Scan(null, reader: reader);
+            Assert.Single(stopped.Of<Mail>());
+            Assert.Empty(stopped.Of<AppointmentItem>());
+            Assert.Empty(stopped.Of<TaskItem>());
+            reader.eGetMail -= stop;
+            reader.Reset();
+            Assert.Equal(2, Scan(null, reader: reader).Of<Mail>().Count());
         }
     }
 }
