@@ -11,6 +11,7 @@ using TORTEZA.Reader.Reader2;
 using TORTEZA.SysMessagingItems;
 using TimeZoneConverter;
 using Xunit;
+using static Tests.Olk14Store;
 
 namespace Tests
 {
@@ -81,8 +82,9 @@ namespace Tests
         /// <summary>
         /// Folders Inbox(10) > Projects(11), Calendar(20), Contacts(30), Notes(40), Tasks(50);
         /// category 5 "Work"; mail 101 in Projects with attachment x26_5 and source x27_7; mail 102
-        /// in unknown folder 99 naming a missing attachment x26_6; a weekly event with time zone, attendees and attachment x29_9; a
-        /// contact with photo x22_3; a note; a task. Returns the store folder.
+        /// in unknown folder 99 naming a missing attachment x26_6; a weekly event with time zone,
+        /// attendees and attachment x29_9; a contact with photo x22_3; a note; a task. Returns the
+        /// store folder.
         /// </summary>
         public static string Make(string parent)
         {
@@ -139,7 +141,7 @@ namespace Tests
 
         public Olk11Tests()
         {
-            m_strStore = Olk14Store.Make(m_strTemp);
+            m_strStore = Make(m_strTemp);
             m_strDest = Directory.CreateDirectory(Path.Combine(m_strTemp, "out")).FullName;
         }
 
@@ -195,8 +197,8 @@ namespace Tests
             Assert.Contains("bob@example.org", first.To);
             Assert.Contains("cy@example.org", first.To);
             Assert.Contains("dee@example.org", first.CC);
-            Assert.Equal(Olk14Store.Sent, first.SentOn);
-            Assert.Equal(Olk14Store.Sent.AddMinutes(5), first.ReceivedDateTime);
+            Assert.Equal(Sent, first.SentOn);
+            Assert.Equal(Sent.AddMinutes(5), first.ReceivedDateTime);
             Assert.True(first.UnRead);
             Assert.Equal("Work", first.Categories);
             Assert.Equal("\\Max Identity\\Inbox\\Projects\\", first.FolderPath);
@@ -257,11 +259,11 @@ namespace Tests
         {
             string dir = Path.Combine(m_strTemp, "broken");
             // Every message type code, with a source number whose file is missing.
-            Olk14Store.Item(dir, "Messages", "x0_7.olk14Message", Olk14Store.R(0x20, 0, Olk14Store.U32(0x01020304)), Olk14Store.R(0x03, 1, Olk14Store.U32(4294967294)),
-                Olk14Store.R(0x1F, 1, Olk14Store.Text("Ünïcode")), Olk14Store.R(0x1E, 4, Olk14Store.Ascii("<id@example.org>")), Olk14Store.R(0x02, 0x81, Olk14Store.U16(2)),
-                Olk14Store.R(0x0B, 0x7D, new byte[] { 1 }), Olk14Store.R(0x0B, 9, new byte[] { 0 }), Olk14Store.R(0x07, 9, Olk14Store.Date(new DateTime(1904, 1, 2))),
-                Olk14Store.R(0x07, 5, Olk14Store.Date(new DateTime(2040, 2, 29, 23, 59, 59))), Olk14Store.R(0x03, 7, Olk14Store.U32(8)));
-            string good = Olk14Store.Item(dir, "Messages", "x0_8.olk14Message", Olk14Store.R(0x20, 0, Olk14Store.U32(8)), Olk14Store.R(0x03, 1, Olk14Store.U32(1)));
+            Item(dir, "Messages", "x0_7.olk14Message", R(0x20, 0, U32(0x01020304)), R(0x03, 1, U32(4294967294)),
+                R(0x1F, 1, Text("Ünïcode")), R(0x1E, 4, Ascii("<id@example.org>")), R(0x02, 0x81, U16(2)),
+                R(0x0B, 0x7D, new byte[] { 1 }), R(0x0B, 9, new byte[] { 0 }), R(0x07, 9, Date(new DateTime(1904, 1, 2))),
+                R(0x07, 5, Date(new DateTime(2040, 2, 29, 23, 59, 59))), R(0x03, 7, U32(8)));
+            string good = Item(dir, "Messages", "x0_8.olk14Message", R(0x20, 0, U32(8)), R(0x03, 1, U32(1)));
             File.WriteAllBytes(good.Replace("x0_8", "x0_9"), File.ReadAllBytes(good).Take(30).ToArray());
             Run run = Scan(dir);
             Assert.True(run.Result);
@@ -284,8 +286,8 @@ namespace Tests
             AppointmentItem e = Scan(m_strStore, ScanType.QUICK_SCAN).Of<AppointmentItem>().Single();
             Assert.Equal("301", e.Appointment_ID.strCalendarID);
             Assert.Equal(new[] { "Team meeting", "Room 4", "Weekly sync", "Work", "\\Max Identity\\Calendar\\" }, new[] { e.Subject, e.Location, e.Body, e.Categories, e.FolderPath });
-            Assert.Equal(Olk14Store.Start, e.Start);
-            Assert.Equal(Olk14Store.Start.AddHours(1), e.End);
+            Assert.Equal(Start, e.Start);
+            Assert.Equal(Start.AddHours(1), e.End);
             Assert.Equal("\"" + TZConvert.GetTimeZoneInfo("America/New_York").DisplayName + "\"", e.TimeZone);
             Assert.Equal("ann@example.org", e.Organizer);
             Assert.Equal("Ann Lee", e.SenderName);
@@ -307,12 +309,12 @@ namespace Tests
         [InlineData(0x200D, "W. Europe Standard Time", "Europe/Berlin", "Every year on July 4, effective 07/04/2024", new long[] { 1, 2, 2, 12, 8, 4, 15, 222742080 })]
         public void RecurrenceKindsAndTimeZones(int pattern, string zone, string iana, string text, long[] idsAndValues)
         {
-            var recs = new List<(int, int, byte[])> { Olk14Store.R(0x02, 0, Olk14Store.U16(pattern)) };
+            var recs = new List<(int, int, byte[])> { R(0x02, 0, U16(pattern)) };
             for (int i = 0; i < idsAndValues.Length; i += 2)
-                recs.Add(Olk14Store.R(0x03, (int)idsAndValues[i], Olk14Store.U32(idsAndValues[i + 1])));
-            string file = Olk14Store.Item(m_strTemp, "Events", "x0_1.olk14Event", Olk14Store.R(0x20, 0, Olk14Store.U32(1)), Olk14Store.R(0x03, 1, Olk14Store.U32(20)),
-                Olk14Store.R(0x03, 0x17, Olk14Store.Minutes(Olk14Store.Start)),
-                Olk14Store.R(0x0D, 9, Olk14Store.Blob(Olk14Store.R(0x74, 0x7A, Olk14Store.Ascii(zone)))), Olk14Store.R(0x0B, 3, new byte[] { 1 }), Olk14Store.R(0x0D, 2, Olk14Store.Blob(recs.ToArray())));
+                recs.Add(R(0x03, (int)idsAndValues[i], U32(idsAndValues[i + 1])));
+            string file = Item(m_strTemp, "Events", "x0_1.olk14Event", R(0x20, 0, U32(1)), R(0x03, 1, U32(20)),
+                R(0x03, 0x17, Minutes(Start)),
+                R(0x0D, 9, Blob(R(0x74, 0x7A, Ascii(zone)))), R(0x0B, 3, new byte[] { 1 }), R(0x0D, 2, Blob(recs.ToArray())));
             AppointmentItem e = Scan(file).Of<AppointmentItem>().Single();
             Assert.Equal(text, e.RecurrenceString);
             Assert.Equal("\"" + TZConvert.GetTimeZoneInfo(iana).DisplayName + "\"", e.TimeZone);
@@ -338,8 +340,8 @@ namespace Tests
         {
             NoteItem n = Scan(m_strStore).Of<NoteItem>().Single();
             Assert.Equal(new[] { "Shopping", "milk, eggs", "Work", "\\Max Identity\\Notes\\" }, new[] { n.Subject, n.Body, n.Categories, n.FolderPath });
-            Assert.Equal(Olk14Store.Sent, n.CreationTime);
-            Assert.Equal(Olk14Store.Sent.AddDays(1), n.LastModificationTime);
+            Assert.Equal(Sent, n.CreationTime);
+            Assert.Equal(Sent.AddDays(1), n.LastModificationTime);
         }
 
         [Fact]
@@ -351,9 +353,9 @@ namespace Tests
             Assert.True(t.Complete);
             Assert.Equal(Status.Completed, t.Status);
             Assert.Equal(100, t.PercentComplete);
-            Assert.Equal(Olk14Store.Sent.Date, t.StartDate);
-            Assert.Equal(Olk14Store.Start.Date, t.DueDate);
-            Assert.Equal(Olk14Store.Start, t.DateCompleted);
+            Assert.Equal(Sent.Date, t.StartDate);
+            Assert.Equal(Start.Date, t.DueDate);
+            Assert.Equal(Start, t.DateCompleted);
         }
 
         [Fact]
