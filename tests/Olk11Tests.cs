@@ -212,6 +212,7 @@ namespace Tests
             Assert.Equal("Recovered Folder(1)", recovered.m_strFolderName);
             Assert.Equal("99", recovered.m_objFolderID.m_strFolderID);
             Assert.Equal("99", lost.m_objMailID.m_objFolderID.m_strFolderID);
+            Assert.Equal("\\Max Identity\\Recovered Folder(1)\\", lost.FolderPath);
             Assert.Equal("eve@example.org", lost.SenderEmailAddress);
             Assert.Empty(lost.Attachments);
             Assert.Equal(100, run.Percents.Last());

@@ -976,6 +976,7 @@ namespace OLKFileReader
                     Folder newFolder = new Folder(newFID, m_strMailBoxName, m_strMailBoxID, objSubFolder.strFolderName);
                     newFolder.m_folderPath = getFolderPath(ref m_objHshTable, objSubFolder.FolderId);
                     newFolder.m_folderPath = "\\" + m_strMailBoxName + newFolder.m_folderPath + "\\";
+                    sysEmail.FolderPath = newFolder.m_folderPath;
                     newFolder.m_FolderType = FolderType.MAILFOLDER;
                     // The count starts at 1 because the mail that caused this folder to be created
                     // belongs to it.
