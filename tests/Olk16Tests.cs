@@ -147,6 +147,8 @@ namespace Tests
             new Olk15Record().Int(0, 101).Int(0x52, 100).Int(1, 2).Text(1, "Work").Save(at("Folders/1/101.olk15Folder"));
             new Olk15Record().Int(0, 102).Int(0x52, -2).Int(1, 1).Text(1, "Calendar").Save(at("Folders/1/102.olk15Folder"));
             new Olk15Record().Int(0, 103).Int(0x52, -2).Int(1, 5).Text(1, "Contacts").Save(at("Folders/1/103.olk15Folder"));
+            new Olk15Record().Int(0, 104).Int(0x52, -2).Int(1, 6).Text(1, "Notes").Save(at("Folders/1/104.olk15Folder"));
+            new Olk15Record().Int(0, 105).Int(0x52, -2).Int(1, 7).Text(1, "Tasks").Save(at("Folders/1/105.olk15Folder"));
             new Olk15Record().Int(0, 7).Text(0x35, "Red").Save(at("Categories/1/7.olk15Category"));
 
             byte[] source = Guid(1), attachment = Guid(2), calAttachment = Guid(3), image = Guid(4);
@@ -181,9 +183,9 @@ namespace Tests
                 .Add(0x03, 232, Reference(image)).Save(at("Contacts/1/21.olk15Contact"));
             Write(at("Images/1/" + FileName(image, ".olk15Image")), Olk15Record.Join(new byte[40], Photo));
 
-            new Olk15Record().Int(0, 31).Int(0x52, 100).Text(0x37, "Shopping").Text(0x38, "<p>milk</p>")
+            new Olk15Record().Int(0, 31).Int(0x52, 104).Text(0x37, "Shopping").Text(0x38, "<div>milk</div>")
                 .Blob(0x80, BitConverter.GetBytes(7)).Date(0x31, Sent).Date(4, Sent.AddDays(1)).Save(at("Notes/1/31.olk15Note"));
-            new Olk15Record().Int(0, 41).Int(82, 100).Text(1, "File taxes").Text(11, "<p>before April</p>")
+            new Olk15Record().Int(0, 41).Int(82, 105).Text(1, "File taxes").Text(11, "<div>before April</div>")
                 .Blob(128, BitConverter.GetBytes(7)).Date(9, Sent).Date(11, Sent.AddDays(30)).Short(0x81, 2)
                 .Bool(8, 1).Save(at("Tasks/1/41.olk15Task"));
             return root;
@@ -229,6 +231,253 @@ namespace Tests
         Olk16Scan Scan(ScanType p_objType, Mode p_objMode = Mode.Normal)
         {
             return new Olk16Scan(Olk16Store.Create(m_strTemp), Path.Combine(m_strTemp, "out"), p_objType, p_objMode);
+        }
+        static DateTime Local(DateTime p_dtUtc) { return DateTime.SpecifyKind(p_dtUtc, DateTimeKind.Utc).ToLocalTime(); }
+        static string Text(Attachment p_objAttachment) { return Encoding.UTF8.GetString(p_objAttachment.AsArray); }
+
+        [Theory]
+        [InlineData(ScanType.ADVANCE_SCAN)]
+        [InlineData(ScanType.QUICK_SCAN)]
+        public void ScanRaisesMailboxFoldersAndMails(ScanType p_objType)
+        {
+            Olk16Scan scan = Scan(p_objType);
+            Assert.True(scan.Result);
+            Assert.Equal(new[] { "Main Profile" }, scan.Mailboxes);
+            Assert.Equal(new[] { @"\Main Profile\Calendar\", @"\Main Profile\Contacts\", @"\Main Profile\Inbox\", @"\Main Profile\Inbox\Work\",
+                @"\Main Profile\Notes\", @"\Main Profile\Recovered Folder(1)\", @"\Main Profile\Tasks\" }, scan.Folders.Select(f => f.m_folderPath).OrderBy(f => f));
+            Folder work = scan.Folders.Single(f => f.m_strFolderName == "Work");
+            Assert.Equal(FolderType.Mail, work.m_FolderType);
+            Assert.Equal("101", work.m_objFolderID.m_strFolderID);
+            Assert.Equal(FolderType.Calendar, scan.Folders.Single(f => f.m_strFolderName == "Calendar").m_FolderType);
+
+            Mail report = scan.Mails.Single(m => m.Subject == "Quarterly report");
+            Assert.Equal("Ann Smith", report.SenderName);
+            Assert.Equal("ann@example.org", report.SenderEmailAddress);
+            Assert.Contains("bob@example.org", report.To);
+            Assert.Contains("carl@example.org", report.CC);
+            Assert.Equal("See attached.", report.Body.Trim());
+            Assert.Equal("<q1@example.org>", report.InternetMessageID);
+            Assert.Equal(Local(Olk16Store.Sent), report.SentOn);
+            Assert.Equal(Local(Olk16Store.Sent.AddMinutes(5)), report.ReceivedDateTime);
+            Assert.Equal("Red", report.Categories);
+            Assert.Equal(Importance.High, report.Importance);
+            Assert.False(report.UnRead);
+            Assert.Equal(@"\Main Profile\Inbox\Work\", report.FolderPath);
+            Assert.Equal("101", report.m_objMailID.m_objFolderID.m_strFolderID);
+            Attachment attachment = (Attachment)Assert.Single(report.Attachments);
+            Assert.Equal("report.txt", attachment.FileName);
+            Assert.Equal("numbers for Q1", Text(attachment));
+            Assert.True(File.Exists(report.m_strEMLFilePath));
+
+            // the mail of an unknown folder comes after its recovered folder
+            Mail lost = scan.Mails.Single(m => m.Subject == "Lost mail");
+            Assert.Equal(@"\Main Profile\Recovered Folder(1)\", lost.FolderPath);
+            Assert.Equal("999", lost.m_objMailID.m_objFolderID.m_strFolderID);
+            Assert.Equal("Dora", lost.SenderName);
+            Assert.True(lost.UnRead);
+            Assert.Null(lost.m_strEMLFilePath);
+            Assert.Equal(100, scan.Progress.Last());
+            Assert.Equal(scan.Progress.OrderBy(p => p), scan.Progress);
+        }
+
+        [Fact]
+        public void EmlModeWritesMailsMimeKitReadsBack()
+        {
+            Olk16Scan scan = Scan(ScanType.ADVANCE_SCAN, Mode.GenerateEml);
+            Assert.Equal(2, scan.Mails.Count);
+            foreach (Mail mail in scan.Mails)
+            {
+                string reader = scan.Reader.GetReaderGuid().ToString();
+                Assert.Matches("^" + reader + "_" + mail.m_objMailID.m_objFolderID.m_strFolderID + @"_\d+\.eml$", Path.GetFileName(mail.m_strEMLFilePath));
+                MimeKit.MimeMessage eml = MimeKit.MimeMessage.Load(mail.m_strEMLFilePath);
+                Assert.Equal(mail.Subject, eml.Subject);
+                Assert.Equal(mail.SenderEmailAddress, eml.From.Mailboxes.Single().Address);
+                Assert.Equal((mail.Body ?? "").Trim(), eml.TextBody.Trim());
+                Assert.Equal(mail.To.Contains("bob@") ? "bob@example.org" : "ann@example.org", eml.To.Mailboxes.Single().Address);
+                Assert.Equal((mail.Attachments ?? new System.Collections.ArrayList()).Cast<Attachment>().Select(a => a.FileName), eml.Attachments.Select(a => ((MimeKit.MimePart)a).FileName));
+            }
+            MimeKit.MimePart part = (MimeKit.MimePart)MimeKit.MimeMessage.Load(scan.Mails.Single(m => m.Subject == "Quarterly report").m_strEMLFilePath).Attachments.Single();
+            using (MemoryStream content = new MemoryStream())
+            {
+                part.Content.DecodeTo(content);
+                Assert.Equal("numbers for Q1", Encoding.UTF8.GetString(content.ToArray()));
+            }
+        }
+
+        [Fact]
+        public void SingleFileAndParentScansFindTheStore()
+        {
+            string root = Olk16Store.Create(m_strTemp);
+            Olk16Scan single = new Olk16Scan(Path.Combine(root, "Messages", "1", "1.olk15Message"), Path.Combine(m_strTemp, "out"), ScanType.QUICK_SCAN, Mode.Normal);
+            Assert.True(single.Result);
+            Mail mail = Assert.Single(single.Mails);
+            Assert.Equal(@"\1.olk15Message\Inbox\Work\", mail.FolderPath);
+            Assert.Equal("Red", mail.Categories);
+            Assert.Equal("report.txt", ((Attachment)Assert.Single(mail.Attachments)).FileName);
+            Assert.Empty(single.Notes);
+
+            Olk16Scan parent = new Olk16Scan(Path.Combine(root, "Tasks", "1", "41.olk15Task"), Path.Combine(m_strTemp, "out"), ScanType.QUICK_SCAN, Mode.Normal);
+            parent.Mails.Clear();
+            Assert.True(((OLKReader16)parent.Reader).AdvanceParentScan(new ScanParams()));
+            Assert.Equal("Main Profile", parent.Mailboxes.Last());
+            Assert.Equal(2, parent.Mails.Count);
+            Assert.Single(parent.Notes);
+            Assert.Equal(2, parent.Tasks.Count);
+        }
+
+        [Fact]
+        public void RecordParserBranchesAndErrorPaths()
+        {
+            string root = Olk16Store.Create(m_strTemp);
+            string file = Path.Combine(root, "Messages", "3", "3.olk15Message");
+            // unknown ids and types are skipped by size; booleans other than id 8 are stored inverted
+            new Olk15Record().Int(0, 3).Add(0x48, 0x99, new byte[7]).Int(0x52, 100).Text(2, "Parsed").Add(0x1F, 0x77, new byte[5])
+                .Blob(0x0B, Olk16Store.People("Eve", "eve@example.org", "", "frank@example.org")).Bool(9, 0).Date(0x0C, Olk16Store.Sent)
+                .Date(0x10, Olk16Store.Sent.AddDays(2)).Short(0x81, 4).Add(0x03, 7, new byte[20]).Save(file);
+            // a record cut short keeps what comes before the cut
+            new Olk15Record().Int(0, 4).Int(0x52, 100).Text(2, "Truncated subject").Save(file.Replace("3.olk15Message", "4.olk15Message"));
+            byte[] whole = File.ReadAllBytes(file.Replace("3.olk15Message", "4.olk15Message"));
+            File.WriteAllBytes(file.Replace("3.olk15Message", "4.olk15Message"), whole.Take(whole.Length - 10).ToArray());
+
+            Olk16Scan scan = new Olk16Scan(root, Path.Combine(m_strTemp, "out"), ScanType.ADVANCE_SCAN, Mode.Normal);
+            Mail parsed = scan.Mails.Single(m => m.Subject == "Parsed");
+            Assert.Equal("Eve <eve@example.org>;frank@example.org", parsed.To);
+            Assert.True(parsed.ReminderSet);
+            Assert.Equal(Local(Olk16Store.Sent), parsed.ReminderTime);
+            Assert.Equal(Local(Olk16Store.Sent.AddDays(2)), parsed.LastModificationTime);
+            Assert.Equal(Importance.Low, parsed.Importance);
+            Assert.Equal(OlFlagStatus.olFlagMarked, parsed.FlagStatus);
+            Assert.Null(parsed.m_strEMLFilePath);   // its message source file is missing
+            Assert.Equal(@"\Main Profile\Inbox\", parsed.FolderPath);
+            Assert.Equal("Truncated su", scan.Mails.Single(m => m.m_objMailID.m_strMailID == "4").Subject);
+        }
+
+        [Fact]
+        public void StopProcessEndsTheScanAndResetAllowsTheNext()
+        {
+            Olk16Scan scan = Scan(ScanType.ADVANCE_SCAN);
+            scan.Mails.Clear();
+            Assert.True(scan.Reader.StopProcess());
+            scan.Reader.Scan(new ScanParams { m_objScanType = ScanType.ADVANCE_SCAN });
+            Assert.Empty(scan.Mails);
+            scan.Reader.Reset();
+            scan.Reader.Scan(new ScanParams { m_objScanType = ScanType.QUICK_SCAN });
+            Assert.Equal(2, scan.Mails.Count);
+        }
+
+        [Fact]
+        public void EventRaisedWithTimeZoneRecurrenceAttendeesAndAttachment()
+        {
+            AppointmentItem meeting = Assert.Single(Scan(ScanType.ADVANCE_SCAN).Events);
+            Assert.Equal("Team meeting", meeting.Subject);
+            Assert.Equal("Weekly sync", meeting.Body);
+            Assert.Equal("Room 1", meeting.Location);
+            Assert.Equal("11", meeting.Appointment_ID.strCalendarID);
+            Assert.Equal("102", meeting.Appointment_ID.m_objFolderID.m_strFolderID);
+            Assert.Equal(@"\Main Profile\Calendar\", meeting.FolderPath);
+            // 09:00 in Berlin (UTC+1 in March) is 08:00 UTC
+            Assert.Equal(Local(new DateTime(2024, 3, 4, 8, 0, 0)), meeting.Start);
+            Assert.Equal(Local(new DateTime(2024, 3, 4, 9, 0, 0)), meeting.End);
+            Assert.Equal(60, meeting.Duration);
+            Assert.False(string.IsNullOrEmpty(meeting.StartTimeZone));
+            Assert.Equal("ann@example.org", meeting.Organizer);
+            Assert.Equal("ann@example.org", meeting.SenderName);
+            Assert.Equal(" Bob Brown <bob@example.org>", meeting.RequiredAttendees);
+            Assert.Equal(BusyStatus.Busy, meeting.BusyStatus);
+            Assert.Equal("Red", meeting.Categories);
+            Assert.True(meeting.IsRecurring);
+            Recurrence recurrence = (Recurrence)meeting.RecurrenceObject;
+            Assert.Equal(RecType.Weekly, recurrence.RecurrencePattern);
+            Assert.Equal("1;3", recurrence.WeeklyRecurrence.WeekDays);
+            Assert.Equal(5, recurrence.WeeklyRecurrence.Occurrence);
+            Assert.Equal("Every 1 week(s) on Monday, Wednesday, effective 03/04/2024, for 5 occurrence(s)", meeting.RecurrenceString);
+            Attachment agenda = (Attachment)Assert.Single(meeting.Attachments);
+            Assert.Equal("agenda.txt", agenda.FileName);
+            Assert.Equal("1. budget", Text(agenda));
+        }
+
+        [Fact]
+        public void ContactNoteAndTaskRaisedWithTheirFields()
+        {
+            Olk16Scan scan = Scan(ScanType.QUICK_SCAN);
+            ContactItem bob = Assert.Single(scan.Contacts);
+            Assert.Equal("Bob Brown", bob.FullName.Trim());
+            Assert.Equal("bob@home.example", bob.Email1Address);
+            Assert.Equal("bob@acme.example", bob.Email2Address);
+            Assert.Equal("Acme", bob.CompanyName);
+            Assert.Equal(@"\Main Profile\Contacts\", bob.FolderPath);
+            Attachment photo = (Attachment)Assert.Single(bob.Attachments);
+            Assert.True(photo.AttachmentContactPhoto);
+            Assert.Equal(Olk16Store.Photo, photo.AsArray);
+
+            NoteItem note = Assert.Single(scan.Notes);
+            Assert.Equal("Shopping", note.Subject);
+            Assert.Equal("<div>milk</div>", note.HTMLBody);
+            Assert.Equal("Red", note.Categories);
+            Assert.Equal(Olk16Store.Sent, note.CreationTime);
+            Assert.Equal(Olk16Store.Sent.AddDays(1), note.LastModificationTime);
+            Assert.Equal(@"\Main Profile\Notes\", note.FolderPath);
+
+            TaskItem task = Assert.Single(scan.Tasks);
+            Assert.Equal("File taxes", task.Subject);
+            Assert.Equal("<div>before April</div>", task.HTMLBody);
+            Assert.Equal("Red", task.Categories);
+            Assert.Equal(Olk16Store.Sent, task.StartDate);
+            Assert.Equal(Olk16Store.Sent.AddDays(30), task.DueDate);
+            Assert.Equal((int)Importance.High, task.Importance);
+            Assert.False(task.Complete);   // id 8 is stored inverted in task files: 1 means open
+        }
+
+        [Fact]
+        public void RecurrenceKindsAndTimeZones()
+        {
+            string root = Olk16Store.Create(m_strTemp);
+            DateTime start = new DateTime(2024, 5, 6);
+            Action<int, Olk15Record> save = (id, rule) => new Olk15Record().Int(0, id).Int(0x52, 102).Text(2, "R" + id).Bool(3, 1)
+                .Minutes(0x17, start.AddHours(9)).Blob(2, rule.Minutes(15, start).SubRecord(8)).Save(Path.Combine(root, "Events", "2", id + ".olk15Event"));
+            save(12, new Olk15Record().Short(0, 0x200A).Int(2, 2880).Int(3, 0x2002).Int(4, 3));
+            save(13, new Olk15Record().Short(0, 0x200C).Int(1, 2).Int(2, 1).Int(8, 15).Int(3, 0x2003));
+            save(14, new Olk15Record().Short(0, 0x200D).Int(1, 2).Int(2, 12).Int(8, 4).Int(3, 0x2023));
+            Olk16Scan scan = new Olk16Scan(root, Path.Combine(m_strTemp, "out"), ScanType.ADVANCE_SCAN, Mode.Normal);
+            Func<string, Recurrence> rule = subject => (Recurrence)scan.Events.Single(e => e.Subject == subject).RecurrenceObject;
+            Assert.Equal(2, rule("R12").DailyRecurrence.Interval);
+            Assert.True(rule("R12").DailyRecurrence.EndAfter);
+            Assert.Equal(RecSubType.Monthly, rule("R13").MonthlyRecurrence.RecSubType);
+            Assert.Equal("15", rule("R13").MonthlyRecurrence.DayOfMonth);
+            Assert.True(rule("R13").MonthlyRecurrence.NoEndDate);
+            Assert.Equal(1, rule("R14").YearlyRecurrence.Interval);
+            Assert.Equal("4", rule("R14").YearlyRecurrence.DayOfMonth);
+            Assert.Equal(Months.May, rule("R14").YearlyRecurrence.MonthOfYearEnum);
+            Assert.True(rule("R14").YearlyRecurrence.NoEndDate);
+            Assert.Equal(start, rule("R14").RecurrenceStartDate);
+            Assert.All(scan.Events, e => Assert.False(string.IsNullOrEmpty(e.RecurrenceString)));
+
+            // the zone may be an IANA or a Windows id; an unknown one leaves the time as stored
+            OLKReader16 reader = (OLKReader16)scan.Reader;
+            string display = null;
+            DateTime noon = new DateTime(2024, 7, 1, 12, 0, 0);
+            Assert.Equal(Local(noon.AddHours(4)), reader.GetLocalTimeFromIanaTZ(noon, "America/New_York ", ref display));
+            Assert.Equal(Local(noon.AddHours(-9)), reader.GetLocalTimeFromIanaTZ(noon, "Tokyo Standard Time", ref display));
+            Assert.Equal(noon, reader.GetLocalTimeFromIanaTZ(noon, "Nowhere/Land", ref display));
+            Assert.Equal("\"Nowhere/Land\"", display);
+        }
+
+        [Fact]
+        public void GetNoteAndGetTaskAfterAScan()
+        {
+            Olk16Scan scan = Scan(ScanType.ADVANCE_SCAN);
+            NoteItem note = scan.Reader.GetNote(new GetParams(), scan.Notes.Single().Note_ID);
+            Assert.Equal("Shopping", note.Subject);
+            Assert.Equal("31", note.Note_ID.strNoteID);
+            Assert.Equal("Red", note.Categories);
+            Assert.Null(scan.Reader.GetNote(new GetParams(), new NoteID("r", "m", "104", "99", FolderType.Note)));
+            Assert.Null(scan.Reader.GetNote(new GetParams(), new NoteID("r", "m", "777", "31", FolderType.Note)));
+
+            TaskID id = scan.Tasks.Single().Task_ID;
+            Assert.Equal("File taxes", scan.Reader.GetTask(null, id).Subject);
+            Assert.Null(scan.Reader.GetTask(new GetParams(), new TaskID("r", "m", "105", "99", FolderType.Task)));
+            Assert.NotNull(scan.Reader.GetTask(new GetParams { ObjectFilter = new ObjectFilter { bIsTaskFilter = true } }, id));
+            Assert.Null(scan.Reader.GetTask(new GetParams { ObjectFilter = new ObjectFilter { bIsTaskFilter = true, dtFromDate = DateTime.MaxValue } }, id));
         }
     }
 }
