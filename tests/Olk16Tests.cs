@@ -157,7 +157,7 @@ namespace Tests
                 .Blob(1, People("Ann Smith", "ann@example.org")).Blob(0x0B, People("Bob Brown", "bob@example.org"))
                 .Blob(0x0C, People("Carl", "carl@example.org")).Blob(0x21, Attachments("report.txt", attachment))
                 .Blob(0x80, BitConverter.GetBytes(7)).Date(1, Sent).Date(2, Sent.AddMinutes(5))
-                .Bool(0x7D, 1).Short(0x81, 2).Save(at("Messages/1/1.olk15Message"));
+                .Bool(0x7D, 1).Short(0x81, 2).Ascii(6, "BEGIN:VCALENDAR\r\nEND:VCALENDAR\r\n").Save(at("Messages/1/1.olk15Message"));
             new Olk15Record().Int(0, 2).Int(0x52, 999).Text(2, "Lost mail").Text(1, "Where am I?")
                 .Blob(1, People("Dora", "dora@example.org")).Blob(0x0B, People("Ann Smith", "ann@example.org"))
                 .Date(1, Sent).Bool(0x7D, 0).Save(at("Messages/2/2.olk15Message"));
@@ -180,7 +180,7 @@ namespace Tests
             Write(at("Calendar Attachments/1/" + FileName(calAttachment, ".olk15CalAttachment")), CalendarAttachment("agenda.txt", "1. budget"));
 
             new Olk15Record().Int(0, 21).Int(0x52, 103).Text(1, "Bob").Text(2, "Brown").Text(20, "Acme").Text(16, "bob@home.example").Text(17, "bob@acme.example")
-                .Add(0x03, 232, Reference(image)).Save(at("Contacts/1/21.olk15Contact"));
+                .Add(0x03, 232, Reference(image)).Blob(128, BitConverter.GetBytes(7)).Save(at("Contacts/1/21.olk15Contact"));
             Write(at("Images/1/" + FileName(image, ".olk15Image")), Olk15Record.Join(new byte[40], Photo));
 
             new Olk15Record().Int(0, 31).Int(0x52, 104).Text(0x37, "Shopping").Text(0x38, "<div>milk</div>")
@@ -264,9 +264,9 @@ namespace Tests
             Assert.False(report.UnRead);
             Assert.Equal(@"\Main Profile\Inbox\Work\", report.FolderPath);
             Assert.Equal("101", report.m_objMailID.m_objFolderID.m_strFolderID);
-            Attachment attachment = (Attachment)Assert.Single(report.Attachments);
-            Assert.Equal("report.txt", attachment.FileName);
-            Assert.Equal("numbers for Q1", Text(attachment));
+            Assert.Equal(new[] { "report.txt", "Invitation.ics" }, report.Attachments.Cast<Attachment>().Select(a => a.FileName));
+            Assert.Equal("numbers for Q1", Text((Attachment)report.Attachments[0]));
+            Assert.StartsWith("BEGIN:VCALENDAR", Text((Attachment)report.Attachments[1]));
             Assert.True(File.Exists(report.m_strEMLFilePath));
 
             // the mail of an unknown folder comes after its recovered folder
@@ -296,7 +296,7 @@ namespace Tests
                 Assert.Equal(mail.To.Contains("bob@") ? "bob@example.org" : "ann@example.org", eml.To.Mailboxes.Single().Address);
                 Assert.Equal((mail.Attachments ?? new System.Collections.ArrayList()).Cast<Attachment>().Select(a => a.FileName), eml.Attachments.Select(a => ((MimeKit.MimePart)a).FileName));
             }
-            MimeKit.MimePart part = (MimeKit.MimePart)MimeKit.MimeMessage.Load(scan.Mails.Single(m => m.Subject == "Quarterly report").m_strEMLFilePath).Attachments.Single();
+            MimeKit.MimePart part = (MimeKit.MimePart)MimeKit.MimeMessage.Load(scan.Mails.Single(m => m.Subject == "Quarterly report").m_strEMLFilePath).Attachments.First();
             using (MemoryStream content = new MemoryStream())
             {
                 part.Content.DecodeTo(content);
@@ -313,7 +313,7 @@ namespace Tests
             Mail mail = Assert.Single(single.Mails);
             Assert.Equal(@"\1.olk15Message\Inbox\Work\", mail.FolderPath);
             Assert.Equal("Red", mail.Categories);
-            Assert.Equal("report.txt", ((Attachment)Assert.Single(mail.Attachments)).FileName);
+            Assert.Equal("report.txt", ((Attachment)mail.Attachments[0]).FileName);
             Assert.Empty(single.Notes);
 
             Olk16Scan parent = new Olk16Scan(Path.Combine(root, "Tasks", "1", "41.olk15Task"), Path.Combine(m_strTemp, "out"), ScanType.QUICK_SCAN, Mode.Normal);
@@ -406,6 +406,7 @@ namespace Tests
             Assert.Equal("bob@acme.example", bob.Email2Address);
             Assert.Equal("Acme", bob.CompanyName);
             Assert.Equal(@"\Main Profile\Contacts\", bob.FolderPath);
+            Assert.Equal("Red", bob.Categories);
             Attachment photo = (Attachment)Assert.Single(bob.Attachments);
             Assert.True(photo.AttachmentContactPhoto);
             Assert.Equal(Olk16Store.Photo, photo.AsArray);

@@ -533,11 +533,13 @@ namespace OLKFileReader
                             break;
                     }
                 }
+                else if (p_record.DataType == 13 && p_record.Indentifier == 128)
+                    l_strColumnHashMapIndex = ContactsItemProp.Categories;
                 else if (p_record.DataType == 31)
                 {
                     switch (p_record.Indentifier)
                     {
-                        // Identifier 128 is mapped only under type 31, so here it is read as text.
+                        // Identifier 128 as text; under type 13 it holds category ids.
                         case 128:
                             l_strColumnHashMapIndex = ContactsItemProp.Categories;
                             break;
