@@ -68,10 +68,10 @@ namespace Tests
     }
 
     /// <summary>
-    /// Writes a small .olk15 store: folders Inbox/Work, Calendar, Contacts; a category; two mails
-    /// (one in Work with an attachment and a message source, one whose folder is unknown); an
-    /// event with time zone, weekly recurrence, an attendee and an attachment; a contact with a
-    /// photo; a note; a task.
+    /// Writes a small .olk15 store: folders Inbox/Work, Calendar, Contacts, Notes, Tasks; a
+    /// category; two mails (one in Work with an attachment, an invitation and a message source,
+    /// one whose folder is unknown); an event with time zone, weekly recurrence, an attendee and an
+    /// attachment; a contact with a photo; a note; a task.
     /// </summary>
     static class Olk16Store
     {
