@@ -330,6 +330,8 @@ namespace OLKFileReader
         // Attachment entries (getAttColumnName): 1F/01 file name, 14/2C reference of the
         // .olk15MsgAttachment file.
         // People entries (readSingleItem): 1E/01 address, 1F/01 name.
+        // Contact files (getColumnNameForContact) hold the e-mail addresses as 1F/10 home, 1F/11
+        // work, 1F/12 other, and category ids as 0D/80.
         #endregion
 
         #region Helpers
