@@ -131,7 +131,7 @@ namespace SevenZip
         private static DateTime Time(string p_strValue)
         {
             DateTime dtValue;
-            DateTime.TryParseExact(p_strValue, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out dtValue);
+            DateTime.TryParse(p_strValue, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out dtValue);
             return dtValue;
         }
 
