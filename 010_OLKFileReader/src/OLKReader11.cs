@@ -155,7 +155,7 @@ namespace OLKFileReader
         {
 
             if (string.IsNullOrEmpty(p_strkey))
-                throw new ArgumentNullException(p_strkey);
+                throw new ArgumentNullException("p_strkey");
             // The key must match exactly, with a case-sensitive comparison. Nothing is set up and
             // logging is not configured when it fails.
             if (!"<READER_ACCESS_KEY>".Equals(p_strkey))
@@ -175,7 +175,7 @@ namespace OLKFileReader
         {
             
             if (string.IsNullOrEmpty(p_strkey))
-                throw new ArgumentNullException(p_strkey);
+                throw new ArgumentNullException("p_strkey");
             if (!"<READER_ACCESS_KEY>".Equals(p_strkey))
                 throw new Exception();
 
@@ -201,7 +201,7 @@ namespace OLKFileReader
         {
 
             if (string.IsNullOrEmpty(p_strkey))
-                throw new ArgumentNullException(p_strkey);
+                throw new ArgumentNullException("p_strkey");
             if (!"<READER_ACCESS_KEY>".Equals(p_strkey))
                 throw new Exception();
 

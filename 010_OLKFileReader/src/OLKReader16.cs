@@ -206,7 +206,7 @@ namespace OLKFileReader
               3.Log4Net Configuration
              */
             #endregion
-            if (String.IsNullOrEmpty(p_strkey)) throw new System.ArgumentNullException(p_strkey);
+            if (String.IsNullOrEmpty(p_strkey)) throw new System.ArgumentNullException("p_strkey");
             // The ordinal, case-sensitive compare rejects any other key by throwing before logging
             // is configured, so no instance exists without this exact string.
             if (!("{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}".Equals(p_strkey))) throw new System.Exception();
@@ -225,7 +225,7 @@ namespace OLKFileReader
               4.Assign FilePath and Temporary Folder Path
              */
             #endregion
-            if (String.IsNullOrEmpty(p_strkey)) throw new System.ArgumentNullException(p_strkey);
+            if (String.IsNullOrEmpty(p_strkey)) throw new System.ArgumentNullException("p_strkey");
             if (!("{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}".Equals(p_strkey))) throw new System.Exception();
             XmlConfigurator.Configure();
             // Each standalone reader gets a new Guid. m_strReaderID is derived from it below, so
@@ -256,7 +256,7 @@ namespace OLKFileReader
               4.Assign FilePath and Temporary Folder Path
              */
             #endregion
-            if (String.IsNullOrEmpty(p_strkey)) throw new System.ArgumentNullException(p_strkey);
+            if (String.IsNullOrEmpty(p_strkey)) throw new System.ArgumentNullException("p_strkey");
             if (!("{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}".Equals(p_strkey))) throw new System.Exception();
             XmlConfigurator.Configure();
             // The parent wrapper's Guid is reused instead of a new one, so this reader carries the
