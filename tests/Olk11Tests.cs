@@ -228,6 +228,7 @@ namespace Tests
             Assert.Equal("Quarterly figures", single.Of<Mail>().Single().Subject);
             Assert.DoesNotContain(single.Of<Folder>(), f => f.m_strFolderName.StartsWith("Recovered"));
             Assert.EndsWith("\\Inbox\\Projects\\", single.Of<Mail>().Single().FolderPath);
+            Assert.Equal("Work", single.Of<Mail>().Single().Categories);
 
             OLKReader11 reader = (OLKReader11)new OLKFileReaderFactory().CreateInstance(new CreateParam { m_strSourcePath = file, m_strDestinationPath = m_strDest }, Key);
             Run parent = new Run();

@@ -287,9 +287,14 @@ namespace OLKFileReader
                 raiseMailboxFoundEvent();                   
 
                 getDictAllOlkPaths();
-                // The folder files of the store the item sits in (<store>\Folders, five levels above the item's folder).
-                DirectoryInfo dirFolders = new DirectoryInfo(Path.Combine(Path.GetDirectoryName(fileFullName), "..", "..", "..", "..", "..", "Folders"));
+                // The folder and category files of the store the item sits in (<store>\Folders and
+                // <store>\Categories, five levels above the item's folder).
+                string strStore = Path.Combine(Path.GetDirectoryName(fileFullName), "..", "..", "..", "..", "..");
+                DirectoryInfo dirFolders = new DirectoryInfo(Path.Combine(strStore, "Folders"));
                 if (!m_blStopScanning) readAllOlkFolders(dirFolders.Exists ? dirFolders.GetFiles("*.olk14Folder", SearchOption.AllDirectories) : new FileInfo[0]);
+                m_strSrcFilePath = Path.Combine(strStore, "Categories");
+                if (Directory.Exists(m_strSrcFilePath)) m_readAllCategories();
+                m_strSrcFilePath = fileFullName;
                 string fileExtension = Path.GetExtension(fileFullName);
 
                 // The extension checks are exact and case-sensitive. At most one of them can
