@@ -1,8 +1,8 @@
 namespace TORTEZA.SysMessagingItems
 {
     /// <summary>
-    /// A monthly recurrence: on day DayOfMonth (RecSubType Monthly) or on the Week-th Week_Day
-    /// (RecSubType Yearly) of every RepeatforUnit months.
+    /// A monthly recurrence every Interval months: on day DayOfMonth (RecSubType Monthly) or on the
+    /// RepeatforUnit week ("First", "Second", …; Week holds its number) Week_Day (RecSubType Yearly).
     /// </summary>
     public class Monthly : Daily
     {

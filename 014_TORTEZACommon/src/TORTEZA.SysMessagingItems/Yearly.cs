@@ -1,8 +1,8 @@
 namespace TORTEZA.SysMessagingItems
 {
     /// <summary>
-    /// A yearly recurrence in MonthOfYearEnum: on day DayOfMonth (RecSubType Monthly) or on the
-    /// WeekEnum WeekDaysEnum (RecSubType Yearly), every RepeatforUnit years.
+    /// A yearly recurrence in MonthOfYearEnum every Interval years: on day DayOfMonth (RecSubType
+    /// Monthly) or on the WeekEnum WeekDaysEnum (RecSubType Yearly).
     /// </summary>
     public class Yearly : Daily
     {
