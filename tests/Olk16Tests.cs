@@ -316,6 +316,13 @@ namespace Tests
             Assert.Equal("report.txt", ((Attachment)mail.Attachments[0]).FileName);
             Assert.Empty(single.Notes);
 
+            // a file outside a store (no Folders beside its kind folder) is read alone
+            string loose = Path.Combine(m_strTemp, "loose", "1", "1.olk15Message");
+            Olk16Store.Write(loose, File.ReadAllBytes(Path.Combine(root, "Messages", "1", "1.olk15Message")));
+            Olk16Scan alone = new Olk16Scan(loose, Path.Combine(m_strTemp, "out"), ScanType.QUICK_SCAN, Mode.Normal);
+            Assert.True(alone.Result);
+            Assert.Equal(@"\1.olk15Message\Recovered Folder(1)\", Assert.Single(alone.Mails).FolderPath);
+
             Olk16Scan parent = new Olk16Scan(Path.Combine(root, "Tasks", "1", "41.olk15Task"), Path.Combine(m_strTemp, "out"), ScanType.QUICK_SCAN, Mode.Normal);
             parent.Mails.Clear();
             Assert.True(((OLKReader16)parent.Reader).AdvanceParentScan(new ScanParams()));

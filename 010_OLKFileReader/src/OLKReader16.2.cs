@@ -120,11 +120,16 @@ namespace OLKFileReader
                 // Raise ScanningstartedFunction to add root node
                 raiseMailboxFoundEvent();
 
-                //Extract all the file names, folders and categories of the store, <root>/<kind>/<n>/file
-                m_strSrcFilePath = new FileInfo(strPath).Directory.Parent.Parent.FullName;
-                getDictAllOlkPaths();
-                m_readAllCategories();
-                m_strSrcFilePath = strPath;
+                //Extract all the file names, folders and categories of the store, <root>/<kind>/<n>/file;
+                //a file outside a store (no <root>/Folders) is read alone
+                DirectoryInfo objRoot = new FileInfo(strPath).Directory.Parent?.Parent;
+                if (objRoot != null && Directory.Exists(Path.Combine(objRoot.FullName, "Folders")))
+                {
+                    m_strSrcFilePath = objRoot.FullName;
+                    getDictAllOlkPaths();
+                    m_readAllCategories();
+                    m_strSrcFilePath = strPath;
+                }
                 // Read and raise the all folders
                 if (!m_blStopScanning)
                     readAllOlkFolders(getAllOlkFiles(".olk15Folder"));
