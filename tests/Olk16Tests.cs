@@ -98,7 +98,7 @@ namespace Tests
         {
             return BitConverter.ToString(p_btGuid).Replace("-", "").Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-") + p_strExt;
         }
-        /// <summary>Reference of a side file: 4 bytes whose last is the sub-folder, then the 16-byte name.</summary>
+        /// <summary>Reference of a side file: 4 zero bytes, then the 16-byte name; the sub-folder is the name's first byte (mail references read it as the end of a big-endian number at bytes 1-4).</summary>
         static byte[] Reference(byte[] p_btGuid)
         {
             return Olk15Record.Join(new byte[4], p_btGuid);
