@@ -264,7 +264,10 @@ namespace Tests
             Item(dir, "Messages", "x0_7.olk14Message", R(0x20, 0, U32(0x01020304)), R(0x03, 1, U32(4294967294)),
                 R(0x1F, 1, Text("Ünïcode")), R(0x1E, 4, Ascii("<id@example.org>")), R(0x02, 0x81, U16(2)),
                 R(0x0B, 0x7D, new byte[] { 1 }), R(0x0B, 9, new byte[] { 0 }), R(0x07, 9, Date(new DateTime(1904, 1, 2))),
-                R(0x07, 5, Date(new DateTime(2040, 2, 29, 23, 59, 59))), R(0x03, 7, U32(8)));
+                R(0x07, 5, Date(new DateTime(2040, 2, 29, 23, 59, 59))), R(0x03, 7, U32(8)),
+                R(0x0D, 0x21, Attachments(("bad.eml", 3))));
+            // An attached .eml that is no message stays a plain attachment; its temporary copy is removed.
+            Write(dir, "Message Attachments", "x26_3.olk14MsgAttach", Ascii("Content-type: message/rfc822\r\nContent-transfer-encoding: base64\r\r" + Convert.ToBase64String(Ascii("garbage"))));
             string good = Item(dir, "Messages", "x0_8.olk14Message", R(0x20, 0, U32(8)), R(0x03, 1, U32(1)));
             File.WriteAllBytes(good.Replace("x0_8", "x0_9"), File.ReadAllBytes(good).Take(30).ToArray());
             Run run = Scan(dir);
@@ -280,6 +283,8 @@ namespace Tests
             Assert.Equal(new DateTime(1904, 1, 2), mail.ReminderTime);
             Assert.Equal(new DateTime(2040, 2, 29, 23, 59, 59), mail.FlagDueBy);
             Assert.Null(mail.m_strEMLFilePath);
+            Assert.Equal("bad.eml", ((Attachment)Assert.Single(mail.Attachments)).FileName);
+            Assert.Empty(Directory.GetFiles(m_strDest, "*.eml"));
             Assert.Equal(2, run.Of<Mail>().Count());
         }
         [Fact]

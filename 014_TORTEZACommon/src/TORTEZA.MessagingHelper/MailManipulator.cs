@@ -25,7 +25,15 @@ namespace TORTEZA.MessagingHelper
         public void MailHeaderPropertiesMappingUsingChilkat(string p_strEmlFilePath, string p_strDestFolderPath, string p_strTempFolderPath)
         {
             m_objMail = null;
-            MimeMessage l_objMessage = MimeMessage.Load(p_strEmlFilePath);
+            MimeMessage l_objMessage;
+            try
+            {
+                l_objMessage = MimeMessage.Load(p_strEmlFilePath);
+            }
+            catch (Exception)
+            {
+                return;
+            }
             m_objMail = mapMessage(l_objMessage);
             m_objMail.m_strEMLFilePath = p_strEmlFilePath;
             m_objMail.Size = (int)new FileInfo(p_strEmlFilePath).Length;
