@@ -497,7 +497,6 @@ namespace DMGReader
             int intReadPos = 0, intFlRdSz = 0;
 
             long lngToRead = 0;
-            byte[] btTmpBuffer = null;
             try
             {
                 if ((IDToObjMap != null) && (IDToObjMap.ContainsKey(p_objFileID.FileNodeNumber)))
