@@ -1080,8 +1080,7 @@ namespace TORTEZA.YahooCSVWriter
             data = data + dataCol;
 
 
-            // The social profile list uses the same ";"-per-entry joining, but the whole column is
-            // wrapped in an opening and a closing quote.
+            // The social profile list is joined and wrapped in quotes the same way as ContactList.
             if (m_Contact.XSOCIALPROFILE.Count != 0)
             {
                 dataCol = null;
