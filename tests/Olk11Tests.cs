@@ -205,6 +205,7 @@ namespace Tests
             Assert.Equal(new[] { "notes.txt", "Invitation.ics" }, first.Attachments.Cast<Attachment>().Select(a => a.FileName));
             Assert.Equal("first line", Content((Attachment)first.Attachments[0]));
             Assert.Contains("Subject: Quarterly figures", File.ReadAllText(first.m_strEMLFilePath));
+            Assert.StartsWith("From: Ann Lee <ann@example.org>\r\nTo: ", first.TransportMessageHeader);
 
             // The mail of unknown folder 99 comes after a new recovered folder.
             Mail lost = run.Of<Mail>().Single(m => m.Subject == "Lost and found");
@@ -268,7 +269,7 @@ namespace Tests
                 R(0x0D, 0x21, Attachments(("bad.eml", 3))));
             // An attached .eml that is no message stays a plain attachment; its temporary copy is removed.
             Write(dir, "Message Attachments", "x26_3.olk14MsgAttach", Ascii("Content-type: message/rfc822\r\nContent-transfer-encoding: base64\r\r" + Convert.ToBase64String(Ascii("garbage"))));
-            string good = Item(dir, "Messages", "x0_8.olk14Message", R(0x20, 0, U32(8)), R(0x03, 1, U32(1)));
+            string good = Item(dir, "Messages", "x0_8.olk14Message", R(0x20, 0, U32(8)), R(0x03, 1, U32(1)), R(0x02, 0x81, U16(3)), R(0x1E, 6, Ascii("BEGIN:VCALENDAR")));
             File.WriteAllBytes(good.Replace("x0_8", "x0_9"), File.ReadAllBytes(good).Take(30).ToArray());
             Run run = Scan(dir);
             Assert.True(run.Result);
@@ -286,6 +287,11 @@ namespace Tests
             Assert.Equal("bad.eml", ((Attachment)Assert.Single(mail.Attachments)).FileName);
             Assert.Empty(Directory.GetFiles(m_strDest, "*.eml"));
             Assert.Equal(2, run.Of<Mail>().Count());
+            // An invitation without other attachments, and an importance code that is neither 4 nor 2.
+            Mail bare = run.Of<Mail>().Single(m => m.Subject == null);
+            Assert.Equal(Importance.Normal, bare.Importance);
+            Assert.Equal("Invitation.ics", ((Attachment)Assert.Single(bare.Attachments)).FileName);
+            Assert.False(File.Exists(Path.Combine(m_strDest, "Invitation.ics")));
         }
         [Fact]
         public void EventIsRaisedWithTimeZoneRecurrenceAttendeesAndAttachment()

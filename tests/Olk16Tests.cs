@@ -70,8 +70,8 @@ namespace Tests
     /// <summary>
     /// Writes a small .olk15 store: folders Inbox/Work, Calendar, Contacts, Notes, Tasks; a
     /// category; two mails (one in Work with an attachment, an invitation and a message source,
-    /// one whose folder is unknown); an event with time zone, weekly recurrence, an attendee and an
-    /// attachment; a contact with a photo; a note; a task.
+    /// one whose folder is unknown, with an invitation only); an event with time zone, weekly
+    /// recurrence, an attendee and an attachment; a contact with a photo; a note; a task.
     /// </summary>
     static class Olk16Store
     {
@@ -160,7 +160,7 @@ namespace Tests
                 .Bool(0x7D, 1).Short(0x81, 2).Ascii(6, "BEGIN:VCALENDAR\r\nEND:VCALENDAR\r\n").Save(at("Messages/1/1.olk15Message"));
             new Olk15Record().Int(0, 2).Int(0x52, 999).Text(2, "Lost mail").Text(1, "Where am I?")
                 .Blob(1, People("Dora", "dora@example.org")).Blob(0x0B, People("Ann Smith", "ann@example.org"))
-                .Date(1, Sent).Bool(0x7D, 0).Save(at("Messages/2/2.olk15Message"));
+                .Date(1, Sent).Bool(0x7D, 0).Short(0x81, 3).Ascii(6, "BEGIN:VCALENDAR").Save(at("Messages/2/2.olk15Message"));
             Write(at("Message Sources/1/" + FileName(source, ".olk15MsgSource")), Olk15Record.Join(new byte[40], Encoding.ASCII.GetBytes(
                 "From: Ann Smith <ann@example.org>\r\nTo: Bob Brown <bob@example.org>\r\nCc: Carl <carl@example.org>\r\n"
                 + "Subject: Quarterly report\r\nMessage-ID: <q1@example.org>\r\nDate: Fri, 01 Mar 2024 08:30:00 +0000\r\n"
@@ -268,6 +268,7 @@ namespace Tests
             Assert.Equal("numbers for Q1", Text((Attachment)report.Attachments[0]));
             Assert.StartsWith("BEGIN:VCALENDAR", Text((Attachment)report.Attachments[1]));
             Assert.True(File.Exists(report.m_strEMLFilePath));
+            Assert.StartsWith("From: Ann Smith <ann@example.org>\r\nTo: ", report.TransportMessageHeader);
 
             // the mail of an unknown folder comes after its recovered folder
             Mail lost = scan.Mails.Single(m => m.Subject == "Lost mail");
@@ -276,6 +277,9 @@ namespace Tests
             Assert.Equal("Dora", lost.SenderName);
             Assert.True(lost.UnRead);
             Assert.Null(lost.m_strEMLFilePath);
+            Assert.Equal(Importance.Normal, lost.Importance);
+            Assert.Equal("Invitation.ics", ((Attachment)Assert.Single(lost.Attachments)).FileName);
+            Assert.False(File.Exists(Path.Combine(m_strTemp, "out", "Invitation.ics")));
             Assert.Equal(100, scan.Progress.Last());
             Assert.Equal(scan.Progress.OrderBy(p => p), scan.Progress);
         }

@@ -3,6 +3,7 @@
 // through MimeKit.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using MimeKit;
 
 namespace Chilkat
@@ -11,7 +12,7 @@ namespace Chilkat
     public class Email
     {
         private MimeMessage m_objMessage;
-        private List<MimeEntity> m_lstAttachments = new List<MimeEntity>();
+        private List<MimeEntity> m_lstAttachments;
         private int m_iSize;
 
         /// <summary>Reads and parses the .eml file; false when it cannot be read.</summary>
@@ -26,9 +27,6 @@ namespace Chilkat
             }
             catch (System.Exception)
             {
-                m_objMessage = null;
-                m_lstAttachments = new List<MimeEntity>();
-                m_iSize = 0;
                 return false;
             }
         }
@@ -40,13 +38,13 @@ namespace Chilkat
 
         public string Subject
         {
-            get { return m_objMessage == null ? null : m_objMessage.Subject; }
+            get { return m_objMessage.Subject; }
         }
 
         /// <summary>The whole From header value, for example "Ann &lt;ann@example.org&gt;".</summary>
         public string From
         {
-            get { return m_objMessage == null ? null : m_objMessage.From.ToString(); }
+            get { return m_objMessage.From.ToString(); }
         }
 
         public string FromAddress
@@ -59,25 +57,25 @@ namespace Chilkat
             get { MailboxAddress l_objFrom = firstSender(); return l_objFrom == null ? null : l_objFrom.Name; }
         }
 
-        /// <summary>The message's header block as text.</summary>
+        /// <summary>The message's header block as text, one "Name: value" line per header.</summary>
         public string Header
         {
-            get { return m_objMessage == null ? null : m_objMessage.Headers.ToString(); }
+            get { return string.Concat(m_objMessage.Headers.Select(h => h + "\r\n")); }
         }
 
         public int NumTo
         {
-            get { return mailboxes(m_objMessage == null ? null : m_objMessage.To).Count; }
+            get { return mailboxes(m_objMessage.To).Count; }
         }
 
         public int NumCC
         {
-            get { return mailboxes(m_objMessage == null ? null : m_objMessage.Cc).Count; }
+            get { return mailboxes(m_objMessage.Cc).Count; }
         }
 
         public int NumBcc
         {
-            get { return mailboxes(m_objMessage == null ? null : m_objMessage.Bcc).Count; }
+            get { return mailboxes(m_objMessage.Bcc).Count; }
         }
 
         /// <summary>The index-th To recipient as "name &lt;address&gt;" (or the bare address).</summary>
@@ -98,22 +96,22 @@ namespace Chilkat
 
         public bool HasPlainTextBody()
         {
-            return m_objMessage != null && m_objMessage.TextBody != null;
+            return m_objMessage.TextBody != null;
         }
 
         public string GetPlainTextBody()
         {
-            return m_objMessage == null ? null : m_objMessage.TextBody;
+            return m_objMessage.TextBody;
         }
 
         public bool HasHtmlBody()
         {
-            return m_objMessage != null && m_objMessage.HtmlBody != null;
+            return m_objMessage.HtmlBody != null;
         }
 
         public string GetHtmlBody()
         {
-            return m_objMessage == null ? null : m_objMessage.HtmlBody;
+            return m_objMessage.HtmlBody;
         }
 
         public int NumAttachments
@@ -158,8 +156,6 @@ namespace Chilkat
 
         private MailboxAddress firstSender()
         {
-            if (m_objMessage == null)
-                return null;
             foreach (MailboxAddress l_objMailbox in m_objMessage.From.Mailboxes)
                 return l_objMailbox;
             return null;
@@ -167,7 +163,7 @@ namespace Chilkat
 
         private static List<MailboxAddress> mailboxes(InternetAddressList p_objList)
         {
-            return p_objList == null ? new List<MailboxAddress>() : new List<MailboxAddress>(p_objList.Mailboxes);
+            return new List<MailboxAddress>(p_objList.Mailboxes);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using MimeKit;
 using TORTEZA.SysMessagingItems;
@@ -152,7 +153,6 @@ namespace TORTEZA.MessagingHelper
             Mail l_objMail = new Mail();
             l_objMail.m_objIPMClassType = IPMClassType.Email;
             l_objMail.Subject = p_objMessage.Subject ?? string.Empty;
-            l_objMail.ConversationTopic = l_objMail.Subject;
             MailboxAddress l_objFrom = null;
             foreach (MailboxAddress l_objMailbox in p_objMessage.From.Mailboxes)
             {
@@ -168,16 +168,14 @@ namespace TORTEZA.MessagingHelper
             l_objMail.CC = joinAddresses(p_objMessage.Cc);
             l_objMail.BCC = joinAddresses(p_objMessage.Bcc);
             l_objMail.SentOn = p_objMessage.Date.LocalDateTime;
-            l_objMail.ReceivedDateTime = l_objMail.SentOn;
             l_objMail.InternetMessageID = p_objMessage.MessageId;
-            l_objMail.TransportMessageHeader = p_objMessage.Headers.ToString();
+            l_objMail.TransportMessageHeader = string.Concat(p_objMessage.Headers.Select(h => h + "\r\n"));
             l_objMail.Body = p_objMessage.TextBody;
             l_objMail.HTMLBody = p_objMessage.HtmlBody;
             l_objMail.BodyFormat = string.IsNullOrEmpty(l_objMail.HTMLBody) ? BodyFormat.Plain : BodyFormat.HTML;
             if (l_objMail.HTMLBody != null)
                 l_objMail.ByteArrHtmlBody = Encoding.UTF8.GetBytes(l_objMail.HTMLBody);
 
-            l_objMail.Attachments = new ArrayList();
             foreach (MimeEntity l_objEntity in p_objMessage.Attachments)
             {
                 Attachment l_objAttachment = new Attachment();

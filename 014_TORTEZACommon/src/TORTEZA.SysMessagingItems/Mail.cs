@@ -35,11 +35,11 @@ namespace TORTEZA.SysMessagingItems
         public DateTime? FlagStartBy;
         public BodyFormat BodyFormat;
         public byte[] ByteArrHtmlBody;
-        public Importance Importance;
+        public Importance Importance = Importance.Normal;
         public OlFlagStatus FlagStatus;
         public bool UnRead;
         public bool ReminderSet;
         public int Size;
-        public ArrayList Attachments;
+        public ArrayList Attachments = new ArrayList();
     }
 }
