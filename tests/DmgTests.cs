@@ -94,7 +94,7 @@ namespace Tests
         /// <summary>
         /// An HFS+ volume of 4096-byte blocks: header at 1024, extents tree at block 2, an 8-node
         /// catalog at block 3 whose only leaf is node 1, files from block 11. "Sub" has a lower
-        /// id than its parent, so its file comes before it in the catalog.
+        /// id than its parent, so its file and its folder "Inner" come before it in the catalog.
         /// </summary>
         static byte[] Volume(bool p_blBig)
         {
@@ -103,6 +103,7 @@ namespace Tests
                 (2, 1, "TESTVOL", null, 0, null),
                 (17, 2, "Mail", null, 0, null),
                 (16, 17, "Sub", null, 0, null),
+                (23, 16, "Inner", null, 0, null),
                 (18, 17, "box.pst", Pst, Pst.Length, new[] { 11, 2, 14, 1 }),
                 (19, 16, "m1.eml", Eml, Eml.Length, new[] { 15, 1 }),
                 (20, 2, "readme.txt", Eml, Eml.Length, new[] { 16, 1 }),
@@ -183,7 +184,7 @@ namespace Tests
 
             Assert.True(objRun.Result);
             Assert.Equal("Device0", objRun.Partitions.Single().PartitionLabel);
-            Assert.Equal(new[] { Root, Root + @"\TESTVOL", Root + @"\TESTVOL\Mail", Root + @"\TESTVOL\Mail\Sub" }, objRun.Folders.Select(f => f.FolderPath).OrderBy(s => s));
+            Assert.Equal(new[] { Root, Root + @"\TESTVOL", Root + @"\TESTVOL\Mail", Root + @"\TESTVOL\Mail\Sub", Root + @"\TESTVOL\Mail\Sub\Inner" }, objRun.Folders.Select(f => f.FolderPath).OrderBy(s => s));
             Assert.Equal(new[] { "box.pst", "m1.eml", "readme.txt", "日本.eml" }, objRun.Files.Select(f => f.Name).OrderBy(s => s, StringComparer.Ordinal));
             SysFile objBox = objRun.Files.Single(f => f.Name == "box.pst");
             Assert.Equal(Root + @"\TESTVOL\Mail", objBox.FolderPath);

@@ -2323,11 +2323,11 @@ namespace DMGReader
                             objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
                             objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr) + @"\" + objFolder.FolderPath;
                         }
-                        // A folder is queued only when node 2 is not known yet, or when its path
-                        // is still just its own name because the parent was missing. All other
+                        // A folder is queued only when node 2 is not known yet, or when its catalog
+                        // path is still just its own name because the parent was missing. All other
                         // folders are raised at once.
                         if (!((objFolder.FolderID.FolderNodeNumber == 2) || IDToObjMap.ContainsKey(2))
-                           || (objFolder.FolderID.FolderNodeNumber != 2 && objFolder != null && !string.IsNullOrEmpty(objFolder.Name) && objFolder.Name.Equals(objFolder.FolderPath)))
+                           || (objFolder.FolderID.FolderNodeNumber != 2 && objFolder != null && !string.IsNullOrEmpty(objFolder.Name) && objFolder.Name.Equals(strCurPath)))
                         {
                             if (PendingFolders == null)
                                 PendingFolders = new Queue<long>();
