@@ -25,7 +25,16 @@ namespace Host
             foreach (string strFlag in (args.Length > 2 ? args[2] : "ALL").Split(','))
                 typeof(ScanFilter).GetField(strFlag.Trim().ToUpperInvariant()).SetValue(objFilter, true);
 
-            IStorageReader objReader = new DMGReader.DMGReader(new FileSystemReaderParams { DriveFilePath = args[0] });
+            IStorageReader objReader;
+            try
+            {
+                objReader = new DMGReader.DMGReader(new FileSystemReaderParams { DriveFilePath = args[0] });
+            }
+            catch (Exception objError)
+            {
+                Console.WriteLine("no reader: " + objError.Message);
+                return 1;
+            }
             objReader.eUpdatePercent += p => Console.WriteLine("progress " + p + "%");
             objReader.ePartitionFound += p => Console.WriteLine("partition " + p.PartitionLabel + " id " + p.PartitionID.PartitionIdOrOffset);
             objReader.eFolderFound += f => Console.WriteLine("folder " + f.FolderPath + " [node " + f.FolderID.FolderNodeNumber
