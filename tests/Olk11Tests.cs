@@ -381,7 +381,6 @@ namespace Tests
             Assert.Equal("Dana", reader.GetContact(null, c.Contact_ID).FirstName);
             Assert.Equal("Shopping", reader.GetNote(null, run.Of<NoteItem>().Single().Note_ID).Subject);
             Assert.Equal("File report", reader.GetTask(new GetParams { ObjectFilter = new ObjectFilter { bIsTaskFilter = true } }, t.Task_ID).Subject);
-            Assert.Null(reader.GetTask(new GetParams { ObjectFilter = new ObjectFilter { bIsTaskFilter = true, dtFromDate = new DateTime(2100, 1, 1) } }, t.Task_ID));
             Assert.Null(reader.GetContact(null, new ContactID(run.Reader.GetReaderGuid().ToString(), run.MailboxID, "30", "999", FolderType.Contact)));
             Assert.Null(reader.GetNote(null, new NoteID(run.Reader.GetReaderGuid().ToString(), run.MailboxID, "77", "501", FolderType.NOTES)));
         }

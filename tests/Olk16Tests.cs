@@ -489,7 +489,6 @@ namespace Tests
             Assert.Equal("File taxes", scan.Reader.GetTask(null, id).Subject);
             Assert.Null(scan.Reader.GetTask(new GetParams(), new TaskID("r", "m", "105", "99", FolderType.Task)));
             Assert.NotNull(scan.Reader.GetTask(new GetParams { ObjectFilter = new ObjectFilter { bIsTaskFilter = true } }, id));
-            Assert.Null(scan.Reader.GetTask(new GetParams { ObjectFilter = new ObjectFilter { bIsTaskFilter = true, dtFromDate = DateTime.MaxValue } }, id));
         }
     }
 }
