@@ -273,6 +273,7 @@ namespace OLKFileReader
             catch (Exception e)
             {
                 m_objLogger.Error(e.Message);
+                m_objLogger.Error(e.StackTrace.ToString());
                 return new DirectoryInfo[0];
             }
         }
@@ -289,6 +290,7 @@ namespace OLKFileReader
             catch (Exception e)
             {
                 m_objLogger.Error(e.Message);
+                m_objLogger.Error(e.StackTrace.ToString());
                 return new FileInfo[0];
             }
         }
@@ -298,14 +300,24 @@ namespace OLKFileReader
         /// </summary>
         private string getColumnNameForFolder(RecordInfo p_record)
         {
-            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            string strColumnName = string.Empty;
+            if (p_record.DataType == 0x1F && p_record.Indentifier == 0x01)
+                strColumnName = FolderProp.FolderName;
+            else if (p_record.DataType == 0x03 && p_record.Indentifier == 0x01)
+                strColumnName = FolderProp.ParentId;
+            else if (p_record.DataType == 0x20)
             {
-                case 0x1F01: return FolderProp.FolderName;
-                case 0x0301: return FolderProp.ParentId;
-                case 0x2000: return FolderProp.FolderId;
-                case 0x2001: return FolderProp.FolderType;
-                default: return string.Empty;
+                switch (p_record.Indentifier)
+                {
+                    case 0x00:
+                        strColumnName = FolderProp.FolderId;
+                        break;
+                    case 0x01:
+                        strColumnName = FolderProp.FolderType;
+                        break;
+                }
             }
+            return strColumnName;
         }
 
         /// <summary>
@@ -313,37 +325,121 @@ namespace OLKFileReader
         /// </summary>
         private string getColumnNameForEmail(RecordInfo p_record)
         {
-            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            string strColumnName = string.Empty;
+            if (p_record.DataType == 0x20 && p_record.Indentifier == 0x00)
+                strColumnName = EmailProp.ItemId;
+            else if (p_record.DataType == 0x03)
             {
-                case 0x2000: return EmailProp.ItemId;
-                case 0x0301: return EmailProp.ParentId;
-                case 0x0307: return EmailProp.MessageSourceFileName;
-                case 0x1F01: return EmailProp.Subject;
-                case 0x1F02: return EmailProp.Body;
-                case 0x1F03: return EmailProp.ConversationTopic;
-                case 0x1E04: return EmailProp.MessageId;
-                case 0x1E05: return EmailProp.HeaderInfo;
-                case 0x1E06: return EmailProp.CalAttachment;
-                case 0x0D01: return EmailProp.From;
-                case 0x0D0B: return EmailProp.To;
-                case 0x0D0C: return EmailProp.CC;
-                case 0x0D0D: return EmailProp.Bcc;
-                case 0x0D0E: return EmailProp.SentOnBehalfOfEmailAddress;
-                case 0x0D21:
-                case 0x0D05: return EmailProp.AttachmentName;
-                case 0x0D80: return EmailProp.Categories;
-                case 0x0701: return EmailProp.SentTime;
-                case 0x0702: return EmailProp.ReceivedTime;
-                case 0x0780: return EmailProp.LastModificationTime;
-                case 0x070C: return EmailProp.FlagStartBy;
-                case 0x0705: return EmailProp.FlagDueBy;
-                case 0x0709: return EmailProp.ReminderTime;
-                case 0x070B: return EmailProp.CompletedTime;
-                case 0x0B7D: return EmailProp.Unread;
-                case 0x0B09: return EmailProp.ReminderSet;
-                case 0x0281: return EmailProp.Importance;
-                default: return string.Empty;
+                switch (p_record.Indentifier)
+                {
+                    case 0x01:
+                        strColumnName = EmailProp.ParentId;
+                        break;
+                    case 0x07:
+                        strColumnName = EmailProp.MessageSourceFileName;
+                        break;
+                }
             }
+            else if (p_record.DataType == 0x1F)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x01:
+                        strColumnName = EmailProp.Subject;
+                        break;
+                    case 0x02:
+                        strColumnName = EmailProp.Body;
+                        break;
+                    case 0x03:
+                        strColumnName = EmailProp.ConversationTopic;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x1E)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x04:
+                        strColumnName = EmailProp.MessageId;
+                        break;
+                    case 0x05:
+                        strColumnName = EmailProp.HeaderInfo;
+                        break;
+                    case 0x06:
+                        strColumnName = EmailProp.CalAttachment;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x0D)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x01:
+                        strColumnName = EmailProp.From;
+                        break;
+                    case 0x0B:
+                        strColumnName = EmailProp.To;
+                        break;
+                    case 0x0C:
+                        strColumnName = EmailProp.CC;
+                        break;
+                    case 0x0D:
+                        strColumnName = EmailProp.Bcc;
+                        break;
+                    case 0x0E:
+                        strColumnName = EmailProp.SentOnBehalfOfEmailAddress;
+                        break;
+                    case 0x21:
+                    case 0x05:
+                        strColumnName = EmailProp.AttachmentName;
+                        break;
+                    case 0x80:
+                        strColumnName = EmailProp.Categories;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x07)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x01:
+                        strColumnName = EmailProp.SentTime;
+                        break;
+                    case 0x02:
+                        strColumnName = EmailProp.ReceivedTime;
+                        break;
+                    case 0x80:
+                        strColumnName = EmailProp.LastModificationTime;
+                        break;
+                    case 0x0C:
+                        strColumnName = EmailProp.FlagStartBy;
+                        break;
+                    case 0x05:
+                        strColumnName = EmailProp.FlagDueBy;
+                        break;
+                    case 0x09:
+                        strColumnName = EmailProp.ReminderTime;
+                        break;
+                    case 0x0B:
+                        strColumnName = EmailProp.CompletedTime;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x0B)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x7D:
+                        strColumnName = EmailProp.Unread;
+                        break;
+                    case 0x09:
+                        strColumnName = EmailProp.ReminderSet;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x02 && p_record.Indentifier == 0x81)
+                strColumnName = EmailProp.Importance;
+            return strColumnName;
         }
 
         /// <summary>
@@ -351,12 +447,12 @@ namespace OLKFileReader
         /// </summary>
         private string getAttColumnName(RecordInfo p_record)
         {
-            switch ((p_record.DataType << 8) | p_record.Indentifier)
-            {
-                case 0x1F01: return AttachmentProp.AttachmentName;
-                case 0x0307: return AttachmentProp.AttachmentSourceFileNo;
-                default: return string.Empty;
-            }
+            string strColumnName = string.Empty;
+            if (p_record.DataType == 0x1F && p_record.Indentifier == 0x01)
+                strColumnName = AttachmentProp.AttachmentName;
+            else if (p_record.DataType == 0x03 && p_record.Indentifier == 0x07)
+                strColumnName = AttachmentProp.AttachmentSourceFileNo;
+            return strColumnName;
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using log4net.Config;
 using System.Collections.Generic;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using TimeZoneConverter;
 #endregion
 namespace OLKFileReader
@@ -363,13 +364,12 @@ namespace OLKFileReader
         {
             try
             {
-                DirectoryInfo[] l_arrDirs = new DirectoryInfo(p_strPath).GetDirectories();
-                Array.Sort(l_arrDirs, (a, b) => string.Compare(a.Name, b.Name, StringComparison.OrdinalIgnoreCase));
-                return l_arrDirs;
+                return new DirectoryInfo(p_strPath).GetDirectories().OrderBy(d => d.Name, StringComparer.OrdinalIgnoreCase).ToArray();
             }
             catch (Exception Ex)
             {
                 m_objLogger.Error(Ex.Message);
+                m_objLogger.Error(Ex.StackTrace.ToString());
                 return new DirectoryInfo[0];
             }
         }
@@ -382,13 +382,12 @@ namespace OLKFileReader
         {
             try
             {
-                FileInfo[] l_arrFiles = new DirectoryInfo(p_strPath).GetFiles(p_strPattern);
-                Array.Sort(l_arrFiles, (a, b) => string.Compare(a.Name, b.Name, StringComparison.OrdinalIgnoreCase));
-                return l_arrFiles;
+                return new DirectoryInfo(p_strPath).GetFiles(p_strPattern).OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase).ToArray();
             }
             catch (Exception Ex)
             {
                 m_objLogger.Error(Ex.Message);
+                m_objLogger.Error(Ex.StackTrace.ToString());
                 return new FileInfo[0];
             }
         }
@@ -398,14 +397,25 @@ namespace OLKFileReader
         /// </summary>
         private string getColumnNameForFolder(RecordInfo p_record)
         {
-            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            string l_strColumnName = string.Empty;
+            if (p_record.DataType == 0x03)
             {
-                case 0x0300: return FolderProp.FolderId;
-                case 0x0352: return FolderProp.ParentId;
-                case 0x0301: return FolderProp.FolderType;
-                case 0x1F01: return FolderProp.FolderName;
-                default: return string.Empty;
+                switch (p_record.Indentifier)
+                {
+                    case 0x00:
+                        l_strColumnName = FolderProp.FolderId;
+                        break;
+                    case 0x52:
+                        l_strColumnName = FolderProp.ParentId;
+                        break;
+                    case 0x01:
+                        l_strColumnName = FolderProp.FolderType;
+                        break;
+                }
             }
+            else if (p_record.DataType == 0x1F && p_record.Indentifier == 0x01)
+                l_strColumnName = FolderProp.FolderName;
+            return l_strColumnName;
         }
 
         /// <summary>
@@ -413,37 +423,122 @@ namespace OLKFileReader
         /// </summary>
         private string getColumnNameForEmail(RecordInfo p_record)
         {
-            switch ((p_record.DataType << 8) | p_record.Indentifier)
+            string l_strColumnName = string.Empty;
+            if (p_record.DataType == 0x03)
             {
-                case 0x0300: return EmailProp.ItemId;
-                case 0x0352: return EmailProp.ParentId;
-                case 0x0307: return EmailProp.MessageSourceFileName;
-                case 0x1F01: return EmailProp.Body;
-                case 0x1F02: return EmailProp.Subject;
-                case 0x1F03: return EmailProp.ConversationTopic;
-                case 0x1E04: return EmailProp.MessageId;
-                case 0x1E05: return EmailProp.HeaderInfo;
-                case 0x1E06: return EmailProp.CalAttachment;
-                case 0x0D01: return EmailProp.From;
-                case 0x0D0B: return EmailProp.To;
-                case 0x0D0C: return EmailProp.CC;
-                case 0x0D0D: return EmailProp.Bcc;
-                case 0x0D0E: return EmailProp.SentOnBehalfOfEmailAddress;
-                case 0x0D21:
-                case 0x0D05: return EmailProp.AttachmentName;
-                case 0x0D80: return EmailProp.Categories;
-                case 0x4D01: return EmailProp.SentTime;
-                case 0x4D02: return EmailProp.ReceivedTime;
-                case 0x4D10: return EmailProp.LastModificationTime;
-                case 0x4D09: return EmailProp.FlagStartBy;
-                case 0x4D0B: return EmailProp.FlagDueBy;
-                case 0x4D0C: return EmailProp.ReminderTime;
-                case 0x4D0A: return EmailProp.CompletedTime;
-                case 0x0B7D: return EmailProp.Unread;
-                case 0x0B09: return EmailProp.ReminderSet;
-                case 0x0281: return EmailProp.Importance;
-                default: return string.Empty;
+                switch (p_record.Indentifier)
+                {
+                    case 0x00:
+                        l_strColumnName = EmailProp.ItemId;
+                        break;
+                    case 0x52:
+                        l_strColumnName = EmailProp.ParentId;
+                        break;
+                    case 0x07:
+                        l_strColumnName = EmailProp.MessageSourceFileName;
+                        break;
+                }
             }
+            else if (p_record.DataType == 0x1F)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x01:
+                        l_strColumnName = EmailProp.Body;
+                        break;
+                    case 0x02:
+                        l_strColumnName = EmailProp.Subject;
+                        break;
+                    case 0x03:
+                        l_strColumnName = EmailProp.ConversationTopic;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x1E)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x04:
+                        l_strColumnName = EmailProp.MessageId;
+                        break;
+                    case 0x05:
+                        l_strColumnName = EmailProp.HeaderInfo;
+                        break;
+                    case 0x06:
+                        l_strColumnName = EmailProp.CalAttachment;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x0D)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x01:
+                        l_strColumnName = EmailProp.From;
+                        break;
+                    case 0x0B:
+                        l_strColumnName = EmailProp.To;
+                        break;
+                    case 0x0C:
+                        l_strColumnName = EmailProp.CC;
+                        break;
+                    case 0x0D:
+                        l_strColumnName = EmailProp.Bcc;
+                        break;
+                    case 0x0E:
+                        l_strColumnName = EmailProp.SentOnBehalfOfEmailAddress;
+                        break;
+                    case 0x21:
+                    case 0x05:
+                        l_strColumnName = EmailProp.AttachmentName;
+                        break;
+                    case 0x80:
+                        l_strColumnName = EmailProp.Categories;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x4D)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x01:
+                        l_strColumnName = EmailProp.SentTime;
+                        break;
+                    case 0x02:
+                        l_strColumnName = EmailProp.ReceivedTime;
+                        break;
+                    case 0x10:
+                        l_strColumnName = EmailProp.LastModificationTime;
+                        break;
+                    case 0x09:
+                        l_strColumnName = EmailProp.FlagStartBy;
+                        break;
+                    case 0x0B:
+                        l_strColumnName = EmailProp.FlagDueBy;
+                        break;
+                    case 0x0C:
+                        l_strColumnName = EmailProp.ReminderTime;
+                        break;
+                    case 0x0A:
+                        l_strColumnName = EmailProp.CompletedTime;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x0B)
+            {
+                switch (p_record.Indentifier)
+                {
+                    case 0x7D:
+                        l_strColumnName = EmailProp.Unread;
+                        break;
+                    case 0x09:
+                        l_strColumnName = EmailProp.ReminderSet;
+                        break;
+                }
+            }
+            else if (p_record.DataType == 0x02 && p_record.Indentifier == 0x81)
+                l_strColumnName = EmailProp.Importance;
+            return l_strColumnName;
         }
 
         /// <summary>
@@ -452,12 +547,12 @@ namespace OLKFileReader
         /// </summary>
         private string getAttColumnName(RecordInfo p_record)
         {
-            switch ((p_record.DataType << 8) | p_record.Indentifier)
-            {
-                case 0x1F01: return AttachmentProp.AttachmentName;
-                case 0x142C: return AttachmentProp.AttachmentFileName;
-                default: return string.Empty;
-            }
+            string l_strColumnName = string.Empty;
+            if (p_record.DataType == 0x1F && p_record.Indentifier == 0x01)
+                l_strColumnName = AttachmentProp.AttachmentName;
+            else if (p_record.DataType == 0x14 && p_record.Indentifier == 0x2C)
+                l_strColumnName = AttachmentProp.AttachmentFileName;
+            return l_strColumnName;
         }
 
         /// <summary>
