@@ -60,7 +60,7 @@ namespace Chilkat
         /// <summary>The message's header block as text, one "Name: value" line per header.</summary>
         public string Header
         {
-            get { return string.Concat(m_objMessage.Headers.Select(h => h + "\r\n")); }
+            get { return string.Concat(m_objMessage.Headers.Concat(m_objMessage.Body.Headers).Select(h => h + "\r\n")); }
         }
 
         public int NumTo

@@ -169,7 +169,7 @@ namespace TORTEZA.MessagingHelper
             l_objMail.BCC = joinAddresses(p_objMessage.Bcc);
             l_objMail.SentOn = p_objMessage.Date.LocalDateTime;
             l_objMail.InternetMessageID = p_objMessage.MessageId;
-            l_objMail.TransportMessageHeader = string.Concat(p_objMessage.Headers.Select(h => h + "\r\n"));
+            l_objMail.TransportMessageHeader = string.Concat(p_objMessage.Headers.Concat(p_objMessage.Body.Headers).Select(h => h + "\r\n"));
             l_objMail.Body = p_objMessage.TextBody;
             l_objMail.HTMLBody = p_objMessage.HtmlBody;
             l_objMail.BodyFormat = string.IsNullOrEmpty(l_objMail.HTMLBody) ? BodyFormat.Plain : BodyFormat.HTML;
