@@ -191,6 +191,17 @@ namespace Tests
             Assert.Equal(10000, objBox.ActualSize);
             Assert.Equal(12288, objBox.SizeOnDisk);
             Assert.Equal(Root + @"\TESTVOL\Mail\Sub", objRun.Files.Single(f => f.Name == "m1.eml").FolderPath);
+
+            // Every block after the catalog's leaf holds data up to the image's end, so the
+            // catalog walk meets the end of the stream before a zero block.
+            byte[] btFull = RawImage(false);
+            for (int i = 0x8000 + 5 * 4096 + 16; i < btFull.Length; i += 4096)
+                btFull[i + 3] |= 1;
+            ScanRun objFull = null;
+            System.Threading.Thread objThread = new System.Threading.Thread(() => objFull = Scan(btFull, "ALL")) { IsBackground = true };
+            objThread.Start();
+            Assert.True(objThread.Join(60000));
+            Assert.Equal(objRun.Files.Select(f => f.Name).OrderBy(s => s), objFull.Files.Select(f => f.Name).OrderBy(s => s));
         }
 
         [Fact]

@@ -1361,8 +1361,8 @@ namespace DMGReader
             if ((p_objReader == null) || (p_lngPos < 0))
                 return;
 
-            // The loop ends only when a second zero block is hit. An exception from a short read
-            // at end of stream is logged and the loop then continues.
+            // The loop ends when a second zero block is hit. The end of the stream counts as a
+            // zero block, and an exception (e.g. a seek below offset zero) ends the loop.
             while (true)
             {
                 try
@@ -1373,7 +1373,8 @@ namespace DMGReader
                     byte[] btRecordBuffer = p_objReader.ReadBytes(4096);
                     MemoryStream msRecordBuffer = new MemoryStream(btRecordBuffer);
                     BinaryReader objReader = new BinaryReader(msRecordBuffer);
-                    int intCheckSum = objReader.ReadInt32();
+                    // The end of the stream ends the walk in this direction, as a zero block does.
+                    int intCheckSum = btRecordBuffer.Length < 4 ? 0 : objReader.ReadInt32();
                     if (intCheckSum == 0)
                     {
                         if (!blRow)
@@ -1416,6 +1417,8 @@ namespace DMGReader
                 {
                     m_objLogFile.Error(exp.Message);
                     m_objLogFile.Error(exp.StackTrace);
+                    // A seek below offset zero (or any other failed read) ends the walk.
+                    break;
                 }
             }
 
@@ -1451,7 +1454,8 @@ namespace DMGReader
                     byte[] btRecordBuffer = p_objReader.ReadBytes(p_intBlkSize);
                     MemoryStream msRecordBuffer = new MemoryStream(btRecordBuffer);
                     BinaryReader objReader = new BinaryReader(msRecordBuffer);
-                    int intCheckSum = objReader.ReadInt32();
+                    // The end of the stream ends the walk in this direction, as a zero block does.
+                    int intCheckSum = btRecordBuffer.Length < 4 ? 0 : objReader.ReadInt32();
                     if (intCheckSum == 0)
                     {
                         if (!blRow)
@@ -1499,6 +1503,8 @@ namespace DMGReader
                 {
                     m_objLogFile.Error(exp.Message);
                     m_objLogFile.Error(exp.StackTrace);
+                    // A seek below offset zero (or any other failed read) ends the walk.
+                    break;
                 }
             }
 
