@@ -213,6 +213,8 @@ namespace Tests
 
             Assert.Equal(4000, objRun.Reader.Read(objBox, out btBuffer, 6000, 4000));
             Assert.Equal(Pst.Skip(6000), btBuffer);
+            // A one-extent file gives no bytes past its extent (the next block is readme.txt's).
+            Assert.Equal(4096, objRun.Reader.Read(objRun.Files.Single(f => f.Name == "m1.eml").FileID, out btBuffer, 0, 8192));
         }
 
         [Fact]

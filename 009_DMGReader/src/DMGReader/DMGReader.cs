@@ -513,11 +513,11 @@ namespace DMGReader
                     if ((objFile != null) && (objFile.Offsets != null) && (objFile.Offsets.Count > 0))
                     {
                         // A single extent is read directly at the extent start plus the requested
-                        // offset.
+                        // offset, up to the extent's end.
                         if (1 == objFile.Offsets.Count)
                         {
                             objFilestream.Seek(objFile.Offsets[0] + p_lngOffset, SeekOrigin.Begin);
-                            intBytesRead = objFilestream.Read(p_btBuffer, 0, p_intSize);
+                            intBytesRead = objFilestream.Read(p_btBuffer, 0, (int)Math.Max(0, Math.Min(p_intSize, objFile.Sizes[0] - p_lngOffset)));
                         }
                         else
                         {
