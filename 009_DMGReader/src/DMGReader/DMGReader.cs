@@ -1946,6 +1946,7 @@ namespace DMGReader
                                         objTmp.m_objFile = p_objFile;
                                         objTmp.m_strSavedFilePath = string.Empty;
                                         SaveFile(objTmp);
+                                        objTmp.m_objDone.Close();
                                         string strHeader = @"\" + Path.GetFileName(FilePath);
                                         strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                                         strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
@@ -1981,6 +1982,7 @@ namespace DMGReader
                             objTmp.m_objFile = p_objFile;
                             objTmp.m_strSavedFilePath = string.Empty;
                             SaveFile(objTmp);
+                            objTmp.m_objDone.Close();
                             string strHeader = @"\" + Path.GetFileName(FilePath);
                             strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                             strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
@@ -1999,6 +2001,7 @@ namespace DMGReader
                             objTmp.m_objFile = p_objFile;
                             objTmp.m_strSavedFilePath = string.Empty;
                             SaveFile(objTmp);
+                            objTmp.m_objDone.Close();
                             string strHeader = @"\" + Path.GetFileName(FilePath);
                             strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                             strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
@@ -2058,6 +2061,7 @@ namespace DMGReader
                                         // is reported.
                                         System.Threading.ThreadPool.QueueUserWorkItem(SaveFile, objTmp);
                                         objTmp.m_objDone.WaitOne();
+                                        objTmp.m_objDone.Close();
                                         string strHeader = @"\" + Path.GetFileName(FilePath);
 
                                         strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
@@ -2094,6 +2098,7 @@ namespace DMGReader
                         objTmp.m_strSavedFilePath = string.Empty;
                         objTmp.m_objFileInfo = p_objFileInfo;
                         SaveFile(objTmp);
+                        objTmp.m_objDone.Close();
                         string strHeader = @"\" + Path.GetFileName(FilePath);
                         strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                         strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
