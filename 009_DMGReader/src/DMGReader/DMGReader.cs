@@ -357,6 +357,8 @@ namespace DMGReader
             {
                 m_objLogFile.Error(exp.Message);
                 m_objLogFile.Error(exp.StackTrace);
+                if (objFileToExtrct != null)
+                    objFileToExtrct.Dispose();
             }
             return f_objFiles;
         }
