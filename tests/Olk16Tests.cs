@@ -349,6 +349,12 @@ namespace Tests
             new Olk15Record().Int(0, 4).Int(0x52, 100).Text(2, "Truncated subject").Save(file.Replace("3.olk15Message", "4.olk15Message"));
             byte[] whole = File.ReadAllBytes(file.Replace("3.olk15Message", "4.olk15Message"));
             File.WriteAllBytes(file.Replace("3.olk15Message", "4.olk15Message"), whole.Take(whole.Length - 10).ToArray());
+            // a folder that is its own parent, two that name each other
+            new Olk15Record().Int(0, 106).Int(0x52, 106).Int(1, 2).Text(1, "Loop").Save(Path.Combine(root, "Folders", "1", "106.olk15Folder"));
+            new Olk15Record().Int(0, 107).Int(0x52, 108).Int(1, 2).Text(1, "Ping").Save(Path.Combine(root, "Folders", "1", "107.olk15Folder"));
+            new Olk15Record().Int(0, 108).Int(0x52, 107).Int(1, 2).Text(1, "Pong").Save(Path.Combine(root, "Folders", "1", "108.olk15Folder"));
+            new Olk15Record().Int(0, 5).Int(0x52, 106).Text(2, "Looped")
+                .Ascii(6, "BEGIN:VCALENDAR").Save(file.Replace("3.olk15Message", "5.olk15Message"));
 
             Olk16Scan scan = new Olk16Scan(root, Path.Combine(m_strTemp, "out"), ScanType.ADVANCE_SCAN, Mode.Normal);
             Mail parsed = scan.Mails.Single(m => m.Subject == "Parsed");
@@ -361,6 +367,8 @@ namespace Tests
             Assert.Null(parsed.m_strEMLFilePath);   // its message source file is missing
             Assert.Equal(@"\Main Profile\Inbox\", parsed.FolderPath);
             Assert.Equal("Truncated su", scan.Mails.Single(m => m.m_objMailID.m_strMailID == "4").Subject);
+            Mail looped = scan.Mails.Single(m => m.Subject == "Looped");
+            Assert.Equal(@"\Main Profile\Loop\", looped.FolderPath);
         }
 
         [Fact]

@@ -1047,8 +1047,10 @@ namespace OLKFileReader
         private string getFolderPath(ref Hashtable f_objHshTable, ref FolderObj p_strFolder)
         {
             // Builds "\A\B\C" by walking parent links upward and prepending each name. It stops at
-            // ID -2, at parent -4, or at the first ID missing from the table.
+            // ID -2, at parent -4, at the first ID missing from the table, or at an ID already
+            // walked (a folder that is its own ancestor).
             string strPath = string.Empty;
+            HashSet<string> hsVisitedIds = new HashSet<string> { p_strFolder.FolderId };
 
             try
             {
@@ -1084,7 +1086,7 @@ namespace OLKFileReader
 
 
                 }
-                while (sFolder.FolderId != "-4");
+                while (sFolder.FolderId != "-4" && hsVisitedIds.Add(sFolder.FolderId));
 
 
 

@@ -26,6 +26,7 @@ namespace OLKFileReader
             // parent is "-2", gives "\Inbox\Work". Returns an empty string when the id is "-2" or
             // unknown.
             string l_strFolderPath = string.Empty;
+            HashSet<string> l_hsVisitedIds = new HashSet<string>();
             try
             {
                 while (true)
@@ -39,8 +40,9 @@ namespace OLKFileReader
                     }
 
                     // An id missing from the table ends the walk, so the path may start partway
-                    // down the tree.
-                    if (f_objHshTable.ContainsKey(p_strFolderId))
+                    // down the tree; so does an id already walked (a folder that is its own
+                    // ancestor).
+                    if (f_objHshTable.ContainsKey(p_strFolderId) && l_hsVisitedIds.Add(p_strFolderId))
                     {
                         FolderObj l_objFolder = (FolderObj)f_objHshTable[p_strFolderId];
                         p_strFolderId = l_objFolder.ParentFolderId;
