@@ -117,15 +117,20 @@ namespace Tests
             return Olk15Record.Join(l_lstParts.ToArray());
         }
 
-        static byte[] Attachments(string p_strName, byte[] p_btGuid)
+        /// <summary>A mail attachment list: Int32 count, UInt16 size of each entry, the entries; the first has a name and a file reference, the others a name only.</summary>
+        public static byte[] Attachments(string p_strName, byte[] p_btGuid, params string[] p_arrNameOnly)
         {
             byte[] l_btName = Encoding.Unicode.GetBytes(p_strName);
             byte[] l_btRef = Reference(p_btGuid);
-            byte[] l_btEntry = Olk15Record.Join(BitConverter.GetBytes(2), new byte[6],
+            List<byte[]> l_lstEntries = new List<byte[]> { Olk15Record.Join(BitConverter.GetBytes(2), new byte[6],
                 new byte[] { 0, 0, 0x01, 0, 0, 0x1F }, BitConverter.GetBytes((short)l_btName.Length),
                 new byte[] { 0, 0, 0x2C, 0, 0, 0x14 }, BitConverter.GetBytes((short)l_btRef.Length),
-                new byte[2], l_btName, l_btRef);
-            return Olk15Record.Join(BitConverter.GetBytes(1), BitConverter.GetBytes((ushort)l_btEntry.Length), l_btEntry);
+                new byte[2], l_btName, l_btRef) };
+            foreach (byte[] l_btOnly in p_arrNameOnly.Select(Encoding.Unicode.GetBytes))
+                l_lstEntries.Add(Olk15Record.Join(BitConverter.GetBytes(1), new byte[6],
+                    new byte[] { 0, 0, 0x01, 0, 0, 0x1F }, BitConverter.GetBytes((short)l_btOnly.Length), new byte[2], l_btOnly));
+            return Olk15Record.Join(new[] { BitConverter.GetBytes(l_lstEntries.Count) }
+                .Concat(l_lstEntries.Select(e => BitConverter.GetBytes((ushort)e.Length))).Concat(l_lstEntries).ToArray());
         }
 
         /// <summary>The one-attachment form of a .olk15CalAttachment file, laid out where the reader looks for name and body.</summary>
@@ -349,11 +354,12 @@ namespace Tests
             new Olk15Record().Int(0, 4).Int(0x52, 100).Text(2, "Truncated subject").Save(file.Replace("3.olk15Message", "4.olk15Message"));
             byte[] whole = File.ReadAllBytes(file.Replace("3.olk15Message", "4.olk15Message"));
             File.WriteAllBytes(file.Replace("3.olk15Message", "4.olk15Message"), whole.Take(whole.Length - 10).ToArray());
-            // a folder that is its own parent, two that name each other
+            // a folder that is its own parent, two that name each other; a mail in the first whose
+            // second attachment has no file reference keeps the rest of its mapping
             new Olk15Record().Int(0, 106).Int(0x52, 106).Int(1, 2).Text(1, "Loop").Save(Path.Combine(root, "Folders", "1", "106.olk15Folder"));
             new Olk15Record().Int(0, 107).Int(0x52, 108).Int(1, 2).Text(1, "Ping").Save(Path.Combine(root, "Folders", "1", "107.olk15Folder"));
             new Olk15Record().Int(0, 108).Int(0x52, 107).Int(1, 2).Text(1, "Pong").Save(Path.Combine(root, "Folders", "1", "108.olk15Folder"));
-            new Olk15Record().Int(0, 5).Int(0x52, 106).Text(2, "Looped")
+            new Olk15Record().Int(0, 5).Int(0x52, 106).Text(2, "Looped").Blob(0x21, Olk16Store.Attachments("a.txt", new byte[16], "b.url"))
                 .Ascii(6, "BEGIN:VCALENDAR").Save(file.Replace("3.olk15Message", "5.olk15Message"));
 
             Olk16Scan scan = new Olk16Scan(root, Path.Combine(m_strTemp, "out"), ScanType.ADVANCE_SCAN, Mode.Normal);
@@ -369,6 +375,7 @@ namespace Tests
             Assert.Equal("Truncated su", scan.Mails.Single(m => m.m_objMailID.m_strMailID == "4").Subject);
             Mail looped = scan.Mails.Single(m => m.Subject == "Looped");
             Assert.Equal(@"\Main Profile\Loop\", looped.FolderPath);
+            Assert.Equal("Invitation.ics", ((Attachment)Assert.Single(looped.Attachments)).FileName);
         }
 
         [Fact]

@@ -272,7 +272,9 @@ namespace OLKFileReader
                         s_fAttchmntID.m_strAttachmentID = AttachmentNo.ToString();
                         s_attachment.Attachment_ID = s_fAttchmntID;
 
-                        if (pathNames != null)
+                        // An attachment stored without a file reference (fewer paths than the
+                        // count) is left out, as one whose file is missing is.
+                        if (pathNames != null && AttachmentNo < pathNames.Length)
                         {
                             s_attachment.PathName = pathNames[AttachmentNo];
                             // Paths come from the prebuilt path dictionary when it has entries.
