@@ -376,6 +376,10 @@ namespace Tests
             Mail looped = scan.Mails.Single(m => m.Subject == "Looped");
             Assert.Equal(@"\Main Profile\Loop\", looped.FolderPath);
             Assert.Equal("Invitation.ics", ((Attachment)Assert.Single(looped.Attachments)).FileName);
+
+            // a store that cannot be listed fails the scan
+            Directory.Move(root, root + " gone");
+            Assert.False(scan.Reader.Scan(new ScanParams { m_objScanType = ScanType.ADVANCE_SCAN }));
         }
 
         [Fact]

@@ -646,6 +646,8 @@ namespace OLKFileReader
             }
             catch (Exception ex)
             {
+                // A tree that cannot be listed fails the scan; its catch logs the error.
+                throw;
             }
         }
 
