@@ -201,10 +201,10 @@ namespace OLKFileReader
                             {
                                 SysReader2CommanMethods objGeneric = new SysReader2CommanMethods();
                                 bool blStatus = false;
-                                // The status flag from applyFilter is not checked, so the task is
-                                // returned whether or not it passes the filter.
+                                // The task is returned only when it passes the filter.
                                 objGeneric.applyFilter(ref blStatus, p_objGetParams, objValidatedTask, MailItemType.Task_object);
-                                objTask = objValidatedTask;
+                                if (blStatus)
+                                    objTask = objValidatedTask;
                             }
                             else
                             {

@@ -315,14 +315,15 @@ namespace OLKFileReader
                     }
                 }
 
-                // When an email filter is present, the filter result in blFiltersPassed is
-                // computed, but the event is raised in both branches regardless of it.
+                // When an email filter is present, the event is raised only for a contact that
+                // passes it.
                 if (p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsEmailFilter)
                 {
                     objSysReader2CommanMethods = new SysReader2CommanMethods();
                     objSysReader2CommanMethods.applyFilter(ref blFiltersPassed, p_objGetParams, sysContactsItem, MailItemType.Contact);
-                    if (this.raiseContactFoundEvent(ref sysContactsItem, ref objContact, p_EventCount))
-                        blRetValue = true;
+                    if (blFiltersPassed)
+                        if (this.raiseContactFoundEvent(ref sysContactsItem, ref objContact, p_EventCount))
+                            blRetValue = true;
                 }
                 else
                     if (this.raiseContactFoundEvent(ref sysContactsItem, ref objContact, p_EventCount))

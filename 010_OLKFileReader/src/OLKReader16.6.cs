@@ -69,14 +69,14 @@ namespace OLKFileReader
                     }
                 }
 
-                // With a calendar filter the filter is evaluated, but the appointment is raised in
-                // both branches regardless of its outcome.
+                // With a calendar filter the appointment is raised only when it passes it.
                 if (p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsCalFilter)
                 {
                     l_objSysReader2CommanMethods = new TORTEZA.SysReader2Helper.SysReader2CommanMethods();
                     l_objSysReader2CommanMethods.applyFilter(ref l_bIsFilterApplied, p_objGetParams, l_sysAppointmentItem, TORTEZA.SysReader2Helper.MailItemType.CALENDAR);
-                    if (raiseCalenderFoundEvent(ref l_sysAppointmentItem, ref objEvent, p_EventCount))
-                        l_blRetVal = true;
+                    if (l_bIsFilterApplied)
+                        if (raiseCalenderFoundEvent(ref l_sysAppointmentItem, ref objEvent, p_EventCount))
+                            l_blRetVal = true;
                 }
                 else
                 {
