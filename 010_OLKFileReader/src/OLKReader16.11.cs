@@ -491,12 +491,12 @@ namespace OLKFileReader
                                         }
                                         // Removes the "Placeholder_" prefix and everything from
                                         // the last '_' on. Example: "Placeholder_Inbox_12" becomes
-                                        // "Inbox". If no '_' remains, Substring throws and the
-                                        // column keeps no value for this record.
+                                        // "Inbox". If no '_' remains, only the prefix is removed.
                                         if (!string.IsNullOrEmpty(str) && str.Contains("Placeholder_"))
                                         {
                                             str = str.Replace("Placeholder_", "");
-                                            str = str.Substring(0, str.LastIndexOf('_'));
+                                            if (str.LastIndexOf('_') >= 0)
+                                                str = str.Substring(0, str.LastIndexOf('_'));
                                         }
                                         if (!l_objDataTable.Columns.Contains(l_strColumnName))
                                             l_objDataTable.Columns.Add(l_strColumnName);

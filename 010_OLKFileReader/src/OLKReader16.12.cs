@@ -139,10 +139,10 @@ namespace OLKFileReader
             }
             catch (Exception ex)
             {
-                // If building fails partway, the partly filled NoteItem is still returned, not
-                // null.
+                // If building fails partway, null is returned, not the partly filled NoteItem.
                 m_objLogger.Error(ex.Message.ToString());
                 m_objLogger.Error(ex.StackTrace.ToString());
+                objnote = null;
             }
             return objnote;
         }
@@ -270,10 +270,10 @@ namespace OLKFileReader
             }
             catch (Exception ex)
             {
-                // On failure the partly built TaskItem is returned after logging, so callers may
-                // receive an incomplete item instead of null.
+                // On failure null is returned after logging, not the partly built TaskItem.
                 m_objLogger.Error(ex.Message.ToString());
                 m_objLogger.Error(ex.StackTrace.ToString());
+                objTask = null;
             }
             return objTask;
         }

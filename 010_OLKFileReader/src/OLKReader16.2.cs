@@ -1065,7 +1065,8 @@ namespace OLKFileReader
             }
             catch (Exception ex)
             {
-
+                m_objLogger.Error(ex.Message);
+                m_objLogger.Error(ex.StackTrace.ToString());
             }
             finally
             {

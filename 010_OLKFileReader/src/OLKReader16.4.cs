@@ -426,10 +426,12 @@ namespace OLKFileReader
             try
             {
                 sysContactsItem.m_objIPMClassType = SysMessagingItems::IPMClassType.Contact;
-                if (!string.IsNullOrEmpty(objContact.Birthday))
-                    sysContactsItem.Birthday = DateTime.Parse(objContact.Birthday);
-                if (!string.IsNullOrEmpty(objContact.Anniversary))
-                    sysContactsItem.Anniversary = DateTime.Parse(objContact.Anniversary);
+                // Date texts that do not parse as dates are left unset.
+                DateTime dtDate;
+                if (!string.IsNullOrEmpty(objContact.Birthday) && DateTime.TryParse(objContact.Birthday, out dtDate))
+                    sysContactsItem.Birthday = dtDate;
+                if (!string.IsNullOrEmpty(objContact.Anniversary) && DateTime.TryParse(objContact.Anniversary, out dtDate))
+                    sysContactsItem.Anniversary = dtDate;
                 if (!string.IsNullOrEmpty(objContact.Title))
                     sysContactsItem.Title = objContact.Title;
                 if (!string.IsNullOrEmpty(objContact.FirstName))
@@ -543,8 +545,8 @@ namespace OLKFileReader
                     sysContactsItem.Email2Address = objContact.WorkEmail;
                 if (!string.IsNullOrEmpty(objContact.OtherEmail))
                     sysContactsItem.Email3Address = objContact.OtherEmail;
-                if (!string.IsNullOrEmpty(objContact.Date1))
-                    sysContactsItem.ReminderTime = DateTime.Parse(objContact.Date1);
+                if (!string.IsNullOrEmpty(objContact.Date1) && DateTime.TryParse(objContact.Date1, out dtDate))
+                    sysContactsItem.ReminderTime = dtDate;
                 if (!string.IsNullOrEmpty(objContact.WorkWebAddress))
                     sysContactsItem.WebPage = objContact.WorkWebAddress;
                 if (!string.IsNullOrEmpty(objContact.ContactFilePath))

@@ -279,20 +279,20 @@ namespace OLKFileReader
                     }
                     catch (Exception){}
                 }
-                // The end time is converted only when a duration is present; a non-numeric
-                // duration throws before End is set.
-                if (!String.IsNullOrEmpty(objEvent.Duration))
+                // The end time is converted when a duration or an end is present; a non-numeric
+                // duration throws after End is set.
+                if (!String.IsNullOrEmpty(objEvent.Duration) || objEvent.EndDateTime != DateTime.MinValue)
                 {
                     try
                     {
                         String l_EventTimeZone = "";
-                        int iDuration = Convert.ToInt32(objEvent.Duration);
-                        sysAppointmentItem.Duration = iDuration;
-
                         objEvent.EndDateTime = GetLocalTimeFromIanaTZ(objEvent.EndDateTime, objEvent.TimeZone, ref l_EventTimeZone);
 
                         sysAppointmentItem.End = objEvent.EndDateTime;
                         sysAppointmentItem.EndTimeZone = l_EventTimeZone;
+
+                        int iDuration = Convert.ToInt32(objEvent.Duration);
+                        sysAppointmentItem.Duration = iDuration;
                     }
                     catch (Exception){}
                 }

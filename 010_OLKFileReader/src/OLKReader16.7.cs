@@ -298,7 +298,8 @@ namespace OLKFileReader
                                     if (!string.IsNullOrEmpty(strValue) && strValue.Contains("Placeholder_"))
                                     {
                                         strValue = strValue.Replace("Placeholder_", "");
-                                        strValue = strValue.Substring(0, strValue.LastIndexOf('_'));
+                                        if (strValue.LastIndexOf('_') >= 0)
+                                            strValue = strValue.Substring(0, strValue.LastIndexOf('_'));
                                     }
 
                                     if (!mobjDataTable.Columns.Contains(ColumnName)) mobjDataTable.Columns.Add(ColumnName);
