@@ -793,7 +793,7 @@ namespace OLKFileReader
             FileInfo[] allTaskFiles = null;
             DataTable objOlk15Table = null;
             uint iLoop = 0;
-            short total = 0;
+            int total = 0;
             short ilProgress = 0;
             DirectoryInfo[] allDirectories = p_Alldir;
             if (m_dicCategories.Count == 0)
@@ -834,8 +834,7 @@ namespace OLKFileReader
                         ProcessSingleTask(ref objTask, iLoop, null);
                         iLoop++;
 
-                        // Uses the same 10 to 100 mapping as the other readers. The total is a
-                        // short, so the same arithmetic applies within that range.
+                        // Uses the same 10 to 100 mapping as the other readers.
                         ilProgress = (short)((((iLoop * 90) / total) + 10));
                         if (ilProgress > this.m_PreviousPercent)
                             updateReaderPercent(ilProgress);

@@ -342,11 +342,10 @@ namespace OLKFileReader
         }
         // This function is used to get the total task count
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private short getAllTaskCount(DirectoryInfo[] p_Alldir)
+        private int getAllTaskCount(DirectoryInfo[] p_Alldir)
         {
-            // Counts the task files in the subdirectories of the first directory only. The total
-            // is kept in a short.
-            short AllTaskCount = 0;
+            // Counts the task files in the subdirectories of the first directory only.
+            int AllTaskCount = 0;
             FileInfo[] ChildFiles = null;
             DirectoryInfo[] f_DataDir = p_Alldir;
             try
@@ -357,7 +356,7 @@ namespace OLKFileReader
                 {
                     string olkN = "*.olk15Task";
                     ChildFiles = getAllFiles(olkChildDir[i].FullName, olkN);
-                    AllTaskCount += (short)ChildFiles.Length;
+                    AllTaskCount += ChildFiles.Length;
                 }
             }
             catch (Exception ex)
@@ -377,7 +376,7 @@ namespace OLKFileReader
             DataTable f_ObjTable = null;
 
             uint f_NoteCount = 0;
-            short f_TotalNote = 0;
+            int f_TotalNote = 0;
             short f_PercentCount = 0;
             DirectoryInfo[] f_DataDir = p_Alldir;
             // Categories are loaded once, before any note is read, so category ids can be resolved

@@ -149,9 +149,9 @@ namespace OLKFileReader
         /// entry of the array is used; an empty array throws and the method returns 0.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private short getAllNoteCount(DirectoryInfo[] p_Alldir)
+        private int getAllNoteCount(DirectoryInfo[] p_Alldir)
         {
-            short countFile = 0;
+            int countFile = 0;
             FileInfo[] Allfiles = null;
             DirectoryInfo[] OlkAllData = p_Alldir;
             try
@@ -162,9 +162,7 @@ namespace OLKFileReader
                 {
                     string pattern = "*.olk15Note";
                     Allfiles = getAllFiles(dir[i].FullName, pattern);
-                    // Counts are kept in a short, so totals above 32767 wrap around to a negative
-                    // number.
-                    countFile += (short)Allfiles.Length;
+                    countFile += Allfiles.Length;
                 }
             }
             catch (Exception ex)
@@ -185,7 +183,7 @@ namespace OLKFileReader
             FileInfo[] Allfiles = null;
             DataTable p_objDataTable = null;
             uint EventCount = 0;
-            short TotalCount = 0;
+            int TotalCount = 0;
             short curPercent = 0;
             DirectoryInfo[] OlkAllData = p_Alldir;
             try
@@ -227,8 +225,7 @@ namespace OLKFileReader
 
                         // Progress runs from 10 to 100. For example, 45 of 90 files gives 45*90/90
                         // + 10 = 55. EventCount is unsigned, so the division is integer division.
-                        // A TotalCount of 0 cannot happen while files exist, but if the count
-                        // wrapped negative the result would be meaningless.
+                        // A TotalCount of 0 cannot happen while files exist.
                         curPercent = (short)(((EventCount * 90) / TotalCount) + 10);
                         // Progress is only reported when it rises above the last reported value,
                         // which keeps it from going backwards and avoids repeated updates.
@@ -251,9 +248,9 @@ namespace OLKFileReader
         /// progress in readAllContact.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private short getAllContactCount(DirectoryInfo[] p_Alldir)
+        private int getAllContactCount(DirectoryInfo[] p_Alldir)
         {
-            short countFile = 0;
+            int countFile = 0;
             FileInfo[] Allfiles = null;
             DirectoryInfo[] OlkAllData = p_Alldir;
             try
@@ -264,7 +261,7 @@ namespace OLKFileReader
                 {
                     string pattern = "*.olk15Contact";
                     Allfiles = getAllFiles(dir[i].FullName, pattern);
-                    countFile += (short)Allfiles.Length;
+                    countFile += Allfiles.Length;
                 }
             }
             catch (Exception ex)

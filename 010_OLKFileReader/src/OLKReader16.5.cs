@@ -744,7 +744,7 @@ namespace OLKFileReader
             FileInfo[] Files = null;
             DataTable l_objDataTable = null;
             uint l_intResultCount = 0;
-            short l_totalCount = 0;
+            int l_totalCount = 0;
             short l_nPercentComplete = 0;
             try
             {
@@ -784,7 +784,7 @@ namespace OLKFileReader
                         ProcessSingleCalender(ref l_objCalItem, l_intResultCount, null);
                         l_intResultCount++;
                         // Events fill the 10 to 100 range. For example, 45 of 90 events gives
-                        // 45*90/90+10 = 55. The short total limits counts to 32767.
+                        // 45*90/90+10 = 55.
                         l_nPercentComplete = (short)((l_intResultCount * 90) / l_totalCount + 10);
                         // Progress is reported only when it rises above the last reported value,
                         // so it never goes backwards and is not repeated.

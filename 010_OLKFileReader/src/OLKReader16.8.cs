@@ -1221,9 +1221,9 @@ namespace OLKFileReader
         /// Get All Event Count.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private short getAllEventCount(DirectoryInfo[] f_Alldir)
+        private int getAllEventCount(DirectoryInfo[] f_Alldir)
         {
-            short iTotalCount = 0;
+            int iTotalCount = 0;
             FileInfo[] allFiles = null;
             try
             {
@@ -1236,8 +1236,7 @@ namespace OLKFileReader
                 {
                     string searchPattern = "*.olk15Event";
                     allFiles = this.getAllFiles(_dirInfo[_dircount].FullName, searchPattern);
-                    // The total is kept as a short.
-                    iTotalCount = (short)(iTotalCount + (short)allFiles.Length);
+                    iTotalCount = iTotalCount + allFiles.Length;
                 }
             }
             catch (Exception exc)

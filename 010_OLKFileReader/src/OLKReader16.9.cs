@@ -32,7 +32,7 @@ namespace OLKFileReader
               uint f_MsgCount = 0;
               Int16 f_PercentCompleted = 0;
 
-              Int16 f_TotalMessageCount = 0;
+              int f_TotalMessageCount = 0;
 
               try
               {
@@ -87,9 +87,9 @@ namespace OLKFileReader
               }
           }
           [MethodImpl(MethodImplOptions.NoInlining)]
-          private Int16 getAllMessageCount(DirectoryInfo[] f_Alldir)
+          private int getAllMessageCount(DirectoryInfo[] f_Alldir)
           {
-              Int16 f_TotalMessageCount = 0;
+              int f_TotalMessageCount = 0;
               FileInfo[] arrFiles = null;
               try
               {
@@ -101,9 +101,7 @@ namespace OLKFileReader
                   {
                       string filetype = "*.olk15Message";
                       arrFiles = getAllFiles(f_AllMessagesdir[y].FullName, filetype);
-                      // The sum is held in Int16, so more than 32767 messages wraps it negative
-                      // and breaks the progress formula.
-                      f_TotalMessageCount += (Int16)arrFiles.Length;
+                      f_TotalMessageCount += arrFiles.Length;
                   }
 
               }
