@@ -312,6 +312,15 @@ namespace Tests
             Attachment agenda = e.Attachments.Cast<Attachment>().Single();
             Assert.Equal("agenda.txt", agenda.FileName);
             Assert.Equal("1. budget", Content(agenda));
+
+            // The same part between a boundary at offset 0 and the closing one, named by two encoded words.
+            string name = "=?UTF8?B?" + Convert.ToBase64String(Encoding.UTF8.GetBytes("agenda")) + "?= =?iso-8859-1?q?_caf=E9.txt?=\"";
+            Write(m_strStore, "Calendar Attachments", "x29_9.olk14CalAttach", Ascii("--B_Part_Boundary_0123456789\r\ncontent-type: application/octet-stream; name=\"" + name
+                + "\r\ncontent-transfer-encoding: base64\r\ncontent-disposition: attachment; filename=\"" + name + "\r\n\r\n"
+                + Convert.ToBase64String(Encoding.UTF8.GetBytes("1. budget")) + "\r\n\r\n--B_Part_Boundary_0123456789--\r\n"));
+            agenda = Scan(m_strStore, ScanType.QUICK_SCAN).Of<AppointmentItem>().Single().Attachments.Cast<Attachment>().Single();
+            Assert.Equal("agenda café.txt", agenda.FileName);
+            Assert.Equal("1. budget", Content(agenda));
         }
 
         [Theory]

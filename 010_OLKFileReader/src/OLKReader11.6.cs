@@ -814,7 +814,7 @@ namespace OLKFileReader
             const int BUFFER_SIZE = 1048576;
             byte[] dataBuffer = null;
             long temPosition = 0;
-            long endPos = 0;
+            long endPos = -1;
             List<long> tem_Attachment_Position = new List<long>();
             List<long> Attachment_Position = null;
             string entireData = null;
@@ -842,8 +842,8 @@ namespace OLKFileReader
                         temPosition =  endSpos;
 
                         // An offset is kept only when it lies past the last marker seen, so the
-                        // list stays in strictly rising order. The first marker at offset 0 is
-                        // never added, because endPos starts at 0.
+                        // list stays in strictly rising order. endPos starts at -1, so a marker
+                        // at offset 0 is kept too.
                         if (endPos < temPosition)
                         {
                             tem_Attachment_Position.Add(temPosition);
@@ -1028,20 +1028,22 @@ namespace OLKFileReader
                     if (strfileName.Contains(checkEncode))
                     {
                         strCompleteName = null;
-                        // Each "?=" ends one encoded word. After the UTF-8 base64 prefix is
-                        // stripped, every piece is decoded by itself. A piece that doesn't decode,
-                        // such as a Q-encoded word or the empty text after the last "?=", is
-                        // skipped without being added.
+                        // Each "?=" ends one encoded word, and every piece is decoded by itself:
+                        // an encoded word in its own charset, B or Q, in any case; a piece
+                        // without one as base64 of UTF-8 text, skipped when it is no base64.
                         string[] arr_arrEncode = strfileName.Split(new string[] { "?=" }, StringSplitOptions.None);
                         for (int i = 0; i < arr_arrEncode.Length; i++)
                         {
                             strSingleFilename = arr_arrEncode[i];
                             try
                             {
-                                if (strSingleFilename.Contains("=?UTF-8?B?"))
-                                    strSingleFilename = strSingleFilename.Replace("=?UTF-8?B?", "");
-                                outputb = Convert.FromBase64String(strSingleFilename);
-                                strCompleteName += System.Text.Encoding.UTF8.GetString(outputb);
+                                if (strSingleFilename.Contains(checkEncode))
+                                    strCompleteName += MimeKit.Utils.Rfc2047.DecodeText(System.Text.Encoding.ASCII.GetBytes(strSingleFilename.Trim() + "?="));
+                                else
+                                {
+                                    outputb = Convert.FromBase64String(strSingleFilename);
+                                    strCompleteName += System.Text.Encoding.UTF8.GetString(outputb);
+                                }
                             }
                             catch (Exception)
                             {
