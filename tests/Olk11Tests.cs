@@ -327,6 +327,7 @@ namespace Tests
         [InlineData(0x200A, "America/New_York", "America/New_York", "Every 2 day(s), for 5 occurrence(s)", new long[] { 2, 2880, 3, 0x2022, 4, 5 })]
         [InlineData(0x200B, "Eastern Standard Time", "America/New_York", "Every 1 week(s) on Monday, Wednesday", new long[] { 2, 1, 7, 0x0A })]
         [InlineData(0x200C, "Europe/Berlin", "Europe/Berlin", "Day 15 of every 3 month(s)", new long[] { 1, 2, 2, 3, 8, 15 })]
+        [InlineData(0x200C, "America/New_York", "America/New_York", "The Second Monday of every 1 month(s)", new long[] { 1, 1, 2, 1, 0x0A, 2, 9, 0x02 })]
         [InlineData(0x200D, "W. Europe Standard Time", "Europe/Berlin", "Every year on July 4, effective 07/04/2024", new long[] { 1, 2, 2, 12, 8, 4, 15, 222742080 })]
         public void RecurrenceKindsAndTimeZones(int pattern, string zone, string iana, string text, long[] idsAndValues)
         {

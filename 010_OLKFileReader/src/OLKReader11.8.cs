@@ -777,8 +777,8 @@ namespace OLKFileReader
             }
         }
         /// <summary>
-        /// The day is a bit mask: 0x01 maps to Saturday and each higher bit up to 0x40 to the next
-        /// entry listed. The combinations 0x3E, 0x41 and 0x7F map to Weekday, WeekendDay and Day.
+        /// The day is a bit mask: 0x01 maps to Sunday and each higher bit up to 0x40 to the next
+        /// day, Saturday. The combinations 0x3E, 0x41 and 0x7F map to Workday, Weekend and AllWeekDays.
         /// Any other mask leaves the value unchanged.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -789,25 +789,25 @@ namespace OLKFileReader
                 switch (p_iDay)
                 {
                     case 0x01:
-                        f_WeekDaysEnum = WeekDays.Saturday;
-                        break;
-                    case 0x02:
                         f_WeekDaysEnum = WeekDays.Sunday;
                         break;
-                    case 0x04:
+                    case 0x02:
                         f_WeekDaysEnum = WeekDays.Monday;
                         break;
-                    case 0x08:
+                    case 0x04:
                         f_WeekDaysEnum = WeekDays.Tuesday;
                         break;
-                    case 0x10:
+                    case 0x08:
                         f_WeekDaysEnum = WeekDays.Wednesday;
                         break;
-                    case 0x20:
+                    case 0x10:
                         f_WeekDaysEnum = WeekDays.Thursday;
                         break;
-                    case 0x40:
+                    case 0x20:
                         f_WeekDaysEnum = WeekDays.Friday;
+                        break;
+                    case 0x40:
+                        f_WeekDaysEnum = WeekDays.Saturday;
                         break;
                     case 0x3E:
                         f_WeekDaysEnum = WeekDays.Workday;
