@@ -364,6 +364,11 @@ namespace Tests
             Assert.Equal(new[] { "Shopping", "milk, eggs", "Work", "\\Max Identity\\Notes\\" }, new[] { n.Subject, n.Body, n.Categories, n.FolderPath });
             Assert.Equal(Sent, n.CreationTime);
             Assert.Equal(Sent.AddDays(1), n.LastModificationTime);
+            // The scan has closed the category file it read.
+            string dir = Path.Combine(m_strTemp, "categories");
+            string category = Item(dir, "Categories", "x0_5.olk14Category", R(0x20, 0, U32(5)), R(0x1F, 1, Text("Work")));
+            Scan(dir);
+            new FileStream(category, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]

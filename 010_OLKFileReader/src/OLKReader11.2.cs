@@ -147,6 +147,13 @@ namespace OLKFileReader
                 m_objLogger.Error(Ex.Message);
                 m_objLogger.Error(Ex.StackTrace.ToString());
             }
+            finally
+            {
+                // Disposing the FileStream releases the file handle; the BinaryReader wraps the
+                // same stream.
+                if (objFileStream != null)
+                    objFileStream.Dispose();
+            }
         }
 
         /// <summary>
