@@ -83,8 +83,8 @@ namespace Tests
         /// Folders Inbox(10) > Projects(11), Calendar(20), Contacts(30), Notes(40), Tasks(50);
         /// category 5 "Work"; mail 101 in Projects with attachment x26_5 and source x27_7; mail 102
         /// in unknown folder 99 naming a missing attachment x26_6; a weekly event with time zone,
-        /// attendees and attachment x29_9; a contact with photo x22_3; a note; a task. Returns the
-        /// store folder.
+        /// attendees and attachment x29_9; a contact with photo x22_3 and a birthday text the
+        /// current culture cannot read; a note; a task. Returns the store folder.
         /// </summary>
         public static string Make(string parent)
         {
@@ -118,7 +118,7 @@ namespace Tests
                 + "\r\ncontent-transfer-encoding: base64\r\ncontent-disposition: attachment; filename=\"" + name + "\r\n\r\n"
                 + Convert.ToBase64String(Encoding.UTF8.GetBytes("1. budget")) + "\r\n"));
 
-            Item(root, "Contacts", "x0_401.olk14Contact", R(0x20, 0, U32(401)), R(0x03, 1, U32(30)), R(0x1F, 1, Text("Dana")), R(0x1F, 2, Text("Ray")),
+            Item(root, "Contacts", "x0_401.olk14Contact", R(0x20, 0, U32(401)), R(0x03, 1, U32(30)), R(0x1F, 0x4B, Text("31.12.1990")), R(0x1F, 1, Text("Dana")), R(0x1F, 2, Text("Ray")),
                 R(0x1D, 0x66, Ascii("dana@work.example")), R(0x1D, 0x68, Ascii("dana@home.example")), R(0x1F, 0x14, Text("Acme")),
                 R(0x1F, 0x21, Text("555-0100")), R(0x03, 0xE8, U32(3)), R(0x0D, 0x80, U32(5)));
             Write(root, "Images", "x22_3.olk14Image", Join(new byte[4], U32(6), new byte[12], Ascii("JFIF..")));

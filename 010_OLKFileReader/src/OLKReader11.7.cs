@@ -60,7 +60,7 @@ namespace OLKFileReader
                 objSysContactsItem.m_objIPMClassType = IPMClassType.Contact;
 
                 // Mapping swallows and logs its own errors. A contact with a bad date still goes
-                // on to the folder mapping and the found event, with the fields mapped so far.
+                // on to the folder mapping and the found event, with every other field mapped.
                 SysMapContactItemProp(ref objSysContactsItem, ref objContact);
                 // The folder-to-file map is only filled during a scan. It groups each item id
                 // under its parent folder id together with the file it came from.
@@ -199,13 +199,13 @@ namespace OLKFileReader
             {
                 sysContactsItem.m_objIPMClassType = IPMClassType.Contact;
 
-                // DateTime.Parse uses the current culture. A value it cannot read throws, which
-                // skips every field mapped after it.
-                if (!String.IsNullOrEmpty(objContact.Birthday))
-                    sysContactsItem.Birthday = DateTime.Parse(objContact.Birthday);
+                // DateTime.TryParse uses the current culture. A value it cannot read leaves that
+                // date unset, and the fields after it are still mapped.
+                if (!String.IsNullOrEmpty(objContact.Birthday) && DateTime.TryParse(objContact.Birthday, out DateTime dtBirthday))
+                    sysContactsItem.Birthday = dtBirthday;
 
-                if (!String.IsNullOrEmpty(objContact.Anniversary))
-                    sysContactsItem.Anniversary = DateTime.Parse(objContact.Anniversary);
+                if (!String.IsNullOrEmpty(objContact.Anniversary) && DateTime.TryParse(objContact.Anniversary, out DateTime dtAnniversary))
+                    sysContactsItem.Anniversary = dtAnniversary;
 
                 if (!String.IsNullOrEmpty(objContact.Title))
                     sysContactsItem.Title = objContact.Title;
@@ -372,8 +372,8 @@ namespace OLKFileReader
 
 
                 // Date1 becomes the reminder time and is parsed like the other dates.
-                if (!String.IsNullOrEmpty(objContact.Date1))
-                    sysContactsItem.ReminderTime = DateTime.Parse(objContact.Date1);
+                if (!String.IsNullOrEmpty(objContact.Date1) && DateTime.TryParse(objContact.Date1, out DateTime dtReminder))
+                    sysContactsItem.ReminderTime = dtReminder;
 
                 if (!String.IsNullOrEmpty(objContact.WorkWebAddress))
                     sysContactsItem.WebPage = objContact.WorkWebAddress;
