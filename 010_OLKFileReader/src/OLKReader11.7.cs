@@ -81,13 +81,12 @@ namespace OLKFileReader
                         dictEmailData.Add(objContactId, objContact.ContactFilePath);
                     }
                 }
-                // Both branches raise the event, so the filter result does not decide whether the
-                // contact is reported.
+                // With an email filter, the contact is reported only when it passes the filter.
                 if (p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsEmailFilter)
                 {
                     objSysReader2CommanMethods = new SysReader2CommanMethods();
                     objSysReader2CommanMethods.applyFilter(ref blnFilterResult, p_objGetParams, objSysContactsItem, MailItemType.Contact);
-                    if (this.raiseContactFoundEvent(ref objSysContactsItem, ref objContact, p_EventCount))
+                    if (blnFilterResult && this.raiseContactFoundEvent(ref objSysContactsItem, ref objContact, p_EventCount))
                         blnSuccess = true;
                 }
                 else
@@ -555,12 +554,12 @@ namespace OLKFileReader
                     }
                 }
                     
-                // The filter result is not checked, so the event is raised in both branches.
+                // With a calendar filter, the event is reported only when it passes the filter.
                 if (p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsCalFilter)
                 {
                     objSysReader2CommanMethods = new SysReader2CommanMethods();
                     objSysReader2CommanMethods.applyFilter(ref blnFilterResult, p_objGetParams, objSysAppointmentItem, MailItemType.CALENDAR);
-                    if (this.raiseCalenderFoundEvent(ref objSysAppointmentItem, ref objEvent, p_EventCount))
+                    if (blnFilterResult && this.raiseCalenderFoundEvent(ref objSysAppointmentItem, ref objEvent, p_EventCount))
                         blnSuccess = true;
                 }
                 else
