@@ -651,13 +651,13 @@ namespace OLKFileReader
                             break;
                     }
                 }
-                // The value is written only when this call creates the column. If no code matched,
-                // CategoriesString stays null, TrimEnd throws, and the error is only logged.
+                // The column is created when missing and the value written either way. If no code
+                // matched, CategoriesString stays null, TrimEnd throws, and the error is only logged.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
                 {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    f_Row[f_strColumnName] = CategoriesString.TrimEnd(new char[] { ',' });
                 }
+                f_Row[f_strColumnName] = CategoriesString.TrimEnd(new char[] { ',' });
             }
             catch (Exception ex) { m_objLogger.Error(ex.StackTrace.ToString()); }
         }

@@ -278,17 +278,16 @@ namespace OLKFileReader
                             break;
                     }
                 }
-                // The value is written only when this call creates the column. If the column
-                // already exists, the row is left untouched. If no code matched, MyCts is still
-                // null and TrimEnd throws after the column was added. The catch logs that and the
-                // cell stays empty.
+                // The column is created when missing and the value written either way. If no
+                // code matched, MyCts is still null and TrimEnd throws. The catch logs that and
+                // the cell stays empty.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
                 {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    // Trailing commas are trimmed, which relies on the Categories values ending
-                    // with one.
-                    f_Row[f_strColumnName] = MyCts.TrimEnd(new char[] { ',' });
                 }
+                // Trailing commas are trimmed, which relies on the Categories values ending
+                // with one.
+                f_Row[f_strColumnName] = MyCts.TrimEnd(new char[] { ',' });
             }
             catch (Exception ex)
             {
