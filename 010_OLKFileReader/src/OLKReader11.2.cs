@@ -919,7 +919,7 @@ namespace OLKFileReader
             DataTable dtOutput = null;
             UInt32 taskCount = 0;
             Int16 nPercentage = 0;
-            Int16 nFolderCount = 0;
+            int nFolderCount = 0;
             if (m_dicCategories.Count == 0)
                 m_readAllCategories();
             

@@ -584,9 +584,9 @@ namespace OLKFileReader
         /// f_Alldir[0] is searched.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        short getAllTaskCount(DirectoryInfo[] f_Alldir)
+        int getAllTaskCount(DirectoryInfo[] f_Alldir)
         {
-            short count = 0;
+            int count = 0;
             FileInfo[] rgFiles = null;
             try
             {
@@ -608,9 +608,7 @@ namespace OLKFileReader
                             {
                                 string strFilter = "*.olk14Task";
                                 rgFiles = getAllFiles(allDirOfTask[l].FullName, strFilter);
-                                // The total is a short, so more than 32767 files wrap to a
-                                // negative number.
-                                count = (short)(((short)rgFiles.Length) + count);
+                                count = rgFiles.Length + count;
                             }
                         }
                     }
@@ -634,7 +632,7 @@ namespace OLKFileReader
             DataTable dt = null;
             UInt32 totalNoteCount = 0;
             short totalScanPrecent = 0;
-            short totalCnt = 0;
+            int totalCnt = 0;
             // Categories are loaded once, before any note is read, so category IDs can be turned
             // into names.
             if (m_dicCategories.Count == 0) m_readAllCategories();

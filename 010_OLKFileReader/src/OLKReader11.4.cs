@@ -109,11 +109,11 @@ namespace OLKFileReader
         /// <param name="f_Alldir">The folder on which counting needs to be performed.</param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private short getAllNoteCount(DirectoryInfo[] f_Alldir)
+        private int getAllNoteCount(DirectoryInfo[] f_Alldir)
         {
-            // The count is a short and is used as the divisor for progress. Any exception returns
-            // the partial count gathered so far.
-            short noteCount = 0;
+            // The count is used as the divisor for progress. Any exception returns the partial
+            // count gathered so far.
+            int noteCount = 0;
             FileInfo[] FilesInfo = null;
             try
             {
@@ -141,7 +141,7 @@ namespace OLKFileReader
                                 //Levle 4 contains the .olk14Note files.
                                 string searchPattern = "*.olk14Note";
                                 FilesInfo = getAllFiles(TenThousandLevelDir[l].FullName, searchPattern);
-                                noteCount += (short)FilesInfo.Length;
+                                noteCount += FilesInfo.Length;
                             }
                         }
                     }
@@ -525,7 +525,7 @@ namespace OLKFileReader
             FileInfo[] FilesInfo = null;
             DataTable olk14Message = null;
             UInt32 nProcessedItemCount = 0;
-            short totalContactCount = 0;
+            int totalContactCount = 0;
             short percent = 0;
 
             // This uses the same layout as the note count: the first directory is the root, and

@@ -268,9 +268,9 @@ namespace OLKFileReader
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private short getAllContactCount(DirectoryInfo[] p_Alldir)
+        private int getAllContactCount(DirectoryInfo[] p_Alldir)
         {//get  all contact count from Database  
-            short shTotalCount = 0;
+            int shTotalCount = 0;
             FileInfo[] allFiles = null;
             try
             {
@@ -298,10 +298,7 @@ namespace OLKFileReader
 
                                 string exts = @"*.olk14Contact";
                                 allFiles = getAllFiles(f_tenLevelDir[m].FullName, exts);
-                                // The count is a short, so the running total wraps once more than
-                                // 32767 files are found; progress in readAllEvent is worked out
-                                // from this same kind of count.
-                                shTotalCount += (short)allFiles.Length;
+                                shTotalCount += allFiles.Length;
                             }
                         }
 
@@ -329,7 +326,7 @@ namespace OLKFileReader
             FileInfo[] allFiles = null;
             DataTable dt = null;
             uint iMsgCnt = 0;
-            short shTotalCount = 0;
+            int shTotalCount = 0;
             short Percent = 0;
 
             try
@@ -448,9 +445,9 @@ namespace OLKFileReader
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private short getAllEventCount(DirectoryInfo[] f_Alldir)
+        private int getAllEventCount(DirectoryInfo[] f_Alldir)
         {
-            short shTotalCount = 0;
+            int shTotalCount = 0;
             FileInfo[] allFiles = null;
 
             try
@@ -477,10 +474,8 @@ namespace OLKFileReader
 
                                 string exts = @"*.olk14Event";
                                 allFiles = getAllFiles(f_tenLevelDir[m].FullName, exts);
-                                // The count is a short, so the running total wraps once more than
-                                // 32767 event files are found. The progress percentage in
-                                // readAllEvent divides by this number.
-                                shTotalCount += (short)allFiles.Length;
+                                // The progress percentage in readAllEvent divides by this number.
+                                shTotalCount += allFiles.Length;
                             }
                         }
                     }

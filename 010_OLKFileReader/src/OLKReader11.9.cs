@@ -570,7 +570,7 @@ namespace OLKFileReader
             DataTable f_objEventDataTable = null;
             uint l_msgSrNo = 0;
 
-            short l_iTotalFile = 0;
+            int l_iTotalFile = 0;
             short perCount = 0;
             try
             {
@@ -649,9 +649,9 @@ namespace OLKFileReader
         /// <param name="f_Alldir"></param>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private short getAllMessageCount(DirectoryInfo[] f_Alldir)
+        private int getAllMessageCount(DirectoryInfo[] f_Alldir)
         {
-            short l_iTotalFile = 0;
+            int l_iTotalFile = 0;
             FileInfo[] l_objFiles = null;
             try
             {
@@ -674,9 +674,7 @@ namespace OLKFileReader
                             {
                                 string strFileExt = "*.olk14Message";
                                 l_objFiles = getAllFiles(subdir3[l].FullName, strFileExt);
-                                // The total is kept in a short, matching the progress value type
-                                // used by the callback.
-                                l_iTotalFile += (short)l_objFiles.Length;
+                                l_iTotalFile += l_objFiles.Length;
                             }
                         }
                     }
