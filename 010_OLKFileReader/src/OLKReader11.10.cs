@@ -283,11 +283,10 @@ namespace OLKFileReader
                                 else
                                 {
                                     // When the pattern is not found, a fixed 40-byte header is
-                                    // assumed and dropped. A file shorter than 40 bytes makes the
-                                    // array size negative and throws, which ends the whole
-                                    // mapping.
-                                    byte[] ab1 = new byte[ab.Length - 40];
-                                    Array.Copy(ab, 40, ab1, 0, ab.Length - 40);
+                                    // assumed and dropped. A file shorter than 40 bytes leaves no
+                                    // content.
+                                    byte[] ab1 = new byte[Math.Max(ab.Length - 40, 0)];
+                                    Array.Copy(ab, ab.Length - ab1.Length, ab1, 0, ab1.Length);
                                     objAttachment.AsArray = ab1;
                                     objAttachment.FileSize = ab1.Length;
                                     ab1 = null;
@@ -599,7 +598,8 @@ namespace OLKFileReader
         /// Finds the side file for an attachment number. Files are grouped in folders of 1000
         /// numbers named by thousands, e.g. 2345 lies in 2000..2999 and so in "2K", 12345 in "12K",
         /// and 0..999 in "0K". The folder sits next to the item's own folder, under a sibling whose
-        /// name is swapped from Events, Contacts or Messages. Any failure returns an empty string.
+        /// name is swapped from Events, Contacts or Messages. Any failure is logged and returns an
+        /// empty string.
         /// </summary>
         private string getAttachmentSourceFilePath(string p_strOlkFilePath, string p_strFileName)
         {
@@ -709,6 +709,8 @@ namespace OLKFileReader
             }
             catch (Exception e)
             {
+                m_objLogger.Error(e.Message);
+                m_objLogger.Error(e.StackTrace.ToString());
             }
             return strFinalFilePath;
         }

@@ -37,7 +37,7 @@ namespace OLKFileReader
                     // If task is completed then set Percent Complete to 100.
                     sysTasksItem.PercentComplete = 100;
                 }
-                if (sysTasksItem.DateCompleted > DateTime.MinValue)
+                if (objTask.CompletedTime > DateTime.MinValue)
                 {
                     sysTasksItem.DateCompleted = objTask.CompletedTime;
                 }

@@ -160,7 +160,7 @@ namespace OLKFileReader
                                 }
                                 catch (Exception e)
                                 {
-
+                                    m_objLogger.Error(e.StackTrace.ToString());
                                 }
                                 break;
                             case 0x0B:
@@ -177,7 +177,7 @@ namespace OLKFileReader
                                 }
                                 catch (Exception e)
                                 {
-
+                                    m_objLogger.Error(e.StackTrace.ToString());
                                 }
                                 break;
                             case 0x1F:
@@ -194,7 +194,7 @@ namespace OLKFileReader
                                 }
                                 catch (Exception e)
                                 {
-
+                                    m_objLogger.Error(e.StackTrace.ToString());
                                 }
                                 break;
                             case 0x1E:
@@ -214,7 +214,7 @@ namespace OLKFileReader
                                 }
                                 catch (Exception e)
                                 {
-
+                                    m_objLogger.Error(e.StackTrace.ToString());
                                 }
                                 break;
                             case 0x0D:
@@ -261,7 +261,7 @@ namespace OLKFileReader
                                 }
                                 catch (Exception e)
                                 {
-
+                                    m_objLogger.Error(e.StackTrace.ToString());
                                 }
                                 break;
                             case 0x07:
@@ -283,9 +283,9 @@ namespace OLKFileReader
                                         _objNewRow[_strColumnName] = dt;
                                     }
                                 }
-                                catch
+                                catch (Exception e)
                                 {
-
+                                    m_objLogger.Error(e.StackTrace.ToString());
                                 }
                                 break;
                             case 0x2:
@@ -308,7 +308,7 @@ namespace OLKFileReader
                                 }
                                 catch (Exception e)
                                 {
-
+                                    m_objLogger.Error(e.StackTrace.ToString());
                                 }
                                 break;
                             case 0x20:
@@ -324,7 +324,7 @@ namespace OLKFileReader
                                 }
                                 catch (Exception e)
                                 {
-
+                                    m_objLogger.Error(e.StackTrace.ToString());
                                 }
                                 break;
                             default:
