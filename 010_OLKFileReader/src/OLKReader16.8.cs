@@ -512,13 +512,11 @@ namespace OLKFileReader
                         break;
                 }
 
-                // The value is written only when this call creates the column. If the column
-                // already exists, the row is left untouched.
+                // The column is created when missing and the value written either way.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
-                {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    f_Row[f_strColumnName] = strData;
-                }
+
+                f_Row[f_strColumnName] = strData;
             }
             catch (Exception exc)
             {
@@ -597,13 +595,12 @@ namespace OLKFileReader
 
                     }
                 }
-                // The value is written only when this call creates the column. TrimEnd removes
-                // trailing commas that the appended category names carry.
+                // The column is created when missing and the value written either way. TrimEnd
+                // removes trailing commas that the appended category names carry.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
-                {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    f_Row[f_strColumnName] = strCategory.TrimEnd(',');
-                }
+
+                f_Row[f_strColumnName] = strCategory.TrimEnd(',');
             }
             catch (Exception exc)
             {
@@ -681,12 +678,11 @@ namespace OLKFileReader
                     }
 
                 }
-                // As with contacts, the row is set only when this call adds the column.
+                // As with contacts, the value is written whether or not the column existed.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
-                {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    f_Row[f_strColumnName] = strCategory.TrimEnd(',');
-                }
+
+                f_Row[f_strColumnName] = strCategory.TrimEnd(',');
             }
             catch (Exception exc)
             {
@@ -744,7 +740,7 @@ namespace OLKFileReader
                 else
                     path = getCalenderAttachmentFilePath(hexValueOfFilePath);
 
-                // Unlike the status and category readers, the path is written whether or not the
+                // As in the status and category readers, the path is written whether or not the
                 // column already existed.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
                     m_objDataTable.Columns.Add(f_strColumnName);
