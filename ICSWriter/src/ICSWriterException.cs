@@ -9,15 +9,14 @@ namespace ICSWriter
     internal class ICSWriterException : Exception
     {
         private string f_Message;
-        public String WriterMessage { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return f_Message; } }
+        public String WriterMessage { get { return f_Message; } }
 
         private int f_ErrorCode;
-        public int ErrorCode { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return f_ErrorCode; } }
+        public int ErrorCode { get { return f_ErrorCode; } }
 
         /// <summary>
         /// Free-text form: ErrorCode stays 0.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal ICSWriterException(String p_Message)
         {
             f_Message = null;
@@ -25,7 +24,6 @@ namespace ICSWriter
 
             f_Message = p_Message;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal ICSWriterException(ICSErrorCode p_objErrorCode)
         {
             f_Message = null;
