@@ -7,8 +7,7 @@ namespace TORTEZA.Storage
     /// <summary>
     /// Extends IStorageReader with bulk and folder-level reads that share a StorageParams2 object.
     /// GetAllFiles and GetFolderFiles hand results back through that object rather than a return
-    /// value, so callers must read it after the call. Only one line can take a comment, so the
-    /// notes for every member go here.
+    /// value, so callers must read it after the call.
     /// </summary>
     public interface IStorageReader2 : IStorageReader
     {
