@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
 using System.Collections;
 using ComTypes = System.Runtime.InteropServices.ComTypes;
 
@@ -15,21 +14,18 @@ namespace WMPLib
         /// delegate; the others stay null, so the null check keeps the events that don't belong to
         /// this sink silent.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ondragbegin()
         {
             if (m_ondragbeginDelegate != null)
                 m_ondragbeginDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ondragend()
         {
             if (m_ondragendDelegate != null)
                 m_ondragendDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void onpositionchange()
         {
             if (m_onpositionchangeDelegate != null)
@@ -40,7 +36,6 @@ namespace WMPLib
         /// Each sink forwards calls for a single event, so the constructor clears the cookie and
         /// every delegate; the provider then sets only the one delegate it registers for.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal IWMPCustomSliderCtrlEvents_SinkHelper()
         {
             // The cookie is set by the provider after Advise succeeds. Until then the value 0
@@ -60,7 +55,6 @@ namespace WMPLib
         /// the last remove released it. That means a provider nobody subscribes to never touches
         /// the player's connection points.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Init()
         {
             ComTypes.IConnectionPoint tmp = null;
@@ -81,7 +75,6 @@ namespace WMPLib
         /// delegate is added twice, the player calls it twice for each event until it has been
         /// removed twice.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void add_ondragbegin(IWMPCustomSliderCtrlEvents_ondragbeginEventHandler o)
         {
             unchecked
@@ -110,7 +103,6 @@ namespace WMPLib
         /// Only the first sink whose delegate equals the handler is removed, and only that one is
         /// unadvised. A handler that was never added, or was already removed, has no effect.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void remove_ondragbegin(IWMPCustomSliderCtrlEvents_ondragbeginEventHandler o)
         {
             unchecked
@@ -156,7 +148,6 @@ namespace WMPLib
         /// This works the same way as add_ondragbegin, but for ondragend: there is one sink and one
         /// cookie per handler, and the connection point is fetched lazily.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void add_ondragend(IWMPCustomSliderCtrlEvents_ondragendEventHandler o)
         {
             unchecked
@@ -182,7 +173,6 @@ namespace WMPLib
         /// delegate matches is unadvised, and the connection point is released once the list is
         /// empty.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void remove_ondragend(IWMPCustomSliderCtrlEvents_ondragendEventHandler o)
         {
             unchecked
@@ -218,7 +208,6 @@ namespace WMPLib
         /// This works the same way as add_ondragbegin, but for onpositionchange: there is one sink
         /// and one cookie per handler, and the connection point is fetched lazily.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void add_onpositionchange(IWMPCustomSliderCtrlEvents_onpositionchangeEventHandler o)
         {
             unchecked
@@ -244,7 +233,6 @@ namespace WMPLib
         /// onpositionchange delegate matches is unadvised, and the connection point is released
         /// once the list is empty.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void remove_onpositionchange(IWMPCustomSliderCtrlEvents_onpositionchangeEventHandler o)
         {
             unchecked
@@ -280,7 +268,6 @@ namespace WMPLib
         /// The player object has to implement IConnectionPointContainer; if it doesn't, this cast
         /// throws InvalidCastException straight away instead of at the first add.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IWMPCustomSliderCtrlEvents_EventProvider(Object o)
         {
             m_ConnectionPointContainer = (ComTypes.IConnectionPointContainer)o;
@@ -290,7 +277,6 @@ namespace WMPLib
         /// The Finalize call comes first and SuppressFinalize second, so the finalizer's cleanup
         /// runs exactly once, here, and not a second time on the finalizer thread.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
             typeof(IWMPCustomSliderCtrlEvents_EventProvider)
@@ -309,105 +295,90 @@ namespace WMPLib
         /// created for; every other method returns without doing anything, because its delegate is
         /// null.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OpenStateChange(Int32 NewState)
         {
             if (m_OpenStateChangeDelegate != null)
                 m_OpenStateChangeDelegate(NewState);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlayStateChange(Int32 NewState)
         {
             if (m_PlayStateChangeDelegate != null)
                 m_PlayStateChangeDelegate(NewState);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void AudioLanguageChange(Int32 LangID)
         {
             if (m_AudioLanguageChangeDelegate != null)
                 m_AudioLanguageChangeDelegate(LangID);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void StatusChange()
         {
             if (m_StatusChangeDelegate != null)
                 m_StatusChangeDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ScriptCommand(String scType, String Param)
         {
             if (m_ScriptCommandDelegate != null)
                 m_ScriptCommandDelegate(scType, Param);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void NewStream()
         {
             if (m_NewStreamDelegate != null)
                 m_NewStreamDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Disconnect(Int32 Result)
         {
             if (m_DisconnectDelegate != null)
                 m_DisconnectDelegate(Result);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Buffering(Boolean Start)
         {
             if (m_BufferingDelegate != null)
                 m_BufferingDelegate(Start);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Error()
         {
             if (m_ErrorDelegate != null)
                 m_ErrorDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Warning(Int32 WarningType, Int32 Param, String Description)
         {
             if (m_WarningDelegate != null)
                 m_WarningDelegate(WarningType, Param, Description);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void EndOfStream(Int32 Result)
         {
             if (m_EndOfStreamDelegate != null)
                 m_EndOfStreamDelegate(Result);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PositionChange(double oldPosition, double newPosition)
         {
             if (m_PositionChangeDelegate != null)
                 m_PositionChangeDelegate(oldPosition, newPosition);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MarkerHit(Int32 MarkerNum)
         {
             if (m_MarkerHitDelegate != null)
                 m_MarkerHitDelegate(MarkerNum);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DurationUnitChange(Int32 NewDurationUnit)
         {
             if (m_DurationUnitChangeDelegate != null)
                 m_DurationUnitChangeDelegate(NewDurationUnit);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CdromMediaChange(Int32 CdromNum)
         {
             if (m_CdromMediaChangeDelegate != null)
@@ -418,147 +389,126 @@ namespace WMPLib
         /// Playlist, Item and the other Object arguments are passed to the handler exactly as the
         /// player supplies them, with no cast or wrapping here.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistChange(Object Playlist, WMPPlaylistChangeEventType change)
         {
             if (m_PlaylistChangeDelegate != null)
                 m_PlaylistChangeDelegate(Playlist, change);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CurrentPlaylistChange(WMPPlaylistChangeEventType change)
         {
             if (m_CurrentPlaylistChangeDelegate != null)
                 m_CurrentPlaylistChangeDelegate(change);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CurrentPlaylistItemAvailable(String bstrItemName)
         {
             if (m_CurrentPlaylistItemAvailableDelegate != null)
                 m_CurrentPlaylistItemAvailableDelegate(bstrItemName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaChange(Object Item)
         {
             if (m_MediaChangeDelegate != null)
                 m_MediaChangeDelegate(Item);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CurrentMediaItemAvailable(String bstrItemName)
         {
             if (m_CurrentMediaItemAvailableDelegate != null)
                 m_CurrentMediaItemAvailableDelegate(bstrItemName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CurrentItemChange(Object pdispMedia)
         {
             if (m_CurrentItemChangeDelegate != null)
                 m_CurrentItemChangeDelegate(pdispMedia);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionChange()
         {
             if (m_MediaCollectionChangeDelegate != null)
                 m_MediaCollectionChangeDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionAttributeStringAdded(String bstrAttribName, String bstrAttribVal)
         {
             if (m_MediaCollectionAttributeStringAddedDelegate != null)
                 m_MediaCollectionAttributeStringAddedDelegate(bstrAttribName, bstrAttribVal);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionAttributeStringRemoved(String bstrAttribName, String bstrAttribVal)
         {
             if (m_MediaCollectionAttributeStringRemovedDelegate != null)
                 m_MediaCollectionAttributeStringRemovedDelegate(bstrAttribName, bstrAttribVal);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionAttributeStringChanged(String bstrAttribName, String bstrOldAttribVal, String bstrNewAttribVal)
         {
             if (m_MediaCollectionAttributeStringChangedDelegate != null)
                 m_MediaCollectionAttributeStringChangedDelegate(bstrAttribName, bstrOldAttribVal, bstrNewAttribVal);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistCollectionChange()
         {
             if (m_PlaylistCollectionChangeDelegate != null)
                 m_PlaylistCollectionChangeDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistCollectionPlaylistAdded(String bstrPlaylistName)
         {
             if (m_PlaylistCollectionPlaylistAddedDelegate != null)
                 m_PlaylistCollectionPlaylistAddedDelegate(bstrPlaylistName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistCollectionPlaylistRemoved(String bstrPlaylistName)
         {
             if (m_PlaylistCollectionPlaylistRemovedDelegate != null)
                 m_PlaylistCollectionPlaylistRemovedDelegate(bstrPlaylistName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistCollectionPlaylistSetAsDeleted(String bstrPlaylistName, Boolean varfIsDeleted)
         {
             if (m_PlaylistCollectionPlaylistSetAsDeletedDelegate != null)
                 m_PlaylistCollectionPlaylistSetAsDeletedDelegate(bstrPlaylistName, varfIsDeleted);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ModeChange(String ModeName, Boolean NewValue)
         {
             if (m_ModeChangeDelegate != null)
                 m_ModeChangeDelegate(ModeName, NewValue);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaError(Object pMediaObject)
         {
             if (m_MediaErrorDelegate != null)
                 m_MediaErrorDelegate(pMediaObject);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OpenPlaylistSwitch(Object pItem)
         {
             if (m_OpenPlaylistSwitchDelegate != null)
                 m_OpenPlaylistSwitchDelegate(pItem);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DomainChange(String strDomain)
         {
             if (m_DomainChangeDelegate != null)
                 m_DomainChangeDelegate(strDomain);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void StringCollectionChange(Object pdispStringCollection, WMPStringCollectionChangeEventType change, Int32 lCollectionIndex)
         {
             if (m_StringCollectionChangeDelegate != null)
                 m_StringCollectionChangeDelegate(pdispStringCollection, change, lCollectionIndex);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionMediaAdded(Object pdispMedia)
         {
             if (m_MediaCollectionMediaAddedDelegate != null)
                 m_MediaCollectionMediaAddedDelegate(pdispMedia);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionMediaRemoved(Object pdispMedia)
         {
             if (m_MediaCollectionMediaRemovedDelegate != null)
@@ -569,7 +519,6 @@ namespace WMPLib
         /// Every delegate starts out null, so a freshly made sink ignores all core events until the
         /// provider assigns exactly one of them.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal _WMPCoreEvents_SinkHelper()
         {
             m_dwCookie = 0;

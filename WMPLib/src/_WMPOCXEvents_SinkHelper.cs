@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
 
 namespace WMPLib
 {
@@ -10,11 +9,8 @@ namespace WMPLib
         /// <summary>
         /// This sink implements _WMPOCXEvents so the player can call these methods directly. Each
         /// method passes its arguments, in the same order and unchanged, to one delegate field and
-        /// returns nothing. Every method is marked NoInlining, so each one remains a separate call.
-        /// Keep that attribute on any method added here so all event entry points behave the same
-        /// way.
+        /// returns nothing.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OpenStateChange(int o)
         {
             // A null field means the host has registered no handler for this event. The event is
@@ -29,14 +25,12 @@ namespace WMPLib
         /// The play state arrives as a plain int and is forwarded without any range check, so the
         /// handler must cope with values it does not expect.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlayStateChange(int o)
         {
             if (m_PlayStateChangeDelegate != null)
                 m_PlayStateChangeDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void AudioLanguageChange(int o)
         {
             if (m_AudioLanguageChangeDelegate != null)
@@ -47,7 +41,6 @@ namespace WMPLib
         /// This event carries no arguments, so the handler must query the player itself for the new
         /// status.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void StatusChange()
         {
             if (m_StatusChangeDelegate != null)
@@ -58,28 +51,24 @@ namespace WMPLib
         /// Both strings are forwarded exactly as received, with no null or empty check, so a
         /// handler may see either.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ScriptCommand(string o, string p)
         {
             if (m_ScriptCommandDelegate != null)
                 m_ScriptCommandDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void NewStream()
         {
             if (m_NewStreamDelegate != null)
                 m_NewStreamDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Disconnect(int o)
         {
             if (m_DisconnectDelegate != null)
                 m_DisconnectDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Buffering(bool o)
         {
             if (m_BufferingDelegate != null)
@@ -89,7 +78,6 @@ namespace WMPLib
         /// <summary>
         /// No error details are passed here. A handler has to fetch them from the player.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Error()
         {
             if (m_ErrorDelegate != null)
@@ -100,14 +88,12 @@ namespace WMPLib
         /// The two ints and the string are passed on in the same order they arrive. Changing that
         /// order here would shift the meaning of every argument the handler receives.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Warning(int o, int p, string u)
         {
             if (m_WarningDelegate != null)
                 m_WarningDelegate(o, p, u);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void EndOfStream(int o)
         {
             if (m_EndOfStreamDelegate != null)
@@ -118,28 +104,24 @@ namespace WMPLib
         /// Both doubles are forwarded in arrival order. Swapping them here would swap their meaning
         /// for every handler.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PositionChange(double o, double p)
         {
             if (m_PositionChangeDelegate != null)
                 m_PositionChangeDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MarkerHit(int o)
         {
             if (m_MarkerHitDelegate != null)
                 m_MarkerHitDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DurationUnitChange(int o)
         {
             if (m_DurationUnitChangeDelegate != null)
                 m_DurationUnitChangeDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CdromMediaChange(int o)
         {
             if (m_CdromMediaChangeDelegate != null)
@@ -150,21 +132,18 @@ namespace WMPLib
         /// The first argument is typed only as object and is forwarded uncast. The handler decides
         /// what type to expect and must check for null itself.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistChange(object o, WMPPlaylistChangeEventType p)
         {
             if (m_PlaylistChangeDelegate != null)
                 m_PlaylistChangeDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CurrentPlaylistChange(WMPPlaylistChangeEventType o)
         {
             if (m_CurrentPlaylistChangeDelegate != null)
                 m_CurrentPlaylistChangeDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CurrentPlaylistItemAvailable(string o)
         {
             if (m_CurrentPlaylistItemAvailableDelegate != null)
@@ -175,84 +154,72 @@ namespace WMPLib
         /// The media argument is an untyped object and is passed on without inspection, so a null
         /// value reaches the handler.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaChange(object o)
         {
             if (m_MediaChangeDelegate != null)
                 m_MediaChangeDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CurrentMediaItemAvailable(string o)
         {
             if (m_CurrentMediaItemAvailableDelegate != null)
                 m_CurrentMediaItemAvailableDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CurrentItemChange(object o)
         {
             if (m_CurrentItemChangeDelegate != null)
                 m_CurrentItemChangeDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionChange()
         {
             if (m_MediaCollectionChangeDelegate != null)
                 m_MediaCollectionChangeDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionAttributeStringAdded(string o, string p)
         {
             if (m_MediaCollectionAttributeStringAddedDelegate != null)
                 m_MediaCollectionAttributeStringAddedDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionAttributeStringRemoved(string o, string p)
         {
             if (m_MediaCollectionAttributeStringRemovedDelegate != null)
                 m_MediaCollectionAttributeStringRemovedDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionAttributeStringChanged(string o, string p, string u)
         {
             if (m_MediaCollectionAttributeStringChangedDelegate != null)
                 m_MediaCollectionAttributeStringChangedDelegate(o, p, u);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistCollectionChange()
         {
             if (m_PlaylistCollectionChangeDelegate != null)
                 m_PlaylistCollectionChangeDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistCollectionPlaylistAdded(string o)
         {
             if (m_PlaylistCollectionPlaylistAddedDelegate != null)
                 m_PlaylistCollectionPlaylistAddedDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistCollectionPlaylistRemoved(string o)
         {
             if (m_PlaylistCollectionPlaylistRemovedDelegate != null)
                 m_PlaylistCollectionPlaylistRemovedDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaylistCollectionPlaylistSetAsDeleted(string o, bool p)
         {
             if (m_PlaylistCollectionPlaylistSetAsDeletedDelegate != null)
                 m_PlaylistCollectionPlaylistSetAsDeletedDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ModeChange(string o, bool p)
         {
             if (m_ModeChangeDelegate != null)
@@ -263,49 +230,42 @@ namespace WMPLib
         /// The error details arrive as an untyped object and are forwarded unchanged. Nothing is
         /// logged or raised here when no handler is set.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaError(object o)
         {
             if (m_MediaErrorDelegate != null)
                 m_MediaErrorDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OpenPlaylistSwitch(object o)
         {
             if (m_OpenPlaylistSwitchDelegate != null)
                 m_OpenPlaylistSwitchDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DomainChange(string o)
         {
             if (m_DomainChangeDelegate != null)
                 m_DomainChangeDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SwitchedToPlayerApplication()
         {
             if (m_SwitchedToPlayerApplicationDelegate != null)
                 m_SwitchedToPlayerApplicationDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SwitchedToControl()
         {
             if (m_SwitchedToControlDelegate != null)
                 m_SwitchedToControlDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlayerDockedStateChange()
         {
             if (m_PlayerDockedStateChangeDelegate != null)
                 m_PlayerDockedStateChangeDelegate();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlayerReconnect()
         {
             if (m_PlayerReconnectDelegate != null)
@@ -316,14 +276,12 @@ namespace WMPLib
         /// The two shorts come before the two ints in this signature, and the handler receives them
         /// in the same order. The mouse methods below follow the same pattern.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Click(short o, short p, int u, int v)
         {
             if (m_ClickDelegate != null)
                 m_ClickDelegate(o, p, u, v);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoubleClick(short o, short p, int u, int v)
         {
             if (m_DoubleClickDelegate != null)
@@ -334,7 +292,6 @@ namespace WMPLib
         /// Both shorts are forwarded in order. KeyUp uses the same signature, so one handler shape
         /// fits both events.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void KeyDown(short o, short p)
         {
             if (m_KeyDownDelegate != null)
@@ -344,35 +301,30 @@ namespace WMPLib
         /// <summary>
         /// Only a single short is delivered for a key press. It is forwarded unchanged.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void KeyPress(short o)
         {
             if (m_KeyPressDelegate != null)
                 m_KeyPressDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void KeyUp(short o, short p)
         {
             if (m_KeyUpDelegate != null)
                 m_KeyUpDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseDown(short o, short p, int u, int v)
         {
             if (m_MouseDownDelegate != null)
                 m_MouseDownDelegate(o, p, u, v);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseMove(short o, short p, int u, int v)
         {
             if (m_MouseMoveDelegate != null)
                 m_MouseMoveDelegate(o, p, u, v);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseUp(short o, short p, int u, int v)
         {
             if (m_MouseUpDelegate != null)
@@ -383,28 +335,24 @@ namespace WMPLib
         /// The device interface is forwarded as received, so the handler shares the same reference.
         /// No null check is made.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeviceConnect(IWMPSyncDevice o)
         {
             if (m_DeviceConnectDelegate != null)
                 m_DeviceConnectDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeviceDisconnect(IWMPSyncDevice o)
         {
             if (m_DeviceDisconnectDelegate != null)
                 m_DeviceDisconnectDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeviceStatusChange(IWMPSyncDevice o, WMPDeviceStatus p)
         {
             if (m_DeviceStatusChangeDelegate != null)
                 m_DeviceStatusChangeDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeviceSyncStateChange(IWMPSyncDevice o, WMPSyncState p)
         {
             if (m_DeviceSyncStateChangeDelegate != null)
@@ -415,14 +363,12 @@ namespace WMPLib
         /// The sync error arrives as an untyped object, next to the device it belongs to. Both are
         /// forwarded together.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeviceSyncError(IWMPSyncDevice o, object p)
         {
             if (m_DeviceSyncErrorDelegate != null)
                 m_DeviceSyncErrorDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreatePartnershipComplete(IWMPSyncDevice o, int p)
         {
             if (m_CreatePartnershipCompleteDelegate != null)
@@ -433,14 +379,12 @@ namespace WMPLib
         /// The int and the two longs are passed on in order. Any numbers the handler derives from
         /// them are its own concern.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeviceEstimation(IWMPSyncDevice o, int p, long u, long v)
         {
             if (m_DeviceEstimationDelegate != null)
                 m_DeviceEstimationDelegate(o, p, u, v);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CdromRipStateChange(IWMPCdromRip o, WMPRipState p)
         {
             if (m_CdromRipStateChangeDelegate != null)
@@ -451,21 +395,18 @@ namespace WMPLib
         /// Rip errors carry an untyped object alongside the rip interface. Neither is inspected
         /// here.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CdromRipMediaError(IWMPCdromRip o, object p)
         {
             if (m_CdromRipMediaErrorDelegate != null)
                 m_CdromRipMediaErrorDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CdromBurnStateChange(IWMPCdromBurn o, WMPBurnState p)
         {
             if (m_CdromBurnStateChangeDelegate != null)
                 m_CdromBurnStateChangeDelegate(o, p);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CdromBurnMediaError(IWMPCdromBurn o, object p)
         {
             if (m_CdromBurnMediaErrorDelegate != null)
@@ -477,7 +418,6 @@ namespace WMPLib
         /// CdromBurnMediaError, which carries an object, so a host that wants every burn failure
         /// must register both handlers.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CdromBurnError(IWMPCdromBurn o, int p)
         {
             if (m_CdromBurnErrorDelegate != null)
@@ -488,21 +428,18 @@ namespace WMPLib
         /// Connect and disconnect are separate events, each with its own slot. A host that
         /// registers only one of them sees only half of the library lifecycle.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void LibraryConnect(IWMPLibrary o)
         {
             if (m_LibraryConnectDelegate != null)
                 m_LibraryConnectDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void LibraryDisconnect(IWMPLibrary o)
         {
             if (m_LibraryDisconnectDelegate != null)
                 m_LibraryDisconnectDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void FolderScanStateChange(WMPFolderScanState o)
         {
             if (m_FolderScanStateChangeDelegate != null)
@@ -513,21 +450,18 @@ namespace WMPLib
         /// The object, the change kind and the int are forwarded in order. The meaning of the int
         /// is left to the handler.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void StringCollectionChange(object o, WMPStringCollectionChangeEventType p, int u)
         {
             if (m_StringCollectionChangeDelegate != null)
                 m_StringCollectionChangeDelegate(o, p, u);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionMediaAdded(object o)
         {
             if (m_MediaCollectionMediaAddedDelegate != null)
                 m_MediaCollectionMediaAddedDelegate(o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MediaCollectionMediaRemoved(object o)
         {
             if (m_MediaCollectionMediaRemovedDelegate != null)
@@ -540,7 +474,6 @@ namespace WMPLib
         /// handler is stored in its field. The fields are already null and zero by default, so
         /// these assignments only restate that starting state.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal _WMPOCXEvents_SinkHelper()
         {
             // A zero cookie is the starting value. Keep it unless the code that reads this field
