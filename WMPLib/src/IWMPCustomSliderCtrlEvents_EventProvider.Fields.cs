@@ -29,8 +29,8 @@ namespace WMPLib
                         int count = m_aEventSinkHelpers.Count;
                         for (int i = 0; i < count; i++)
                         {
-                            IWMPCustomSliderCtrlEvents_SinkHelper h = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-                            m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                            IWMPCustomSliderCtrlEvents_SinkHelper helper = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                         }
                         if (Marshal.IsComObject(m_ConnectionPoint))
                             Marshal.ReleaseComObject(m_ConnectionPoint);

@@ -57,13 +57,13 @@ namespace WMPLib
         /// </summary>
         private void Init()
         {
-            ComTypes.IConnectionPoint tmp = null;
+            ComTypes.IConnectionPoint connectionPoint = null;
 
             // These are the GUID bytes of the slider event interface. They must match the
             // interface the sink helper implements, or FindConnectionPoint fails.
-            Guid g = new Guid(new byte[] { 164, 90, 244, 149, 10, 237, 210, 17, 186, 103, 0, 0, 248, 8, 85, 230 });
-            m_ConnectionPointContainer.FindConnectionPoint(ref g, out tmp);
-            m_ConnectionPoint = (ComTypes.IConnectionPoint)tmp;
+            Guid riid = new Guid(new byte[] { 164, 90, 244, 149, 10, 237, 210, 17, 186, 103, 0, 0, 248, 8, 85, 230 });
+            m_ConnectionPointContainer.FindConnectionPoint(ref riid, out connectionPoint);
+            m_ConnectionPoint = connectionPoint;
 
             // The helper list and the connection point are created and dropped together, so if one
             // is null the other is null too.
@@ -86,15 +86,15 @@ namespace WMPLib
                     if (m_ConnectionPoint == null)
                         Init();
 
-                    IWMPCustomSliderCtrlEvents_SinkHelper h = new IWMPCustomSliderCtrlEvents_SinkHelper();
+                    IWMPCustomSliderCtrlEvents_SinkHelper helper = new IWMPCustomSliderCtrlEvents_SinkHelper();
                     int cookie;
                     // Advise comes before the sink is added to the list, so if Advise throws, no
                     // sink without a cookie is left behind for a later remove to Unadvise.
-                    m_ConnectionPoint.Advise(h, out cookie);
+                    m_ConnectionPoint.Advise(helper, out cookie);
 
-                    h.m_dwCookie = cookie;
-                    h.m_ondragbeginDelegate = o;
-                    m_aEventSinkHelpers.Add(h);
+                    helper.m_dwCookie = cookie;
+                    helper.m_ondragbeginDelegate = o;
+                    m_aEventSinkHelpers.Add(helper);
                 }
             }
         }
@@ -119,14 +119,14 @@ namespace WMPLib
                     int count = m_aEventSinkHelpers.Count;
                     for (int i = 0; i < count; i++)
                     {
-                        IWMPCustomSliderCtrlEvents_SinkHelper h = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                        IWMPCustomSliderCtrlEvents_SinkHelper helper = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
                         // Sinks that were registered for other slider events have this delegate
                         // set to null and are skipped, so only a sink made by add_ondragbegin can
                         // match.
-                        if ((h.m_ondragbeginDelegate != null) && h.m_ondragbeginDelegate.Equals(o))
+                        if ((helper.m_ondragbeginDelegate != null) && helper.m_ondragbeginDelegate.Equals(o))
                         {
                             m_aEventSinkHelpers.RemoveAt(i);
-                            m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                             // If count was 1 before the removal, the list is now empty. The
                             // connection point is released and both fields are set to null, so the
                             // next add runs Init again.
@@ -157,13 +157,13 @@ namespace WMPLib
                     if (m_ConnectionPoint == null)
                         Init();
 
-                    IWMPCustomSliderCtrlEvents_SinkHelper h = new IWMPCustomSliderCtrlEvents_SinkHelper();
+                    IWMPCustomSliderCtrlEvents_SinkHelper helper = new IWMPCustomSliderCtrlEvents_SinkHelper();
                     int cookie;
-                    m_ConnectionPoint.Advise(h, out cookie);
+                    m_ConnectionPoint.Advise(helper, out cookie);
 
-                    h.m_dwCookie = cookie;
-                    h.m_ondragendDelegate = o;
-                    m_aEventSinkHelpers.Add(h);
+                    helper.m_dwCookie = cookie;
+                    helper.m_ondragendDelegate = o;
+                    m_aEventSinkHelpers.Add(helper);
                 }
             }
         }
@@ -185,11 +185,11 @@ namespace WMPLib
                     int count = m_aEventSinkHelpers.Count;
                     for (int i = 0; i < count; i++)
                     {
-                        IWMPCustomSliderCtrlEvents_SinkHelper h = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-                        if ((h.m_ondragendDelegate != null) && h.m_ondragendDelegate.Equals(o))
+                        IWMPCustomSliderCtrlEvents_SinkHelper helper = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                        if ((helper.m_ondragendDelegate != null) && helper.m_ondragendDelegate.Equals(o))
                         {
                             m_aEventSinkHelpers.RemoveAt(i);
-                            m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                             if (count == 1)
                             {
                                 if (Marshal.IsComObject(m_ConnectionPoint))
@@ -217,13 +217,13 @@ namespace WMPLib
                     if (m_ConnectionPoint == null)
                         Init();
 
-                    IWMPCustomSliderCtrlEvents_SinkHelper h = new IWMPCustomSliderCtrlEvents_SinkHelper();
+                    IWMPCustomSliderCtrlEvents_SinkHelper helper = new IWMPCustomSliderCtrlEvents_SinkHelper();
                     int cookie;
-                    m_ConnectionPoint.Advise(h, out cookie);
+                    m_ConnectionPoint.Advise(helper, out cookie);
 
-                    h.m_dwCookie = cookie;
-                    h.m_onpositionchangeDelegate = o;
-                    m_aEventSinkHelpers.Add(h);
+                    helper.m_dwCookie = cookie;
+                    helper.m_onpositionchangeDelegate = o;
+                    m_aEventSinkHelpers.Add(helper);
                 }
             }
         }
@@ -245,11 +245,11 @@ namespace WMPLib
                     int count = m_aEventSinkHelpers.Count;
                     for (int i = 0; i < count; i++)
                     {
-                        IWMPCustomSliderCtrlEvents_SinkHelper h = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-                        if ((h.m_onpositionchangeDelegate != null) && h.m_onpositionchangeDelegate.Equals(o))
+                        IWMPCustomSliderCtrlEvents_SinkHelper helper = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                        if ((helper.m_onpositionchangeDelegate != null) && helper.m_onpositionchangeDelegate.Equals(o))
                         {
                             m_aEventSinkHelpers.RemoveAt(i);
-                            m_ConnectionPoint.Unadvise(h.m_dwCookie);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                             if (count == 1)
                             {
                                 if (Marshal.IsComObject(m_ConnectionPoint))
