@@ -26,8 +26,8 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_ConnectionPoint != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
-                    for (int index = 0; index < num; index++)
+                    int count = m_aEventSinkHelpers.Count;
+                    for (int index = 0; index < count; index++)
                     {
                         _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                         m_ConnectionPoint.Unadvise(helper.m_dwCookie);

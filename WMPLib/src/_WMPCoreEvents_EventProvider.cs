@@ -9,7 +9,6 @@ namespace WMPLib
 
     internal sealed partial class _WMPCoreEvents_EventProvider : IDisposable
     {
-        // Methods
         public _WMPCoreEvents_EventProvider(object obj)
         {
             // Wraps the player's event source. The argument must implement
@@ -1178,11 +1177,11 @@ namespace WMPLib
                 // cases there is nothing to detach.
                 if (m_aEventSinkHelpers != null)
                 {
-                    // Taken once, before any removal; the num > 1 test below depends on it being
+                    // Taken once, before any removal; the count > 1 test below depends on it being
                     // the size the list had on entry.
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1199,12 +1198,12 @@ namespace WMPLib
                                 // The cookie is the value Advise returned for this sink, and it
                                 // selects which registration the player drops.
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                // num is the count from before RemoveAt, so num > 1 means at least
+                                // count is the size from before RemoveAt, so count > 1 means at least
                                 // one other sink is still registered and the connection point must
                                 // stay. Example: with 3 sinks the list drops to 2 and the method
                                 // returns here; with 1 sink the list is now empty and the code
                                 // falls through to the release.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     // Leaving the loop right after RemoveAt also keeps index and
                                     // the captured count in step; continuing the scan would read
@@ -1224,7 +1223,7 @@ namespace WMPLib
                             }
                             // Reached only when this sink did not match.
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1249,9 +1248,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1263,7 +1262,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The count is from before RemoveAt: above 1 keeps the connection
                                 // point, exactly 1 releases it.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1274,7 +1273,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1298,9 +1297,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1310,9 +1309,9 @@ namespace WMPLib
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                // num > 1 means other sinks remain; otherwise the list just became
+                                // count > 1 means other sinks remain; otherwise the list just became
                                 // empty.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1323,7 +1322,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1347,9 +1346,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1361,7 +1360,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // With 2 sinks on entry, 1 remains and the connection point is
                                 // kept; with 1 on entry it is released.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1372,7 +1371,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1396,9 +1395,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1409,7 +1408,7 @@ namespace WMPLib
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The test uses the size before removal, not the current Count.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1420,7 +1419,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1444,9 +1443,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1458,7 +1457,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Other sinks still need the connection point, so it is released
                                 // only when this was the last one.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1469,7 +1468,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1493,9 +1492,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1505,8 +1504,8 @@ namespace WMPLib
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                // num counts this sink too, so 1 means the list is now empty.
-                                if (num > 1)
+                                // count includes this sink too, so 1 means the list is now empty.
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1517,7 +1516,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1541,9 +1540,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1555,7 +1554,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // More than one sink on entry means the connection point stays
                                 // held.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1566,7 +1565,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1590,9 +1589,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1604,7 +1603,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Release happens only when this sink was the only one of any
                                 // event type.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1615,7 +1614,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1639,9 +1638,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1651,9 +1650,9 @@ namespace WMPLib
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                // Example: 4 sinks on entry gives num = 4, so the method returns
+                                // Example: 4 sinks on entry gives count = 4, so the method returns
                                 // with 3 still advised.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1664,7 +1663,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1688,9 +1687,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1702,7 +1701,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The connection point is shared by all events, so it stays while
                                 // any sink remains.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1713,7 +1712,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1737,9 +1736,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1749,9 +1748,9 @@ namespace WMPLib
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                // num is fixed on entry; exactly 1 means this removal emptied the
+                                // count is fixed on entry; exactly 1 means this removal emptied the
                                 // list.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1762,7 +1761,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1786,9 +1785,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1799,7 +1798,7 @@ namespace WMPLib
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The break keeps the connection point for the sinks that remain.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1810,7 +1809,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1834,9 +1833,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1848,7 +1847,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Only the removal of the last remaining sink falls through to the
                                 // release.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1859,7 +1858,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1883,9 +1882,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1897,7 +1896,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The size from before removal decides whether the connection
                                 // point is released.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1908,7 +1907,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1932,9 +1931,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1945,7 +1944,7 @@ namespace WMPLib
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Other sinks on entry keep the connection point alive.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -1956,7 +1955,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -1980,9 +1979,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -1992,8 +1991,8 @@ namespace WMPLib
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                // num equal to 1 means this was the only sink left.
-                                if (num > 1)
+                                // count equal to 1 means this was the only sink left.
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2004,7 +2003,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2028,9 +2027,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2041,7 +2040,7 @@ namespace WMPLib
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Kept while other sinks exist; released once the list is empty.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2052,7 +2051,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2076,9 +2075,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2090,7 +2089,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The count from before RemoveAt is compared, so 2 on entry leaves
                                 // 1 and keeps the connection point.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2101,7 +2100,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2125,9 +2124,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2138,7 +2137,7 @@ namespace WMPLib
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The release below runs only when no other sink remains.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2149,7 +2148,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2173,9 +2172,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2185,8 +2184,8 @@ namespace WMPLib
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                // num includes the sink just removed.
-                                if (num > 1)
+                                // count includes the sink just removed.
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2197,7 +2196,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2221,9 +2220,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2235,7 +2234,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // More than one sink on entry means the connection point is still
                                 // in use.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2246,7 +2245,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2270,9 +2269,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2284,7 +2283,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Only the last remaining sink leads to releasing the connection
                                 // point.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2295,7 +2294,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2319,9 +2318,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2333,7 +2332,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The size from before removal decides whether the connection
                                 // point is kept.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2344,7 +2343,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2368,9 +2367,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2382,7 +2381,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // With other sinks left the method returns here; otherwise the
                                 // shared state is reset.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2393,7 +2392,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2417,9 +2416,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2429,8 +2428,8 @@ namespace WMPLib
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                // num > 1 means sinks remain and the connection point stays.
-                                if (num > 1)
+                                // count > 1 means sinks remain and the connection point stays.
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2441,7 +2440,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2465,9 +2464,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2479,7 +2478,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The count is from before RemoveAt, so 1 means the list is now
                                 // empty.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2490,7 +2489,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2514,9 +2513,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2527,7 +2526,7 @@ namespace WMPLib
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Release only follows the removal of the final sink.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2538,7 +2537,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2562,9 +2561,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2575,7 +2574,7 @@ namespace WMPLib
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Other sinks on entry keep the connection point held.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2586,7 +2585,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2610,9 +2609,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2624,7 +2623,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The count from before removal is compared here, not the current
                                 // Count.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2635,7 +2634,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2659,9 +2658,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2672,7 +2671,7 @@ namespace WMPLib
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // More than one sink on entry means the connection point stays.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2683,7 +2682,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2707,9 +2706,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2721,7 +2720,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Only when this was the last sink does the code release the
                                 // connection point.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2732,7 +2731,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2756,9 +2755,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2768,9 +2767,9 @@ namespace WMPLib
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                // num equal to 1 means no sink of any event remains after this
+                                // count equal to 1 means no sink of any event remains after this
                                 // removal.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2781,7 +2780,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2805,9 +2804,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2818,7 +2817,7 @@ namespace WMPLib
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Kept for the remaining sinks; released once none are left.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2829,7 +2828,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2853,9 +2852,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2867,7 +2866,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // The count from before RemoveAt decides between keeping and
                                 // releasing the connection point.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2878,7 +2877,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
@@ -2902,9 +2901,9 @@ namespace WMPLib
                 Monitor.Enter(this, ref lockTaken);
                 if (m_aEventSinkHelpers != null)
                 {
-                    int num = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
@@ -2916,7 +2915,7 @@ namespace WMPLib
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                 // Other sinks on entry keep the connection point; the last removal
                                 // releases it.
-                                if (num > 1)
+                                if (count > 1)
                                 {
                                     break;
                                 }
@@ -2927,7 +2926,7 @@ namespace WMPLib
                                 break;
                             }
                             index++;
-                        }while (index < num);
+                        }while (index < count);
                     }
                 }
             }
