@@ -11,30 +11,30 @@ namespace WMPLib
         /// method passes its arguments, in the same order and unchanged, to one delegate field and
         /// returns nothing.
         /// </summary>
-        public void OpenStateChange(int o)
+        public void OpenStateChange(int newState)
         {
             // A null field means the host has registered no handler for this event. The event is
             // then dropped with no effect, and the same rule applies to every method below. Any
             // exception a handler throws is not caught here, so it propagates back to the caller
             // that raised the event.
             if (m_OpenStateChangeDelegate != null)
-                m_OpenStateChangeDelegate(o);
+                m_OpenStateChangeDelegate(newState);
         }
 
         /// <summary>
         /// The play state arrives as a plain int and is forwarded without any range check, so the
         /// handler must cope with values it does not expect.
         /// </summary>
-        public void PlayStateChange(int o)
+        public void PlayStateChange(int newState)
         {
             if (m_PlayStateChangeDelegate != null)
-                m_PlayStateChangeDelegate(o);
+                m_PlayStateChangeDelegate(newState);
         }
 
-        public void AudioLanguageChange(int o)
+        public void AudioLanguageChange(int langID)
         {
             if (m_AudioLanguageChangeDelegate != null)
-                m_AudioLanguageChangeDelegate(o);
+                m_AudioLanguageChangeDelegate(langID);
         }
 
         /// <summary>
@@ -51,10 +51,10 @@ namespace WMPLib
         /// Both strings are forwarded exactly as received, with no null or empty check, so a
         /// handler may see either.
         /// </summary>
-        public void ScriptCommand(string o, string p)
+        public void ScriptCommand(string scType, string param)
         {
             if (m_ScriptCommandDelegate != null)
-                m_ScriptCommandDelegate(o, p);
+                m_ScriptCommandDelegate(scType, param);
         }
 
         public void NewStream()
@@ -63,16 +63,16 @@ namespace WMPLib
                 m_NewStreamDelegate();
         }
 
-        public void Disconnect(int o)
+        public void Disconnect(int result)
         {
             if (m_DisconnectDelegate != null)
-                m_DisconnectDelegate(o);
+                m_DisconnectDelegate(result);
         }
 
-        public void Buffering(bool o)
+        public void Buffering(bool start)
         {
             if (m_BufferingDelegate != null)
-                m_BufferingDelegate(o);
+                m_BufferingDelegate(start);
         }
 
         /// <summary>
@@ -88,88 +88,88 @@ namespace WMPLib
         /// The two ints and the string are passed on in the same order they arrive. Changing that
         /// order here would shift the meaning of every argument the handler receives.
         /// </summary>
-        public void Warning(int o, int p, string u)
+        public void Warning(int warningType, int param, string description)
         {
             if (m_WarningDelegate != null)
-                m_WarningDelegate(o, p, u);
+                m_WarningDelegate(warningType, param, description);
         }
 
-        public void EndOfStream(int o)
+        public void EndOfStream(int result)
         {
             if (m_EndOfStreamDelegate != null)
-                m_EndOfStreamDelegate(o);
+                m_EndOfStreamDelegate(result);
         }
 
         /// <summary>
         /// Both doubles are forwarded in arrival order. Swapping them here would swap their meaning
         /// for every handler.
         /// </summary>
-        public void PositionChange(double o, double p)
+        public void PositionChange(double oldPosition, double newPosition)
         {
             if (m_PositionChangeDelegate != null)
-                m_PositionChangeDelegate(o, p);
+                m_PositionChangeDelegate(oldPosition, newPosition);
         }
 
-        public void MarkerHit(int o)
+        public void MarkerHit(int markerNum)
         {
             if (m_MarkerHitDelegate != null)
-                m_MarkerHitDelegate(o);
+                m_MarkerHitDelegate(markerNum);
         }
 
-        public void DurationUnitChange(int o)
+        public void DurationUnitChange(int newDurationUnit)
         {
             if (m_DurationUnitChangeDelegate != null)
-                m_DurationUnitChangeDelegate(o);
+                m_DurationUnitChangeDelegate(newDurationUnit);
         }
 
-        public void CdromMediaChange(int o)
+        public void CdromMediaChange(int cdromNum)
         {
             if (m_CdromMediaChangeDelegate != null)
-                m_CdromMediaChangeDelegate(o);
+                m_CdromMediaChangeDelegate(cdromNum);
         }
 
         /// <summary>
         /// The first argument is typed only as object and is forwarded uncast. The handler decides
         /// what type to expect and must check for null itself.
         /// </summary>
-        public void PlaylistChange(object o, WMPPlaylistChangeEventType p)
+        public void PlaylistChange(object playlist, WMPPlaylistChangeEventType change)
         {
             if (m_PlaylistChangeDelegate != null)
-                m_PlaylistChangeDelegate(o, p);
+                m_PlaylistChangeDelegate(playlist, change);
         }
 
-        public void CurrentPlaylistChange(WMPPlaylistChangeEventType o)
+        public void CurrentPlaylistChange(WMPPlaylistChangeEventType change)
         {
             if (m_CurrentPlaylistChangeDelegate != null)
-                m_CurrentPlaylistChangeDelegate(o);
+                m_CurrentPlaylistChangeDelegate(change);
         }
 
-        public void CurrentPlaylistItemAvailable(string o)
+        public void CurrentPlaylistItemAvailable(string bstrItemName)
         {
             if (m_CurrentPlaylistItemAvailableDelegate != null)
-                m_CurrentPlaylistItemAvailableDelegate(o);
+                m_CurrentPlaylistItemAvailableDelegate(bstrItemName);
         }
 
         /// <summary>
         /// The media argument is an untyped object and is passed on without inspection, so a null
         /// value reaches the handler.
         /// </summary>
-        public void MediaChange(object o)
+        public void MediaChange(object item)
         {
             if (m_MediaChangeDelegate != null)
-                m_MediaChangeDelegate(o);
+                m_MediaChangeDelegate(item);
         }
 
-        public void CurrentMediaItemAvailable(string o)
+        public void CurrentMediaItemAvailable(string bstrItemName)
         {
             if (m_CurrentMediaItemAvailableDelegate != null)
-                m_CurrentMediaItemAvailableDelegate(o);
+                m_CurrentMediaItemAvailableDelegate(bstrItemName);
         }
 
-        public void CurrentItemChange(object o)
+        public void CurrentItemChange(object pdispMedia)
         {
             if (m_CurrentItemChangeDelegate != null)
-                m_CurrentItemChangeDelegate(o);
+                m_CurrentItemChangeDelegate(pdispMedia);
         }
 
         public void MediaCollectionChange()
@@ -178,22 +178,22 @@ namespace WMPLib
                 m_MediaCollectionChangeDelegate();
         }
 
-        public void MediaCollectionAttributeStringAdded(string o, string p)
+        public void MediaCollectionAttributeStringAdded(string bstrAttribName, string bstrAttribVal)
         {
             if (m_MediaCollectionAttributeStringAddedDelegate != null)
-                m_MediaCollectionAttributeStringAddedDelegate(o, p);
+                m_MediaCollectionAttributeStringAddedDelegate(bstrAttribName, bstrAttribVal);
         }
 
-        public void MediaCollectionAttributeStringRemoved(string o, string p)
+        public void MediaCollectionAttributeStringRemoved(string bstrAttribName, string bstrAttribVal)
         {
             if (m_MediaCollectionAttributeStringRemovedDelegate != null)
-                m_MediaCollectionAttributeStringRemovedDelegate(o, p);
+                m_MediaCollectionAttributeStringRemovedDelegate(bstrAttribName, bstrAttribVal);
         }
 
-        public void MediaCollectionAttributeStringChanged(string o, string p, string u)
+        public void MediaCollectionAttributeStringChanged(string bstrAttribName, string bstrOldAttribVal, string bstrNewAttribVal)
         {
             if (m_MediaCollectionAttributeStringChangedDelegate != null)
-                m_MediaCollectionAttributeStringChangedDelegate(o, p, u);
+                m_MediaCollectionAttributeStringChangedDelegate(bstrAttribName, bstrOldAttribVal, bstrNewAttribVal);
         }
 
         public void PlaylistCollectionChange()
@@ -202,50 +202,50 @@ namespace WMPLib
                 m_PlaylistCollectionChangeDelegate();
         }
 
-        public void PlaylistCollectionPlaylistAdded(string o)
+        public void PlaylistCollectionPlaylistAdded(string bstrPlaylistName)
         {
             if (m_PlaylistCollectionPlaylistAddedDelegate != null)
-                m_PlaylistCollectionPlaylistAddedDelegate(o);
+                m_PlaylistCollectionPlaylistAddedDelegate(bstrPlaylistName);
         }
 
-        public void PlaylistCollectionPlaylistRemoved(string o)
+        public void PlaylistCollectionPlaylistRemoved(string bstrPlaylistName)
         {
             if (m_PlaylistCollectionPlaylistRemovedDelegate != null)
-                m_PlaylistCollectionPlaylistRemovedDelegate(o);
+                m_PlaylistCollectionPlaylistRemovedDelegate(bstrPlaylistName);
         }
 
-        public void PlaylistCollectionPlaylistSetAsDeleted(string o, bool p)
+        public void PlaylistCollectionPlaylistSetAsDeleted(string bstrPlaylistName, bool varfIsDeleted)
         {
             if (m_PlaylistCollectionPlaylistSetAsDeletedDelegate != null)
-                m_PlaylistCollectionPlaylistSetAsDeletedDelegate(o, p);
+                m_PlaylistCollectionPlaylistSetAsDeletedDelegate(bstrPlaylistName, varfIsDeleted);
         }
 
-        public void ModeChange(string o, bool p)
+        public void ModeChange(string modeName, bool newValue)
         {
             if (m_ModeChangeDelegate != null)
-                m_ModeChangeDelegate(o, p);
+                m_ModeChangeDelegate(modeName, newValue);
         }
 
         /// <summary>
         /// The error details arrive as an untyped object and are forwarded unchanged. Nothing is
         /// logged or raised here when no handler is set.
         /// </summary>
-        public void MediaError(object o)
+        public void MediaError(object pMediaObject)
         {
             if (m_MediaErrorDelegate != null)
-                m_MediaErrorDelegate(o);
+                m_MediaErrorDelegate(pMediaObject);
         }
 
-        public void OpenPlaylistSwitch(object o)
+        public void OpenPlaylistSwitch(object pItem)
         {
             if (m_OpenPlaylistSwitchDelegate != null)
-                m_OpenPlaylistSwitchDelegate(o);
+                m_OpenPlaylistSwitchDelegate(pItem);
         }
 
-        public void DomainChange(string o)
+        public void DomainChange(string strDomain)
         {
             if (m_DomainChangeDelegate != null)
-                m_DomainChangeDelegate(o);
+                m_DomainChangeDelegate(strDomain);
         }
 
         public void SwitchedToPlayerApplication()
@@ -276,141 +276,141 @@ namespace WMPLib
         /// The two shorts come before the two ints in this signature, and the handler receives them
         /// in the same order. The mouse methods below follow the same pattern.
         /// </summary>
-        public void Click(short o, short p, int u, int v)
+        public void Click(short nButton, short nShiftState, int fX, int fY)
         {
             if (m_ClickDelegate != null)
-                m_ClickDelegate(o, p, u, v);
+                m_ClickDelegate(nButton, nShiftState, fX, fY);
         }
 
-        public void DoubleClick(short o, short p, int u, int v)
+        public void DoubleClick(short nButton, short nShiftState, int fX, int fY)
         {
             if (m_DoubleClickDelegate != null)
-                m_DoubleClickDelegate(o, p, u, v);
+                m_DoubleClickDelegate(nButton, nShiftState, fX, fY);
         }
 
         /// <summary>
         /// Both shorts are forwarded in order. KeyUp uses the same signature, so one handler shape
         /// fits both events.
         /// </summary>
-        public void KeyDown(short o, short p)
+        public void KeyDown(short nKeyCode, short nShiftState)
         {
             if (m_KeyDownDelegate != null)
-                m_KeyDownDelegate(o, p);
+                m_KeyDownDelegate(nKeyCode, nShiftState);
         }
 
         /// <summary>
         /// Only a single short is delivered for a key press. It is forwarded unchanged.
         /// </summary>
-        public void KeyPress(short o)
+        public void KeyPress(short nKeyAscii)
         {
             if (m_KeyPressDelegate != null)
-                m_KeyPressDelegate(o);
+                m_KeyPressDelegate(nKeyAscii);
         }
 
-        public void KeyUp(short o, short p)
+        public void KeyUp(short nKeyCode, short nShiftState)
         {
             if (m_KeyUpDelegate != null)
-                m_KeyUpDelegate(o, p);
+                m_KeyUpDelegate(nKeyCode, nShiftState);
         }
 
-        public void MouseDown(short o, short p, int u, int v)
+        public void MouseDown(short nButton, short nShiftState, int fX, int fY)
         {
             if (m_MouseDownDelegate != null)
-                m_MouseDownDelegate(o, p, u, v);
+                m_MouseDownDelegate(nButton, nShiftState, fX, fY);
         }
 
-        public void MouseMove(short o, short p, int u, int v)
+        public void MouseMove(short nButton, short nShiftState, int fX, int fY)
         {
             if (m_MouseMoveDelegate != null)
-                m_MouseMoveDelegate(o, p, u, v);
+                m_MouseMoveDelegate(nButton, nShiftState, fX, fY);
         }
 
-        public void MouseUp(short o, short p, int u, int v)
+        public void MouseUp(short nButton, short nShiftState, int fX, int fY)
         {
             if (m_MouseUpDelegate != null)
-                m_MouseUpDelegate(o, p, u, v);
+                m_MouseUpDelegate(nButton, nShiftState, fX, fY);
         }
 
         /// <summary>
         /// The device interface is forwarded as received, so the handler shares the same reference.
         /// No null check is made.
         /// </summary>
-        public void DeviceConnect(IWMPSyncDevice o)
+        public void DeviceConnect(IWMPSyncDevice pDevice)
         {
             if (m_DeviceConnectDelegate != null)
-                m_DeviceConnectDelegate(o);
+                m_DeviceConnectDelegate(pDevice);
         }
 
-        public void DeviceDisconnect(IWMPSyncDevice o)
+        public void DeviceDisconnect(IWMPSyncDevice pDevice)
         {
             if (m_DeviceDisconnectDelegate != null)
-                m_DeviceDisconnectDelegate(o);
+                m_DeviceDisconnectDelegate(pDevice);
         }
 
-        public void DeviceStatusChange(IWMPSyncDevice o, WMPDeviceStatus p)
+        public void DeviceStatusChange(IWMPSyncDevice pDevice, WMPDeviceStatus newStatus)
         {
             if (m_DeviceStatusChangeDelegate != null)
-                m_DeviceStatusChangeDelegate(o, p);
+                m_DeviceStatusChangeDelegate(pDevice, newStatus);
         }
 
-        public void DeviceSyncStateChange(IWMPSyncDevice o, WMPSyncState p)
+        public void DeviceSyncStateChange(IWMPSyncDevice pDevice, WMPSyncState newState)
         {
             if (m_DeviceSyncStateChangeDelegate != null)
-                m_DeviceSyncStateChangeDelegate(o, p);
+                m_DeviceSyncStateChangeDelegate(pDevice, newState);
         }
 
         /// <summary>
         /// The sync error arrives as an untyped object, next to the device it belongs to. Both are
         /// forwarded together.
         /// </summary>
-        public void DeviceSyncError(IWMPSyncDevice o, object p)
+        public void DeviceSyncError(IWMPSyncDevice pDevice, object pMedia)
         {
             if (m_DeviceSyncErrorDelegate != null)
-                m_DeviceSyncErrorDelegate(o, p);
+                m_DeviceSyncErrorDelegate(pDevice, pMedia);
         }
 
-        public void CreatePartnershipComplete(IWMPSyncDevice o, int p)
+        public void CreatePartnershipComplete(IWMPSyncDevice pDevice, int hrResult)
         {
             if (m_CreatePartnershipCompleteDelegate != null)
-                m_CreatePartnershipCompleteDelegate(o, p);
+                m_CreatePartnershipCompleteDelegate(pDevice, hrResult);
         }
 
         /// <summary>
         /// The int and the two longs are passed on in order. Any numbers the handler derives from
         /// them are its own concern.
         /// </summary>
-        public void DeviceEstimation(IWMPSyncDevice o, int p, long u, long v)
+        public void DeviceEstimation(IWMPSyncDevice pDevice, int hrResult, long qwEstimatedUsedSpace, long qwEstimatedSpace)
         {
             if (m_DeviceEstimationDelegate != null)
-                m_DeviceEstimationDelegate(o, p, u, v);
+                m_DeviceEstimationDelegate(pDevice, hrResult, qwEstimatedUsedSpace, qwEstimatedSpace);
         }
 
-        public void CdromRipStateChange(IWMPCdromRip o, WMPRipState p)
+        public void CdromRipStateChange(IWMPCdromRip pCdromRip, WMPRipState wmprs)
         {
             if (m_CdromRipStateChangeDelegate != null)
-                m_CdromRipStateChangeDelegate(o, p);
+                m_CdromRipStateChangeDelegate(pCdromRip, wmprs);
         }
 
         /// <summary>
         /// Rip errors carry an untyped object alongside the rip interface. Neither is inspected
         /// here.
         /// </summary>
-        public void CdromRipMediaError(IWMPCdromRip o, object p)
+        public void CdromRipMediaError(IWMPCdromRip pCdromRip, object pMedia)
         {
             if (m_CdromRipMediaErrorDelegate != null)
-                m_CdromRipMediaErrorDelegate(o, p);
+                m_CdromRipMediaErrorDelegate(pCdromRip, pMedia);
         }
 
-        public void CdromBurnStateChange(IWMPCdromBurn o, WMPBurnState p)
+        public void CdromBurnStateChange(IWMPCdromBurn pCdromBurn, WMPBurnState wmpbs)
         {
             if (m_CdromBurnStateChangeDelegate != null)
-                m_CdromBurnStateChangeDelegate(o, p);
+                m_CdromBurnStateChangeDelegate(pCdromBurn, wmpbs);
         }
 
-        public void CdromBurnMediaError(IWMPCdromBurn o, object p)
+        public void CdromBurnMediaError(IWMPCdromBurn pCdromBurn, object pMedia)
         {
             if (m_CdromBurnMediaErrorDelegate != null)
-                m_CdromBurnMediaErrorDelegate(o, p);
+                m_CdromBurnMediaErrorDelegate(pCdromBurn, pMedia);
         }
 
         /// <summary>
@@ -418,54 +418,54 @@ namespace WMPLib
         /// CdromBurnMediaError, which carries an object, so a host that wants every burn failure
         /// must register both handlers.
         /// </summary>
-        public void CdromBurnError(IWMPCdromBurn o, int p)
+        public void CdromBurnError(IWMPCdromBurn pCdromBurn, int hrError)
         {
             if (m_CdromBurnErrorDelegate != null)
-                m_CdromBurnErrorDelegate(o, p);
+                m_CdromBurnErrorDelegate(pCdromBurn, hrError);
         }
 
         /// <summary>
         /// Connect and disconnect are separate events, each with its own slot. A host that
         /// registers only one of them sees only half of the library lifecycle.
         /// </summary>
-        public void LibraryConnect(IWMPLibrary o)
+        public void LibraryConnect(IWMPLibrary pLibrary)
         {
             if (m_LibraryConnectDelegate != null)
-                m_LibraryConnectDelegate(o);
+                m_LibraryConnectDelegate(pLibrary);
         }
 
-        public void LibraryDisconnect(IWMPLibrary o)
+        public void LibraryDisconnect(IWMPLibrary pLibrary)
         {
             if (m_LibraryDisconnectDelegate != null)
-                m_LibraryDisconnectDelegate(o);
+                m_LibraryDisconnectDelegate(pLibrary);
         }
 
-        public void FolderScanStateChange(WMPFolderScanState o)
+        public void FolderScanStateChange(WMPFolderScanState wmpfss)
         {
             if (m_FolderScanStateChangeDelegate != null)
-                m_FolderScanStateChangeDelegate(o);
+                m_FolderScanStateChangeDelegate(wmpfss);
         }
 
         /// <summary>
         /// The object, the change kind and the int are forwarded in order. The meaning of the int
         /// is left to the handler.
         /// </summary>
-        public void StringCollectionChange(object o, WMPStringCollectionChangeEventType p, int u)
+        public void StringCollectionChange(object pdispStringCollection, WMPStringCollectionChangeEventType change, int lCollectionIndex)
         {
             if (m_StringCollectionChangeDelegate != null)
-                m_StringCollectionChangeDelegate(o, p, u);
+                m_StringCollectionChangeDelegate(pdispStringCollection, change, lCollectionIndex);
         }
 
-        public void MediaCollectionMediaAdded(object o)
+        public void MediaCollectionMediaAdded(object pdispMedia)
         {
             if (m_MediaCollectionMediaAddedDelegate != null)
-                m_MediaCollectionMediaAddedDelegate(o);
+                m_MediaCollectionMediaAddedDelegate(pdispMedia);
         }
 
-        public void MediaCollectionMediaRemoved(object o)
+        public void MediaCollectionMediaRemoved(object pdispMedia)
         {
             if (m_MediaCollectionMediaRemovedDelegate != null)
-                m_MediaCollectionMediaRemovedDelegate(o);
+                m_MediaCollectionMediaRemovedDelegate(pdispMedia);
         }
 
         /// <summary>
