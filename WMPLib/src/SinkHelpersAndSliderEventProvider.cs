@@ -75,7 +75,7 @@ namespace WMPLib
         /// delegate is added twice, the player calls it twice for each event until it has been
         /// removed twice.
         /// </summary>
-        public void add_ondragbegin(IWMPCustomSliderCtrlEvents_ondragbeginEventHandler o)
+        public void add_ondragbegin(IWMPCustomSliderCtrlEvents_ondragbeginEventHandler handler)
         {
             unchecked
             {
@@ -93,7 +93,7 @@ namespace WMPLib
                     m_ConnectionPoint.Advise(helper, out cookie);
 
                     helper.m_dwCookie = cookie;
-                    helper.m_ondragbeginDelegate = o;
+                    helper.m_ondragbeginDelegate = handler;
                     m_aEventSinkHelpers.Add(helper);
                 }
             }
@@ -103,7 +103,7 @@ namespace WMPLib
         /// Only the first sink whose delegate equals the handler is removed, and only that one is
         /// unadvised. A handler that was never added, or was already removed, has no effect.
         /// </summary>
-        public void remove_ondragbegin(IWMPCustomSliderCtrlEvents_ondragbeginEventHandler o)
+        public void remove_ondragbegin(IWMPCustomSliderCtrlEvents_ondragbeginEventHandler handler)
         {
             unchecked
             {
@@ -123,7 +123,7 @@ namespace WMPLib
                         // Sinks that were registered for other slider events have this delegate
                         // set to null and are skipped, so only a sink made by add_ondragbegin can
                         // match.
-                        if ((helper.m_ondragbeginDelegate != null) && helper.m_ondragbeginDelegate.Equals(o))
+                        if ((helper.m_ondragbeginDelegate != null) && helper.m_ondragbeginDelegate.Equals(handler))
                         {
                             m_aEventSinkHelpers.RemoveAt(i);
                             m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -148,7 +148,7 @@ namespace WMPLib
         /// This works the same way as add_ondragbegin, but for ondragend: there is one sink and one
         /// cookie per handler, and the connection point is fetched lazily.
         /// </summary>
-        public void add_ondragend(IWMPCustomSliderCtrlEvents_ondragendEventHandler o)
+        public void add_ondragend(IWMPCustomSliderCtrlEvents_ondragendEventHandler handler)
         {
             unchecked
             {
@@ -162,7 +162,7 @@ namespace WMPLib
                     m_ConnectionPoint.Advise(helper, out cookie);
 
                     helper.m_dwCookie = cookie;
-                    helper.m_ondragendDelegate = o;
+                    helper.m_ondragendDelegate = handler;
                     m_aEventSinkHelpers.Add(helper);
                 }
             }
@@ -173,7 +173,7 @@ namespace WMPLib
         /// delegate matches is unadvised, and the connection point is released once the list is
         /// empty.
         /// </summary>
-        public void remove_ondragend(IWMPCustomSliderCtrlEvents_ondragendEventHandler o)
+        public void remove_ondragend(IWMPCustomSliderCtrlEvents_ondragendEventHandler handler)
         {
             unchecked
             {
@@ -186,7 +186,7 @@ namespace WMPLib
                     for (int i = 0; i < count; i++)
                     {
                         IWMPCustomSliderCtrlEvents_SinkHelper helper = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-                        if ((helper.m_ondragendDelegate != null) && helper.m_ondragendDelegate.Equals(o))
+                        if ((helper.m_ondragendDelegate != null) && helper.m_ondragendDelegate.Equals(handler))
                         {
                             m_aEventSinkHelpers.RemoveAt(i);
                             m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -208,7 +208,7 @@ namespace WMPLib
         /// This works the same way as add_ondragbegin, but for onpositionchange: there is one sink
         /// and one cookie per handler, and the connection point is fetched lazily.
         /// </summary>
-        public void add_onpositionchange(IWMPCustomSliderCtrlEvents_onpositionchangeEventHandler o)
+        public void add_onpositionchange(IWMPCustomSliderCtrlEvents_onpositionchangeEventHandler handler)
         {
             unchecked
             {
@@ -222,7 +222,7 @@ namespace WMPLib
                     m_ConnectionPoint.Advise(helper, out cookie);
 
                     helper.m_dwCookie = cookie;
-                    helper.m_onpositionchangeDelegate = o;
+                    helper.m_onpositionchangeDelegate = handler;
                     m_aEventSinkHelpers.Add(helper);
                 }
             }
@@ -233,7 +233,7 @@ namespace WMPLib
         /// onpositionchange delegate matches is unadvised, and the connection point is released
         /// once the list is empty.
         /// </summary>
-        public void remove_onpositionchange(IWMPCustomSliderCtrlEvents_onpositionchangeEventHandler o)
+        public void remove_onpositionchange(IWMPCustomSliderCtrlEvents_onpositionchangeEventHandler handler)
         {
             unchecked
             {
@@ -246,7 +246,7 @@ namespace WMPLib
                     for (int i = 0; i < count; i++)
                     {
                         IWMPCustomSliderCtrlEvents_SinkHelper helper = (IWMPCustomSliderCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-                        if ((helper.m_onpositionchangeDelegate != null) && helper.m_onpositionchangeDelegate.Equals(o))
+                        if ((helper.m_onpositionchangeDelegate != null) && helper.m_onpositionchangeDelegate.Equals(handler))
                         {
                             m_aEventSinkHelpers.RemoveAt(i);
                             m_ConnectionPoint.Unadvise(helper.m_dwCookie);

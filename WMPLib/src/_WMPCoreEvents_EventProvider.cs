@@ -42,7 +42,7 @@ namespace WMPLib
         /// the same handler added twice gets two cookies, is called twice per event, and needs two
         /// removals.
         /// </summary>
-        public void add_OpenStateChange(_WMPCoreEvents_OpenStateChangeEventHandler o)
+        public void add_OpenStateChange(_WMPCoreEvents_OpenStateChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -64,7 +64,7 @@ namespace WMPLib
                 // The cookie is the only thing the remove methods can pass back to Unadvise, so it
                 // has to be kept.
                 helper.m_dwCookie = pdwCookie;
-                helper.m_OpenStateChangeDelegate = o;
+                helper.m_OpenStateChangeDelegate = handler;
                 // Only a successfully advised sink joins the list, so every entry holds a live
                 // cookie.
                 m_aEventSinkHelpers.Add(helper);
@@ -83,7 +83,7 @@ namespace WMPLib
         /// Advises a separate sink for PlayStateChange. Adding the same handler twice means two
         /// callbacks per event and two removals.
         /// </summary>
-        public void add_PlayStateChange(_WMPCoreEvents_PlayStateChangeEventHandler o)
+        public void add_PlayStateChange(_WMPCoreEvents_PlayStateChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -99,7 +99,7 @@ namespace WMPLib
                 // leaves the list as it was.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_PlayStateChangeDelegate = o;
+                helper.m_PlayStateChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -114,7 +114,7 @@ namespace WMPLib
         /// <summary>
         /// One AudioLanguageChange subscription per call, each with its own sink and cookie.
         /// </summary>
-        public void add_AudioLanguageChange(_WMPCoreEvents_AudioLanguageChangeEventHandler o)
+        public void add_AudioLanguageChange(_WMPCoreEvents_AudioLanguageChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -129,7 +129,7 @@ namespace WMPLib
                 // A throw here skips the list insert, so no entry ever lacks a cookie.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_AudioLanguageChangeDelegate = o;
+                helper.m_AudioLanguageChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -142,10 +142,10 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Subscribes o to StatusChange through a new sink. The first subscription of any kind also
+        /// Subscribes handler to StatusChange through a new sink. The first subscription of any kind also
         /// sets up the connection point.
         /// </summary>
-        public void add_StatusChange(_WMPCoreEvents_StatusChangeEventHandler o)
+        public void add_StatusChange(_WMPCoreEvents_StatusChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -160,7 +160,7 @@ namespace WMPLib
                 // The cookie returned here is what remove_StatusChange later hands to Unadvise.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_StatusChangeDelegate = o;
+                helper.m_StatusChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -175,7 +175,7 @@ namespace WMPLib
         /// <summary>
         /// Each ScriptCommand handler gets its own sink; duplicates are not merged.
         /// </summary>
-        public void add_ScriptCommand(_WMPCoreEvents_ScriptCommandEventHandler o)
+        public void add_ScriptCommand(_WMPCoreEvents_ScriptCommandEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -191,7 +191,7 @@ namespace WMPLib
                 // the list.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_ScriptCommandDelegate = o;
+                helper.m_ScriptCommandDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -206,7 +206,7 @@ namespace WMPLib
         /// <summary>
         /// Registers a sink for NewStream, creating the connection point on the first subscription.
         /// </summary>
-        public void add_NewStream(_WMPCoreEvents_NewStreamEventHandler o)
+        public void add_NewStream(_WMPCoreEvents_NewStreamEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -222,7 +222,7 @@ namespace WMPLib
                 // lock.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_NewStreamDelegate = o;
+                helper.m_NewStreamDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -238,7 +238,7 @@ namespace WMPLib
         /// Advises a sink for Disconnect. The same handler added again becomes a second,
         /// independent registration.
         /// </summary>
-        public void add_Disconnect(_WMPCoreEvents_DisconnectEventHandler o)
+        public void add_Disconnect(_WMPCoreEvents_DisconnectEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -254,7 +254,7 @@ namespace WMPLib
                 // to detach the sink.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_DisconnectDelegate = o;
+                helper.m_DisconnectDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -270,7 +270,7 @@ namespace WMPLib
         /// New sink per Buffering subscription, held in the shared list with sinks for every other
         /// event.
         /// </summary>
-        public void add_Buffering(_WMPCoreEvents_BufferingEventHandler o)
+        public void add_Buffering(_WMPCoreEvents_BufferingEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -285,7 +285,7 @@ namespace WMPLib
                 // The sink joins the list only once Advise has returned a cookie.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_BufferingDelegate = o;
+                helper.m_BufferingDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -298,9 +298,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Subscribes o to Error with its own sink and cookie.
+        /// Subscribes handler to Error with its own sink and cookie.
         /// </summary>
-        public void add_Error(_WMPCoreEvents_ErrorEventHandler o)
+        public void add_Error(_WMPCoreEvents_ErrorEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -316,7 +316,7 @@ namespace WMPLib
                 // unchanged.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_ErrorDelegate = o;
+                helper.m_ErrorDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -332,7 +332,7 @@ namespace WMPLib
         /// Registers a separate Warning sink; one remove call detaches only one of several equal
         /// handlers.
         /// </summary>
-        public void add_Warning(_WMPCoreEvents_WarningEventHandler o)
+        public void add_Warning(_WMPCoreEvents_WarningEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -348,7 +348,7 @@ namespace WMPLib
                 // registration again.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_WarningDelegate = o;
+                helper.m_WarningDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -363,7 +363,7 @@ namespace WMPLib
         /// <summary>
         /// Adds an EndOfStream sink, calling Init first when no connection point is held.
         /// </summary>
-        public void add_EndOfStream(_WMPCoreEvents_EndOfStreamEventHandler o)
+        public void add_EndOfStream(_WMPCoreEvents_EndOfStreamEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -379,7 +379,7 @@ namespace WMPLib
                 // reuse.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_EndOfStreamDelegate = o;
+                helper.m_EndOfStreamDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -395,7 +395,7 @@ namespace WMPLib
         /// One PositionChange subscription per call; the order of the list follows the order of the
         /// calls.
         /// </summary>
-        public void add_PositionChange(_WMPCoreEvents_PositionChangeEventHandler o)
+        public void add_PositionChange(_WMPCoreEvents_PositionChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -410,7 +410,7 @@ namespace WMPLib
                 // Cookie first, then handler, then the list insert, all under the same lock.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_PositionChangeDelegate = o;
+                helper.m_PositionChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -425,7 +425,7 @@ namespace WMPLib
         /// <summary>
         /// Advises a sink for MarkerHit. Two adds of one handler lead to two calls of it per event.
         /// </summary>
-        public void add_MarkerHit(_WMPCoreEvents_MarkerHitEventHandler o)
+        public void add_MarkerHit(_WMPCoreEvents_MarkerHitEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -440,7 +440,7 @@ namespace WMPLib
                 // The returned cookie is kept so remove_MarkerHit can Unadvise exactly this sink.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_MarkerHitDelegate = o;
+                helper.m_MarkerHitDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -455,7 +455,7 @@ namespace WMPLib
         /// <summary>
         /// Registers a DurationUnitChange sink under the shared lock.
         /// </summary>
-        public void add_DurationUnitChange(_WMPCoreEvents_DurationUnitChangeEventHandler o)
+        public void add_DurationUnitChange(_WMPCoreEvents_DurationUnitChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -470,7 +470,7 @@ namespace WMPLib
                 // No list entry exists for a sink whose Advise failed.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_DurationUnitChangeDelegate = o;
+                helper.m_DurationUnitChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -485,7 +485,7 @@ namespace WMPLib
         /// <summary>
         /// Separate sink for each CdromMediaChange handler; equal handlers are not combined.
         /// </summary>
-        public void add_CdromMediaChange(_WMPCoreEvents_CdromMediaChangeEventHandler o)
+        public void add_CdromMediaChange(_WMPCoreEvents_CdromMediaChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -500,7 +500,7 @@ namespace WMPLib
                 // The cookie is recorded on the sink because Unadvise takes nothing else.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_CdromMediaChangeDelegate = o;
+                helper.m_CdromMediaChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -515,7 +515,7 @@ namespace WMPLib
         /// <summary>
         /// Adds a PlaylistChange subscription. The first subscription of any kind calls Init.
         /// </summary>
-        public void add_PlaylistChange(_WMPCoreEvents_PlaylistChangeEventHandler o)
+        public void add_PlaylistChange(_WMPCoreEvents_PlaylistChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -531,7 +531,7 @@ namespace WMPLib
                 // finally block.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_PlaylistChangeDelegate = o;
+                helper.m_PlaylistChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -546,7 +546,7 @@ namespace WMPLib
         /// <summary>
         /// Registers a sink for CurrentPlaylistChange, one per call.
         /// </summary>
-        public void add_CurrentPlaylistChange(_WMPCoreEvents_CurrentPlaylistChangeEventHandler o)
+        public void add_CurrentPlaylistChange(_WMPCoreEvents_CurrentPlaylistChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -562,7 +562,7 @@ namespace WMPLib
                 // drops.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_CurrentPlaylistChangeDelegate = o;
+                helper.m_CurrentPlaylistChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -575,9 +575,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Subscribes o to CurrentPlaylistItemAvailable through a new sink.
+        /// Subscribes handler to CurrentPlaylistItemAvailable through a new sink.
         /// </summary>
-        public void add_CurrentPlaylistItemAvailable(_WMPCoreEvents_CurrentPlaylistItemAvailableEventHandler o)
+        public void add_CurrentPlaylistItemAvailable(_WMPCoreEvents_CurrentPlaylistItemAvailableEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -592,7 +592,7 @@ namespace WMPLib
                 // Only a sink that Advise accepted is stored in the list.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_CurrentPlaylistItemAvailableDelegate = o;
+                helper.m_CurrentPlaylistItemAvailableDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -607,7 +607,7 @@ namespace WMPLib
         /// <summary>
         /// Advises a MediaChange sink; one handler added twice needs two removals.
         /// </summary>
-        public void add_MediaChange(_WMPCoreEvents_MediaChangeEventHandler o)
+        public void add_MediaChange(_WMPCoreEvents_MediaChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -622,7 +622,7 @@ namespace WMPLib
                 // The cookie stored here is the one handed to Unadvise on removal.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_MediaChangeDelegate = o;
+                helper.m_MediaChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -637,7 +637,7 @@ namespace WMPLib
         /// <summary>
         /// One CurrentMediaItemAvailable sink per call, kept in the shared list.
         /// </summary>
-        public void add_CurrentMediaItemAvailable(_WMPCoreEvents_CurrentMediaItemAvailableEventHandler o)
+        public void add_CurrentMediaItemAvailable(_WMPCoreEvents_CurrentMediaItemAvailableEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -652,7 +652,7 @@ namespace WMPLib
                 // If Advise fails, nothing is added and the exception propagates to the caller.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_CurrentMediaItemAvailableDelegate = o;
+                helper.m_CurrentMediaItemAvailableDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -667,7 +667,7 @@ namespace WMPLib
         /// <summary>
         /// Registers a separate sink for CurrentItemChange.
         /// </summary>
-        public void add_CurrentItemChange(_WMPCoreEvents_CurrentItemChangeEventHandler o)
+        public void add_CurrentItemChange(_WMPCoreEvents_CurrentItemChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -682,7 +682,7 @@ namespace WMPLib
                 // Keeps the cookie so this exact registration can be detached later.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_CurrentItemChangeDelegate = o;
+                helper.m_CurrentItemChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -697,7 +697,7 @@ namespace WMPLib
         /// <summary>
         /// Adds a MediaCollectionChange subscription with its own sink.
         /// </summary>
-        public void add_MediaCollectionChange(_WMPCoreEvents_MediaCollectionChangeEventHandler o)
+        public void add_MediaCollectionChange(_WMPCoreEvents_MediaCollectionChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -712,7 +712,7 @@ namespace WMPLib
                 // The list insert comes after Advise, so every entry was accepted by the player.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_MediaCollectionChangeDelegate = o;
+                helper.m_MediaCollectionChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -725,9 +725,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Subscribes o to MediaCollectionAttributeStringAdded; each call is its own registration.
+        /// Subscribes handler to MediaCollectionAttributeStringAdded; each call is its own registration.
         /// </summary>
-        public void add_MediaCollectionAttributeStringAdded(_WMPCoreEvents_MediaCollectionAttributeStringAddedEventHandler o)
+        public void add_MediaCollectionAttributeStringAdded(_WMPCoreEvents_MediaCollectionAttributeStringAddedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -742,7 +742,7 @@ namespace WMPLib
                 // The returned cookie is the handle for removing this sink.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_MediaCollectionAttributeStringAddedDelegate = o;
+                helper.m_MediaCollectionAttributeStringAddedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -757,7 +757,7 @@ namespace WMPLib
         /// <summary>
         /// Registers a MediaCollectionAttributeStringRemoved sink under the lock.
         /// </summary>
-        public void add_MediaCollectionAttributeStringRemoved(_WMPCoreEvents_MediaCollectionAttributeStringRemovedEventHandler o)
+        public void add_MediaCollectionAttributeStringRemoved(_WMPCoreEvents_MediaCollectionAttributeStringRemovedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -772,7 +772,7 @@ namespace WMPLib
                 // A failed Advise leaves the list unchanged.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_MediaCollectionAttributeStringRemovedDelegate = o;
+                helper.m_MediaCollectionAttributeStringRemovedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -787,7 +787,7 @@ namespace WMPLib
         /// <summary>
         /// One sink per MediaCollectionAttributeStringChanged handler; duplicates stay separate.
         /// </summary>
-        public void add_MediaCollectionAttributeStringChanged(_WMPCoreEvents_MediaCollectionAttributeStringChangedEventHandler o)
+        public void add_MediaCollectionAttributeStringChanged(_WMPCoreEvents_MediaCollectionAttributeStringChangedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -802,7 +802,7 @@ namespace WMPLib
                 // The cookie is saved because Unadvise identifies the registration by it alone.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_MediaCollectionAttributeStringChangedDelegate = o;
+                helper.m_MediaCollectionAttributeStringChangedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -817,7 +817,7 @@ namespace WMPLib
         /// <summary>
         /// Advises a sink for PlaylistCollectionChange, calling Init on the first subscription.
         /// </summary>
-        public void add_PlaylistCollectionChange(_WMPCoreEvents_PlaylistCollectionChangeEventHandler o)
+        public void add_PlaylistCollectionChange(_WMPCoreEvents_PlaylistCollectionChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -832,7 +832,7 @@ namespace WMPLib
                 // Handler and list entry are set only once Advise has succeeded.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_PlaylistCollectionChangeDelegate = o;
+                helper.m_PlaylistCollectionChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -847,7 +847,7 @@ namespace WMPLib
         /// <summary>
         /// Adds a PlaylistCollectionPlaylistAdded subscription through a fresh sink.
         /// </summary>
-        public void add_PlaylistCollectionPlaylistAdded(_WMPCoreEvents_PlaylistCollectionPlaylistAddedEventHandler o)
+        public void add_PlaylistCollectionPlaylistAdded(_WMPCoreEvents_PlaylistCollectionPlaylistAddedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -862,7 +862,7 @@ namespace WMPLib
                 // The cookie recorded here is what the matching remove method passes to Unadvise.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_PlaylistCollectionPlaylistAddedDelegate = o;
+                helper.m_PlaylistCollectionPlaylistAddedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -877,7 +877,7 @@ namespace WMPLib
         /// <summary>
         /// Registers a separate PlaylistCollectionPlaylistRemoved sink.
         /// </summary>
-        public void add_PlaylistCollectionPlaylistRemoved(_WMPCoreEvents_PlaylistCollectionPlaylistRemovedEventHandler o)
+        public void add_PlaylistCollectionPlaylistRemoved(_WMPCoreEvents_PlaylistCollectionPlaylistRemovedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -892,7 +892,7 @@ namespace WMPLib
                 // An exception here leaves no list entry behind.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_PlaylistCollectionPlaylistRemovedDelegate = o;
+                helper.m_PlaylistCollectionPlaylistRemovedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -907,7 +907,7 @@ namespace WMPLib
         /// <summary>
         /// One sink per PlaylistCollectionPlaylistSetAsDeleted handler.
         /// </summary>
-        public void add_PlaylistCollectionPlaylistSetAsDeleted(_WMPCoreEvents_PlaylistCollectionPlaylistSetAsDeletedEventHandler o)
+        public void add_PlaylistCollectionPlaylistSetAsDeleted(_WMPCoreEvents_PlaylistCollectionPlaylistSetAsDeletedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -922,7 +922,7 @@ namespace WMPLib
                 // Keeps the cookie so this sink can be detached on its own.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_PlaylistCollectionPlaylistSetAsDeletedDelegate = o;
+                helper.m_PlaylistCollectionPlaylistSetAsDeletedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -935,10 +935,10 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Subscribes o to ModeChange through a new sink; the same handler twice gives two
+        /// Subscribes handler to ModeChange through a new sink; the same handler twice gives two
         /// registrations.
         /// </summary>
-        public void add_ModeChange(_WMPCoreEvents_ModeChangeEventHandler o)
+        public void add_ModeChange(_WMPCoreEvents_ModeChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -953,7 +953,7 @@ namespace WMPLib
                 // The sink is listed only once Advise has returned its cookie.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_ModeChangeDelegate = o;
+                helper.m_ModeChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -968,7 +968,7 @@ namespace WMPLib
         /// <summary>
         /// Advises a MediaError sink under the shared lock.
         /// </summary>
-        public void add_MediaError(_WMPCoreEvents_MediaErrorEventHandler o)
+        public void add_MediaError(_WMPCoreEvents_MediaErrorEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -983,7 +983,7 @@ namespace WMPLib
                 // The returned cookie is the only way to detach this sink again.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_MediaErrorDelegate = o;
+                helper.m_MediaErrorDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -998,7 +998,7 @@ namespace WMPLib
         /// <summary>
         /// Registers an OpenPlaylistSwitch sink, calling Init when no connection point is held.
         /// </summary>
-        public void add_OpenPlaylistSwitch(_WMPCoreEvents_OpenPlaylistSwitchEventHandler o)
+        public void add_OpenPlaylistSwitch(_WMPCoreEvents_OpenPlaylistSwitchEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1013,7 +1013,7 @@ namespace WMPLib
                 // A failed Advise leaves the list as it was.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_OpenPlaylistSwitchDelegate = o;
+                helper.m_OpenPlaylistSwitchDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -1028,7 +1028,7 @@ namespace WMPLib
         /// <summary>
         /// One DomainChange subscription per call, each with its own cookie.
         /// </summary>
-        public void add_DomainChange(_WMPCoreEvents_DomainChangeEventHandler o)
+        public void add_DomainChange(_WMPCoreEvents_DomainChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1043,7 +1043,7 @@ namespace WMPLib
                 // Storing the cookie ties this list entry to its registration.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_DomainChangeDelegate = o;
+                helper.m_DomainChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -1058,7 +1058,7 @@ namespace WMPLib
         /// <summary>
         /// Adds a StringCollectionChange sink; duplicates are not merged.
         /// </summary>
-        public void add_StringCollectionChange(_WMPCoreEvents_StringCollectionChangeEventHandler o)
+        public void add_StringCollectionChange(_WMPCoreEvents_StringCollectionChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1073,7 +1073,7 @@ namespace WMPLib
                 // The list entry is created only after Advise succeeds.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_StringCollectionChangeDelegate = o;
+                helper.m_StringCollectionChangeDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -1086,9 +1086,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Subscribes o to MediaCollectionMediaAdded through a new sink.
+        /// Subscribes handler to MediaCollectionMediaAdded through a new sink.
         /// </summary>
-        public void add_MediaCollectionMediaAdded(_WMPCoreEvents_MediaCollectionMediaAddedEventHandler o)
+        public void add_MediaCollectionMediaAdded(_WMPCoreEvents_MediaCollectionMediaAddedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1103,7 +1103,7 @@ namespace WMPLib
                 // The cookie kept here is what remove_MediaCollectionMediaAdded unadvises.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_MediaCollectionMediaAddedDelegate = o;
+                helper.m_MediaCollectionMediaAddedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -1118,7 +1118,7 @@ namespace WMPLib
         /// <summary>
         /// Registers a MediaCollectionMediaRemoved sink, the last of the add methods.
         /// </summary>
-        public void add_MediaCollectionMediaRemoved(_WMPCoreEvents_MediaCollectionMediaRemovedEventHandler o)
+        public void add_MediaCollectionMediaRemoved(_WMPCoreEvents_MediaCollectionMediaRemovedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1134,7 +1134,7 @@ namespace WMPLib
                 // Init.
                 m_ConnectionPoint.Advise(helper, out pdwCookie);
                 helper.m_dwCookie = pdwCookie;
-                helper.m_MediaCollectionMediaRemovedDelegate = o;
+                helper.m_MediaCollectionMediaRemovedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
             finally
@@ -1163,11 +1163,11 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first sink whose open-state handler equals o. Matching uses
+        /// Detaches the first sink whose open-state delegate equals handler. Matching uses
         /// Delegate.Equals, so a handler built anew from the same method and target still matches.
         /// A null handler, or one that was never added, leaves everything unchanged.
         /// </summary>
-        public void remove_OpenStateChange(_WMPCoreEvents_OpenStateChangeEventHandler o)
+        public void remove_OpenStateChange(_WMPCoreEvents_OpenStateChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1189,7 +1189,7 @@ namespace WMPLib
                             // Only sinks created by add_OpenStateChange have this field set. Sinks
                             // for other events are skipped even when they wrap the same method.
                             if ((helper.m_OpenStateChangeDelegate != null) &&
-                                helper.m_OpenStateChangeDelegate.Equals(o))
+                                helper.m_OpenStateChangeDelegate.Equals(handler))
                             {
                                 // The entry leaves the list before Unadvise. If Unadvise throws,
                                 // the entry is already gone, and the finally block still releases
@@ -1237,10 +1237,10 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first PlayStateChange sink whose handler equals o. Further equal handlers
+        /// Detaches the first PlayStateChange sink whose delegate equals handler. Further equal handlers
         /// stay registered.
         /// </summary>
-        public void remove_PlayStateChange(_WMPCoreEvents_PlayStateChangeEventHandler o)
+        public void remove_PlayStateChange(_WMPCoreEvents_PlayStateChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1256,7 +1256,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_PlayStateChangeDelegate != null) &&
-                                helper.m_PlayStateChangeDelegate.Equals(o))
+                                helper.m_PlayStateChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1287,9 +1287,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one AudioLanguageChange sink matching o. An unknown or null o changes nothing.
+        /// Removes one AudioLanguageChange sink matching handler. An unknown or null handler changes nothing.
         /// </summary>
-        public void remove_AudioLanguageChange(_WMPCoreEvents_AudioLanguageChangeEventHandler o)
+        public void remove_AudioLanguageChange(_WMPCoreEvents_AudioLanguageChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1305,7 +1305,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_AudioLanguageChangeDelegate != null) &&
-                                helper.m_AudioLanguageChangeDelegate.Equals(o))
+                                helper.m_AudioLanguageChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1336,9 +1336,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Unadvises the first StatusChange sink equal to o and drops it from the list.
+        /// Unadvises the first StatusChange sink equal to handler and drops it from the list.
         /// </summary>
-        public void remove_StatusChange(_WMPCoreEvents_StatusChangeEventHandler o)
+        public void remove_StatusChange(_WMPCoreEvents_StatusChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1354,7 +1354,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_StatusChangeDelegate != null) &&
-                                helper.m_StatusChangeDelegate.Equals(o))
+                                helper.m_StatusChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1387,7 +1387,7 @@ namespace WMPLib
         /// <summary>
         /// Removes one ScriptCommand registration. Sinks for other events never match here.
         /// </summary>
-        public void remove_ScriptCommand(_WMPCoreEvents_ScriptCommandEventHandler o)
+        public void remove_ScriptCommand(_WMPCoreEvents_ScriptCommandEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1403,7 +1403,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_ScriptCommandDelegate != null) &&
-                                helper.m_ScriptCommandDelegate.Equals(o))
+                                helper.m_ScriptCommandDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1433,9 +1433,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first NewStream sink whose handler equals o.
+        /// Detaches the first NewStream sink whose delegate equals handler.
         /// </summary>
-        public void remove_NewStream(_WMPCoreEvents_NewStreamEventHandler o)
+        public void remove_NewStream(_WMPCoreEvents_NewStreamEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1451,7 +1451,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_NewStreamDelegate != null) &&
-                                helper.m_NewStreamDelegate.Equals(o))
+                                helper.m_NewStreamDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1482,9 +1482,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one Disconnect sink; repeated adds of o need repeated calls here.
+        /// Removes one Disconnect sink; repeated adds of handler need repeated calls here.
         /// </summary>
-        public void remove_Disconnect(_WMPCoreEvents_DisconnectEventHandler o)
+        public void remove_Disconnect(_WMPCoreEvents_DisconnectEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1500,7 +1500,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_DisconnectDelegate != null) &&
-                                helper.m_DisconnectDelegate.Equals(o))
+                                helper.m_DisconnectDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1530,9 +1530,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Unadvises the first Buffering sink matching o.
+        /// Unadvises the first Buffering sink matching handler.
         /// </summary>
-        public void remove_Buffering(_WMPCoreEvents_BufferingEventHandler o)
+        public void remove_Buffering(_WMPCoreEvents_BufferingEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1548,7 +1548,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_BufferingDelegate != null) &&
-                                helper.m_BufferingDelegate.Equals(o))
+                                helper.m_BufferingDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1579,9 +1579,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one Error registration matching o; does nothing once the list has been cleared.
+        /// Removes one Error registration matching handler; does nothing once the list has been cleared.
         /// </summary>
-        public void remove_Error(_WMPCoreEvents_ErrorEventHandler o)
+        public void remove_Error(_WMPCoreEvents_ErrorEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1597,7 +1597,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_ErrorDelegate != null) &&
-                                helper.m_ErrorDelegate.Equals(o))
+                                helper.m_ErrorDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1628,9 +1628,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first Warning sink equal to o.
+        /// Detaches the first Warning sink equal to handler.
         /// </summary>
-        public void remove_Warning(_WMPCoreEvents_WarningEventHandler o)
+        public void remove_Warning(_WMPCoreEvents_WarningEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1646,7 +1646,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_WarningDelegate != null) &&
-                                helper.m_WarningDelegate.Equals(o))
+                                helper.m_WarningDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1679,7 +1679,7 @@ namespace WMPLib
         /// <summary>
         /// Removes one EndOfStream sink; sinks for other events are left alone.
         /// </summary>
-        public void remove_EndOfStream(_WMPCoreEvents_EndOfStreamEventHandler o)
+        public void remove_EndOfStream(_WMPCoreEvents_EndOfStreamEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1695,7 +1695,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_EndOfStreamDelegate != null) &&
-                                helper.m_EndOfStreamDelegate.Equals(o))
+                                helper.m_EndOfStreamDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1726,9 +1726,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Unadvises the first PositionChange sink whose handler equals o.
+        /// Unadvises the first PositionChange sink whose delegate equals handler.
         /// </summary>
-        public void remove_PositionChange(_WMPCoreEvents_PositionChangeEventHandler o)
+        public void remove_PositionChange(_WMPCoreEvents_PositionChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1744,7 +1744,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_PositionChangeDelegate != null) &&
-                                helper.m_PositionChangeDelegate.Equals(o))
+                                helper.m_PositionChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1775,9 +1775,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one MarkerHit registration matching o.
+        /// Removes one MarkerHit registration matching handler.
         /// </summary>
-        public void remove_MarkerHit(_WMPCoreEvents_MarkerHitEventHandler o)
+        public void remove_MarkerHit(_WMPCoreEvents_MarkerHitEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1793,7 +1793,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_MarkerHitDelegate != null) &&
-                                helper.m_MarkerHitDelegate.Equals(o))
+                                helper.m_MarkerHitDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1823,9 +1823,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first DurationUnitChange sink equal to o.
+        /// Detaches the first DurationUnitChange sink equal to handler.
         /// </summary>
-        public void remove_DurationUnitChange(_WMPCoreEvents_DurationUnitChangeEventHandler o)
+        public void remove_DurationUnitChange(_WMPCoreEvents_DurationUnitChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1841,7 +1841,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_DurationUnitChangeDelegate != null) &&
-                                helper.m_DurationUnitChangeDelegate.Equals(o))
+                                helper.m_DurationUnitChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1874,7 +1874,7 @@ namespace WMPLib
         /// <summary>
         /// Removes one CdromMediaChange sink; a handler never added is ignored.
         /// </summary>
-        public void remove_CdromMediaChange(_WMPCoreEvents_CdromMediaChangeEventHandler o)
+        public void remove_CdromMediaChange(_WMPCoreEvents_CdromMediaChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1890,7 +1890,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_CdromMediaChangeDelegate != null) &&
-                                helper.m_CdromMediaChangeDelegate.Equals(o))
+                                helper.m_CdromMediaChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1921,9 +1921,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Unadvises the first PlaylistChange sink matching o.
+        /// Unadvises the first PlaylistChange sink matching handler.
         /// </summary>
-        public void remove_PlaylistChange(_WMPCoreEvents_PlaylistChangeEventHandler o)
+        public void remove_PlaylistChange(_WMPCoreEvents_PlaylistChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1939,7 +1939,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_PlaylistChangeDelegate != null) &&
-                                helper.m_PlaylistChangeDelegate.Equals(o))
+                                helper.m_PlaylistChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -1969,9 +1969,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one CurrentPlaylistChange registration equal to o.
+        /// Removes one CurrentPlaylistChange registration equal to handler.
         /// </summary>
-        public void remove_CurrentPlaylistChange(_WMPCoreEvents_CurrentPlaylistChangeEventHandler o)
+        public void remove_CurrentPlaylistChange(_WMPCoreEvents_CurrentPlaylistChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -1987,7 +1987,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_CurrentPlaylistChangeDelegate != null) &&
-                                helper.m_CurrentPlaylistChangeDelegate.Equals(o))
+                                helper.m_CurrentPlaylistChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2017,9 +2017,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first CurrentPlaylistItemAvailable sink whose handler equals o.
+        /// Detaches the first CurrentPlaylistItemAvailable sink whose delegate equals handler.
         /// </summary>
-        public void remove_CurrentPlaylistItemAvailable(_WMPCoreEvents_CurrentPlaylistItemAvailableEventHandler o)
+        public void remove_CurrentPlaylistItemAvailable(_WMPCoreEvents_CurrentPlaylistItemAvailableEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2035,7 +2035,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_CurrentPlaylistItemAvailableDelegate != null) &&
-                                helper.m_CurrentPlaylistItemAvailableDelegate.Equals(o))
+                                helper.m_CurrentPlaylistItemAvailableDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2067,7 +2067,7 @@ namespace WMPLib
         /// <summary>
         /// Removes one MediaChange sink; a second equal handler needs another call.
         /// </summary>
-        public void remove_MediaChange(_WMPCoreEvents_MediaChangeEventHandler o)
+        public void remove_MediaChange(_WMPCoreEvents_MediaChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2083,7 +2083,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_MediaChangeDelegate != null) &&
-                                helper.m_MediaChangeDelegate.Equals(o))
+                                helper.m_MediaChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2114,9 +2114,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Unadvises the first CurrentMediaItemAvailable sink matching o.
+        /// Unadvises the first CurrentMediaItemAvailable sink matching handler.
         /// </summary>
-        public void remove_CurrentMediaItemAvailable(_WMPCoreEvents_CurrentMediaItemAvailableEventHandler o)
+        public void remove_CurrentMediaItemAvailable(_WMPCoreEvents_CurrentMediaItemAvailableEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2132,7 +2132,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_CurrentMediaItemAvailableDelegate != null) &&
-                                helper.m_CurrentMediaItemAvailableDelegate.Equals(o))
+                                helper.m_CurrentMediaItemAvailableDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2162,9 +2162,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one CurrentItemChange registration equal to o.
+        /// Removes one CurrentItemChange registration equal to handler.
         /// </summary>
-        public void remove_CurrentItemChange(_WMPCoreEvents_CurrentItemChangeEventHandler o)
+        public void remove_CurrentItemChange(_WMPCoreEvents_CurrentItemChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2180,7 +2180,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_CurrentItemChangeDelegate != null) &&
-                                helper.m_CurrentItemChangeDelegate.Equals(o))
+                                helper.m_CurrentItemChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2210,9 +2210,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first MediaCollectionChange sink whose handler equals o.
+        /// Detaches the first MediaCollectionChange sink whose delegate equals handler.
         /// </summary>
-        public void remove_MediaCollectionChange(_WMPCoreEvents_MediaCollectionChangeEventHandler o)
+        public void remove_MediaCollectionChange(_WMPCoreEvents_MediaCollectionChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2228,7 +2228,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_MediaCollectionChangeDelegate != null) &&
-                                helper.m_MediaCollectionChangeDelegate.Equals(o))
+                                helper.m_MediaCollectionChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2259,9 +2259,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one MediaCollectionAttributeStringAdded sink matching o.
+        /// Removes one MediaCollectionAttributeStringAdded sink matching handler.
         /// </summary>
-        public void remove_MediaCollectionAttributeStringAdded(_WMPCoreEvents_MediaCollectionAttributeStringAddedEventHandler o)
+        public void remove_MediaCollectionAttributeStringAdded(_WMPCoreEvents_MediaCollectionAttributeStringAddedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2277,7 +2277,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_MediaCollectionAttributeStringAddedDelegate != null) &&
-                                helper.m_MediaCollectionAttributeStringAddedDelegate.Equals(o))
+                                helper.m_MediaCollectionAttributeStringAddedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2308,9 +2308,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Unadvises the first MediaCollectionAttributeStringRemoved sink equal to o.
+        /// Unadvises the first MediaCollectionAttributeStringRemoved sink equal to handler.
         /// </summary>
-        public void remove_MediaCollectionAttributeStringRemoved(_WMPCoreEvents_MediaCollectionAttributeStringRemovedEventHandler o)
+        public void remove_MediaCollectionAttributeStringRemoved(_WMPCoreEvents_MediaCollectionAttributeStringRemovedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2326,7 +2326,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_MediaCollectionAttributeStringRemovedDelegate != null) &&
-                                helper.m_MediaCollectionAttributeStringRemovedDelegate.Equals(o))
+                                helper.m_MediaCollectionAttributeStringRemovedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2359,7 +2359,7 @@ namespace WMPLib
         /// <summary>
         /// Removes one MediaCollectionAttributeStringChanged registration.
         /// </summary>
-        public void remove_MediaCollectionAttributeStringChanged(_WMPCoreEvents_MediaCollectionAttributeStringChangedEventHandler o)
+        public void remove_MediaCollectionAttributeStringChanged(_WMPCoreEvents_MediaCollectionAttributeStringChangedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2375,7 +2375,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_MediaCollectionAttributeStringChangedDelegate != null) &&
-                                helper.m_MediaCollectionAttributeStringChangedDelegate.Equals(o))
+                                helper.m_MediaCollectionAttributeStringChangedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2406,9 +2406,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first PlaylistCollectionChange sink whose handler equals o.
+        /// Detaches the first PlaylistCollectionChange sink whose delegate equals handler.
         /// </summary>
-        public void remove_PlaylistCollectionChange(_WMPCoreEvents_PlaylistCollectionChangeEventHandler o)
+        public void remove_PlaylistCollectionChange(_WMPCoreEvents_PlaylistCollectionChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2424,7 +2424,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_PlaylistCollectionChangeDelegate != null) &&
-                                helper.m_PlaylistCollectionChangeDelegate.Equals(o))
+                                helper.m_PlaylistCollectionChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2454,9 +2454,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one PlaylistCollectionPlaylistAdded sink matching o.
+        /// Removes one PlaylistCollectionPlaylistAdded sink matching handler.
         /// </summary>
-        public void remove_PlaylistCollectionPlaylistAdded(_WMPCoreEvents_PlaylistCollectionPlaylistAddedEventHandler o)
+        public void remove_PlaylistCollectionPlaylistAdded(_WMPCoreEvents_PlaylistCollectionPlaylistAddedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2472,7 +2472,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_PlaylistCollectionPlaylistAddedDelegate != null) &&
-                                helper.m_PlaylistCollectionPlaylistAddedDelegate.Equals(o))
+                                helper.m_PlaylistCollectionPlaylistAddedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2503,9 +2503,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Unadvises the first PlaylistCollectionPlaylistRemoved sink equal to o.
+        /// Unadvises the first PlaylistCollectionPlaylistRemoved sink equal to handler.
         /// </summary>
-        public void remove_PlaylistCollectionPlaylistRemoved(_WMPCoreEvents_PlaylistCollectionPlaylistRemovedEventHandler o)
+        public void remove_PlaylistCollectionPlaylistRemoved(_WMPCoreEvents_PlaylistCollectionPlaylistRemovedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2521,7 +2521,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_PlaylistCollectionPlaylistRemovedDelegate != null) &&
-                                helper.m_PlaylistCollectionPlaylistRemovedDelegate.Equals(o))
+                                helper.m_PlaylistCollectionPlaylistRemovedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2553,7 +2553,7 @@ namespace WMPLib
         /// <summary>
         /// Removes one PlaylistCollectionPlaylistSetAsDeleted registration.
         /// </summary>
-        public void remove_PlaylistCollectionPlaylistSetAsDeleted(_WMPCoreEvents_PlaylistCollectionPlaylistSetAsDeletedEventHandler o)
+        public void remove_PlaylistCollectionPlaylistSetAsDeleted(_WMPCoreEvents_PlaylistCollectionPlaylistSetAsDeletedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2569,7 +2569,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_PlaylistCollectionPlaylistSetAsDeletedDelegate != null) &&
-                                helper.m_PlaylistCollectionPlaylistSetAsDeletedDelegate.Equals(o))
+                                helper.m_PlaylistCollectionPlaylistSetAsDeletedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2599,9 +2599,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first ModeChange sink whose handler equals o.
+        /// Detaches the first ModeChange sink whose delegate equals handler.
         /// </summary>
-        public void remove_ModeChange(_WMPCoreEvents_ModeChangeEventHandler o)
+        public void remove_ModeChange(_WMPCoreEvents_ModeChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2617,7 +2617,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_ModeChangeDelegate != null) &&
-                                helper.m_ModeChangeDelegate.Equals(o))
+                                helper.m_ModeChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2648,9 +2648,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one MediaError sink; nothing happens if o was never added.
+        /// Removes one MediaError sink; nothing happens if handler was never added.
         /// </summary>
-        public void remove_MediaError(_WMPCoreEvents_MediaErrorEventHandler o)
+        public void remove_MediaError(_WMPCoreEvents_MediaErrorEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2666,7 +2666,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_MediaErrorDelegate != null) &&
-                                helper.m_MediaErrorDelegate.Equals(o))
+                                helper.m_MediaErrorDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2696,9 +2696,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Unadvises the first OpenPlaylistSwitch sink matching o.
+        /// Unadvises the first OpenPlaylistSwitch sink matching handler.
         /// </summary>
-        public void remove_OpenPlaylistSwitch(_WMPCoreEvents_OpenPlaylistSwitchEventHandler o)
+        public void remove_OpenPlaylistSwitch(_WMPCoreEvents_OpenPlaylistSwitchEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2714,7 +2714,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_OpenPlaylistSwitchDelegate != null) &&
-                                helper.m_OpenPlaylistSwitchDelegate.Equals(o))
+                                helper.m_OpenPlaylistSwitchDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2745,9 +2745,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one DomainChange registration equal to o.
+        /// Removes one DomainChange registration equal to handler.
         /// </summary>
-        public void remove_DomainChange(_WMPCoreEvents_DomainChangeEventHandler o)
+        public void remove_DomainChange(_WMPCoreEvents_DomainChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2763,7 +2763,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_DomainChangeDelegate != null) &&
-                                helper.m_DomainChangeDelegate.Equals(o))
+                                helper.m_DomainChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2794,9 +2794,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Detaches the first StringCollectionChange sink whose handler equals o.
+        /// Detaches the first StringCollectionChange sink whose delegate equals handler.
         /// </summary>
-        public void remove_StringCollectionChange(_WMPCoreEvents_StringCollectionChangeEventHandler o)
+        public void remove_StringCollectionChange(_WMPCoreEvents_StringCollectionChangeEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2812,7 +2812,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_StringCollectionChangeDelegate != null) &&
-                                helper.m_StringCollectionChangeDelegate.Equals(o))
+                                helper.m_StringCollectionChangeDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2842,9 +2842,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Removes one MediaCollectionMediaAdded sink matching o.
+        /// Removes one MediaCollectionMediaAdded sink matching handler.
         /// </summary>
-        public void remove_MediaCollectionMediaAdded(_WMPCoreEvents_MediaCollectionMediaAddedEventHandler o)
+        public void remove_MediaCollectionMediaAdded(_WMPCoreEvents_MediaCollectionMediaAddedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2860,7 +2860,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_MediaCollectionMediaAddedDelegate != null) &&
-                                helper.m_MediaCollectionMediaAddedDelegate.Equals(o))
+                                helper.m_MediaCollectionMediaAddedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
@@ -2891,9 +2891,9 @@ namespace WMPLib
         }
 
         /// <summary>
-        /// Unadvises the first MediaCollectionMediaRemoved sink equal to o.
+        /// Unadvises the first MediaCollectionMediaRemoved sink equal to handler.
         /// </summary>
-        public void remove_MediaCollectionMediaRemoved(_WMPCoreEvents_MediaCollectionMediaRemovedEventHandler o)
+        public void remove_MediaCollectionMediaRemoved(_WMPCoreEvents_MediaCollectionMediaRemovedEventHandler handler)
         {
             bool lockTaken = false;
             try
@@ -2909,7 +2909,7 @@ namespace WMPLib
                         {
                             _WMPCoreEvents_SinkHelper helper = (_WMPCoreEvents_SinkHelper)m_aEventSinkHelpers[index];
                             if ((helper.m_MediaCollectionMediaRemovedDelegate != null) &&
-                                helper.m_MediaCollectionMediaRemovedDelegate.Equals(o))
+                                helper.m_MediaCollectionMediaRemovedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(index);
                                 m_ConnectionPoint.Unadvise(helper.m_dwCookie);
