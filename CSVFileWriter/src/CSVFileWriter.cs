@@ -13,7 +13,6 @@ namespace CSVFileWriter
     {
         public bool m_blDiskFullContinue;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RaiseOnExportSuccess(ItemInfo p_Info)
         {
             // Checks for subscribers first, because invoking an event that has no handlers would
@@ -24,13 +23,10 @@ namespace CSVFileWriter
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RaiseOnExportFailure(ItemInfo p_Info) { if (OnExportFailure != null) { OnExportFailure(p_Info); } }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RaiseOnExportDriveFull() { if (OnExportDriveFull != null) { OnExportDriveFull(); } }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RaiseOnFileNameChanged(ExportFileInfo p_objEptFileInfo) { if (onExportFileNameChanged != null) onExportFileNameChanged(p_objEptFileInfo); }
 
         public abstract void Initialize(Forensic.FileCommon.InitializeParams p_objInitializeParams);
@@ -59,9 +55,7 @@ namespace CSVFileWriter
         /// </summary>
         public bool DiskFullContinue
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get { return m_blDiskFullContinue; }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set { m_blDiskFullContinue = value; }
         }
     }

@@ -10,7 +10,6 @@ namespace CSVFileWriter
     /// </summary>
     class CSVFileWriterFactory : IFileWriterFactory
     {
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override IFileWriter CreateInstance(CreateWriterParams p_objCreateParam)
         {
             string strCurrentMethod = "CreateInstance";

@@ -18,35 +18,32 @@ namespace CSVFileWriter
 
         private string m_strOutputFilePath;
         private List<RowValues> m_objList;
-        private bool m_IsColumnHeaderCreated;
+        private bool m_IsColumnHeaderPending;
 
         #endregion
 
         #region   Constructor
        
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private CSVManager() 
         {
             m_strOutputFilePath = string.Empty;
             m_objList = null;
             // True means no header row has been added yet; AddCSVHeader clears it once the header
             // is queued.
-            m_IsColumnHeaderCreated = true;
+            m_IsColumnHeaderPending = true;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public CSVManager(CSVSettings p_objCSVSettings)
         {
             m_strOutputFilePath = string.Empty;
             m_objList = null;
-            m_IsColumnHeaderCreated = true;
+            m_IsColumnHeaderPending = true;
             m_objList = new List<RowValues>();
             // Used as the output path when Commit receives null.
             m_strOutputFilePath = p_objCSVSettings.m_strDestinationPath;
         }
         #endregion
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void AddCSVHeader(FileItems.Record p_objRecord)
         {
             RowValues objRowValues = new RowValues();
@@ -61,7 +58,7 @@ namespace CSVFileWriter
                 m_objList.Add(objRowValues);
                 // Cleared only after the row is added, so a failed header build is tried again on
                 // the next record.
-                m_IsColumnHeaderCreated = false;
+                m_IsColumnHeaderPending = false;
             }
             catch (Exception ex)
             {
@@ -70,7 +67,6 @@ namespace CSVFileWriter
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void Initialize(InitializeParams p_objInitializeParams)
         {
             try
@@ -83,7 +79,6 @@ namespace CSVFileWriter
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override bool AddItem(AddItemParams p_Params)
         {
             ItemInfo objItemInfo = new ItemInfo();
@@ -111,7 +106,6 @@ namespace CSVFileWriter
             return result;
         }
         
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void AddRecordToList(FileItems.Record p_objRecord)
         {
             RowValues objRowValues = new RowValues();
@@ -120,7 +114,7 @@ namespace CSVFileWriter
             {
                 // The header goes into the list ahead of the first data row, so it ends up as the
                 // file's first line.
-                if (m_IsColumnHeaderCreated)
+                if (m_IsColumnHeaderPending)
                     AddCSVHeader(p_objRecord);
 
                 objRowValues.m_objStr = new string[p_objRecord.m_ColumnList.Length];
@@ -141,7 +135,6 @@ namespace CSVFileWriter
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override bool Commit(string outputFile)
         {
             // Exceptions are logged, and false comes back when the file was not written.
@@ -159,10 +152,9 @@ namespace CSVFileWriter
 
                 for (int i = 0; i < m_objList.Count; i++)
                 {
-                   string[] arr = (string[])m_objList[i].m_objStr;
                     // Fields are assumed to be escaped already by validate, so they are joined as
                     // they are.
-                    objSb.AppendLine(string.Join(",", arr));
+                    objSb.AppendLine(string.Join(",", m_objList[i].m_objStr));
                 }
 
                 // Replaces any existing file at the path.
@@ -177,7 +169,6 @@ namespace CSVFileWriter
             return true;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override bool AddItemList(AddItemParams[] p_objParams)
         {
             string strCurrentMethod = "AddFolderItems";
@@ -244,17 +235,16 @@ namespace CSVFileWriter
         /// <summary>
         /// getting the Formatted String from original String.
         /// </summary>
-        /// <param name="p_temp">string which has to be repalace</param>
+        /// <param name="p_strValue">string which has to be repalace</param>
         /// <returns>Input string escaped for use as a CSV field</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private string validate(string p_temp)
+        private string validate(string p_strValue)
         {
             string retVal = string.Empty;
             try
             {
-                if (p_temp != null)
+                if (p_strValue != null)
                 {
-                    retVal = p_temp.ToString();
+                    retVal = p_strValue;
 
                     // Line breaks become tabs so that every record stays on one line of the file.
                     if (retVal.Contains("\n"))
@@ -301,13 +291,11 @@ namespace CSVFileWriter
             return retVal;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override Guid GetWriterID()
         {
             return Guid.Empty;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void Release()
         {
         }
