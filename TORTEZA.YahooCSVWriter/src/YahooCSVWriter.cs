@@ -160,7 +160,6 @@ namespace TORTEZA.YahooCSVWriter
         /// </summary>
         private void CreateCSV()
         {
-            string str = "";
             string data = "";
             string dataCol = "";
             // carr[0] is the field separator and carr[1] the line break. They are removed from
@@ -761,9 +760,7 @@ namespace TORTEZA.YahooCSVWriter
                         "\"" + m_Contact.ContactList[i].ToString() + ";";
 
                 }
-                str = "\"" + dataCol.ToString().Replace("\"", " ") + "\"" + ",";
-                dataCol = null;
-                dataCol = str;
+                dataCol = "\"" + dataCol.Replace("\"", " ") + "\"" + ",";
             }
             else
             {
@@ -795,9 +792,7 @@ namespace TORTEZA.YahooCSVWriter
 
                 }
 
-                str = "\"" + dataCol.ToString().Replace("\"", " ") + "\"" + ",";
-                dataCol = null;
-                dataCol = str;
+                dataCol = "\"" + dataCol.Replace("\"", " ") + "\"" + ",";
             }
             else
             {
@@ -812,9 +807,7 @@ namespace TORTEZA.YahooCSVWriter
                     dataCol = dataCol +
                         "\"" + m_Contact.URLList[i].ToString() + ";";
                 }
-                str = "\"" + dataCol.ToString().Replace("\"", " ") + "\"" + ",";
-                dataCol = null;
-                dataCol = str;
+                dataCol = "\"" + dataCol.Replace("\"", " ") + "\"" + ",";
             }
             else
             {
@@ -1226,9 +1219,8 @@ namespace TORTEZA.YahooCSVWriter
         }
 
         /// <summary>
-        /// Builds a file under a different base name with a shorter header. It is not called from
-        /// the methods shown here, and its header does not follow the column order CreateCSV
-        /// writes.
+        /// Builds a file under a different base name with a shorter header. Nothing calls it, and
+        /// its header does not follow the column order CreateCSV writes.
         /// </summary>
         private void OutlookCreateCSVFile()
         {
