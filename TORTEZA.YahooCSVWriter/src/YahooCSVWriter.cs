@@ -162,9 +162,9 @@ namespace TORTEZA.YahooCSVWriter
         {
             string data = "";
             string dataCol = "";
-            // carr[0] is the field separator and carr[1] the line break. They are removed from
-            // values so that a value cannot split a column or a row.
-            string[] carr = { ",", "\n" };
+            // separators[0] is the field separator and separators[1] the line break. They are removed
+            // from values so that a value cannot split a column or a row.
+            string[] separators = { ",", "\n" };
 
             if (!string.IsNullOrEmpty(m_Contact.OutlookVersion))
             {
@@ -182,9 +182,9 @@ namespace TORTEZA.YahooCSVWriter
                 dataCol = null;
                 // In the name fields from Title to Suffix, commas become "/" rather than being
                 // dropped. The contact property itself is changed, not just the output text.
-                if (m_Contact.Title.Contains(carr[0]))
+                if (m_Contact.Title.Contains(separators[0]))
                 {
-                    m_Contact.Title = m_Contact.Title.Replace(carr[0], "/");
+                    m_Contact.Title = m_Contact.Title.Replace(separators[0], "/");
                 }
                 dataCol = "\"" + m_Contact.Title.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -197,9 +197,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.FirstName))
             {
                 dataCol = null;
-                if (m_Contact.FirstName.Contains(carr[0]))
+                if (m_Contact.FirstName.Contains(separators[0]))
                 {
-                    m_Contact.FirstName = m_Contact.FirstName.Replace(carr[0], "/");
+                    m_Contact.FirstName = m_Contact.FirstName.Replace(separators[0], "/");
                 }
                 dataCol = "\"" + m_Contact.FirstName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -212,9 +212,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.MiddleName))
             {
                 dataCol = null;
-                if (m_Contact.MiddleName.Contains(carr[0]))
+                if (m_Contact.MiddleName.Contains(separators[0]))
                 {
-                    m_Contact.MiddleName = m_Contact.MiddleName.Replace(carr[0], "/");
+                    m_Contact.MiddleName = m_Contact.MiddleName.Replace(separators[0], "/");
                 }
                 dataCol = "\"" + m_Contact.MiddleName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -226,9 +226,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.LastName))
             {
                 dataCol = null;
-                if (m_Contact.LastName.Contains(carr[0]))
+                if (m_Contact.LastName.Contains(separators[0]))
                 {
-                    m_Contact.LastName = m_Contact.LastName.Replace(carr[0], "/");
+                    m_Contact.LastName = m_Contact.LastName.Replace(separators[0], "/");
                 }
                 dataCol = "\"" + m_Contact.LastName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -241,9 +241,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.Suffix))
             {
                 dataCol = null;
-                if (m_Contact.Suffix.Contains(carr[0]))
+                if (m_Contact.Suffix.Contains(separators[0]))
                 {
-                    m_Contact.Suffix = m_Contact.Suffix.Replace(carr[0], "/");
+                    m_Contact.Suffix = m_Contact.Suffix.Replace(separators[0], "/");
                 }
                 dataCol = "\"" + m_Contact.Suffix.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -256,11 +256,11 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.FullName))
             {
                 dataCol = null;
-                if (m_Contact.FullName.Contains(carr[0]))
+                if (m_Contact.FullName.Contains(separators[0]))
                 {
                     // From FullName onward, single-value fields drop commas entirely, with the
                     // addresses as the exception.
-                    m_Contact.FullName = m_Contact.FullName.Replace(carr[0], "");
+                    m_Contact.FullName = m_Contact.FullName.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.FullName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -273,9 +273,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.NickName))
             {
                 dataCol = null;
-                if (m_Contact.NickName.Contains(carr[0]))
+                if (m_Contact.NickName.Contains(separators[0]))
                 {
-                    m_Contact.NickName = m_Contact.NickName.Replace(carr[0], "");
+                    m_Contact.NickName = m_Contact.NickName.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.NickName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -287,9 +287,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.JobTitle))
             {
                 dataCol = null;
-                if (m_Contact.JobTitle.Contains(carr[0]))
+                if (m_Contact.JobTitle.Contains(separators[0]))
                 {
-                    m_Contact.JobTitle = m_Contact.JobTitle.Replace(carr[0], "");
+                    m_Contact.JobTitle = m_Contact.JobTitle.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.JobTitle.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -304,9 +304,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XKIND))
             {
                 dataCol = null;
-                if (m_Contact.XKIND.Contains(carr[0]))
+                if (m_Contact.XKIND.Contains(separators[0]))
                 {
-                    m_Contact.XKIND = m_Contact.XKIND.Replace(carr[0], "");
+                    m_Contact.XKIND = m_Contact.XKIND.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XKIND.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -319,9 +319,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XMEMBER))
             {
                 dataCol = null;
-                if (m_Contact.XMEMBER.Contains(carr[0]))
+                if (m_Contact.XMEMBER.Contains(separators[0]))
                 {
-                    m_Contact.XMEMBER = m_Contact.XMEMBER.Replace(carr[0], "");
+                    m_Contact.XMEMBER = m_Contact.XMEMBER.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XMEMBER.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -334,9 +334,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.UID))
             {
                 dataCol = null;
-                if (m_Contact.UID.Contains(carr[0]))
+                if (m_Contact.UID.Contains(separators[0]))
                 {
-                    m_Contact.UID = m_Contact.UID.Replace(carr[0], "");
+                    m_Contact.UID = m_Contact.UID.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.UID.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -351,9 +351,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.YomiFirstName))
             {
                 dataCol = null;
-                if (m_Contact.YomiFirstName.Contains(carr[0]))
+                if (m_Contact.YomiFirstName.Contains(separators[0]))
                 {
-                    m_Contact.YomiFirstName = m_Contact.YomiFirstName.Replace(carr[0], "");
+                    m_Contact.YomiFirstName = m_Contact.YomiFirstName.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.YomiFirstName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -365,9 +365,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.YomiLastName))
             {
                 dataCol = null;
-                if (m_Contact.YomiLastName.Contains(carr[0]))
+                if (m_Contact.YomiLastName.Contains(separators[0]))
                 {
-                    m_Contact.YomiLastName = m_Contact.YomiLastName.Replace(carr[0], "");
+                    m_Contact.YomiLastName = m_Contact.YomiLastName.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.YomiLastName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -379,9 +379,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.Fax1OriginalDisplayName))
             {
                 dataCol = null;
-                if (m_Contact.Fax1OriginalDisplayName.Contains(carr[0]))
+                if (m_Contact.Fax1OriginalDisplayName.Contains(separators[0]))
                 {
-                    m_Contact.Fax1OriginalDisplayName = m_Contact.Fax1OriginalDisplayName.Replace(carr[0], "");
+                    m_Contact.Fax1OriginalDisplayName = m_Contact.Fax1OriginalDisplayName.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.Fax1OriginalDisplayName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -393,9 +393,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XSKYPE_USERNAME))
             {
                 dataCol = null;
-                if (m_Contact.XSKYPE_USERNAME.Contains(carr[0]))
+                if (m_Contact.XSKYPE_USERNAME.Contains(separators[0]))
                 {
-                    m_Contact.XSKYPE_USERNAME = m_Contact.XSKYPE_USERNAME.Replace(carr[0], "");
+                    m_Contact.XSKYPE_USERNAME = m_Contact.XSKYPE_USERNAME.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XSKYPE_USERNAME.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -408,9 +408,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XSKYPE_SEX))
             {
                 dataCol = null;
-                if (m_Contact.XSKYPE_SEX.Contains(carr[0]))
+                if (m_Contact.XSKYPE_SEX.Contains(separators[0]))
                 {
-                    m_Contact.XSKYPE_SEX = m_Contact.XSKYPE_SEX.Replace(carr[0], "");
+                    m_Contact.XSKYPE_SEX = m_Contact.XSKYPE_SEX.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XSKYPE_SEX.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -422,9 +422,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.Language))
             {
                 dataCol = null;
-                if (m_Contact.Language.Contains(carr[0]))
+                if (m_Contact.Language.Contains(separators[0]))
                 {
-                    m_Contact.Language = m_Contact.Language.Replace(carr[0], "");
+                    m_Contact.Language = m_Contact.Language.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.Language.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -437,9 +437,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XSKYPE_COUNTRY))
             {
                 dataCol = null;
-                if (m_Contact.XSKYPE_COUNTRY.Contains(carr[0]))
+                if (m_Contact.XSKYPE_COUNTRY.Contains(separators[0]))
                 {
-                    m_Contact.XSKYPE_COUNTRY = m_Contact.XSKYPE_COUNTRY.Replace(carr[0], "");
+                    m_Contact.XSKYPE_COUNTRY = m_Contact.XSKYPE_COUNTRY.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XSKYPE_COUNTRY.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -451,9 +451,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XTimeZone))
             {
                 dataCol = null;
-                if (m_Contact.XTimeZone.Contains(carr[0]))
+                if (m_Contact.XTimeZone.Contains(separators[0]))
                 {
-                    m_Contact.XTimeZone = m_Contact.XTimeZone.Replace(carr[0], "");
+                    m_Contact.XTimeZone = m_Contact.XTimeZone.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XTimeZone.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -465,9 +465,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XSKYPE_PROFILE))
             {
                 dataCol = null;
-                if (m_Contact.XSKYPE_PROFILE.Contains(carr[0]))
+                if (m_Contact.XSKYPE_PROFILE.Contains(separators[0]))
                 {
-                    m_Contact.XSKYPE_PROFILE = m_Contact.XSKYPE_PROFILE.Replace(carr[0], "");
+                    m_Contact.XSKYPE_PROFILE = m_Contact.XSKYPE_PROFILE.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XSKYPE_PROFILE.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -479,9 +479,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.AssistantName))
             {
                 dataCol = null;
-                if (m_Contact.AssistantName.Contains(carr[0]))
+                if (m_Contact.AssistantName.Contains(separators[0]))
                 {
-                    m_Contact.AssistantName = m_Contact.AssistantName.Replace(carr[0], "");
+                    m_Contact.AssistantName = m_Contact.AssistantName.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.AssistantName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -494,9 +494,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.YomiCompanyName))
             {
                 dataCol = null;
-                if (m_Contact.YomiCompanyName.Contains(carr[0]))
+                if (m_Contact.YomiCompanyName.Contains(separators[0]))
                 {
-                    m_Contact.YomiCompanyName = m_Contact.YomiCompanyName.Replace(carr[0], "");
+                    m_Contact.YomiCompanyName = m_Contact.YomiCompanyName.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.YomiCompanyName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -509,9 +509,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.ManagerName))
             {
                 dataCol = null;
-                if (m_Contact.ManagerName.Contains(carr[0]))
+                if (m_Contact.ManagerName.Contains(separators[0]))
                 {
-                    m_Contact.ManagerName = m_Contact.ManagerName.Replace(carr[0], "");
+                    m_Contact.ManagerName = m_Contact.ManagerName.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.ManagerName.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -523,9 +523,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.Spouse))
             {
                 dataCol = null;
-                if (m_Contact.Spouse.Contains(carr[0]))
+                if (m_Contact.Spouse.Contains(separators[0]))
                 {
-                    m_Contact.Spouse = m_Contact.Spouse.Replace(carr[0], "");
+                    m_Contact.Spouse = m_Contact.Spouse.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.Spouse.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -537,9 +537,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.HomeTelephoneNumber))
             {
                 dataCol = null;
-                if (m_Contact.HomeTelephoneNumber.Contains(carr[0]))
+                if (m_Contact.HomeTelephoneNumber.Contains(separators[0]))
                 {
-                    m_Contact.HomeTelephoneNumber = m_Contact.HomeTelephoneNumber.Replace(carr[0], "");
+                    m_Contact.HomeTelephoneNumber = m_Contact.HomeTelephoneNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.HomeTelephoneNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -551,9 +551,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.BusinessTelephoneNumber))
             {
                 dataCol = null;
-                if (m_Contact.BusinessTelephoneNumber.Contains(carr[0]))
+                if (m_Contact.BusinessTelephoneNumber.Contains(separators[0]))
                 {
-                    m_Contact.BusinessTelephoneNumber = m_Contact.BusinessTelephoneNumber.Replace(carr[0], "");
+                    m_Contact.BusinessTelephoneNumber = m_Contact.BusinessTelephoneNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.BusinessTelephoneNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -565,9 +565,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.PagerNumber))
             {
                 dataCol = null;
-                if (m_Contact.PagerNumber.Contains(carr[0]))
+                if (m_Contact.PagerNumber.Contains(separators[0]))
                 {
-                    m_Contact.PagerNumber = m_Contact.PagerNumber.Replace(carr[0], "");
+                    m_Contact.PagerNumber = m_Contact.PagerNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.PagerNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -579,9 +579,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.BusinessFaxNumber))
             {
                 dataCol = null;
-                if (m_Contact.BusinessFaxNumber.Contains(carr[0]))
+                if (m_Contact.BusinessFaxNumber.Contains(separators[0]))
                 {
-                    m_Contact.BusinessFaxNumber = m_Contact.BusinessFaxNumber.Replace(carr[0], "");
+                    m_Contact.BusinessFaxNumber = m_Contact.BusinessFaxNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.BusinessFaxNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -593,9 +593,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.HomeFaxNumber))
             {
                 dataCol = null;
-                if (m_Contact.HomeFaxNumber.Contains(carr[0]))
+                if (m_Contact.HomeFaxNumber.Contains(separators[0]))
                 {
-                    m_Contact.HomeFaxNumber = m_Contact.HomeFaxNumber.Replace(carr[0], "");
+                    m_Contact.HomeFaxNumber = m_Contact.HomeFaxNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.HomeFaxNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -607,9 +607,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.MobileTelephoneNumber))
             {
                 dataCol = null;
-                if (m_Contact.MobileTelephoneNumber.Contains(carr[0]))
+                if (m_Contact.MobileTelephoneNumber.Contains(separators[0]))
                 {
-                    m_Contact.MobileTelephoneNumber = m_Contact.MobileTelephoneNumber.Replace(carr[0], "");
+                    m_Contact.MobileTelephoneNumber = m_Contact.MobileTelephoneNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.MobileTelephoneNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -621,9 +621,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.ISDNNumber))
             {
                 dataCol = null;
-                if (m_Contact.ISDNNumber.Contains(carr[0]))
+                if (m_Contact.ISDNNumber.Contains(separators[0]))
                 {
-                    m_Contact.ISDNNumber = m_Contact.ISDNNumber.Replace(carr[0], "");
+                    m_Contact.ISDNNumber = m_Contact.ISDNNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.ISDNNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -635,9 +635,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XIPhone))
             {
                 dataCol = null;
-                if (m_Contact.XIPhone.Contains(carr[0]))
+                if (m_Contact.XIPhone.Contains(separators[0]))
                 {
-                    m_Contact.XIPhone = m_Contact.XIPhone.Replace(carr[0], "");
+                    m_Contact.XIPhone = m_Contact.XIPhone.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XIPhone.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -649,9 +649,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XMainPhone))
             {
                 dataCol = null;
-                if (m_Contact.XMainPhone.Contains(carr[0]))
+                if (m_Contact.XMainPhone.Contains(separators[0]))
                 {
-                    m_Contact.XMainPhone = m_Contact.XMainPhone.Replace(carr[0], "");
+                    m_Contact.XMainPhone = m_Contact.XMainPhone.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XMainPhone.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -663,9 +663,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.AssistantTelephoneNumber))
             {
                 dataCol = null;
-                if (m_Contact.AssistantTelephoneNumber.Contains(carr[0]))
+                if (m_Contact.AssistantTelephoneNumber.Contains(separators[0]))
                 {
-                    m_Contact.AssistantTelephoneNumber = m_Contact.AssistantTelephoneNumber.Replace(carr[0], "");
+                    m_Contact.AssistantTelephoneNumber = m_Contact.AssistantTelephoneNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.AssistantTelephoneNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -677,9 +677,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.CallbackTelephoneNumber))
             {
                 dataCol = null;
-                if (m_Contact.CallbackTelephoneNumber.Contains(carr[0]))
+                if (m_Contact.CallbackTelephoneNumber.Contains(separators[0]))
                 {
-                    m_Contact.CallbackTelephoneNumber = m_Contact.CallbackTelephoneNumber.Replace(carr[0], "");
+                    m_Contact.CallbackTelephoneNumber = m_Contact.CallbackTelephoneNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.CallbackTelephoneNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -691,9 +691,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.CarTelephoneNumber))
             {
                 dataCol = null;
-                if (m_Contact.CarTelephoneNumber.Contains(carr[0]))
+                if (m_Contact.CarTelephoneNumber.Contains(separators[0]))
                 {
-                    m_Contact.CarTelephoneNumber = m_Contact.CarTelephoneNumber.Replace(carr[0], "");
+                    m_Contact.CarTelephoneNumber = m_Contact.CarTelephoneNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.CarTelephoneNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -707,9 +707,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.CompanyMainTelephoneNumber))
             {
                 dataCol = null;
-                if (m_Contact.CompanyMainTelephoneNumber.Contains(carr[0]))
+                if (m_Contact.CompanyMainTelephoneNumber.Contains(separators[0]))
                 {
-                    m_Contact.CompanyMainTelephoneNumber = m_Contact.CompanyMainTelephoneNumber.Replace(carr[0], "");
+                    m_Contact.CompanyMainTelephoneNumber = m_Contact.CompanyMainTelephoneNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.CompanyMainTelephoneNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -721,9 +721,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.RadioTelephoneNumber))
             {
                 dataCol = null;
-                if (m_Contact.RadioTelephoneNumber.Contains(carr[0]))
+                if (m_Contact.RadioTelephoneNumber.Contains(separators[0]))
                 {
-                    m_Contact.RadioTelephoneNumber = m_Contact.RadioTelephoneNumber.Replace(carr[0], "");
+                    m_Contact.RadioTelephoneNumber = m_Contact.RadioTelephoneNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.RadioTelephoneNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -737,9 +737,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.TTYTDDTelephoneNumber))
             {
                 dataCol = null;
-                if (m_Contact.TTYTDDTelephoneNumber.Contains(carr[0]))
+                if (m_Contact.TTYTDDTelephoneNumber.Contains(separators[0]))
                 {
-                    m_Contact.TTYTDDTelephoneNumber = m_Contact.TTYTDDTelephoneNumber.Replace(carr[0], "");
+                    m_Contact.TTYTDDTelephoneNumber = m_Contact.TTYTDDTelephoneNumber.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.TTYTDDTelephoneNumber.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -820,9 +820,9 @@ namespace TORTEZA.YahooCSVWriter
                 dataCol = null;
                 // Address fields keep their parts apart by turning commas into "/", like the name
                 // fields.
-                if (m_Contact.BusinessAddress.Contains(carr[0]))
+                if (m_Contact.BusinessAddress.Contains(separators[0]))
                 {
-                    m_Contact.BusinessAddress = m_Contact.BusinessAddress.Replace(carr[0], "/");
+                    m_Contact.BusinessAddress = m_Contact.BusinessAddress.Replace(separators[0], "/");
                 }
                 dataCol = "\"" + m_Contact.BusinessAddress.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -835,9 +835,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.HomeAddress))
             {
                 dataCol = null;
-                if (m_Contact.HomeAddress.Contains(carr[0]))
+                if (m_Contact.HomeAddress.Contains(separators[0]))
                 {
-                    m_Contact.HomeAddress = m_Contact.HomeAddress.Replace(carr[0], "/");
+                    m_Contact.HomeAddress = m_Contact.HomeAddress.Replace(separators[0], "/");
                 }
                 dataCol = "\"" + m_Contact.HomeAddress.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -850,9 +850,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.OtherAddress))
             {
                 dataCol = null;
-                if (m_Contact.OtherAddress.Contains(carr[0]))
+                if (m_Contact.OtherAddress.Contains(separators[0]))
                 {
-                    m_Contact.OtherAddress = m_Contact.OtherAddress.Replace(carr[0], "/");
+                    m_Contact.OtherAddress = m_Contact.OtherAddress.Replace(separators[0], "/");
                 }
                 dataCol = "\"" + m_Contact.OtherAddress.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -898,9 +898,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.Skype))
             {
                 dataCol = null;
-                if (m_Contact.Skype.Contains(carr[0]))
+                if (m_Contact.Skype.Contains(separators[0]))
                 {
-                    m_Contact.Skype = m_Contact.Skype.Replace(carr[0], "");
+                    m_Contact.Skype = m_Contact.Skype.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.Skype.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -912,9 +912,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.Yahoo))
             {
                 dataCol = null;
-                if (m_Contact.Yahoo.Contains(carr[0]))
+                if (m_Contact.Yahoo.Contains(separators[0]))
                 {
-                    m_Contact.Yahoo = m_Contact.Yahoo.Replace(carr[0], "");
+                    m_Contact.Yahoo = m_Contact.Yahoo.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.Yahoo.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -926,9 +926,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.ICQ))
             {
                 dataCol = null;
-                if (m_Contact.ICQ.Contains(carr[0]))
+                if (m_Contact.ICQ.Contains(separators[0]))
                 {
-                    m_Contact.ICQ = m_Contact.ICQ.Replace(carr[0], "");
+                    m_Contact.ICQ = m_Contact.ICQ.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.ICQ.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -940,9 +940,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.GoogleTalk))
             {
                 dataCol = null;
-                if (m_Contact.GoogleTalk.Contains(carr[0]))
+                if (m_Contact.GoogleTalk.Contains(separators[0]))
                 {
-                    m_Contact.GoogleTalk = m_Contact.GoogleTalk.Replace(carr[0], "");
+                    m_Contact.GoogleTalk = m_Contact.GoogleTalk.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.GoogleTalk.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -954,9 +954,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.MSN))
             {
                 dataCol = null;
-                if (m_Contact.MSN.Contains(carr[0]))
+                if (m_Contact.MSN.Contains(separators[0]))
                 {
-                    m_Contact.MSN = m_Contact.MSN.Replace(carr[0], "");
+                    m_Contact.MSN = m_Contact.MSN.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.MSN.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -968,9 +968,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.AIM))
             {
                 dataCol = null;
-                if (m_Contact.AIM.Contains(carr[0]))
+                if (m_Contact.AIM.Contains(separators[0]))
                 {
-                    m_Contact.AIM = m_Contact.AIM.Replace(carr[0], "");
+                    m_Contact.AIM = m_Contact.AIM.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.AIM.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -982,9 +982,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.QQ))
             {
                 dataCol = null;
-                if (m_Contact.QQ.Contains(carr[0]))
+                if (m_Contact.QQ.Contains(separators[0]))
                 {
-                    m_Contact.QQ = m_Contact.QQ.Replace(carr[0], "");
+                    m_Contact.QQ = m_Contact.QQ.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.QQ.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -996,9 +996,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.JabberID))
             {
                 dataCol = null;
-                if (m_Contact.JabberID.Contains(carr[0]))
+                if (m_Contact.JabberID.Contains(separators[0]))
                 {
-                    m_Contact.JabberID = m_Contact.JabberID.Replace(carr[0], "");
+                    m_Contact.JabberID = m_Contact.JabberID.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.JabberID.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -1011,9 +1011,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.FaceBook))
             {
                 dataCol = null;
-                if (m_Contact.FaceBook.Contains(carr[0]))
+                if (m_Contact.FaceBook.Contains(separators[0]))
                 {
-                    m_Contact.FaceBook = m_Contact.FaceBook.Replace(carr[0], "");
+                    m_Contact.FaceBook = m_Contact.FaceBook.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.FaceBook.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -1025,9 +1025,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.GaduGadu))
             {
                 dataCol = null;
-                if (m_Contact.GaduGadu.Contains(carr[0]))
+                if (m_Contact.GaduGadu.Contains(separators[0]))
                 {
-                    m_Contact.GaduGadu = m_Contact.GaduGadu.Replace(carr[0], "");
+                    m_Contact.GaduGadu = m_Contact.GaduGadu.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.GaduGadu.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -1041,13 +1041,13 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.Notes))
             {
                 dataCol = null;
-                if (m_Contact.Notes.Contains(carr[0]))
+                if (m_Contact.Notes.Contains(separators[0]))
                 {
-                    m_Contact.Notes = m_Contact.Notes.Replace(carr[0], "");
+                    m_Contact.Notes = m_Contact.Notes.Replace(separators[0], "");
                 }
-                if (m_Contact.Notes.Contains(carr[1]))
+                if (m_Contact.Notes.Contains(separators[1]))
                 {
-                    m_Contact.Notes = m_Contact.Notes.Replace(carr[1], " ");
+                    m_Contact.Notes = m_Contact.Notes.Replace(separators[1], " ");
                 }
                 dataCol = "\"" + m_Contact.Notes.Replace("\"", " ") + "\"" + ",";
             }
@@ -1060,9 +1060,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.InternetFreeBusyAddress))
             {
                 dataCol = null;
-                if (m_Contact.InternetFreeBusyAddress.Contains(carr[0]))
+                if (m_Contact.InternetFreeBusyAddress.Contains(separators[0]))
                 {
-                    m_Contact.InternetFreeBusyAddress = m_Contact.InternetFreeBusyAddress.Replace(carr[0], "");
+                    m_Contact.InternetFreeBusyAddress = m_Contact.InternetFreeBusyAddress.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.InternetFreeBusyAddress.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -1095,9 +1095,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.XPRODID))
             {
                 dataCol = null;
-                if (m_Contact.XPRODID.Contains(carr[0]))
+                if (m_Contact.XPRODID.Contains(separators[0]))
                 {
-                    m_Contact.XPRODID = m_Contact.XPRODID.Replace(carr[0], "");
+                    m_Contact.XPRODID = m_Contact.XPRODID.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.XPRODID.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -1112,9 +1112,9 @@ namespace TORTEZA.YahooCSVWriter
             if (!string.IsNullOrEmpty(m_Contact.PHOTOURL))
             {
                 dataCol = null;
-                if (m_Contact.PHOTOURL.Contains(carr[0]))
+                if (m_Contact.PHOTOURL.Contains(separators[0]))
                 {
-                    m_Contact.PHOTOURL = m_Contact.PHOTOURL.Replace(carr[0], "");
+                    m_Contact.PHOTOURL = m_Contact.PHOTOURL.Replace(separators[0], "");
                 }
                 dataCol = "\"" + m_Contact.PHOTOURL.ToString().Replace("\"", " ") + "\"" + ",";
             }
@@ -1155,9 +1155,9 @@ namespace TORTEZA.YahooCSVWriter
                     dataCol = "";
                 }
 
-                if (dataCol.Contains(carr[0]))
+                if (dataCol.Contains(separators[0]))
                 {
-                    dataCol = "\"" + dataCol.Replace(carr[0], "");
+                    dataCol = "\"" + dataCol.Replace(separators[0], "");
                 }
 
                 dataCol = "\"" + dataCol.Replace("\"", " ") + "\"" + ",";
@@ -1205,8 +1205,8 @@ namespace TORTEZA.YahooCSVWriter
             {
                 // The path is only used to find its drive root, so it can name a folder rather
                 // than a file.
-                System.IO.FileInfo objPSTFileInfo = new System.IO.FileInfo(p_path);
-                DriveInfo driveInfo = new DriveInfo(objPSTFileInfo.Directory.Root.FullName);
+                System.IO.FileInfo objPathInfo = new System.IO.FileInfo(p_path);
+                DriveInfo driveInfo = new DriveInfo(objPathInfo.Directory.Root.FullName);
                 long numSpace = driveInfo.AvailableFreeSpace;
                 // The threshold is 10000 bytes of free space. The event is raised on every item
                 // while the drive stays at or below it, not only once.
