@@ -1012,7 +1012,7 @@ namespace DMGReader
 
                 string strTmpFilePath = null;
                 if (string.IsNullOrEmpty(objFileToSave.m_objFileInfo.DuplicateFilePath))
-                    strTmpFilePath = TmpStorage + Path.DirectorySeparatorChar + "OlKIdentity" + Path.DirectorySeparatorChar + objFileToSave.m_objFileInfo.FileName;
+                    strTmpFilePath = TmpStorage + Path.DirectorySeparatorChar + Common._tempFolder + Path.DirectorySeparatorChar + objFileToSave.m_objFileInfo.FileName;
                 else
                     strTmpFilePath = objFileToSave.m_objFileInfo.DuplicateFilePath;
 
@@ -1319,7 +1319,7 @@ namespace DMGReader
                         // pattern is used in ReadFolder, ApplyFilter and RaiseFolderFound.
                         string strHeader = @"\" + Path.GetFileName(FilePath);
                         objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                        objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + objFolder.FolderPath;
+                        objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + objFolder.FolderPath;
                         m_lstRaisedIds.Add((int)objFolder.FolderID.FolderNodeNumber);
                         if (eFolderFound != null)
                             eFolderFound(objFolder);
@@ -1950,7 +1950,7 @@ namespace DMGReader
                                         SaveFile(objTmp);
                                         objTmp.m_objDone.Close();
                                         string strHeader = @"\" + Path.GetFileName(FilePath);
-                                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                                         strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
                                         p_objFile.FolderPath = strReader;
                                         p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
@@ -1986,7 +1986,7 @@ namespace DMGReader
                             SaveFile(objTmp);
                             objTmp.m_objDone.Close();
                             string strHeader = @"\" + Path.GetFileName(FilePath);
-                            strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                            strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                             strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
                             p_objFile.FolderPath = strReader;
                             p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
@@ -2005,7 +2005,7 @@ namespace DMGReader
                             SaveFile(objTmp);
                             objTmp.m_objDone.Close();
                             string strHeader = @"\" + Path.GetFileName(FilePath);
-                            strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                            strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                             strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
                             p_objFile.FolderPath = strReader;
                             p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
@@ -2066,7 +2066,7 @@ namespace DMGReader
                                         objTmp.m_objDone.Close();
                                         string strHeader = @"\" + Path.GetFileName(FilePath);
 
-                                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                                         strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
 
                                         p_objFile.FolderPath = strReader;
@@ -2102,7 +2102,7 @@ namespace DMGReader
                         SaveFile(objTmp);
                         objTmp.m_objDone.Close();
                         string strHeader = @"\" + Path.GetFileName(FilePath);
-                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                         strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
                         p_objFile.FolderPath = strReader;
                         p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
@@ -2295,7 +2295,7 @@ namespace DMGReader
                         if (objFolder.FolderID.FolderNodeNumber == 2 && intCntPartition == 0)
                         {
                             PartitionInfo objPartInfo = new PartitionInfo();
-                            objPartInfo.PartitionLabel = @"Device" + m_shrtDeviceCountr;
+                            objPartInfo.PartitionLabel = Common.DEVICE_NAME + m_shrtDeviceCountr;
                             m_strPartitionLevel = objPartInfo.PartitionLabel;
                             objPartInfo.PartitionID = LstPartitions[m_shrtDeviceCountr].PartitionID;
                             if (ePartitionFound != null)
@@ -2306,7 +2306,7 @@ namespace DMGReader
                             {
                                 SysFolder objFd = new SysFolder();
                                 objFd.FolderType = SysFolderType.NONE;
-                                objFd.Name = "Root-Folder" + (m_shrtDeviceCountr);
+                                objFd.Name = Common.ROOT_NODE + (m_shrtDeviceCountr);
                                 objFd.FolderPath = strHeader + @"\" + LstPartitions[0].PartitionLabel + @"\" + objFd.Name;
                                 objFd.ParentFolderID = LstPartitions[0].PartitionID.PartitionIdOrOffset;
                                 FolderID objFolderID = new FolderID();
@@ -2326,7 +2326,7 @@ namespace DMGReader
                             if (intCntPartition == 0)
                                 objFolder.ParentFolderID = 123456789;
                             objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                            objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr) + @"\" + objFolder.FolderPath;
+                            objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr) + @"\" + objFolder.FolderPath;
 
                             intCntPartition++;
 
@@ -2334,7 +2334,7 @@ namespace DMGReader
                         else
                         {
                             objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                            objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr) + @"\" + objFolder.FolderPath;
+                            objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr) + @"\" + objFolder.FolderPath;
                         }
                         // A folder is queued only when node 2 is not known yet, or when its catalog
                         // path is still just its own name because the parent was missing. All other
@@ -2554,7 +2554,7 @@ namespace DMGReader
                 }
                 else
                 {
-                    strTmpPath = TmpStorage + Path.DirectorySeparatorChar + "OlKIdentity";
+                    strTmpPath = TmpStorage + Path.DirectorySeparatorChar + Common._tempFolder;
                 }
                 // ISO images are extracted directly. Other formats are first unpacked to get the
                 // inner file ending in "hfs", and that file is extracted in turn.
@@ -2722,7 +2722,7 @@ namespace DMGReader
                 }
                 else
                 {
-                    p_strTmpPath = TmpStorage + Path.DirectorySeparatorChar + "OlKIdentity";
+                    p_strTmpPath = TmpStorage + Path.DirectorySeparatorChar + Common._tempFolder;
                 }
 
                 //Attach event to file extracton
@@ -2852,8 +2852,8 @@ namespace DMGReader
                     RaiseFileFound(ref objFileInfo);
                 // Each entry is recorded under "Root-Folder<counter>\" plus its archive path, so
                 // children look up their parent's index by that key.
-                if (!PathToIndexMap.ContainsKey("Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + objFileInfo.FileName))
-                    PathToIndexMap.Add("Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + objFileInfo.FileName, objFileInfo.Index);
+                if (!PathToIndexMap.ContainsKey(Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + objFileInfo.FileName))
+                    PathToIndexMap.Add(Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + objFileInfo.FileName, objFileInfo.Index);
             }
             catch (Exception exp)
             {
@@ -2897,11 +2897,11 @@ namespace DMGReader
                 // A top-level file hangs under the synthetic root folder. Without a matching parent
                 // entry, the file gets no ParentFolderIDs. AddToCollection then fails on it, and
                 // the catch logs the failure.
-                if (strPrntFld == p_objFileInfo.FileName || PathToIndexMap.ContainsKey("Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld))
+                if (strPrntFld == p_objFileInfo.FileName || PathToIndexMap.ContainsKey(Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld))
                 {
                     objFile.ParentFolderIDs = new List<FolderID>();
                     FolderID objParntID = new FolderID();
-                    objParntID.FolderNodeNumber = strPrntFld == p_objFileInfo.FileName ? 123456789 : PathToIndexMap["Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld];
+                    objParntID.FolderNodeNumber = strPrntFld == p_objFileInfo.FileName ? 123456789 : PathToIndexMap[Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld];
                     objParntID.PartitionID = LstPartitions[0].PartitionID;
                     objFile.ParentFolderIDs.Add(objParntID);
                     objFile.FileID.ParentFolderID = objParntID;
@@ -2954,8 +2954,8 @@ namespace DMGReader
                 else
                     objFolder.Name = p_objFileInfo.FileName;
                 objFolder.Name = RemoveInvalidCharsFromFileName(objFolder.Name);
-                if (PathToIndexMap.ContainsKey("Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld))
-                    objFolder.ParentFolderID = PathToIndexMap["Root-Folder" + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld];
+                if (PathToIndexMap.ContainsKey(Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld))
+                    objFolder.ParentFolderID = PathToIndexMap[Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + strPrntFld];
                 else
                     objFolder.ParentFolderID = p_objFileInfo.Index;
 
@@ -2966,7 +2966,7 @@ namespace DMGReader
                 if (objFolder.ParentFolderID == 0 && intCntPartition == 0)
                 {
                     PartitionInfo objPartInfo = new PartitionInfo();
-                    objPartInfo.PartitionLabel = @"Device" + m_shrtDeviceCountr;
+                    objPartInfo.PartitionLabel = Common.DEVICE_NAME + m_shrtDeviceCountr;
                     m_strPartitionLevel = objPartInfo.PartitionLabel;
                     objPartInfo.PartitionID = LstPartitions[m_shrtDeviceCountr].PartitionID;
                     if (ePartitionFound != null)
@@ -2977,7 +2977,7 @@ namespace DMGReader
                     {
                         SysFolder objFd = new SysFolder();
                         objFd.FolderType = SysFolderType.NONE;
-                        objFd.Name = "Root-Folder" + (m_shrtDeviceCountr);
+                        objFd.Name = Common.ROOT_NODE + (m_shrtDeviceCountr);
                         objFd.FolderPath = strHeader + @"\" + LstPartitions[0].PartitionLabel + @"\" + objFd.Name;
                         objFd.ParentFolderID = LstPartitions[0].PartitionID.PartitionIdOrOffset;
                         FolderID objFolderID = new FolderID();
@@ -2996,7 +2996,7 @@ namespace DMGReader
                     if (intCntPartition == 0)
                         objFolder.ParentFolderID = 123456789;
                     objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                    objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr) + @"\" + objFolder.FolderPath;
+                    objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr) + @"\" + objFolder.FolderPath;
 
                     intCntPartition++;
 
@@ -3004,7 +3004,7 @@ namespace DMGReader
                 else
                 {
                     objFolder.FolderID.PartitionID = LstPartitions[0].PartitionID;
-                    objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + "Root-Folder" + (m_shrtDeviceCountr) + @"\" + objFolder.FolderPath;
+                    objFolder.FolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr) + @"\" + objFolder.FolderPath;
                 }
                 if (eFolderFound != null)
                     eFolderFound(objFolder);
@@ -3234,7 +3234,7 @@ namespace DMGReader
             partInfo.PartitionID = objPId;
             // The counter is raised and then reset to 0 below, so the label is "Device0" and later
             // "Root-Folder" names use 0.
-            partInfo.PartitionLabel = @"Device" + m_shrtDeviceCountr++;
+            partInfo.PartitionLabel = Common.DEVICE_NAME + m_shrtDeviceCountr++;
             m_strPartitionLevel = partInfo.PartitionLabel;
             LstPartitions.Add(partInfo);
             p_objFSReaderParams.PartitionInfo = partInfo;
