@@ -15,8 +15,8 @@ namespace DMGReader
             internal uint m_intNoOfPart;
             internal uint m_intStartSect;
             internal uint m_intSizeOfPart;
-            internal string m_dtName;
-            internal string m_dtType;
+            internal string m_strName;
+            internal string m_strType;
         }
 
         internal struct BlkInfo

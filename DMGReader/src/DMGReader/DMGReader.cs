@@ -1158,7 +1158,7 @@ namespace DMGReader
                         return;
                     }
                     hfs = ProcessHeader(p_objReader, ref intNoOfpart, ref lngStrtPos, ref partInfo, ref lastPartinfo);
-                    if (partInfo.m_dtName.Equals("disk image") && partInfo.m_dtType.Equals("Apple_HFS"))
+                    if (partInfo.m_strName.Equals("disk image") && partInfo.m_strType.Equals("Apple_HFS"))
                     {
                         break;
                     }
@@ -2522,8 +2522,8 @@ namespace DMGReader
                 retVal.m_intStartSect = ReadUInt32(p_objReader);
                 retVal.m_intSizeOfPart = ReadUInt32(p_objReader);
                 // Names and types are fixed 32-byte fields padded with NUL bytes.
-                retVal.m_dtName = Encoding.UTF8.GetString(p_objReader.ReadBytes(32)).TrimEnd('\0');
-                retVal.m_dtType = Encoding.UTF8.GetString(p_objReader.ReadBytes(32)).TrimEnd('\0');
+                retVal.m_strName = Encoding.UTF8.GetString(p_objReader.ReadBytes(32)).TrimEnd('\0');
+                retVal.m_strType = Encoding.UTF8.GetString(p_objReader.ReadBytes(32)).TrimEnd('\0');
             }
             catch (Exception exp)
             {
