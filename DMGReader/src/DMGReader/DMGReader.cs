@@ -1789,10 +1789,10 @@ namespace DMGReader
                 p_objReader.BaseStream.Position += 8;
                 objFile.FileID.FileNodeNumber = ReadUInt32(p_objReader);
                 objFile.FileID.ParentFolderID = objPrntFldrID;
-                objFile.Created = this.FromUnixTime(ReadUInt32(p_objReader));
-                objFile.Modified = this.FromUnixTime(ReadUInt32(p_objReader));
+                objFile.Created = this.FromHFSTime(ReadUInt32(p_objReader));
+                objFile.Modified = this.FromHFSTime(ReadUInt32(p_objReader));
                 p_objReader.BaseStream.Position += 4;
-                objFile.LastAccess = this.FromUnixTime(ReadUInt32(p_objReader));
+                objFile.LastAccess = this.FromHFSTime(ReadUInt32(p_objReader));
 
                 p_objReader.BaseStream.Position += 60;
 
@@ -2274,10 +2274,10 @@ namespace DMGReader
                 if (!IDToObjMap.ContainsKey(objFolder.FolderID.FolderNodeNumber))
                 {
                     {
-                        objFolder.Created = this.FromUnixTime(ReadUInt32(p_objReader));
-                        objFolder.Modified = this.FromUnixTime(ReadUInt32(p_objReader));
+                        objFolder.Created = this.FromHFSTime(ReadUInt32(p_objReader));
+                        objFolder.Modified = this.FromHFSTime(ReadUInt32(p_objReader));
                         p_objReader.BaseStream.Position += 4;
-                        objFolder.LastAccess = this.FromUnixTime(ReadUInt32(p_objReader));
+                        objFolder.LastAccess = this.FromHFSTime(ReadUInt32(p_objReader));
 
                         GetParentName((int)objFolder.ParentFolderID, ref strCurPath);
                         objFolder.FolderPath = strCurPath;
@@ -2384,7 +2384,7 @@ namespace DMGReader
         public static DateTime FromUnixTime(double unixTime)
         {
             // The epoch has DateTimeKind.Unspecified, unlike the UTC epoch used in
-            // FromUnixTime(long).
+            // FromHFSTime(long).
             return UnixEpoch.AddSeconds(unixTime);
         }
 
@@ -2424,16 +2424,16 @@ namespace DMGReader
         /// </summary>
         /// <param name="unixTime"></param>
         /// <returns></returns>
-        internal DateTime FromUnixTime(long unixTime)
+        internal DateTime FromHFSTime(long hfsTime)
         {
             // MinValue is returned if the conversion throws.
             DateTime dt = System.DateTime.MinValue;
             try
             {
-                string hexString = unixTime.ToString("x");
-                long ticks = ParseHexString_toticks(hexString);
-                DateTime dtDsp = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                dt = dtDsp.AddSeconds(ticks);
+                string hexString = hfsTime.ToString("x");
+                long lngSeconds = ParseHexString_toticks(hexString);
+                DateTime dtEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                dt = dtEpoch.AddSeconds(lngSeconds);
             }
             catch (Exception exp)
             {
@@ -2461,10 +2461,10 @@ namespace DMGReader
                 retVal.m_intAttributes = ReadUInt32(p_objReader);
                 retVal.m_intLastMountedVer = ReadUInt32(p_objReader);
                 retVal.m_intJournalInfoBlk = ReadUInt32(p_objReader);
-                retVal.m_dtCreated = this.FromUnixTime(ReadUInt32(p_objReader));
-                retVal.m_dtModified = this.FromUnixTime(ReadUInt32(p_objReader));
-                retVal.m_dtBackup = this.FromUnixTime(ReadUInt32(p_objReader));
-                retVal.m_dtChecked = this.FromUnixTime(ReadUInt32(p_objReader));
+                retVal.m_dtCreated = this.FromHFSTime(ReadUInt32(p_objReader));
+                retVal.m_dtModified = this.FromHFSTime(ReadUInt32(p_objReader));
+                retVal.m_dtBackup = this.FromHFSTime(ReadUInt32(p_objReader));
+                retVal.m_dtChecked = this.FromHFSTime(ReadUInt32(p_objReader));
                 retVal.m_intFileCnt = ReadUInt32(p_objReader);
                 retVal.m_intFoldrCnt = ReadUInt32(p_objReader);
                 retVal.m_intBlkSize = ReadUInt32(p_objReader);
