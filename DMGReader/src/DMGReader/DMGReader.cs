@@ -587,11 +587,11 @@ namespace DMGReader
             // HFS fields are big-endian, so the bytes are reversed before BitConverter reads them
             // on a little-endian machine. For example, bytes 01 02 give 258.
             UInt16 retVal = 0;
-            byte[] bb = null;
+            byte[] btBytes = null;
 
-            bb = bin.ReadBytes(2);
-            Array.Reverse(bb);
-            retVal = BitConverter.ToUInt16(bb, 0);
+            btBytes = bin.ReadBytes(2);
+            Array.Reverse(btBytes);
+            retVal = BitConverter.ToUInt16(btBytes, 0);
 
             return retVal;
         }
@@ -604,11 +604,11 @@ namespace DMGReader
         private UInt32 ReadUInt32(BinaryReader bin)
         {
             UInt32 retVal = 0;
-            byte[] bb = null;
+            byte[] btBytes = null;
 
-            bb = bin.ReadBytes(4);
-            Array.Reverse(bb);
-            retVal = BitConverter.ToUInt32(bb, 0);
+            btBytes = bin.ReadBytes(4);
+            Array.Reverse(btBytes);
+            retVal = BitConverter.ToUInt32(btBytes, 0);
 
             return retVal;
         }
@@ -621,11 +621,11 @@ namespace DMGReader
         private Int16 ReadInt16(BinaryReader bin)
         {
             Int16 retVal = 0;
-            byte[] bb = null;
+            byte[] btBytes = null;
 
-            bb = bin.ReadBytes(2);
-            Array.Reverse(bb);
-            retVal = BitConverter.ToInt16(bb, 0);
+            btBytes = bin.ReadBytes(2);
+            Array.Reverse(btBytes);
+            retVal = BitConverter.ToInt16(btBytes, 0);
 
             return retVal;
         }
@@ -638,11 +638,11 @@ namespace DMGReader
         private Int32 ReadInt32(BinaryReader bin)
         {
             Int32 retVal = 0;
-            byte[] bb = null;
+            byte[] btBytes = null;
 
-            bb = bin.ReadBytes(4);
-            Array.Reverse(bb);
-            retVal = BitConverter.ToInt32(bb, 0);
+            btBytes = bin.ReadBytes(4);
+            Array.Reverse(btBytes);
+            retVal = BitConverter.ToInt32(btBytes, 0);
 
             return retVal;
         }
@@ -655,11 +655,11 @@ namespace DMGReader
         private long ReadInt64(BinaryReader bin)
         {
             long retVal = 0;
-            byte[] bb = null;
+            byte[] btBytes = null;
 
-            bb = bin.ReadBytes(8);
-            Array.Reverse(bb);
-            retVal = BitConverter.ToInt64(bb, 0);
+            btBytes = bin.ReadBytes(8);
+            Array.Reverse(btBytes);
+            retVal = BitConverter.ToInt64(btBytes, 0);
 
             return retVal;
         }
@@ -672,11 +672,11 @@ namespace DMGReader
         private UInt64 ReadUInt64(BinaryReader bin)
         {
             UInt64 retVal = 0;
-            byte[] bb = null;
+            byte[] btBytes = null;
 
-            bb = bin.ReadBytes(8);
-            Array.Reverse(bb);
-            retVal = BitConverter.ToUInt64(bb, 0);
+            btBytes = bin.ReadBytes(8);
+            Array.Reverse(btBytes);
+            retVal = BitConverter.ToUInt64(btBytes, 0);
 
             return retVal;
         }
@@ -691,7 +691,7 @@ namespace DMGReader
 
             BinaryReader objReader = null;
 
-            int intCheckSum = 0;
+            int intSignature = 0;
             try
             {
                 m_objScanParams = p_objScanParams;
@@ -731,8 +731,8 @@ namespace DMGReader
                 objReader = new BinaryReader(objInStrm);
                 // The first two bytes choose the path. The value 17746 means the catalog is parsed
                 // in place. Any other value extracts the image with SevenZipSharp.
-                intCheckSum = ReadUInt16(objReader);
-                if (intCheckSum == 17746)
+                intSignature = ReadUInt16(objReader);
+                if (intSignature == 17746)
                 {
                     RawRead = true;
                     ReadRWDmg(objReader);
@@ -1133,9 +1133,9 @@ namespace DMGReader
         /// <param name="p_objReader"></param>
         private void ReadRWDmg(BinaryReader p_objReader)
         {
-            int intCount = 0;
+            int intFirstWord = 0;
             // This is the record block size: one 4096-byte catalog node.
-            int intNextRow = 4096;
+            int intBlkSize = 4096;
 
             Int16 intNoOfpart = 0;
             long lngStrtPos = 0, lngPosser = 0;
@@ -1174,7 +1174,7 @@ namespace DMGReader
                     p_objReader.BaseStream.Position += 64;
                     lngPosser = lngStrtPos = p_objReader.BaseStream.Position;
 
-                    while (intCount == 0)
+                    while (intFirstWord == 0)
                     {
                         if (m_StopScan)
                         {
@@ -1183,8 +1183,8 @@ namespace DMGReader
                         }
                         // The catalog is found by stepping backwards one 0x1000-byte block at a
                         // time until a block starts with a non-zero 32-bit value.
-                        intCount = ReadInt32(p_objReader);
-                        if (intCount == 0)
+                        intFirstWord = ReadInt32(p_objReader);
+                        if (intFirstWord == 0)
                         {
                             p_objReader.BaseStream.Position -= 4;
                             p_objReader.BaseStream.Position = p_objReader.BaseStream.Position - 0x1000;
@@ -1195,7 +1195,7 @@ namespace DMGReader
                     // the first byte of the non-zero block.
                     p_objReader.BaseStream.Position = p_objReader.BaseStream.Position - 4;
                     lngPosser = lngStrtPos = p_objReader.BaseStream.Position;
-                    ProcessBlks(p_objReader, ref lngStrtPos, intNextRow);
+                    ProcessBlks(p_objReader, ref lngStrtPos, intBlkSize);
 
                     if (eUpdatePercent != null)
                         eUpdatePercent(80);
@@ -1232,7 +1232,7 @@ namespace DMGReader
                                                             ref DMGCommonStructure.PartitionMapInfo p_objPrevPartInfo
                                                             )
         {
-            DMGCommonStructure.HFSStruct p_objHFS = new DMGCommonStructure.HFSStruct();
+            DMGCommonStructure.HFSStruct objHFS = new DMGCommonStructure.HFSStruct();
             try
             {
                 p_objReader.BaseStream.Position = p_lngPos;
@@ -1249,7 +1249,7 @@ namespace DMGReader
                 else
                     p_objReader.BaseStream.Position = (p_objPartInfo.m_intSizeOfPart + (p_objPrevPartInfo.m_intSizeOfPart - 1)) * 0x200L;
 
-                p_objHFS = ReadHFSHeader(p_objReader);
+                objHFS = ReadHFSHeader(p_objReader);
 
                 p_intNoOfPart--;
                 // The next entry is 0x200 after this one, wherever the header read left the
@@ -1263,7 +1263,7 @@ namespace DMGReader
                 m_objLogFile.Error(exp.Message);
                 m_objLogFile.Error(exp.StackTrace);
             }
-            return p_objHFS;
+            return objHFS;
         }
 
         /// <summary>
@@ -1353,8 +1353,8 @@ namespace DMGReader
         /// <param name="p_lngPos"></param>
         private void ProcessBlks(BinaryReader p_objReader, ref long p_lngPos)
         {
-            bool blRow = false;
-            long lngPosser = p_lngPos;
+            bool blBackward = false;
+            long lngStartPos = p_lngPos;
 
             int intCountr = 0;
 
@@ -1376,13 +1376,13 @@ namespace DMGReader
                     MemoryStream msRecordBuffer = new MemoryStream(btRecordBuffer);
                     BinaryReader objReader = new BinaryReader(msRecordBuffer);
                     // The end of the stream ends the walk in this direction, as a zero block does.
-                    int intCheckSum = btRecordBuffer.Length < 4 ? 0 : objReader.ReadInt32();
-                    if (intCheckSum == 0)
+                    int intFirstWord = btRecordBuffer.Length < 4 ? 0 : objReader.ReadInt32();
+                    if (intFirstWord == 0)
                     {
-                        if (!blRow)
+                        if (!blBackward)
                         {
-                            blRow = true;
-                            p_objReader.BaseStream.Position = lngPosser - 0x1000;
+                            blBackward = true;
+                            p_objReader.BaseStream.Position = lngStartPos - 0x1000;
                             p_lngPos = p_objReader.BaseStream.Position;
                             if (eUpdatePercent != null)
                                 eUpdatePercent(50);
@@ -1401,7 +1401,7 @@ namespace DMGReader
 
                     msRecordBuffer.Seek(0, SeekOrigin.Begin);
                     blProcessed = ReadRecord(ref objReader);
-                    if (!blRow)
+                    if (!blBackward)
                         p_lngPos = p_lngPos + 0x1000;
                     else
                         p_lngPos = p_lngPos - 0x1000;
@@ -1434,8 +1434,8 @@ namespace DMGReader
         /// <param name="p_intBlkSize"></param>
         private void ProcessBlks(BinaryReader p_objReader, ref long p_lngPos, int p_intBlkSize)
         {
-            bool blRow = false;
-            long lngPosser = p_lngPos;
+            bool blBackward = false;
+            long lngStartPos = p_lngPos;
 
             int intCountr = 0;
 
@@ -1457,16 +1457,16 @@ namespace DMGReader
                     MemoryStream msRecordBuffer = new MemoryStream(btRecordBuffer);
                     BinaryReader objReader = new BinaryReader(msRecordBuffer);
                     // The end of the stream ends the walk in this direction, as a zero block does.
-                    int intCheckSum = btRecordBuffer.Length < 4 ? 0 : objReader.ReadInt32();
-                    if (intCheckSum == 0)
+                    int intFirstWord = btRecordBuffer.Length < 4 ? 0 : objReader.ReadInt32();
+                    if (intFirstWord == 0)
                     {
-                        if (!blRow)
+                        if (!blBackward)
                         {
-                            blRow = true;
-                            // lngPosser still holds the starting position. The backward pass
+                            blBackward = true;
+                            // lngStartPos still holds the starting position. The backward pass
                             // therefore begins one block before it and does not read the start
                             // block a second time.
-                            p_objReader.BaseStream.Position = lngPosser - p_intBlkSize;
+                            p_objReader.BaseStream.Position = lngStartPos - p_intBlkSize;
                             p_lngPos = p_objReader.BaseStream.Position;
                             if (eUpdatePercent != null)
                                 eUpdatePercent(50);
@@ -1485,9 +1485,9 @@ namespace DMGReader
 
                     msRecordBuffer.Seek(0, SeekOrigin.Begin);
                     blProcessed = ReadRecord(ref objReader, p_intBlkSize);
-                    // Once blRow is set, the position moves down one block each round instead of
+                    // Once blBackward is set, the position moves down one block each round instead of
                     // up, which mirrors the forward walk.
-                    if (!blRow)
+                    if (!blBackward)
                         p_lngPos = p_lngPos + p_intBlkSize;
                     else
                         p_lngPos = p_lngPos - p_intBlkSize;
@@ -1519,8 +1519,8 @@ namespace DMGReader
         private bool ReadRecord(ref BinaryReader p_objReader)
         {
             bool blProcRead = false;
-            long lngTmpPos = 0;
-            Int16 intLeftSz = 0;
+            long lngRecStart = 0;
+            Int16 intNameSz = 0;
             SysFolder objNewFolder = null;
             SysFile objNewFile = null;
             byte btFileType = 0;
@@ -1528,20 +1528,20 @@ namespace DMGReader
             {
                 while ((p_objReader.BaseStream.Position + 256) < p_objReader.BaseStream.Length)
                 {
-                    lngTmpPos = p_objReader.BaseStream.Position;
+                    lngRecStart = p_objReader.BaseStream.Position;
                     p_objReader.BaseStream.Position += 4;
                     // The stored name length counts UTF-16 characters. Doubling it gives bytes,
                     // and adding 1 steps past one more byte to the type byte. For example, length
                     // 5 gives 11.
-                    intLeftSz = ReadInt16(p_objReader);
-                    intLeftSz *= 2;
+                    intNameSz = ReadInt16(p_objReader);
+                    intNameSz *= 2;
 
-                    intLeftSz += 1;
+                    intNameSz += 1;
 
 
                     // A result of 1 means a zero-length name, which is treated as an empty slot
                     // and skipped by 4 bytes.
-                    if (1 == intLeftSz)
+                    if (1 == intNameSz)
                     {
                         p_objReader.BaseStream.Position += 4;
                     }
@@ -1550,14 +1550,14 @@ namespace DMGReader
                         // A name running past the end of the 0x1000-byte block, or a negative
                         // length after the Int16 doubling wraps, is rejected. Only 4 bytes are
                         // then backed out.
-                        if (((intLeftSz) > (0x1000 - p_objReader.BaseStream.Position)) ||
-                            (intLeftSz < 0))
+                        if (((intNameSz) > (0x1000 - p_objReader.BaseStream.Position)) ||
+                            (intNameSz < 0))
                         {
                             p_objReader.BaseStream.Position -= 4;
                         }
                         else
                         {
-                            p_objReader.BaseStream.Position += intLeftSz;
+                            p_objReader.BaseStream.Position += intNameSz;
                             btFileType = p_objReader.ReadByte();
 
                             // Type 6 records are skipped by 10 bytes and are not parsed.
@@ -1570,23 +1570,23 @@ namespace DMGReader
                                 // The reader rewinds to the record start, because ReadFolder and
                                 // ReadFile read the parent ID themselves. The extra 1 is removed
                                 // again so that they get the exact byte count of the name.
-                                p_objReader.BaseStream.Position = lngTmpPos;
-                                intLeftSz -= 1;
+                                p_objReader.BaseStream.Position = lngRecStart;
+                                intNameSz -= 1;
                                 if (btFileType == 1)        //Read folder
                                 {
-                                    objNewFolder = ReadFolder(p_objReader, intLeftSz);
+                                    objNewFolder = ReadFolder(p_objReader, intNameSz);
                                     blProcRead = true;
                                 }
                                 else if (btFileType == 2)   //Read file
                                 {
-                                    objNewFile = ReadFile(p_objReader, intLeftSz);
+                                    objNewFile = ReadFile(p_objReader, intNameSz);
                                     blProcRead = true;
                                 }
 
                                 if (btFileType == 2)        //Modify pointer for file
                                 {
                                     p_objReader.BaseStream.Position += 142;
-                                    lngTmpPos = p_objReader.BaseStream.Position;
+                                    lngRecStart = p_objReader.BaseStream.Position;
                                 }
                                 else if (btFileType == 1)   //Modify pointer for folder
                                 {
@@ -1597,12 +1597,12 @@ namespace DMGReader
                                     if (objNewFolder != null && !string.IsNullOrEmpty(objNewFolder.FolderPath) && !objNewFolder.FolderPath.Contains(@"\"))
                                     {
                                         p_objReader.BaseStream.Position += 76;
-                                        lngTmpPos = p_objReader.BaseStream.Position;
+                                        lngRecStart = p_objReader.BaseStream.Position;
                                     }
                                     else
                                     {
                                         p_objReader.BaseStream.Position += 66;
-                                        lngTmpPos = p_objReader.BaseStream.Position;
+                                        lngRecStart = p_objReader.BaseStream.Position;
                                     }
                                 }
                             }// File or folder field
@@ -1628,8 +1628,8 @@ namespace DMGReader
         private List<UInt16> GetRecordSizes(BinaryReader p_objReader)
         {
             List<UInt16> lstRecordSizes = new List<UInt16>();
-            UInt16 intCurRec = 1;
-            UInt16 intRecCount = 0;
+            UInt16 intRecEnd = 1;
+            UInt16 intRecStart = 0;
             try
             {
                 // The record offset table is read from the tail of the block, starting 20 bytes
@@ -1637,19 +1637,19 @@ namespace DMGReader
                 // offsets gives one record's size.
                 p_objReader.BaseStream.Position = p_objReader.BaseStream.Length - 20;
                 //read the no of records
-                while (intCurRec != 0)
+                while (intRecEnd != 0)
                 {
-                    intCurRec = ReadUInt16(p_objReader);
-                    intRecCount = ReadUInt16(p_objReader);
+                    intRecEnd = ReadUInt16(p_objReader);
+                    intRecStart = ReadUInt16(p_objReader);
 
                     // The cast to UInt16 makes a wrapped negative difference show up as a large
                     // value. Any size over 1024 therefore ends the table.
-                    if ((UInt16)(intCurRec - intRecCount) > 1024 || intCurRec - intRecCount < 0)
+                    if ((UInt16)(intRecEnd - intRecStart) > 1024 || intRecEnd - intRecStart < 0)
                     {
                         break;
                     }
 
-                    lstRecordSizes.Add((UInt16)(intCurRec - intRecCount));
+                    lstRecordSizes.Add((UInt16)(intRecEnd - intRecStart));
                     // Two 2-byte values were consumed. Moving back 6 leaves the reader on the
                     // previous entry, and that entry's current value becomes the next pair's
                     // second value.
@@ -1670,20 +1670,20 @@ namespace DMGReader
         private bool ReadRecord(ref BinaryReader p_objReader, int p_intBlkSize)
         {
             bool blProcRead = false;
-            long lngTmpPos = 0;
-            Int16 intLeftSz = 0;
+            long lngRecStart = 0;
+            Int16 intNameSz = 0;
             SysFolder objNewFolder = null;
             SysFile objNewFile = null;
             byte btFileType = 0;
             List<UInt16> lstRecordSizes = null;
             try
             {
-                lngTmpPos = p_objReader.BaseStream.Position;
+                lngRecStart = p_objReader.BaseStream.Position;
                 // The size table is read before the records, and the position is then restored.
                 // Each record is then entered at its start and always left at start + size,
                 // whatever happens inside it.
                 lstRecordSizes = GetRecordSizes(p_objReader);
-                p_objReader.BaseStream.Position = lngTmpPos;
+                p_objReader.BaseStream.Position = lngRecStart;
                 foreach (UInt16 intSize in lstRecordSizes)
                 {
                     if (m_StopScan)
@@ -1691,53 +1691,53 @@ namespace DMGReader
                         m_StopScan = false;
                         return false;
                     }
-                    lngTmpPos = p_objReader.BaseStream.Position;
+                    lngRecStart = p_objReader.BaseStream.Position;
                     p_objReader.BaseStream.Position += 4;
-                    intLeftSz = ReadInt16(p_objReader);
-                    intLeftSz *= 2;
+                    intNameSz = ReadInt16(p_objReader);
+                    intNameSz *= 2;
 
-                    intLeftSz += 1;
+                    intNameSz += 1;
 
 
-                    if (1 == intLeftSz)
+                    if (1 == intNameSz)
                     {
-                        p_objReader.BaseStream.Position = lngTmpPos + intSize;
+                        p_objReader.BaseStream.Position = lngRecStart + intSize;
                     }
                     else
                     {
                         // Here the bound is the caller's block size, not a fixed 0x1000, so larger
                         // catalog blocks can be parsed.
-                        if (((intLeftSz) > (p_intBlkSize - p_objReader.BaseStream.Position)) ||
-                            (intLeftSz < 0))
+                        if (((intNameSz) > (p_intBlkSize - p_objReader.BaseStream.Position)) ||
+                            (intNameSz < 0))
                         {
-                            p_objReader.BaseStream.Position = lngTmpPos + intSize;
+                            p_objReader.BaseStream.Position = lngRecStart + intSize;
                         }
                         else
                         {
-                            p_objReader.BaseStream.Position += intLeftSz;
+                            p_objReader.BaseStream.Position += intNameSz;
                             btFileType = p_objReader.ReadByte();
 
                             // Only folder (1) and file (2) records are decoded. All other types
                             // jump to the next record via the size table.
                             if ((6 != btFileType) && ((1 == btFileType) || (2 == btFileType)))
                             {
-                                p_objReader.BaseStream.Position = lngTmpPos;
-                                intLeftSz -= 1;
+                                p_objReader.BaseStream.Position = lngRecStart;
+                                intNameSz -= 1;
                                 if (btFileType == 1)        //Read folder
                                 {
-                                    objNewFolder = ReadFolder(p_objReader, intLeftSz);
+                                    objNewFolder = ReadFolder(p_objReader, intNameSz);
                                     blProcRead = true;
                                 }
                                 else if (btFileType == 2)   //Read file
                                 {
-                                    objNewFile = ReadFile(p_objReader, intLeftSz);
+                                    objNewFile = ReadFile(p_objReader, intNameSz);
                                     blProcRead = true;
                                 }
 
-                               p_objReader.BaseStream.Position = lngTmpPos + intSize;
+                               p_objReader.BaseStream.Position = lngRecStart + intSize;
                             }
                             else
-                                p_objReader.BaseStream.Position = lngTmpPos + intSize;
+                                p_objReader.BaseStream.Position = lngRecStart + intSize;
                         } //End of correct record size
                     } //End of size not equal to 1;
                 }
