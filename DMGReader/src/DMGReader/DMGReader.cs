@@ -315,7 +315,7 @@ namespace DMGReader
         {
             List<SysFile> lstObjFile = null;
             SevenZipExtractor objFileToExtrct = null;
-            string tmpPath = null;
+            string strPreviewPath = null;
             FileStream[] oStreams = null;
             SysFile objSelFile = null;
             int i = 0;
@@ -328,9 +328,9 @@ namespace DMGReader
                 f_objFiles = new SysFile[p_objFileIDs.Length];
                 // Previews go to a "Previews" folder under TmpStorage, which is created if
                 // missing.
-                tmpPath = TmpStorage.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + PREVIEW_PATH;
-                if (!Directory.Exists(tmpPath))
-                    Directory.CreateDirectory(tmpPath);
+                strPreviewPath = TmpStorage.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + PREVIEW_PATH;
+                if (!Directory.Exists(strPreviewPath))
+                    Directory.CreateDirectory(strPreviewPath);
 
                 ExtrctFile = new Queue<string>();
 
@@ -432,17 +432,17 @@ namespace DMGReader
         /// <returns></returns>
         public TORTEZA.FileSystemItems.PartitionInfo[] GetPartitions()
         {
-            PartitionInfo[] partInfo = null;
-            PartitionInfo partinfo = null;
+            PartitionInfo[] arrPartInfo = null;
+            PartitionInfo objPartInfo = null;
 
-            partInfo = new PartitionInfo[1];
-            partinfo = new PartitionInfo();
+            arrPartInfo = new PartitionInfo[1];
+            objPartInfo = new PartitionInfo();
             // Exactly one partition is reported, labelled with the image file name without
             // extension.
-            partinfo.PartitionLabel = Path.GetFileNameWithoutExtension(FilePath);
-            partInfo[0] = partinfo;
+            objPartInfo.PartitionLabel = Path.GetFileNameWithoutExtension(FilePath);
+            arrPartInfo[0] = objPartInfo;
 
-            return partInfo;
+            return arrPartInfo;
         }
         
         /// <summary>
@@ -833,7 +833,7 @@ namespace DMGReader
             byte[] btBuffer = null;
 
             //will hold the bytes written
-            long lngTmpSavedBytes = 0;
+            long lngSavedBytes = 0;
 
             // The file is copied in chunks of 26214400 bytes, which is 25 × 1048576.
             long lngToBeWritten = 26214400;
@@ -854,14 +854,14 @@ namespace DMGReader
             {
                 if (m_objScanParams.ReaderDetails != null && m_objScanParams.ReaderDetails.Count > 0)
                 {
-                    foreach (ReaderDetails objReaders in m_objScanParams.ReaderDetails)
+                    foreach (ReaderDetails objReaderDetails in m_objScanParams.ReaderDetails)
                     {
-                        string strReaderName = Path.GetExtension(objFileToSave.m_objFile.Name);
+                        string strExt = Path.GetExtension(objFileToSave.m_objFile.Name);
 
-                        if (!string.IsNullOrEmpty(objReaders.strFileExtension))
+                        if (!string.IsNullOrEmpty(objReaderDetails.strFileExtension))
                         {
                             //if extension read from .xml file contains ',' as in *.,*.pst
-                            string[] arrExtensions = objReaders.strFileExtension.Split(',');
+                            string[] arrExtensions = objReaderDetails.strFileExtension.Split(',');
                             List<string> lstFileExtensions = new List<string>();
                             foreach (string s in arrExtensions)
                             {
@@ -878,9 +878,9 @@ namespace DMGReader
                                 if (strExtension.ToUpper().StartsWith(".E"))
                                 {
 
-                                    string removeChar = strExtension.ToUpper().Replace(".E", "");
-                                    Int16 extensioncheck = Convert.ToInt16(removeChar);
-                                    if (extensioncheck > 0)
+                                    string strSegmentNo = strExtension.ToUpper().Replace(".E", "");
+                                    Int16 intSegmentNo = Convert.ToInt16(strSegmentNo);
+                                    if (intSegmentNo > 0)
                                         m_objListFilename.Add(Path.GetFileNameWithoutExtension(objFileToSave.m_objFile.Name));
 
                                 }
@@ -889,10 +889,10 @@ namespace DMGReader
                             {
 
                             }
-                            string strfullname = Path.GetFileNameWithoutExtension(objFileToSave.m_objFile.Name);
+                            string strBaseName = Path.GetFileNameWithoutExtension(objFileToSave.m_objFile.Name);
                             // Once a base name is listed, every file sharing that name is saved
                             // under its own name in the storage root, whatever its extension.
-                            if (m_objListFilename != null && m_objListFilename.Contains(strfullname))
+                            if (m_objListFilename != null && m_objListFilename.Contains(strBaseName))
                             {
                                 strSavePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + objFileToSave.m_objFile.Name;
 
@@ -912,7 +912,7 @@ namespace DMGReader
                                 blExactName = true;
                                 break;
                             }
-                            else if (!string.IsNullOrEmpty(strReaderName) && (lstFileExtensions != null) && lstFileExtensions.Contains(strReaderName.ToUpper()) && objReaders.Ftype == FileType.UNKNOWN_FILE_TYPE)
+                            else if (!string.IsNullOrEmpty(strExt) && (lstFileExtensions != null) && lstFileExtensions.Contains(strExt.ToUpper()) && objReaderDetails.Ftype == FileType.UNKNOWN_FILE_TYPE)
                             {
                                 strSavePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + objFileToSave.m_objFile.Name;
 
@@ -921,7 +921,7 @@ namespace DMGReader
                                     int i = 1;
                                     string strFileExtension = Path.GetExtension(objFileToSave.m_objFile.Name);
                                     string strFileName = Path.GetFileNameWithoutExtension(objFileToSave.m_objFile.Name);
-                                    if (strReaderName.ToUpper() == ".E01")
+                                    if (strExt.ToUpper() == ".E01")
                                         m_objListFilename.Add(strFileName);
                                     while (File.Exists(m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + strFileName + i + strFileExtension))
                                     {
@@ -933,15 +933,15 @@ namespace DMGReader
                                 blExactName = true;
                                 break;
                             }
-                            else if (!string.IsNullOrEmpty(strReaderName) && (lstFileExtensions != null) && lstFileExtensions.Contains(strReaderName.ToUpper()) && objReaders.Ftype == FileType.UNSUPPORTED_FILE_TYPE)
+                            else if (!string.IsNullOrEmpty(strExt) && (lstFileExtensions != null) && lstFileExtensions.Contains(strExt.ToUpper()) && objReaderDetails.Ftype == FileType.UNSUPPORTED_FILE_TYPE)
                             {
                                 // Unsupported types are grouped in a subfolder named after the
                                 // reader whose extension list matched.
-                                strSavePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + objReaders.strReaderName + Path.DirectorySeparatorChar + objFileToSave.m_objFile.Name;
-                                string strInStoreSavePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + objReaders.strReaderName;
+                                strSavePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + objReaderDetails.strReaderName + Path.DirectorySeparatorChar + objFileToSave.m_objFile.Name;
+                                string strInStoreSavePath = m_objScanParams.TmpStoragePath + Path.DirectorySeparatorChar + objReaderDetails.strReaderName;
 
                                 #region handling OLK14 and OLK15 folder structure.
-                                if ((strReaderName.ToUpper().Contains(".OLK14")) || (strReaderName.ToUpper().Contains(".OLK15")))
+                                if ((strExt.ToUpper().Contains(".OLK14")) || (strExt.ToUpper().Contains(".OLK15")))
                                 {
                                     string strOlkDirPath = string.Empty;
                                     strOlkDirPath = getOlkDirectoryPath(objFileToSave);
@@ -1030,26 +1030,26 @@ namespace DMGReader
                     {
                         if (objFileToSave.m_objFile != null && objFileToSave.m_objFile.Offsets != null && objFileToSave.m_objFile.Offsets.Count > 0)
                         {
-                            lngTmpSavedBytes = 0;
+                            lngSavedBytes = 0;
                             lngToBeWritten = 26214400;
                             // FileMode.Append adds to an existing file, but this branch is reached
                             // only when strSavePath does not exist yet.
                             objStrm = new FileStream(strSavePath, FileMode.Append, FileAccess.Write);
-                            while (lngTmpSavedBytes < objFileToSave.m_objFile.ActualSize)
+                            while (lngSavedBytes < objFileToSave.m_objFile.ActualSize)
                             {
                                 try
                                 {
                                     // The last chunk is cut to the bytes left. For example,
                                     // 30000000 bytes are copied as 26214400 and then 3785600.
-                                    if ((objFileToSave.m_objFile.ActualSize - lngTmpSavedBytes) < lngToBeWritten)
-                                        lngToBeWritten = objFileToSave.m_objFile.ActualSize - lngTmpSavedBytes;
+                                    if ((objFileToSave.m_objFile.ActualSize - lngSavedBytes) < lngToBeWritten)
+                                        lngToBeWritten = objFileToSave.m_objFile.ActualSize - lngSavedBytes;
 
-                                    intCount = Read(objFileToSave.m_objFile.FileID, out btBuffer, lngTmpSavedBytes, (int)lngToBeWritten);
+                                    intCount = Read(objFileToSave.m_objFile.FileID, out btBuffer, lngSavedBytes, (int)lngToBeWritten);
                                     // Nothing read (the offset lies past the listed extents) ends the copy.
                                     if (intCount <= 0)
                                         break;
                                     objStrm.Write(btBuffer, 0, intCount);
-                                    lngTmpSavedBytes += intCount;
+                                    lngSavedBytes += intCount;
                                     btBuffer = null;
                                 }
                                 catch
@@ -1092,28 +1092,28 @@ namespace DMGReader
                 // The caller then removes the final one.
                 if (strOlkExtension.Contains("14"))
                 {
-                    string[] outl14 = f_objParam.m_objFile.FilePath[0].Split('\\');
+                    string[] arrSegments = f_objParam.m_objFile.FilePath[0].Split('\\');
                     // j starts at Length, so index j - 1 walks from the last segment backwards. A
                     // path shorter than the count reaches index -1, throws, and the empty catch
                     // returns what was built so far.
-                    for (int j = outl14.Length; j >= 0; j--)
+                    for (int j = arrSegments.Length; j >= 0; j--)
                     {
                         if (i > 7)
                             break;
-                        string val1 = outl14[j - 1];
-                        strOlkDirPath = val1 + "\\" + strOlkDirPath;
+                        string strSegment = arrSegments[j - 1];
+                        strOlkDirPath = strSegment + "\\" + strOlkDirPath;
                         i++;
                     }
                 }
                 else if (strOlkExtension.Contains("15"))
                 {
-                    string[] outl15 = f_objParam.m_objFile.FilePath[0].Split('\\');
-                    for (int j = outl15.Length; j >= 0; j--)
+                    string[] arrSegments = f_objParam.m_objFile.FilePath[0].Split('\\');
+                    for (int j = arrSegments.Length; j >= 0; j--)
                     {
                         if (i >= 5)
                             break;
-                        string val1 = outl15[j - 1];
-                        strOlkDirPath = val1 + "\\" + strOlkDirPath;
+                        string strSegment = arrSegments[j - 1];
+                        strOlkDirPath = strSegment + "\\" + strOlkDirPath;
                         i++;
                     }
                 }
@@ -1907,7 +1907,7 @@ namespace DMGReader
 
         private void ApplyFilter(SysFile p_objFile)
         {
-            string strReader = string.Empty;
+            string strFolderPath = string.Empty;
             try
             {
                 if (!m_objScanParams.ScanFilter.ALL)
@@ -1950,9 +1950,9 @@ namespace DMGReader
                                         SaveFile(objTmp);
                                         objTmp.m_objDone.Close();
                                         string strHeader = @"\" + Path.GetFileName(FilePath);
-                                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
-                                        strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
-                                        p_objFile.FolderPath = strReader;
+                                        strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                                        strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
+                                        p_objFile.FolderPath = strFolderPath;
                                         p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
                                     }
                                     AddToCollection(p_objFile);
@@ -1986,9 +1986,9 @@ namespace DMGReader
                             SaveFile(objTmp);
                             objTmp.m_objDone.Close();
                             string strHeader = @"\" + Path.GetFileName(FilePath);
-                            strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
-                            strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
-                            p_objFile.FolderPath = strReader;
+                            strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                            strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
+                            p_objFile.FolderPath = strFolderPath;
                             p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
                         }
                         if (eFileFound != null)
@@ -2005,9 +2005,9 @@ namespace DMGReader
                             SaveFile(objTmp);
                             objTmp.m_objDone.Close();
                             string strHeader = @"\" + Path.GetFileName(FilePath);
-                            strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
-                            strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
-                            p_objFile.FolderPath = strReader;
+                            strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                            strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
+                            p_objFile.FolderPath = strFolderPath;
                             p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
                         }
                         if (eFileFound != null)
@@ -2024,7 +2024,7 @@ namespace DMGReader
 
         private void ApplyFilter(SysFile p_objFile, SevenZip.ArchiveFileInfo p_objFileInfo)
         {
-            string strReader = string.Empty;
+            string strFolderPath = string.Empty;
             try
             {
                 if (!m_objScanParams.ScanFilter.ALL)
@@ -2066,10 +2066,10 @@ namespace DMGReader
                                         objTmp.m_objDone.Close();
                                         string strHeader = @"\" + Path.GetFileName(FilePath);
 
-                                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
-                                        strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
+                                        strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                                        strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
 
-                                        p_objFile.FolderPath = strReader;
+                                        p_objFile.FolderPath = strFolderPath;
                                         p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
                                     }
                                     IDToObjMap.Add(p_objFile.FileID.FileNodeNumber, p_objFile);
@@ -2102,9 +2102,9 @@ namespace DMGReader
                         SaveFile(objTmp);
                         objTmp.m_objDone.Close();
                         string strHeader = @"\" + Path.GetFileName(FilePath);
-                        strReader = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
-                        strReader = strReader.Remove(strReader.LastIndexOf("\\"), strReader.Length - strReader.LastIndexOf("\\"));
-                        p_objFile.FolderPath = strReader;
+                        strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
+                        strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
+                        p_objFile.FolderPath = strFolderPath;
                         p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
                     }
                     if (eFileFound != null)
@@ -2304,22 +2304,22 @@ namespace DMGReader
                             //Creating device folder or the root folder for partition.
                             if (intCntPartition == 0)
                             {
-                                SysFolder objFd = new SysFolder();
-                                objFd.FolderType = SysFolderType.NONE;
-                                objFd.Name = Common.ROOT_NODE + (m_shrtDeviceCountr);
-                                objFd.FolderPath = strHeader + @"\" + LstPartitions[0].PartitionLabel + @"\" + objFd.Name;
-                                objFd.ParentFolderID = LstPartitions[0].PartitionID.PartitionIdOrOffset;
+                                SysFolder objRootFolder = new SysFolder();
+                                objRootFolder.FolderType = SysFolderType.NONE;
+                                objRootFolder.Name = Common.ROOT_NODE + (m_shrtDeviceCountr);
+                                objRootFolder.FolderPath = strHeader + @"\" + LstPartitions[0].PartitionLabel + @"\" + objRootFolder.Name;
+                                objRootFolder.ParentFolderID = LstPartitions[0].PartitionID.PartitionIdOrOffset;
                                 FolderID objFolderID = new FolderID();
                                 // This fixed node number identifies the synthetic root folder, and
                                 // the real node 2 takes it as parent two lines below.
                                 objFolderID.FolderNodeNumber = 123456789;
                                 objFolderID.PartitionID = LstPartitions[0].PartitionID;
-                                objFd.FolderID = objFolderID;
+                                objRootFolder.FolderID = objFolderID;
                                 if (!m_lstRaisedIds.Contains((int)objFolder.FolderID.FolderNodeNumber))
                                     m_lstRaisedIds.Add((int)objFolder.FolderID.FolderNodeNumber);
 
                                 if (eFolderFound != null)
-                                    eFolderFound(objFd);
+                                    eFolderFound(objRootFolder);
                             }
                             objFolder.FolderType = SysFolderType.NONE;
 
@@ -2670,7 +2670,7 @@ namespace DMGReader
         {
             FileProtection objFileProtection = null;
             string strXMLData = null;
-            XmlDocument objPlstCntnt;
+            XmlDocument objXmlDoc;
             XmlNodeList objNodeLst;
             try
             {
@@ -2680,18 +2680,18 @@ namespace DMGReader
                     strXMLData = objFileProtection.DecryptXMLFile(Common.XML_File_PATH);
                     if (!string.IsNullOrEmpty(strXMLData))
                     {
-                        objPlstCntnt = new XmlDocument();
+                        objXmlDoc = new XmlDocument();
                         // With no resolver, the XML cannot pull in outside entities or DTDs.
-                        objPlstCntnt.XmlResolver = null;
-                        objPlstCntnt.LoadXml(strXMLData);
-                        objNodeLst = objPlstCntnt.GetElementsByTagName(Common.TAG_NAME);
-                        foreach (XmlNode lstNode in objNodeLst)
+                        objXmlDoc.XmlResolver = null;
+                        objXmlDoc.LoadXml(strXMLData);
+                        objNodeLst = objXmlDoc.GetElementsByTagName(Common.TAG_NAME);
+                        foreach (XmlNode objNode in objNodeLst)
                         {
-                            if (lstNode != null && !string.IsNullOrEmpty(lstNode.InnerText))
+                            if (objNode != null && !string.IsNullOrEmpty(objNode.InnerText))
                             {
                                 // Entries are compared exactly with Path.GetExtension results, so
                                 // they need a leading dot and matching case.
-                                m_ListOfSupportedExtension.Add(lstNode.InnerText);
+                                m_ListOfSupportedExtension.Add(objNode.InnerText);
                             }
                         }
                     }
@@ -2726,7 +2726,7 @@ namespace DMGReader
                 }
 
                 //Attach event to file extracton
-                p_objFileToExtrct.FileExtractionFinished += new EventHandler<SevenZip.FileInfoEventArgs>(eFileExtractionFinished);
+                p_objFileToExtrct.FileExtractionFinished += new EventHandler<SevenZip.FileInfoEventArgs>(Extractor_FileExtractionFinished);
                 if (m_IsOLKFlag)
                 {
                     readSupportedExtentionXML();
@@ -2840,7 +2840,7 @@ namespace DMGReader
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void eFileExtractionFinished(object sender, SevenZip.FileInfoEventArgs e)
+        private void Extractor_FileExtractionFinished(object sender, SevenZip.FileInfoEventArgs e)
         {
             SevenZip.ArchiveFileInfo objFileInfo = e.FileInfo;
             try
@@ -2975,21 +2975,21 @@ namespace DMGReader
                     //Creating device folder or the root folder for partition.
                     if (intCntPartition == 0)
                     {
-                        SysFolder objFd = new SysFolder();
-                        objFd.FolderType = SysFolderType.NONE;
-                        objFd.Name = Common.ROOT_NODE + (m_shrtDeviceCountr);
-                        objFd.FolderPath = strHeader + @"\" + LstPartitions[0].PartitionLabel + @"\" + objFd.Name;
-                        objFd.ParentFolderID = LstPartitions[0].PartitionID.PartitionIdOrOffset;
+                        SysFolder objRootFolder = new SysFolder();
+                        objRootFolder.FolderType = SysFolderType.NONE;
+                        objRootFolder.Name = Common.ROOT_NODE + (m_shrtDeviceCountr);
+                        objRootFolder.FolderPath = strHeader + @"\" + LstPartitions[0].PartitionLabel + @"\" + objRootFolder.Name;
+                        objRootFolder.ParentFolderID = LstPartitions[0].PartitionID.PartitionIdOrOffset;
                         FolderID objFolderID = new FolderID();
                         objFolderID.FolderNodeNumber = 123456789;
                         objFolderID.PartitionID = LstPartitions[0].PartitionID;
-                        objFd.FolderID = objFolderID;
+                        objRootFolder.FolderID = objFolderID;
                         if (eFolderFound != null)
-                            eFolderFound(objFd);
+                            eFolderFound(objRootFolder);
                         // The synthetic root is stored with index -1, so top-level paths under it
                         // resolve to a parent key.
-                        if (!PathToIndexMap.ContainsKey(objFd.Name))
-                            PathToIndexMap.Add(objFd.Name, -1);
+                        if (!PathToIndexMap.ContainsKey(objRootFolder.Name))
+                            PathToIndexMap.Add(objRootFolder.Name, -1);
                     }
                     objFolder.FolderType = SysFolderType.NONE;
 
@@ -3046,8 +3046,8 @@ namespace DMGReader
         public void Search(SearchReaderParams p_objSearchParams)
         {
             List<Object> lstFolders = null;
-            Object[] arrFilesIds = null;
-            DateTime dttemp = DateTime.MinValue;
+            Object[] arrChildren = null;
+            DateTime dtFilterDate = DateTime.MinValue;
             SysFile objTmpFile = null;
             EDBFile objEDBFile = null;
             try
@@ -3057,32 +3057,32 @@ namespace DMGReader
                     return;
                 }
                 lstFolders = p_objSearchParams.FoldersToSearch;
-                foreach (SysFolder folders in lstFolders)
+                foreach (SysFolder objFolder in lstFolders)
                 {
-                    arrFilesIds = null;
-                    if (folders != null && folders.FolderID != null && IDToSubObjsMap.ContainsKey(folders.FolderID.FolderNodeNumber))
-                        arrFilesIds = IDToSubObjsMap[folders.FolderID.FolderNodeNumber].ToArray();
+                    arrChildren = null;
+                    if (objFolder != null && objFolder.FolderID != null && IDToSubObjsMap.ContainsKey(objFolder.FolderID.FolderNodeNumber))
+                        arrChildren = IDToSubObjsMap[objFolder.FolderID.FolderNodeNumber].ToArray();
 
-                    if (arrFilesIds != null && arrFilesIds.Length != 0)
+                    if (arrChildren != null && arrChildren.Length != 0)
                     {
-                        foreach (Object objFolders in arrFilesIds)
+                        foreach (Object objChild in arrChildren)
                         {
-                            if (objFolders != null && objFolders.GetType() == typeof(SysFile))
+                            if (objChild != null && objChild.GetType() == typeof(SysFile))
                             {
-                                objTmpFile = (SysFile)objFolders;
+                                objTmpFile = (SysFile)objChild;
                                 // With a date filter, the chosen timestamp must lie within
                                 // From..To inclusive. An empty search text then matches every file
                                 // in range. With no date filter, a non-empty text is required.
                                 if (!p_objSearchParams.FilterType.ToString().ToLower().Equals("none"))
                                 {
                                     if (p_objSearchParams.FilterType.ToString().ToLower().Equals("created"))
-                                        dttemp = objTmpFile.Created;
+                                        dtFilterDate = objTmpFile.Created;
                                     else if (p_objSearchParams.FilterType.ToString().ToLower().Equals("modified"))
-                                        dttemp = objTmpFile.Modified;
+                                        dtFilterDate = objTmpFile.Modified;
                                     else if (p_objSearchParams.FilterType.ToString().ToLower().Equals("lastaccess"))
-                                        dttemp = objTmpFile.LastAccess;
+                                        dtFilterDate = objTmpFile.LastAccess;
 
-                                    if (dttemp >= p_objSearchParams.From && dttemp <= p_objSearchParams.To)
+                                    if (dtFilterDate >= p_objSearchParams.From && dtFilterDate <= p_objSearchParams.To)
                                     {
                                         if (!string.IsNullOrEmpty(objTmpFile.Name) && !string.IsNullOrEmpty(p_objSearchParams.TextToSearch) && objTmpFile.Name.ToLower().Contains(p_objSearchParams.TextToSearch.ToLower()))
                                         {
@@ -3106,19 +3106,19 @@ namespace DMGReader
                                 }
 
                             }
-                            else if (objFolders != null && objFolders.GetType() == typeof(EDBFile))
+                            else if (objChild != null && objChild.GetType() == typeof(EDBFile))
                             {
-                                objEDBFile = (EDBFile)objFolders;
+                                objEDBFile = (EDBFile)objChild;
                                 if (!p_objSearchParams.FilterType.ToString().ToLower().Equals("none"))
                                 {
                                     if (p_objSearchParams.FilterType.ToString().ToLower().Equals("created"))
-                                        dttemp = objEDBFile.Created;
+                                        dtFilterDate = objEDBFile.Created;
                                     else if (p_objSearchParams.FilterType.ToString().ToLower().Equals("modified"))
-                                        dttemp = objEDBFile.Modified;
+                                        dtFilterDate = objEDBFile.Modified;
                                     else if (p_objSearchParams.FilterType.ToString().ToLower().Equals("lastaccess"))
-                                        dttemp = objEDBFile.LastAccess;
+                                        dtFilterDate = objEDBFile.LastAccess;
 
-                                    if (dttemp >= p_objSearchParams.From && dttemp <= p_objSearchParams.To)
+                                    if (dtFilterDate >= p_objSearchParams.From && dtFilterDate <= p_objSearchParams.To)
                                     {
                                         if (!string.IsNullOrEmpty(objEDBFile.Name) && !string.IsNullOrEmpty(p_objSearchParams.TextToSearch) && objEDBFile.Name.ToLower().Contains(p_objSearchParams.TextToSearch.ToLower()))
                                         {
