@@ -316,9 +316,7 @@ namespace DMGReader
             List<SysFile> lstObjFile = null;
             SevenZipExtractor objFileToExtrct = null;
             string strPreviewPath = null;
-            FileStream[] oStreams = null;
             SysFile objSelFile = null;
-            int i = 0;
             try
             {
                 if (!string.IsNullOrEmpty(HFSFilePath))
@@ -334,7 +332,6 @@ namespace DMGReader
 
                 ExtrctFile = new Queue<string>();
 
-                oStreams = new FileStream[p_objFileIDs.Length];
                 lstObjFile = new List<SysFile>();
                 foreach (FileID objFileID in p_objFileIDs)
                 {
@@ -342,7 +339,6 @@ namespace DMGReader
                     {
                         objSelFile = (SysFile)IDToObjMap[objFileID.FileNodeNumber];
                         lstObjFile.Add(objSelFile);
-                        i++;
                     }
                 }
                 while (ExtrctFile.Count > 0)
@@ -450,7 +446,6 @@ namespace DMGReader
         /// </summary>
         public void GetRootDirectoryFiles()
         {
-            List<SysFile> lstFiles = null;
         }
         
         
@@ -840,9 +835,6 @@ namespace DMGReader
 
             int intCount = 0;
 
-            //no use in this method.
-            int intCntr = 0;
-
             bool blExactName = false;
 
 
@@ -1138,7 +1130,7 @@ namespace DMGReader
             int intBlkSize = 4096;
 
             Int16 intNoOfpart = 0;
-            long lngStrtPos = 0, lngPosser = 0;
+            long lngStrtPos = 0;
 
             DMGCommonStructure.HFSStruct hfs;
             DMGCommonStructure.PartitionMapInfo partInfo = null;
@@ -1172,7 +1164,7 @@ namespace DMGReader
                     // The next line adds 64, so reading starts at 57360.
                     p_objReader.BaseStream.Seek((hfs.m_BlkDataInfo[2].m_DataBlks[0].m_intStartBlk * 4096L) + 45008, SeekOrigin.Begin);
                     p_objReader.BaseStream.Position += 64;
-                    lngPosser = lngStrtPos = p_objReader.BaseStream.Position;
+                    lngStrtPos = p_objReader.BaseStream.Position;
 
                     while (intFirstWord == 0)
                     {
@@ -1188,13 +1180,13 @@ namespace DMGReader
                         {
                             p_objReader.BaseStream.Position -= 4;
                             p_objReader.BaseStream.Position = p_objReader.BaseStream.Position - 0x1000;
-                            lngPosser = lngStrtPos = p_objReader.BaseStream.Position;
+                            lngStrtPos = p_objReader.BaseStream.Position;
                         }
                     }
                     // This step backs over the value that was just read, so ProcessBlks starts at
                     // the first byte of the non-zero block.
                     p_objReader.BaseStream.Position = p_objReader.BaseStream.Position - 4;
-                    lngPosser = lngStrtPos = p_objReader.BaseStream.Position;
+                    lngStrtPos = p_objReader.BaseStream.Position;
                     ProcessBlks(p_objReader, ref lngStrtPos, intBlkSize);
 
                     if (eUpdatePercent != null)
@@ -1356,10 +1348,6 @@ namespace DMGReader
             bool blBackward = false;
             long lngStartPos = p_lngPos;
 
-            int intCountr = 0;
-
-            bool blProcessed = false;
-
             if ((p_objReader == null) || (p_lngPos < 0))
                 return;
 
@@ -1400,14 +1388,13 @@ namespace DMGReader
                     }
 
                     msRecordBuffer.Seek(0, SeekOrigin.Begin);
-                    blProcessed = ReadRecord(ref objReader);
+                    ReadRecord(ref objReader);
                     if (!blBackward)
                         p_lngPos = p_lngPos + 0x1000;
                     else
                         p_lngPos = p_lngPos - 0x1000;
                     p_objReader.BaseStream.Position = p_lngPos;
 
-                    intCountr += 1;
                     objReader.Close();
                     msRecordBuffer.Close();
                     msRecordBuffer = null;
@@ -1436,10 +1423,6 @@ namespace DMGReader
         {
             bool blBackward = false;
             long lngStartPos = p_lngPos;
-
-            int intCountr = 0;
-
-            bool blProcessed = false;
 
             if ((p_objReader == null) || (p_lngPos < 0))
                 return;
@@ -1484,7 +1467,7 @@ namespace DMGReader
                     }
 
                     msRecordBuffer.Seek(0, SeekOrigin.Begin);
-                    blProcessed = ReadRecord(ref objReader, p_intBlkSize);
+                    ReadRecord(ref objReader, p_intBlkSize);
                     // Once blBackward is set, the position moves down one block each round instead of
                     // up, which mirrors the forward walk.
                     if (!blBackward)
@@ -1493,7 +1476,6 @@ namespace DMGReader
                         p_lngPos = p_lngPos - p_intBlkSize;
                     p_objReader.BaseStream.Position = p_lngPos;
 
-                    intCountr += 1;
                     objReader.Close();
                     msRecordBuffer.Close();
                     msRecordBuffer = null;
@@ -1522,7 +1504,6 @@ namespace DMGReader
             long lngRecStart = 0;
             Int16 intNameSz = 0;
             SysFolder objNewFolder = null;
-            SysFile objNewFile = null;
             byte btFileType = 0;
             try
             {
@@ -1579,7 +1560,7 @@ namespace DMGReader
                                 }
                                 else if (btFileType == 2)   //Read file
                                 {
-                                    objNewFile = ReadFile(p_objReader, intNameSz);
+                                    ReadFile(p_objReader, intNameSz);
                                     blProcRead = true;
                                 }
 
@@ -1672,8 +1653,6 @@ namespace DMGReader
             bool blProcRead = false;
             long lngRecStart = 0;
             Int16 intNameSz = 0;
-            SysFolder objNewFolder = null;
-            SysFile objNewFile = null;
             byte btFileType = 0;
             List<UInt16> lstRecordSizes = null;
             try
@@ -1725,12 +1704,12 @@ namespace DMGReader
                                 intNameSz -= 1;
                                 if (btFileType == 1)        //Read folder
                                 {
-                                    objNewFolder = ReadFolder(p_objReader, intNameSz);
+                                    ReadFolder(p_objReader, intNameSz);
                                     blProcRead = true;
                                 }
                                 else if (btFileType == 2)   //Read file
                                 {
-                                    objNewFile = ReadFile(p_objReader, intNameSz);
+                                    ReadFile(p_objReader, intNameSz);
                                     blProcRead = true;
                                 }
 
@@ -1766,8 +1745,6 @@ namespace DMGReader
             string strFilePath = string.Empty;
 
             FolderID objPrntFldrID = null;
-
-            long lngSizeOnDisk = 0;
 
 
             try
