@@ -1920,17 +1920,17 @@ namespace DMGReader
                                     // name removed.
                                     if (m_objScanParams.ScanMode == SCAN_MODE.PRE_SORT_SCAN)
                                     {
-                                        SaveFileParam objTmp = new SaveFileParam();
-                                        objTmp.m_objDone = new System.Threading.ManualResetEvent(false);
-                                        objTmp.m_objFile = p_objFile;
-                                        objTmp.m_strSavedFilePath = string.Empty;
-                                        SaveFile(objTmp);
-                                        objTmp.m_objDone.Close();
+                                        SaveFileParam objSaveParam = new SaveFileParam();
+                                        objSaveParam.m_objDone = new System.Threading.ManualResetEvent(false);
+                                        objSaveParam.m_objFile = p_objFile;
+                                        objSaveParam.m_strSavedFilePath = string.Empty;
+                                        SaveFile(objSaveParam);
+                                        objSaveParam.m_objDone.Close();
                                         string strHeader = @"\" + Path.GetFileName(FilePath);
                                         strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                                         strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
                                         p_objFile.FolderPath = strFolderPath;
-                                        p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
+                                        p_objFile.SavedFilePath = objSaveParam.m_strSavedFilePath;
                                     }
                                     AddToCollection(p_objFile);
 
@@ -1956,17 +1956,17 @@ namespace DMGReader
                         IDToObjMap.Add(p_objFile.FileID.FileNodeNumber, p_objFile);
                         if (m_objScanParams.ScanMode == SCAN_MODE.PRE_SORT_SCAN)
                         {
-                            SaveFileParam objTmp = new SaveFileParam();
-                            objTmp.m_objDone = new System.Threading.ManualResetEvent(false);
-                            objTmp.m_objFile = p_objFile;
-                            objTmp.m_strSavedFilePath = string.Empty;
-                            SaveFile(objTmp);
-                            objTmp.m_objDone.Close();
+                            SaveFileParam objSaveParam = new SaveFileParam();
+                            objSaveParam.m_objDone = new System.Threading.ManualResetEvent(false);
+                            objSaveParam.m_objFile = p_objFile;
+                            objSaveParam.m_strSavedFilePath = string.Empty;
+                            SaveFile(objSaveParam);
+                            objSaveParam.m_objDone.Close();
                             string strHeader = @"\" + Path.GetFileName(FilePath);
                             strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                             strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
                             p_objFile.FolderPath = strFolderPath;
-                            p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
+                            p_objFile.SavedFilePath = objSaveParam.m_strSavedFilePath;
                         }
                         if (eFileFound != null)
                             eFileFound(p_objFile);
@@ -1975,17 +1975,17 @@ namespace DMGReader
                     {
                         if (m_objScanParams.ScanMode == SCAN_MODE.PRE_SORT_SCAN)
                         {
-                            SaveFileParam objTmp = new SaveFileParam();
-                            objTmp.m_objDone = new System.Threading.ManualResetEvent(false);
-                            objTmp.m_objFile = p_objFile;
-                            objTmp.m_strSavedFilePath = string.Empty;
-                            SaveFile(objTmp);
-                            objTmp.m_objDone.Close();
+                            SaveFileParam objSaveParam = new SaveFileParam();
+                            objSaveParam.m_objDone = new System.Threading.ManualResetEvent(false);
+                            objSaveParam.m_objFile = p_objFile;
+                            objSaveParam.m_strSavedFilePath = string.Empty;
+                            SaveFile(objSaveParam);
+                            objSaveParam.m_objDone.Close();
                             string strHeader = @"\" + Path.GetFileName(FilePath);
                             strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                             strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
                             p_objFile.FolderPath = strFolderPath;
-                            p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
+                            p_objFile.SavedFilePath = objSaveParam.m_strSavedFilePath;
                         }
                         if (eFileFound != null)
                             eFileFound(p_objFile);
@@ -2030,24 +2030,24 @@ namespace DMGReader
 
                                     if (m_objScanParams.ScanMode == SCAN_MODE.PRE_SORT_SCAN)
                                     {
-                                        SaveFileParam objTmp = new SaveFileParam();
-                                        objTmp.m_objDone = new System.Threading.ManualResetEvent(false);
-                                        objTmp.m_objFile = p_objFile;
-                                        objTmp.m_strSavedFilePath = string.Empty;
-                                        objTmp.m_objFileInfo = p_objFileInfo;
+                                        SaveFileParam objSaveParam = new SaveFileParam();
+                                        objSaveParam.m_objDone = new System.Threading.ManualResetEvent(false);
+                                        objSaveParam.m_objFile = p_objFile;
+                                        objSaveParam.m_strSavedFilePath = string.Empty;
+                                        objSaveParam.m_objFileInfo = p_objFileInfo;
                                         // Saving runs on a pool thread, but WaitOne blocks until
                                         // the done event is set, so it completes before the file
                                         // is reported.
-                                        System.Threading.ThreadPool.QueueUserWorkItem(SaveFile, objTmp);
-                                        objTmp.m_objDone.WaitOne();
-                                        objTmp.m_objDone.Close();
+                                        System.Threading.ThreadPool.QueueUserWorkItem(SaveFile, objSaveParam);
+                                        objSaveParam.m_objDone.WaitOne();
+                                        objSaveParam.m_objDone.Close();
                                         string strHeader = @"\" + Path.GetFileName(FilePath);
 
                                         strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                                         strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
 
                                         p_objFile.FolderPath = strFolderPath;
-                                        p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
+                                        p_objFile.SavedFilePath = objSaveParam.m_strSavedFilePath;
                                     }
                                     IDToObjMap.Add(p_objFile.FileID.FileNodeNumber, p_objFile);
                                     AddToCollection(p_objFile);
@@ -2071,18 +2071,18 @@ namespace DMGReader
                     // already in the map.
                     if (m_objScanParams.ScanMode == SCAN_MODE.PRE_SORT_SCAN)
                     {
-                        SaveFileParam objTmp = new SaveFileParam();
-                        objTmp.m_objDone = new System.Threading.ManualResetEvent(false);
-                        objTmp.m_objFile = p_objFile;
-                        objTmp.m_strSavedFilePath = string.Empty;
-                        objTmp.m_objFileInfo = p_objFileInfo;
-                        SaveFile(objTmp);
-                        objTmp.m_objDone.Close();
+                        SaveFileParam objSaveParam = new SaveFileParam();
+                        objSaveParam.m_objDone = new System.Threading.ManualResetEvent(false);
+                        objSaveParam.m_objFile = p_objFile;
+                        objSaveParam.m_strSavedFilePath = string.Empty;
+                        objSaveParam.m_objFileInfo = p_objFileInfo;
+                        SaveFile(objSaveParam);
+                        objSaveParam.m_objDone.Close();
                         string strHeader = @"\" + Path.GetFileName(FilePath);
                         strFolderPath = strHeader + @"\" + m_strPartitionLevel + @"\" + Common.ROOT_NODE + (m_shrtDeviceCountr).ToString() + @"\" + p_objFile.FilePath[0];
                         strFolderPath = strFolderPath.Remove(strFolderPath.LastIndexOf("\\"), strFolderPath.Length - strFolderPath.LastIndexOf("\\"));
                         p_objFile.FolderPath = strFolderPath;
-                        p_objFile.SavedFilePath = objTmp.m_strSavedFilePath;
+                        p_objFile.SavedFilePath = objSaveParam.m_strSavedFilePath;
                     }
                     if (eFileFound != null)
                         eFileFound(p_objFile);
