@@ -7,7 +7,6 @@ using System.Linq;
 using System.IO;
 using System.Data;
 using System.Text;
-using System.Runtime.CompilerServices;
 
 using Reader = TORTEZA.Reader;
 using SysReader2 = TORTEZA.Reader.Reader2;
@@ -32,7 +31,6 @@ namespace OLKFileReader
         /// <param name="sysEmail">SysEmail Message Item</param>
         /// <param name="f_objEmailItem"> EmlEmailMessageItem Item</param>
         /// 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SysMapEmailProperties(ref SysMessaging.Mail sysEmail, ref EmailItem f_objEmailItem)
         {
             int AttachmentLength = 0;
@@ -486,7 +484,6 @@ namespace OLKFileReader
         /// It is a plain byte-by-byte scan: each start position whose first byte matches has the
         /// remaining bytes compared from the end backwards.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int Search(byte[] src, byte[] pattern)
         {
             // Last start position at which the whole pattern still fits. For example, a 10-byte
@@ -518,7 +515,6 @@ namespace OLKFileReader
         /// <param name="p_emailItem">Parent Mail Object</param>
         /// <param name="f_strEmlPath">File Path of eml</param>
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void ConvertEmlToMsgObj(ref SysMessaging.Mail p_emailItem, string f_strEmlPath)
         {
             // Reads an .eml from disk with Chilkat and overwrites the attachment, recipient,
@@ -703,7 +699,6 @@ namespace OLKFileReader
         #region "GetFilePathMethod"
 
         //Get the message source file path
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getMessageSourceFilePath(string p_strFileName, string p_strOlkFilePath, bool p_blIsAtt)
         {
             string strFilePath = string.Empty;
@@ -764,7 +759,6 @@ namespace OLKFileReader
         #endregion
 
         #region "Reading Methods"
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllFolders(DirectoryInfo[] f_Alldir)
         {
             FileInfo[] s_Allfile = null;
@@ -832,7 +826,6 @@ namespace OLKFileReader
         /// <summary>
         /// Raise waiting list folder if the folder is raised already
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void updateWaitinglistFolder()
         {
             try
@@ -857,7 +850,6 @@ namespace OLKFileReader
         /// Raises Folders if the parent folder is already raised
         /// </summary>
         /// <param name="p_objHshTable"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void raiseWaitingFolderFoundEvent(ref Hashtable p_objHshTable)
         {
             try
@@ -929,7 +921,6 @@ namespace OLKFileReader
         /// Raise folders if parent folders are raised
         /// </summary>
         /// <param name="f_objHshTable"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void raiseFolderFoundEvent(ref Hashtable f_objHshTable)
         {
             try
@@ -1045,7 +1036,6 @@ namespace OLKFileReader
         /// <param name="f_objHshTable"></param>
         /// <param name="p_strFolder"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getFolderPath(ref Hashtable f_objHshTable, ref FolderObj p_strFolder)
         {
             // Builds "\A\B\C" by walking parent links upward and prepending each name. It stops at

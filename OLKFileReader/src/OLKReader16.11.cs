@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace OLKFileReader
@@ -18,7 +17,6 @@ namespace OLKFileReader
         /// <param name="f_objHshTable"></param>
         /// <param name="p_strFolderId"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private String getFolderPath(ref Hashtable f_objHshTable, string p_strFolderId)
         {
             // Walks from the given folder up through its parents, putting each name in front, so
@@ -69,7 +67,6 @@ namespace OLKFileReader
         /// Turns the last row of the table into a FolderObj and stores it under its FolderId.
         /// Storing again with the same id replaces the earlier folder.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void getValueFromDataTableToHshTable(ref DataTable f_objDataTable, ref Hashtable f_objHshTable)
         {
 
@@ -142,7 +139,6 @@ namespace OLKFileReader
         /// m_dicCategories. Message rows need this map before their category ids can be turned into
         /// names.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void m_readAllCategories()
         {
             String[] m_arfilePaths = null;
@@ -172,7 +168,6 @@ namespace OLKFileReader
         /// non-empty name (identifier 0x35, UTF-16) is stored. A later file with the same id
         /// replaces the name.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readCategory(string p_strFilePath)
         {
             FileStream l_objFileStream = null;
@@ -300,7 +295,6 @@ namespace OLKFileReader
         /// ids {3, 7} where only 7 is known give "&lt;name7&gt;;". Ids not in m_dicCategories are
         /// skipped without a note.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readCategoriesForDataTable(Byte p_noOfRecords, int[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
             try
@@ -329,7 +323,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_StringFilePath"></param>
         /// <returns>DataTable</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable readOlk15File(String p_StringFilePath)
         {
             FileStream l_objFileStream = null;
@@ -662,7 +655,6 @@ namespace OLKFileReader
         /// Reads up to p_size bytes but never past the end of the stream. Example: a size of 100
         /// with 40 bytes left returns 40 bytes, and a size of 0 returns an empty array.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static byte[] readRecordBytes(BinaryReader p_objReader, long p_size)
         {
             long l_remaining = Math.Max(p_objReader.BaseStream.Length - p_objReader.BaseStream.Position, 0L);
@@ -673,7 +665,6 @@ namespace OLKFileReader
         /// Replaces each character that is invalid in a file name with '_', then cuts the result to
         /// 250 characters so it can be used as a path part.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string RemoveInvalidCharsFromFileName(String filename)
         {
             String invalidRemovedFileName = filename;
@@ -693,7 +684,6 @@ namespace OLKFileReader
         /// is then subtracted, and the result is added as milliseconds to 1970-01-01 UTC. Returns
         /// DateTime.MinValue if this fails.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal DateTime FromUnixTime(long unixTime)
         {
             DateTime EpocTime = DateTime.MinValue;
@@ -715,18 +705,16 @@ namespace OLKFileReader
         /// <summary>
         /// The base date is 2001-01-01 with an unspecified Kind, despite the name.
         /// </summary>
-        static DateTime UnixEpoch { [MethodImpl(MethodImplOptions.NoInlining)] get { return new DateTime(2001, 1, 1); } }
+        static DateTime UnixEpoch { get { return new DateTime(2001, 1, 1); } }
 
         /// <summary>
         /// Example: 86400 gives 2001-01-02 00:00. Fractional seconds are kept.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static DateTime FromUnixTime(double unixTime)
         {
             return UnixEpoch.AddSeconds(unixTime);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double ToUnixTime(DateTime dateTime)
         {
             return (dateTime - UnixEpoch).TotalSeconds;
@@ -736,7 +724,6 @@ namespace OLKFileReader
         /// Parses the text as hex after removing any 'x'. Text that cannot be parsed counts as 0,
         /// so the result is then the negative offset.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static long ParseHexString_toticks(string hexNumber)
         {
             hexNumber = hexNumber.Replace("x", string.Empty);
@@ -752,7 +739,6 @@ namespace OLKFileReader
         /// hex digits&gt;". A shorter input gives fewer hex digits, or null if the id cannot be
         /// read.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getMessageSourceFolderAndFileName(byte[] p_byte)
         {
             MemoryStream l_objMemoryStream = null;
@@ -784,7 +770,6 @@ namespace OLKFileReader
         }
 
         //reverse 8 bytes 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Int64 ReverseBytes(Byte[] p_byteValue)
         {
             Int64 retValue = 0;
@@ -811,7 +796,6 @@ namespace OLKFileReader
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] ReverseBytesArray(Byte[] p_byteValue)
         {
             byte[] arrValue = null;
@@ -839,7 +823,6 @@ namespace OLKFileReader
         /// Reads an Int32 attachment count, then one Int16 size for each attachment, then the
         /// attachment blobs one after another in that order. Each blob goes to processAttachment.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAttachmentProperty(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
             byte[] btArrAtt = null;
@@ -908,7 +891,6 @@ namespace OLKFileReader
         /// column collects the values of every attachment on the message. Example: two names give
         /// ";a.txt;b.pdf".
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processAttachment(byte[] btArr, ref DataRow p_Row, bool p_SingleAtt, ref DataTable p_objDataTable)
         {
             MemoryStream l_objMemoryStreamForAttBasicDetails = null;
@@ -1076,7 +1058,6 @@ namespace OLKFileReader
         /// equals p_HeaderSize exactly. Returns null if setup fails, or the descriptors read so far
         /// if a read throws.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ArrayList getListOfAttachmentProperty(byte[] btArrAtt, UInt32 p_HeaderSize)
         {
             ArrayList l_arrayListOfAttachmentSubIdentifiers = null;
@@ -1128,7 +1109,6 @@ namespace OLKFileReader
         /// In this layout the counts and sizes are big-endian. The first blob is skipped, so
         /// AttachmentCount is the read count minus 1.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processAttachment(byte[] btArr, ref DataRow f_Row, ref DataTable p_objDataTable)
         {
             MemoryStream l_objMemoryStreamForAttSize = null;
@@ -1198,7 +1178,6 @@ namespace OLKFileReader
         /// skipped bytes, then 8-byte descriptors with big-endian sizes. Values are joined with
         /// ",".
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readSingleAttachment(byte[] btArr, ref DataRow f_Row, ref DataTable p_objDataTable)
         {
             MemoryStream l_objMemoryStreamForAttBasicDetails = null;
@@ -1325,7 +1304,6 @@ namespace OLKFileReader
         /// that many bytes. Each item is decoded by readSingleItem, and the results are joined,
         /// each followed by ";". The column is written only if every item is read.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readEmbeededValue(Byte[] bt, ref DataRow f_Row, String p_colName)
         {
             MemoryStream l_objMemoryStreamForEmbedEmails = null;

@@ -2,7 +2,6 @@ using System;
 using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.SysMessagingItems;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using log4net;
 using TORTEZA.SysReader2Helper;
@@ -21,7 +20,6 @@ namespace OLKFileReader
     /// </summary>
     internal partial class OLKReader16 : IOLKReader
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static OLKReader16()
         {
             m_objLogger = LogManager.GetLogger("OLK Reader");  //Logger object
@@ -36,7 +34,6 @@ namespace OLKFileReader
         /// </summary>
         #region read Note
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public NoteItem GetNote(GetParams p_objGetParams, NoteID p_objNoteID)
         {
             NoteItem objNote = null;            
@@ -112,7 +109,6 @@ namespace OLKFileReader
         ///Input         : ObjNoteItem:NotesItem read from the note file
         ///Output        :objNote:Reference of NoteItem object
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private NoteItem getNoteProperties(NotesItem ObjNoteItem)
         {
             NoteItem objnote = null;
@@ -150,7 +146,6 @@ namespace OLKFileReader
         /// <summary>
         ///Description   : Retrieving a list of notes is not supported by this reader.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public uint GetNoteList(GetParams p_objGetParams, NoteID[] p_objNotesIDs)
         {
             throw new NotSupportedException();
@@ -164,7 +159,6 @@ namespace OLKFileReader
         ///                                    
         ///Output        :TaskItem object holding the information about the Task.Null if the function has failed.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public TaskItem GetTask(GetParams p_objGetParams, TaskID p_objTaskID)
         {
             TaskItem objTask = null;
@@ -244,7 +238,6 @@ namespace OLKFileReader
         ///Input         : ObjTaskItem:TasksItem read from the task file
         ///Output        :objTask:Reference of TaskItem object
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private TaskItem getTaskProperties(TasksItem ObjTaskItem)
         {
             TaskItem objTask = null;
@@ -283,7 +276,6 @@ namespace OLKFileReader
         /// <summary>
         ///Description   : Retrieving a list of tasks is not supported by this reader.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public uint GetTaskList(GetParams p_objGetParams, TaskID[] p_objTaskIDs)
         {
             throw new NotSupportedException();
@@ -291,61 +283,50 @@ namespace OLKFileReader
         #endregion
 
         #region rest of functions
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeSerialize(string p_strDeSerialiseFilePath)
         {
             throw new NotSupportedException();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public uint GetAllFolders(MailboxID p_objMailBoxId)
         {
             throw new NotSupportedException();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public uint GetAllMailBoxes()
         {
             throw new NotSupportedException();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public uint GetAttachmentsFromAttachmentIds(AttachmentID[] p_objAttachmentIds)
         {
             throw new NotSupportedException();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Mail GetMail(MailID p_objMailId)
         {
             throw new NotSupportedException();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public uint GetMailList(MailID[] p_objMailId)
         {
             throw new NotSupportedException();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Guid GetReaderGuid()
         {
             // Returns the stored reader GUID unchanged.
             return m_ReaderGuid;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetReaderSubType()
         {
             // Fixed subtype string that identifies this reader variant.
             return "2016";
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Reset()
         {
             // Clears the stop flag so a later scan can run after StopProcess.
             m_blRest = false;
             m_blStopScanning = false;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Serialize(string p_strSerialiseFilePath)
         {
             throw new NotSupportedException();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool StopProcess()
         {
             // Only sets the flag; the flag is always true on return, and scanning code is expected

@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Data;
 using System.Windows;
-using System.Runtime.CompilerServices;
 using TORTEZA.MailExaminerCommon;
 namespace OLKFileReader
 {
@@ -23,7 +22,6 @@ namespace OLKFileReader
         // Return: If the file read success full it will return true
         // This fucntion will find the root folder from the given path and call Advance scan.
         //--------------------------------------------------------------------------------------------     
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Boolean AdvanceParentScan(ScanParams p_objScanParams)
         {
             String strParentFolderName, strParentFolderPath, strCurFolderName;
@@ -90,7 +88,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_objScanParams"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Boolean AdvanceScanForSingleFile(ScanParams p_objScanParams)
         {
             // Folder path
@@ -183,7 +180,6 @@ namespace OLKFileReader
         // Return: If the file read success full it will return true
         // This fucntion will called by sepcific implementation of scan for olk for advance scan type.
         //--------------------------------------------------------------------------------------------     
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Boolean AdvanceScan(ScanParams p_objScanParams)
         {
             //Return Value
@@ -288,7 +284,6 @@ namespace OLKFileReader
         /// Read and raise folders
         /// </summary>
         /// <param name="f_AllOlk15Files"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllOlkFolders(FileInfo[] f_AllOlk15Files)
         {
             DataTable objOlk15Table = null;
@@ -338,7 +333,6 @@ namespace OLKFileReader
         /// Read and raise messages
         /// </summary>
         /// <param name="f_AllOlk15Files"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllOlkMessages(FileInfo[] f_AllOlk15Files)
         {
             DataTable objOlk15Table = null;
@@ -389,7 +383,6 @@ namespace OLKFileReader
         /// Read and raise Events
         /// </summary>
         /// <param name="p_AllOlk15Files"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllOlkEvents(FileInfo[] p_AllOlk15Files)
         {
             DataTable objOlk15Table = null;
@@ -435,7 +428,6 @@ namespace OLKFileReader
         /// Raed all contacts
         /// </summary>
         /// <param name="f_AllOlk15Files"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllOlkContact(FileInfo[] f_AllOlk15Files)
         {
             DataTable objOlk15Table = null;
@@ -477,7 +469,6 @@ namespace OLKFileReader
         /// Read and rase all notes
         /// </summary>
         /// <param name="f_AllOlk15Files"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllOlkNotes(FileInfo[] f_AllOlk15Files)
         {
             DataTable objOlk15Table = null;
@@ -525,7 +516,6 @@ namespace OLKFileReader
         /// Read and raise all tass
         /// </summary>
         /// <param name="f_AllOlk15Files"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllOlkTasks(FileInfo[] f_AllOlk15Files)
         {
             DataTable objOlk15Table = null;
@@ -572,7 +562,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_strpattern"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private FileInfo[] getAllOlkFiles(string p_strpattern)
         {
             FileInfo[] _result = null;
@@ -602,7 +591,6 @@ namespace OLKFileReader
         /// <summary>
         /// Extract all olkfile name and their full path 
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void getDictAllOlkPaths()
         {
             // This must run before any getAllOlkFiles call or message-source lookup, because both
@@ -658,7 +646,6 @@ namespace OLKFileReader
         /// <param name="p_strOlkFilePath"></param>
         /// <param name="p_blIsAtt"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private String getMessageSourceFilePathFromDictionary(String p_strFileName, String p_strOlkFilePath, Boolean p_blIsAtt)
         {
             String FullFileName = string.Empty;
@@ -697,7 +684,6 @@ namespace OLKFileReader
         }
 
         #region Quick scan method
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Boolean QuickScan(ScanParams p_objScanParams)
         {
             //Return Value
@@ -787,7 +773,6 @@ namespace OLKFileReader
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllTask(DirectoryInfo[] p_Alldir)
         {
             FileInfo[] allTaskFiles = null;
@@ -853,7 +838,6 @@ namespace OLKFileReader
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable readOlk15Task(String p_StringFilePath)
         {
             FileStream objFileStream = null;
@@ -1087,7 +1071,6 @@ namespace OLKFileReader
         /// Maps a descriptor's type and identifier to a column name. An empty result tells
         /// readOlk15Task to skip the value by its size.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private String getColumnNameForTask(RecordInfo p_record)
         {
             String strName = string.Empty;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using log4net;
 using TORTEZA.Reader.Reader2;
@@ -24,7 +23,6 @@ namespace OLKFileReader
     {
         #region scanning task from file (.olk15Task)
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readDataTableForTask(DataTable f_objDataTable, ref TasksItem ObjTask)
         {
             try
@@ -113,7 +111,6 @@ namespace OLKFileReader
         /// <summary>
         /// This method is used handle the Task found. Raise the task found event.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool ProcessSingleTask(ref TasksItem objTask, uint p_TaskCount, GetParams p_objGetParams)
         {
             bool rchk = false;
@@ -174,7 +171,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="sysTasksItem"></param>
         /// <param name="objTask"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SysMapTaskProperties(ref TaskItem sysTasksItem, ref TasksItem objTask)
         {
             try
@@ -261,7 +257,6 @@ namespace OLKFileReader
         /// <summary>
         /// The task is not inspected. Completed is always returned.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private Status GetStatus(TasksItem objTask)
         {
             return TORTEZA.SysMessagingItems.Status.Completed;
@@ -269,7 +264,6 @@ namespace OLKFileReader
         /// <summary>
         /// This Method raise the event for each task Item
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool raiseTaskFoundEvent(ref TaskItem sysTasksItem, ref TasksItem objTask, uint p_EventCount)
         {
             bool blnState = false;
@@ -341,7 +335,6 @@ namespace OLKFileReader
             return blnState;
         }
         // This function is used to get the total task count
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int getAllTaskCount(DirectoryInfo[] p_Alldir)
         {
             // Counts the task files in the subdirectories of the first directory only.
@@ -369,7 +362,6 @@ namespace OLKFileReader
         #endregion
         #region scanning note from file(.olk15Note)
         // This function is used to read all notes
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllNote(DirectoryInfo[] p_Alldir)
         {
             FileInfo[] ChildFiles = null;
@@ -433,7 +425,6 @@ namespace OLKFileReader
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool ProcessSingleNote(ref NotesItem objNote, uint p_NoteCount, GetParams p_objGetParams)
         {
             bool rchk = false;
@@ -484,7 +475,6 @@ namespace OLKFileReader
             return rchk;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool raiseNoteFoundEvent(ref NoteItem sysNotesItem, ref NotesItem objNote, uint p_EventCount)
         {
             bool p_blnState = false;
@@ -548,7 +538,6 @@ namespace OLKFileReader
             return p_blnState;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SysMapNoteProperties(ref NoteItem sysNotesItem, ref NotesItem objNote)
         {
             try
@@ -585,7 +574,6 @@ namespace OLKFileReader
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable readOlk15Note(string p_strFilePath)
         {
             FileStream f_objOlk15Stream = null;

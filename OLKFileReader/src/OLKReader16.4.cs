@@ -9,7 +9,6 @@ using System.Collections;
 using System.Data;
 using SysMessagingItems = TORTEZA.SysMessagingItems;
 using log4net;
-using System.Runtime.CompilerServices;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -18,7 +17,6 @@ namespace OLKFileReader
     partial class OLKReader16 : IOLKReader
     {
         //*********************************************************
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readDataTableForNote(DataTable f_objDataTable, ref NotesItem ObjNote)
         {
             try
@@ -102,7 +100,6 @@ namespace OLKFileReader
         /// Maps a record's data type and identifier pair to a note column name. Any pair not listed
         /// returns an empty string, which callers must treat as "not a note property".
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getColumnNameForNote(RecordInfo p_record)
         {
             string m_strColName = string.Empty;
@@ -148,7 +145,6 @@ namespace OLKFileReader
         /// Counts note files in every subfolder of the first directory passed in. Only the first
         /// entry of the array is used; an empty array throws and the method returns 0.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int getAllNoteCount(DirectoryInfo[] p_Alldir)
         {
             int countFile = 0;
@@ -177,7 +173,6 @@ namespace OLKFileReader
         /// Reads every contact file under the subfolders of the first directory, sends each one
         /// through ProcessSingleContact, and advances progress from 10% toward 100%.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllContact(DirectoryInfo[] p_Alldir)
         {
             FileInfo[] Allfiles = null;
@@ -247,7 +242,6 @@ namespace OLKFileReader
         /// Same counting as getAllNoteCount, for contact files. The result is the divisor used for
         /// progress in readAllContact.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int getAllContactCount(DirectoryInfo[] p_Alldir)
         {
             int countFile = 0;
@@ -277,7 +271,6 @@ namespace OLKFileReader
         /// running, and raises the contact-found event. Returns true only when the event step
         /// succeeds.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool ProcessSingleContact(ref ContactsItem objContact, UInt32 p_EventCount, GetParams p_objGetParams)
         {
             bool blRetValue = false;
@@ -342,7 +335,6 @@ namespace OLKFileReader
             }
             return blRetValue;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool raiseContactFoundEvent(ref SysMessagingItems::ContactItem sysContactsItem, ref ContactsItem objContact, UInt32 p_EventCount)
         {
             bool blRetValue = false;
@@ -417,7 +409,6 @@ namespace OLKFileReader
         /// existing ones. Any exception stops the mapping partway, leaving only the fields before
         /// it set.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SysMapContactItemProp(ref SysMessagingItems::ContactItem sysContactsItem, ref ContactsItem objContact)
         {
             try
@@ -571,7 +562,6 @@ namespace OLKFileReader
         /// Attaches the photo file as the contact's single picture attachment. Any attachments the
         /// record already had are replaced.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void addUserProfilePhoto(string p_strProfilePhotoPath, ref SysMessagingItems::ContactItem p_sysContactsItem)
         {
             FileStream objFStream = null;
@@ -629,7 +619,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_strHTMLText">String which has HTML tags</param>
         /// <returns>Plain text without html tags</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         string ConvertHTML_to_PlainText(string p_strHTMLText)
         {
             string strWithOutHTML = null;

@@ -22,7 +22,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_strFilePath">File Path of olk15Contact file</param>
         /// <returns>DataTable containing information read from the .olk15Contact file.(NULL in case of failure)</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private DataTable readOlk15Contact(string p_strFilePath)
         {
             FileStream l_objFileStream = null;
@@ -276,7 +275,6 @@ namespace OLKFileReader
         }
 
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readDataTableForContact(DataTable f_objDataTable, ref ContactsItem ObjContact)
         {
             try
@@ -511,7 +509,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_record">Structure containing data</param>
         /// <returns>Column Name</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getColumnNameForContact(RecordInfo p_record)
         {
 
@@ -738,7 +735,6 @@ namespace OLKFileReader
 
         #region Read Calender file (WindowsLiveMail16.olk15Event)
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readAllEvent(DirectoryInfo[] f_Alldir)
         {
             FileInfo[] Files = null;

@@ -227,7 +227,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="objAppointment">AppointmentItem which is mapped to CalItem object</param>
         /// <param name="objCalItem">CalItem object</param>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]      
         void SysMapAppointmentItemProp(ref AppointmentItem sysAppointmentItem, ref CalItem objEvent)
         {
             try

@@ -10,7 +10,6 @@ using System.Data.SqlClient;
 using System.Text;
 using System.Linq;
 using TimeZoneConverter;
-using System.Runtime.CompilerServices;
 
 namespace OLKFileReader
 {
@@ -27,7 +26,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="f_objDataTable">contain DataTable object</param>
         /// <param name="objEvent">contain Event Item object</param>        
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readDataTableForEvent(DataTable f_objDataTable, ref CalItem objEvent)
         {
             try
@@ -140,7 +138,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_StringFilePath">contain path of file</param>
         /// <returns>Return the data table</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable readOlk15Calender(string p_StringFilePath)
         {
             FileStream mobjFileStream = null;
@@ -423,7 +420,6 @@ namespace OLKFileReader
         }
 
        
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void ReadTimeZone(byte[] byteValueTemp, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             MemoryStream mobjMemoryStream = null;
@@ -492,7 +488,6 @@ namespace OLKFileReader
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readRecurrencePropertyForEvent(byte[] byteValueTemp, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             MemoryStream mobjMemoryStream = new MemoryStream(byteValueTemp);
@@ -608,7 +603,6 @@ namespace OLKFileReader
         /// <param name="f_objArrayList">contain array list of object</param>
         /// <param name="f_oYearly">contain Yearly Object object</param>
         /// <param name="f_rec">contain Recurrence object object</param>        
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setYearlyRec(BinaryReader br, ArrayList f_objArrayList, ref Yearly f_oYearly, ref Recurrence f_rec)
         {
             try
@@ -743,7 +737,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="f_strMonthName">contain month name</param>
         /// <param name="f_ObjMonthName">contain Months object</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setMonthValue(String f_strMonthName, ref Months f_ObjMonthName)
         {
             try
@@ -778,7 +771,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_iDay">contain number of day</param>
         /// <param name="f_WeekDaysEnum">contain WeekDays enum object</param>        
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setDayValue(int p_iDay, ref WeekDays f_WeekDaysEnum)
         {
             try

@@ -8,7 +8,6 @@ using System.Globalization;
 using log4net;
 using System.Runtime.InteropServices;
 using TORTEZA.SysMessagingItems;
-using System.Runtime.CompilerServices;
 using TORTEZA.Reader;
 
 namespace OLKFileReader
@@ -22,7 +21,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to set Monthly Recuurance property.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setMonthlyRec(BinaryReader br, System.Collections.ArrayList f_objArrayList, ref Monthly f_oMonthly, ref Recurrence f_rec)
         {
             // Index 0 of f_objArrayList is never visited, so its data is not read here; the stream
@@ -169,7 +167,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to set Week Value.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setWeekValue(int p_iWeek, ref Weeks p_objWeek)
         {
             try
@@ -203,7 +200,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to set Weekly Recurrance.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setWeeklyRec(BinaryReader br, System.Collections.ArrayList f_objArrayList, ref Weekly f_oWeekly, ref Recurrence f_rec)
         {
             try
@@ -307,7 +303,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to set Day Value.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setDayValue(int p_iDay, ref string f_StrWeekDays)
         {
             try
@@ -330,7 +325,6 @@ namespace OLKFileReader
         /// <summary>
         /// method to Set Week_Day.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setWeek_day(char[] p_oArray, ref string p_sPattern)
         {
             try
@@ -364,7 +358,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to convert Int value to Binary String.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private char[] GetIntBinaryString(int p_iNum)
         {
             char[] ch = new char[32];
@@ -405,7 +398,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to set Daily Recurrance.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setDailyRec(BinaryReader br, System.Collections.ArrayList f_objArrayList, ref Daily f_oDaily, ref Recurrence f_rec)
         {
             try
@@ -489,7 +481,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to read Status Property.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readStatusPropertyForEvent(int p_Status, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             try
@@ -527,7 +518,6 @@ namespace OLKFileReader
         /// <summary>
         /// method to read Categories Property For Contact.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readCategoriesPropertyForContact(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             string strCategory = null;
@@ -611,7 +601,6 @@ namespace OLKFileReader
         /// <summary>
         /// method to read Categories Property For Event.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readCategoriesPropertyForEvent(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             try
@@ -693,7 +682,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to get Attachment Source File Path From Dictionary.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getAttachmentSourceFilePathFromDictionary(string hexValueOfFilePath, string p_strFileExtension)
         {
             string path = null;
@@ -723,7 +711,6 @@ namespace OLKFileReader
         /// <summary>
         /// method to read Attachment Property For Event.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAttachmentPropertyForEvent(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             try
@@ -756,7 +743,6 @@ namespace OLKFileReader
         /// <summary>
         /// method to read Attachment Path.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAttachmentPath(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             try
@@ -786,7 +772,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to get Contact Attachment File Path.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getContactAttachmentFilePath(string hexValueOfFilePath)
         {
             string path = null;
@@ -817,7 +802,6 @@ namespace OLKFileReader
         /// <summary>
         /// Method to get Calender Attachment File Path.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getCalenderAttachmentFilePath(string hexValueOfFilePath)
         {
             string path = null;
@@ -846,7 +830,6 @@ namespace OLKFileReader
         /// <summary>
         /// method to read Embeeded Value For Event.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readEmbeededValueForEvent(byte[] bt, ref DataRow f_Row, string p_strColumnName)
         {
             MemoryStream MemoryStrem = null;
@@ -923,7 +906,6 @@ namespace OLKFileReader
         /// <summary>
         /// method to read Single Item For Event.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string readSingleItemForEvent(byte[] btSingleItem)
         {
             string strData = string.Empty;
@@ -1042,7 +1024,6 @@ namespace OLKFileReader
         /// <summary>
         /// method to read Single Item.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string readSingleItem(BinaryReader br, int f_NoOFRecord)
         {
             string strResult = null;
@@ -1090,7 +1071,6 @@ namespace OLKFileReader
         /// <summary>
         /// method to get Column Name For Event .
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getColumnNameForEvent(RecordInfo p_record)
         {
             string sColumnName = string.Empty;
@@ -1216,7 +1196,6 @@ namespace OLKFileReader
         /// <summary>
         /// Get All Event Count.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int getAllEventCount(DirectoryInfo[] f_Alldir)
         {
             int iTotalCount = 0;
@@ -1252,7 +1231,6 @@ namespace OLKFileReader
         /// Update Reader percent.
         /// </summary>
         /// <param name="iPercentage">Percentage to update.</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void updateReaderPercent(short iPercentage)
         {
             try

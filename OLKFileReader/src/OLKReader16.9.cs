@@ -5,7 +5,6 @@ using System.Net.Mail;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.MessagingHelper;
@@ -23,7 +22,6 @@ namespace OLKFileReader
   #endregion
 
         #region Implementation Of Reader API
-          [MethodImpl(MethodImplOptions.NoInlining)]
           private void readAllMessages(DirectoryInfo[] f_Alldir)
           {
 
@@ -86,7 +84,6 @@ namespace OLKFileReader
                   m_objLogger.Error(ex.StackTrace.ToString());
               }
           }
-          [MethodImpl(MethodImplOptions.NoInlining)]
           private int getAllMessageCount(DirectoryInfo[] f_Alldir)
           {
               int f_TotalMessageCount = 0;
@@ -112,7 +109,6 @@ namespace OLKFileReader
               }
               return f_TotalMessageCount;
           }
-          [MethodImpl(MethodImplOptions.NoInlining)]
           private void readDataTable(DataTable f_objDataTable, ref EmailItem objEmail)
           {
               try
@@ -237,7 +233,6 @@ namespace OLKFileReader
               }
           }
 
-          [MethodImpl(MethodImplOptions.NoInlining)]
           private bool ProcessSingleMail(ref EmailItem f_objEmailItem, uint p_msgCount, GetParams p_objGetParams)
           {
               bool f_blnReturn = false;
@@ -312,7 +307,6 @@ namespace OLKFileReader
 
               return f_blnReturn;
           }
-          [MethodImpl(MethodImplOptions.NoInlining)]
           private bool raiseEmailFoundEvent(ref Mail sysEmail, ref EmailItem f_objEmailItem, uint p_msgCount)
           {
               bool f_blnReturn = false;
@@ -394,7 +388,6 @@ namespace OLKFileReader
               }
               return f_blnReturn;
           }
-          [MethodImpl(MethodImplOptions.NoInlining)]
           private void createEml(Mail sysEmail, uint p_MsgCount)
           {
               try
@@ -416,7 +409,6 @@ namespace OLKFileReader
               }
           }
 
-          [MethodImpl(MethodImplOptions.NoInlining)]
           private string getGenericEMLName(MailID p_objMailID, uint p_iMessageIndex)
           {
               // If the mail ID is null, only the reader ID is returned, with no extension.
@@ -442,7 +434,6 @@ namespace OLKFileReader
               return f_strEmlFileName.ToString();
           }
 
-          [MethodImpl(MethodImplOptions.NoInlining)]
           private string ExtractEmail(string p_strEmailAddress)
           {
               // A null address throws on Contains. The error is logged and null is returned.
