@@ -28,7 +28,6 @@ namespace OLKFileReader
             BinaryReader l_objBinaryReader = null;
             DataTable l_objDataTable = null;
             ArrayList l_objRecordInfoList = null;
-            string l_objOlkFilePath = p_strFilePath;
 
             #region Header variables
             l_objRecordInfoList = new ArrayList();
@@ -37,7 +36,7 @@ namespace OLKFileReader
             {
                 // Opening with FileMode.Open means a missing file throws here. The catch logs it
                 // and the method returns null, because the table has not been created yet.
-                l_objFileStream = new FileStream(l_objOlkFilePath, FileMode.Open, FileAccess.Read);
+                l_objFileStream = new FileStream(p_strFilePath, FileMode.Open, FileAccess.Read);
                 l_objBinaryReader = new BinaryReader(l_objFileStream);
                 // Each file becomes a single-row table. Columns are added only for the fields that
                 // were actually read, so two files can give tables with different columns.
@@ -94,7 +93,7 @@ namespace OLKFileReader
 
                     // Field names are looked up only when the path contains ".olk15Contact". For
                     // any other file every field gets an empty name and is skipped by its Size.
-                    if (l_objOlkFilePath.Contains(".olk15Contact"))
+                    if (p_strFilePath.Contains(".olk15Contact"))
                         l_strColumnHashMapIndex = getColumnNameForContact(l_objrecord);
 
                     // An unmapped identifier gives a null name, and its bytes are skipped in the
@@ -103,8 +102,7 @@ namespace OLKFileReader
                     {
 
 
-                        int datatype = l_objrecord.DataType;
-                        switch (datatype)
+                        switch (l_objrecord.DataType)
                         {
                             // Type 11 is read as a single byte. Any non-zero value becomes true.
                             case 11:
@@ -200,8 +198,7 @@ namespace OLKFileReader
                                             int[] l_arrCategoriesID = new int[l_byNumberOfCategories];
                                             for (int l_intCat = 0; l_intCat < l_byNumberOfCategories; l_intCat++)
                                             {
-                                                int l_intCategoryId = System.BitConverter.ToInt32(l_arrRead, l_intCat * 4);
-                                                l_arrCategoriesID[l_intCat] = l_intCategoryId;
+                                                l_arrCategoriesID[l_intCat] = System.BitConverter.ToInt32(l_arrRead, l_intCat * 4);
                                             }
                                             if (!l_objDataTable.Columns.Contains(l_strColumnHashMapIndex))
                                                 l_objDataTable.Columns.Add(l_strColumnHashMapIndex);
@@ -218,8 +215,7 @@ namespace OLKFileReader
                                         // The stream steps back one byte before reading 4 bytes,
                                         // and those 4 bytes are then reversed in byte order.
                                         l_objBinaryReader.BaseStream.Position -= 1;
-                                        int l_ival = l_objBinaryReader.ReadInt32();
-                                        uint l_nval = ReverseBytes((uint)l_ival);
+                                        uint l_nval = ReverseBytes((uint)l_objBinaryReader.ReadInt32());
                                         if (!l_objDataTable.Columns.Contains(l_strColumnHashMapIndex))
                                             l_objDataTable.Columns.Add(l_strColumnHashMapIndex);
                                         l_objRow[l_strColumnHashMapIndex] = l_nval.ToString();

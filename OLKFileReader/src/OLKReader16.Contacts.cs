@@ -149,10 +149,9 @@ namespace OLKFileReader
         {
             int countFile = 0;
             FileInfo[] Allfiles = null;
-            DirectoryInfo[] OlkAllData = p_Alldir;
             try
             {
-                string dirName = OlkAllData[0].FullName;
+                string dirName = p_Alldir[0].FullName;
                 DirectoryInfo[] dir = getDirectoryInfo(dirName);
                 for (int i = 0; i < dir.Length; i++)
                 {
@@ -180,13 +179,12 @@ namespace OLKFileReader
             uint EventCount = 0;
             int TotalCount = 0;
             short curPercent = 0;
-            DirectoryInfo[] OlkAllData = p_Alldir;
             try
             {
                 // The total is counted before the loop because the progress formula below divides
                 // by it.
-                TotalCount = this.getAllContactCount(OlkAllData);
-                string dirName = OlkAllData[0].FullName;
+                TotalCount = this.getAllContactCount(p_Alldir);
+                string dirName = p_Alldir[0].FullName;
                 // The folder path is the parent of the scanned directory, not the scanned
                 // directory itself.
                 this.m_CalFolderPath = Path.GetDirectoryName(dirName);
@@ -246,10 +244,9 @@ namespace OLKFileReader
         {
             int countFile = 0;
             FileInfo[] Allfiles = null;
-            DirectoryInfo[] OlkAllData = p_Alldir;
             try
             {
-                string dirName = OlkAllData[0].FullName;
+                string dirName = p_Alldir[0].FullName;
                 DirectoryInfo[] dir = getDirectoryInfo(dirName);
                 for (int i = 0; i < dir.Length; i++)
                 {

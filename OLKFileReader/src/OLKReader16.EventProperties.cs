@@ -38,9 +38,7 @@ namespace OLKFileReader
                     // the size skip.
                     if (record.DataType == 3 && record.Indentifier == 1) //Type of Monthly Reccur dayOfMonth / Third Satur day etc
                     {
-                        int RecurType = br.ReadInt32();
-
-                        uint temValue = ((uint)(RecurType));
+                        uint temValue = (uint)br.ReadInt32();
 
                         // Only 2 and 3 set a sub-type. Any other value leaves RecSubType as it
                         // was.
@@ -53,12 +51,11 @@ namespace OLKFileReader
                     {
                         int RecurTypeUnitVal = br.ReadInt32();
 
-                        uint temValue = ((uint)(RecurTypeUnitVal));
                         Weeks week = default(Weeks);
                         // For values outside 1..5, setWeekValue leaves week at its default. Week
                         // still keeps the raw number.
-                        setWeekValue((int)temValue, ref week);
-                        f_oMonthly.Week = (int)temValue;
+                        setWeekValue(RecurTypeUnitVal, ref week);
+                        f_oMonthly.Week = RecurTypeUnitVal;
 
                         f_oMonthly.RepeatforUnit = week.ToString();
 
@@ -68,19 +65,13 @@ namespace OLKFileReader
                     }
                     else if (record.DataType == 3 && record.Indentifier == 2) //Reccurance Interval
                     {
-                        int Interval = br.ReadInt32();
-
-                        uint value = ((uint)(Interval));
-
-                        f_oMonthly.Interval = (int)value;
+                        f_oMonthly.Interval = br.ReadInt32();
                     }
                     else if (record.DataType == 3 && record.Indentifier == 3) //Reccurance Type
                     {
-                        int eval = br.ReadInt32();
-
                         // Only these three end-type codes set a flag. Any other value leaves all
                         // three flags false, and then record 16 is skipped rather than decoded.
-                        switch ((uint)eval)
+                        switch ((uint)br.ReadInt32())
                         {
                             case 0x2003:
                                 f_oMonthly.NoEndDate = true;
@@ -95,11 +86,7 @@ namespace OLKFileReader
                     }
                     else if (record.DataType == 3 && record.Indentifier == 4) //Occurance count
                     {
-                        int occurance = br.ReadInt32();
-
-                        uint uiOccurance = (uint)occurance;
-
-                        f_oMonthly.Occurrence = (int)uiOccurance;
+                        f_oMonthly.Occurrence = br.ReadInt32();
                     }
                     else if (record.DataType == 3 && record.Indentifier == 6)
                     {
@@ -108,9 +95,7 @@ namespace OLKFileReader
                     }
                     else if (record.DataType == 3 && record.Indentifier == 8 && f_oMonthly.RecSubType == RecSubType.Monthly)  // if order of Month Repeat : fifth day of month OR 23rd day of month
                     {
-                        int NumofDay = br.ReadInt32();
-
-                        uint uiNumofDay = (uint)NumofDay;
+                        uint uiNumofDay = (uint)br.ReadInt32();
 
                         f_oMonthly.DayOfMonth = uiNumofDay.ToString();
                     }
@@ -118,12 +103,11 @@ namespace OLKFileReader
                     {
                         int repeatOrderWeek = br.ReadInt32();
 
-                        uint uiNumofDay = (uint)repeatOrderWeek;
                         WeekDays week = default(WeekDays);
 
                         // The WeekDays overload of setDayValue is called here, not the string
                         // overload used by the weekly pattern.
-                        setDayValue((int)uiNumofDay, ref week);
+                        setDayValue(repeatOrderWeek, ref week);
                         f_oMonthly.Week_Day = week.ToString();
                     }
                     else if (record.DataType == 3 && record.Indentifier == 15)
@@ -131,8 +115,7 @@ namespace OLKFileReader
                         // The value counts minutes since 1601-01-01. Dividing by 1440 minutes per
                         // day drops the time of day. For example, 4320 is 3 days, which gives
                         // 1601-01-04.
-                        int StartTime = br.ReadInt32();
-                        uint uiStartTime = (uint)StartTime;
+                        uint uiStartTime = (uint)br.ReadInt32();
                         uint No_Of_Days = uiStartTime / 1440;
                         DateTime dt = new DateTime(1601, 1, 1);
                         dt = dt.AddDays(No_Of_Days);
@@ -140,8 +123,7 @@ namespace OLKFileReader
                     }
                     else if (record.DataType == 3 && record.Indentifier == 16 && (f_oMonthly.EndAfter || f_oMonthly.EndBy))
                     {
-                        int nEndTime = br.ReadInt32();
-                        uint uiEndTime = (uint)nEndTime;
+                        uint uiEndTime = (uint)br.ReadInt32();
                         uint No_Of_EndDays = uiEndTime / 1440;
                         DateTime dtEnd = new DateTime(1601, 1, 1);
                         dtEnd = dtEnd.AddDays(No_Of_EndDays);
@@ -214,17 +196,11 @@ namespace OLKFileReader
                     // division.
                     if (record.DataType == 3 && record.Indentifier == 2) //Reccurance Interval
                     {
-                        int Interval = br.ReadInt32();
-
-                        uint value = ((uint)(Interval));
-
-                        f_oWeekly.Interval = (int)value;
+                        f_oWeekly.Interval = br.ReadInt32();
                     }
                     else if (record.DataType == 3 && record.Indentifier == 3) //Reccurance Type
                     {
-                        int eval = br.ReadInt32();
-
-                        switch ((uint)eval)
+                        switch ((uint)br.ReadInt32())
                         {
                             case 0x2003:
                                 f_oWeekly.NoEndDate = true;
@@ -239,11 +215,7 @@ namespace OLKFileReader
                     }
                     else if (record.DataType == 3 && record.Indentifier == 4) //Occurance count
                     {
-                        int occurance = br.ReadInt32();
-
-                        uint uiOccurance = (uint)occurance;
-
-                        f_oWeekly.Occurrence = (int)uiOccurance;
+                        f_oWeekly.Occurrence = br.ReadInt32();
                     }
                     else if (record.DataType == 3 && record.Indentifier == 6)
                     {
@@ -255,22 +227,19 @@ namespace OLKFileReader
                     {
                         int WeekDays = br.ReadInt32();
 
-                        uint uiWeekDays = (uint)WeekDays;
-
                         // This must start as null. setWeek_day appends to it and then strips the
                         // last ';', which only works when every ';' comes from set bits.
                         string objWeekDays = null;
 
                         // Bit n of the value becomes day index n. For example, 0x14 (bits 2 and 4)
                         // gives "2;4".
-                        setDayValue((int)uiWeekDays, ref objWeekDays);
+                        setDayValue(WeekDays, ref objWeekDays);
 
                         f_oWeekly.WeekDays = objWeekDays;
                     }
                     else if (record.DataType == 3 && record.Indentifier == 15)
                     {
-                        int StartTime = br.ReadInt32();
-                        uint uiStartTime = (uint)StartTime;
+                        uint uiStartTime = (uint)br.ReadInt32();
                         // Minutes since 1601-01-01 divided by 1440 gives whole days. For example,
                         // 2880 gives 1601-01-03.
                         uint No_Of_Days = uiStartTime / 1440;
@@ -280,8 +249,7 @@ namespace OLKFileReader
                     }
                     else if (record.DataType == 3 && record.Indentifier == 16 && (f_oWeekly.EndAfter || f_oWeekly.EndBy))
                     {
-                        int nEndTime = br.ReadInt32();
-                        uint uiEndTime = (uint)nEndTime;
+                        uint uiEndTime = (uint)br.ReadInt32();
                         uint No_Of_EndDays = uiEndTime / 1440;
                         DateTime dtEnd = new DateTime(1601, 1, 1);
                         dtEnd = dtEnd.AddDays(No_Of_EndDays);
@@ -410,18 +378,15 @@ namespace OLKFileReader
                     if (record.DataType == 3 && record.Indentifier == 2) //Reccurance Type is Interval
                     {
                         int Interval = br.ReadInt32();
-                        uint value = ((uint)(Interval));
-                        int Value1 = (int)value;
                         // The daily interval is stored in minutes and turned into whole days. For
                         // example, 2880 becomes 2, and anything under 1440 becomes 0.
-                        f_oDaily.Interval = Value1 / 1440;
+                        f_oDaily.Interval = Interval / 1440;
                     }
                     else if (record.DataType == 3 && record.Indentifier == 3) //Reccurance Type
                     {
-                        int eval = br.ReadInt32();
                         // Only these three codes set an end flag. Record 16 is decoded only when
                         // EndAfter or EndBy was set earlier in the list.
-                        switch ((uint)eval)
+                        switch ((uint)br.ReadInt32())
                         {
                             case 0x2003:
                                 f_oDaily.NoEndDate = true;
@@ -436,14 +401,11 @@ namespace OLKFileReader
                     }
                     else if (record.DataType == 3 && record.Indentifier == 4) //Occurance count
                     {
-                        int occurance = br.ReadInt32();
-                        uint uiOccurance = (uint)occurance;
-                        f_oDaily.Occurrence = (int)uiOccurance;
+                        f_oDaily.Occurrence = br.ReadInt32();
                     }
                     else if (record.DataType == 3 && record.Indentifier == 15)
                     {
-                        int StartTime = br.ReadInt32();
-                        uint uiStartTime = (uint)StartTime;
+                        uint uiStartTime = (uint)br.ReadInt32();
                         // Minutes since 1601-01-01 are cut to whole days, so any time of day is
                         // dropped.
                         uint No_Of_Days = uiStartTime / 1440;
@@ -453,8 +415,7 @@ namespace OLKFileReader
                     }
                     else if (record.DataType == 3 && record.Indentifier == 16 && (f_oDaily.EndAfter || f_oDaily.EndBy))
                     {
-                        int nEndTime = br.ReadInt32();
-                        uint uiEndTime = (uint)nEndTime;
+                        uint uiEndTime = (uint)br.ReadInt32();
                         uint No_Of_EndDays = uiEndTime / 1440;
                         DateTime dtEnd = new DateTime(1601, 1, 1);
                         dtEnd = dtEnd.AddDays(No_Of_EndDays);
@@ -850,8 +811,7 @@ namespace OLKFileReader
                 {
                     RecordInfo recordInfo;
                     recordInfo = new RecordInfo();
-                    ushort value = ((ushort)(oBinaryReader.ReadInt16()));
-                    recordInfo.Size = value;
+                    recordInfo.Size = (ushort)oBinaryReader.ReadInt16();
                     arrRec.Insert(i, recordInfo);
                 }
 
@@ -933,13 +893,10 @@ namespace OLKFileReader
                     recordInfo = new RecordInfo();
                     // Each descriptor holds a 1-byte identifier, 2 skipped bytes, a 1-byte type
                     // and a 4-byte size.
-                    byte bIden = ((byte)(oBinaryReader.ReadByte()));
-                    recordInfo.Indentifier = bIden;
+                    recordInfo.Indentifier = oBinaryReader.ReadByte();
                     oBinaryReader.BaseStream.Position += 2; // Flag 
-                    byte bType = ((byte)(oBinaryReader.ReadByte()));
-                    recordInfo.DataType = bType;
-                    int value = ((int)(oBinaryReader.ReadInt32()));
-                    recordInfo.Size = value;
+                    recordInfo.DataType = oBinaryReader.ReadByte();
+                    recordInfo.Size = oBinaryReader.ReadInt32();
 
                     arrRec.Insert(i, recordInfo);
                 }

@@ -212,7 +212,7 @@ namespace OLKFileReader
 
                                 try
                                 {
-                                    short val = (short)mobjBinReader.ReadByte();
+                                    short val = mobjBinReader.ReadByte();
 
                                     if (!mobjDataTable.Columns.Contains(ColumnName)) mobjDataTable.Columns.Add(ColumnName, typeof(bool));
                                     if (val == 0) newRow[ColumnName] = false;
@@ -238,8 +238,7 @@ namespace OLKFileReader
                                         if (InfoEntry.Indentifier == 0x17 || InfoEntry.Indentifier == 0x18)
                                     {
                                         DateTime MyDateTime = new DateTime(1601, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                                        int val = mobjBinReader.ReadInt32();
-                                        uint uival = (uint)val;
+                                        uint uival = (uint)mobjBinReader.ReadInt32();
                                         MyDateTime = MyDateTime.AddMinutes(uival);
                                         if (!mobjDataTable.Columns.Contains(ColumnName))
                                         {
@@ -267,8 +266,7 @@ namespace OLKFileReader
                                     else
                                         if (InfoEntry.Indentifier == 0x1D)
                                     {
-                                        int val1 = mobjBinReader.ReadInt32();
-                                        readStatusPropertyForEvent(val1, ref newRow, ColumnName, ref mobjDataTable);
+                                        readStatusPropertyForEvent(mobjBinReader.ReadInt32(), ref newRow, ColumnName, ref mobjDataTable);
                                     }
                                     else
                                     {
@@ -331,12 +329,11 @@ namespace OLKFileReader
                                             if (InfoEntry.Indentifier == 0x80)
                                     {
                                         byte length = (byte)(InfoEntry.Size / 4);
-                                        int[] OutPut = new int[(int)length];
+                                        int[] OutPut = new int[length];
 
                                         for (int j = 0; j < length; j++)
                                         {
-                                            int i32 = BitConverter.ToInt32(byteValueTemp, j * 4);
-                                            OutPut[j] = i32;
+                                            OutPut[j] = BitConverter.ToInt32(byteValueTemp, j * 4);
                                         }
                                         if (!mobjDataTable.Columns.Contains(ColumnName))
                                             mobjDataTable.Columns.Add(ColumnName);
@@ -374,8 +371,7 @@ namespace OLKFileReader
                                 try
                                 {
                                     mobjBinReader.BaseStream.Position -= 1;
-                                    int val = mobjBinReader.ReadInt32();
-                                    uint uival = ReverseBytes((uint)val);
+                                    uint uival = ReverseBytes((uint)mobjBinReader.ReadInt32());
                                     if (!mobjDataTable.Columns.Contains(ColumnName)) mobjDataTable.Columns.Add(ColumnName);
                                     newRow[ColumnName] = uival.ToString();
                                 }
@@ -613,8 +609,7 @@ namespace OLKFileReader
                     //0x01 - Recurrence Type
                     if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x01)
                     {
-                        long lngValue = br.ReadInt32();
-                        uint uilngValue = (uint)lngValue;
+                        uint uilngValue = (uint)br.ReadInt32();
                         if (uilngValue == 2)
                             f_oYearly.RecSubType = RecSubType.Monthly;
                         else
@@ -626,15 +621,13 @@ namespace OLKFileReader
                         if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x06)
                     {
                         //skipped
-                        long lngValue = br.ReadInt32();
-                        uint uilngValue = (uint)lngValue;
+                        br.ReadInt32();
                     }
                     //Ending Type
                     else
                         if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x03)
                     {
-                        long lngValue = br.ReadInt32();
-                        switch ((uint)lngValue)
+                        switch ((uint)br.ReadInt32())
                         {
                             case 0x2023:
                                 f_oYearly.NoEndDate = true;
@@ -651,24 +644,19 @@ namespace OLKFileReader
                     else
                             if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x04)
                     {
-                        long lngValue = br.ReadInt32();
-                        uint uilngValue = (uint)lngValue;
-                        f_oYearly.Occurrence = (int)uilngValue;
+                        f_oYearly.Occurrence = br.ReadInt32();
                     }
                     //Recurrence interval
                     else
                                 if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x02)
                     {
-                        long lngValue = br.ReadInt32();
-                        uint uilngValue = (uint)lngValue;
-                        f_oYearly.Interval = (int)uilngValue / 12;
+                        f_oYearly.Interval = br.ReadInt32() / 12;
                     }
                     //Day of Month
                     else
                                     if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x08 && f_oYearly.RecSubType == RecSubType.Monthly)
                     {
-                        long lngValue = br.ReadInt32();
-                        uint uilngValue = (uint)lngValue;
+                        uint uilngValue = (uint)br.ReadInt32();
                         f_oYearly.RepeatforUnit = uilngValue.ToString();
                         f_oYearly.DayOfMonth = uilngValue.ToString();
                     }
@@ -676,18 +664,15 @@ namespace OLKFileReader
                     else
                                         if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x0A)
                     {
-                        long lngValue = br.ReadInt32();
-                        uint uilngValue = (uint)lngValue;
                         Weeks objWeeks = new Weeks();
-                        setWeekValue((int)uilngValue, ref objWeeks);
+                        setWeekValue(br.ReadInt32(), ref objWeeks);
                         f_oYearly.WeekEnum = objWeeks;
                     }
                     //Weekday
                     else
                     if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x09)
                     {
-                        long lngValue = br.ReadInt32();
-                        uint wlngValue = (uint)lngValue;
+                        uint wlngValue = (uint)br.ReadInt32();
                         f_oYearly.RepeatforUnit = wlngValue.ToString();
                         WeekDays objWeekDays = new WeekDays();
                         setDayValue((int)wlngValue, ref objWeekDays);
@@ -698,8 +683,7 @@ namespace OLKFileReader
                     else
                                         if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x0F)
                     {
-                        long lngValue = br.ReadInt32();
-                        uint uilngValue = (uint)lngValue;
+                        uint uilngValue = (uint)br.ReadInt32();
                         DateTime m_objDate = new DateTime(1601, 1, 1);
                         m_objDate = m_objDate.AddDays(uilngValue / 1440);
                         f_rec.RecurrenceStartDate = m_objDate;
@@ -713,8 +697,7 @@ namespace OLKFileReader
                                             if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x10 &&
                                                                                 (f_oYearly.EndAfter || f_oYearly.EndBy))
                     {
-                        long lngValue = br.ReadInt32();
-                        uint uilngValue = (uint)lngValue;
+                        uint uilngValue = (uint)br.ReadInt32();
                         DateTime m_objDate = new DateTime(1601, 1, 1);
                         m_objDate = m_objDate.AddDays(uilngValue / 1440);
                         f_rec.RecurrenceEndDate = m_objDate;

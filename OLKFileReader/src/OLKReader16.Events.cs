@@ -290,8 +290,7 @@ namespace OLKFileReader
                         sysAppointmentItem.End = objEvent.EndDateTime;
                         sysAppointmentItem.EndTimeZone = l_EventTimeZone;
 
-                        int iDuration = Convert.ToInt32(objEvent.Duration);
-                        sysAppointmentItem.Duration = iDuration;
+                        sysAppointmentItem.Duration = Convert.ToInt32(objEvent.Duration);
                     }
                     catch (Exception){}
                 }
@@ -312,8 +311,7 @@ namespace OLKFileReader
                     sysAppointmentItem.ReminderTime = objEvent.StartDateTime;
                     // A non-numeric reminder throws and aborts the rest of the mapping, leaving
                     // later fields unset.
-                    int iReminderTime = Convert.ToInt32(objEvent.ReminderTime);
-                    sysAppointmentItem.ReminderMinutesBeforeStart = iReminderTime;
+                    sysAppointmentItem.ReminderMinutesBeforeStart = Convert.ToInt32(objEvent.ReminderTime);
                 }
                 if (!String.IsNullOrEmpty(objEvent.Categories))
                 {
@@ -375,8 +373,7 @@ namespace OLKFileReader
                     {
                         FileInfo l_objfileInfo = new FileInfo(objEvent.AttachmentFilePath);
                         sysAppointmentItem.Size += Convert.ToInt32(l_objfileInfo.Length);
-                        long idatabytesTotal = Convert.ToInt32(l_objfileInfo.Length);
-                        processAttachmentForEvent(Convert.ToInt32(idatabytesTotal), sysAppointmentItem, objEvent.AttachmentFilePath);
+                        processAttachmentForEvent(Convert.ToInt32(l_objfileInfo.Length), sysAppointmentItem, objEvent.AttachmentFilePath);
                     }
                     catch (Exception){}
                 }
@@ -507,7 +504,6 @@ namespace OLKFileReader
             int l_iLastPoint = 0;
             bool blEmbededFound = false;
             int l_iAttCnt = 0;
-            int DataBaseSize = 1048576; //1MB
 
             byte[] l_bytDataBuffer = null;
             long curAttachmentPositon = 0;
@@ -589,9 +585,7 @@ namespace OLKFileReader
                     // Drops everything up to ten characters past "filename", so the remaining text
                     // starts near the filename value that readAttachment slices out.
                     l_strAttachmentData = l_strAttachmentData.Remove(0, l_strAttachmentData.IndexOf(l_strContentType) + 10);
-                    int iFinalLength = l_strAttachmentData.Length;
-                    String l_strFinalData = l_strAttachmentData.Substring(0, iFinalLength);
-                    l_objAttachment = readAttachment(ref blEmbededFound, iFileNameSize, l_strFinalData, l_iAttachmentCntInCalItem, l_strFolderID, l_strEventID);
+                    l_objAttachment = readAttachment(ref blEmbededFound, iFileNameSize, l_strAttachmentData, l_iAttachmentCntInCalItem, l_strFolderID, l_strEventID);
                     if (l_objAttachment != null)
                     {
                         sysAppointmentItem.Attachments.Add(l_objAttachment);

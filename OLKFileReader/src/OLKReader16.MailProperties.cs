@@ -377,7 +377,7 @@ namespace OLKFileReader
                                 // AttachmentLength.
                                 if (s_attachment.FileSize < 52428800)
                                 {
-                                    AttachmentLength += (int)s_attachment.FileSize;
+                                    AttachmentLength += s_attachment.FileSize;
                                     //Add Attachment ArrayList
                                     sysEmail.Attachments.Add(s_attachment);
                                 }

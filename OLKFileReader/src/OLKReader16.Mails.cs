@@ -62,10 +62,10 @@ namespace OLKFileReader
                               f_MsgCount++;
                               // Progress runs from 10 to 100: the first 10 percent is left for
                               // earlier work and the scan fills the other 90. For example, 50 of
-                              // 200 messages gives 50*90/200+10 = 32. The product is widened to
-                              // long so that it cannot overflow uint, but a total of zero throws
+                              // 200 messages gives 50*90/200+10 = 32. The unsigned product divided
+                              // by the int total is computed as long; a total of zero throws
                               // DivideByZeroException, which the outer catch logs.
-                              f_PercentCompleted = (Int16)((long)(f_MsgCount * 90) / f_TotalMessageCount + 10);
+                              f_PercentCompleted = (Int16)((f_MsgCount * 90) / f_TotalMessageCount + 10);
                               if (f_PercentCompleted > m_PreviousPercent)
                                   updateReaderPercent(f_PercentCompleted);
 

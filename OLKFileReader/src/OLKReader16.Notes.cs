@@ -340,10 +340,9 @@ namespace OLKFileReader
             // Counts the task files in the subdirectories of the first directory only.
             int AllTaskCount = 0;
             FileInfo[] ChildFiles = null;
-            DirectoryInfo[] f_DataDir = p_Alldir;
             try
             {
-                string strChildDirPath = f_DataDir[0].FullName;
+                string strChildDirPath = p_Alldir[0].FullName;
                 DirectoryInfo[] olkChildDir = getDirectoryInfo(strChildDirPath);
                 for (int i = 0; i < olkChildDir.Length; i++)
                 {
@@ -370,15 +369,14 @@ namespace OLKFileReader
             uint f_NoteCount = 0;
             int f_TotalNote = 0;
             short f_PercentCount = 0;
-            DirectoryInfo[] f_DataDir = p_Alldir;
             // Categories are loaded once, before any note is read, so category ids can be resolved
             // while the files are parsed.
             if (m_dicCategories.Count == 0)
                 m_readAllCategories();
             try
             {
-                f_TotalNote = getAllNoteCount(f_DataDir);
-                string strChildDirPath = f_DataDir[0].FullName;
+                f_TotalNote = getAllNoteCount(p_Alldir);
+                string strChildDirPath = p_Alldir[0].FullName;
                 // The note folder path is the parent of the first data directory.
                 m_NoteFolderPath = Path.GetDirectoryName(strChildDirPath);
 
@@ -407,12 +405,12 @@ namespace OLKFileReader
                         f_NoteCount++;
 
                         // Notes fill the progress range from 10 to 100. With 90 notes, after 45 of
-                        // them (45 * 90) / 90 + 10 = 55. The long cast keeps the division in
-                        // 64-bit integer arithmetic. The new value is reported only when it is
-                        // higher than the last one reported.
-                        f_PercentCount = (short)((f_NoteCount * 90) / (long)f_TotalNote + 10);
+                        // them (45 * 90) / 90 + 10 = 55. The unsigned product divided by the int
+                        // total is computed in 64-bit integer arithmetic. The new value is reported
+                        // only when it is higher than the last one reported.
+                        f_PercentCount = (short)((f_NoteCount * 90) / f_TotalNote + 10);
                         if (f_PercentCount > m_PreviousPercent)
-                            updateReaderPercent((short)f_PercentCount);
+                            updateReaderPercent(f_PercentCount);
 
                         f_ObjTable = null;
                     }
@@ -691,8 +689,7 @@ namespace OLKFileReader
                                             int[] theInts = new int[sizeint];
                                             for (int i = 0; i < sizeint; i++)
                                             {
-                                                int iNumber = BitConverter.ToInt32(data, i * 4);
-                                                theInts[i] = iNumber;
+                                                theInts[i] = BitConverter.ToInt32(data, i * 4);
 
 
                                             }

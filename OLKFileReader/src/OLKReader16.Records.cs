@@ -220,11 +220,10 @@ namespace OLKFileReader
                     byte[] btArr = null;
 
                     RecordInfo l_RecInfo = (RecordInfo)l_arrayListOfIdentifiers[j];
-                    int typeId = l_RecInfo.DataType;
                     // A type that is not handled must still be skipped by its size, or every later
                     // value is read from the wrong offset. Int32 values use a fixed 4 bytes
                     // whatever size the descriptor gives.
-                    switch (typeId)
+                    switch (l_RecInfo.DataType)
                     {
                         case 3:
                             {
@@ -371,7 +370,6 @@ namespace OLKFileReader
                     byte[] btArr = null;
 
                     RecordInfo l_RecInfo = (RecordInfo)l_arrayListOfIdentifiers[j];
-                    int typeId = l_RecInfo.DataType;
                     string l_strColumnName = string.Empty;
                     // The file name decides which identifier-to-column map is used. Any path
                     // containing ".olk15Folder" is treated as a folder record.
@@ -384,7 +382,7 @@ namespace OLKFileReader
                     // after them stay aligned.
                     if (!string.IsNullOrEmpty(l_strColumnName))
                     {
-                        switch (typeId)
+                        switch (l_RecInfo.DataType)
                         {
                             //To read Int16 DataType
                             case 2:
@@ -540,8 +538,7 @@ namespace OLKFileReader
                                             int[] categories = new int[l_noOfRecords];
                                             for (int l_noOfValues = 0; l_noOfValues < l_noOfRecords; l_noOfValues++)
                                             {
-                                                int val = BitConverter.ToInt32(btArr, (l_noOfValues * 4));
-                                                categories[l_noOfValues] = val;
+                                                categories[l_noOfValues] = BitConverter.ToInt32(btArr, (l_noOfValues * 4));
                                             }
                                             if (!l_objDataTable.Columns.Contains(l_strColumnName))
                                                 l_objDataTable.Columns.Add(l_strColumnName);
@@ -579,7 +576,7 @@ namespace OLKFileReader
                                             l_objDataTable.Columns.Add(l_objColumn);
                                         }
 
-                                        l_objRow[l_strColumnName] = (object)(l_dtime);
+                                        l_objRow[l_strColumnName] = l_dtime;
                                     }
                                     catch (Exception)
                                     {
@@ -597,8 +594,7 @@ namespace OLKFileReader
                                         // reversed to big-endian order. Example: the bytes C0 A8
                                         // 00 01 give 3232235521.
                                         l_objBr.BaseStream.Position -= 1;
-                                        int Value = l_objBr.ReadInt32();
-                                        uint IPAddrValue = ReverseBytes((uint)Value);
+                                        uint IPAddrValue = ReverseBytes((uint)l_objBr.ReadInt32());
                                         if (!l_objDataTable.Columns.Contains(l_strColumnName))
                                             l_objDataTable.Columns.Add(l_strColumnName);
                                         l_objRow[l_strColumnName] = IPAddrValue.ToString();
@@ -751,8 +747,7 @@ namespace OLKFileReader
                 //To move next 1 bytes      
                 l_objBinaryReader.BaseStream.Position += 1;
 
-                Int32 l_value = l_objBinaryReader.ReadInt32();
-                uint l_folderID = ReverseBytes((uint)l_value);
+                uint l_folderID = ReverseBytes((uint)l_objBinaryReader.ReadInt32());
                 // Stepping back one byte puts the reader at offset 4, right after the id.
                 l_objBinaryReader.BaseStream.Position -= 1;
 
@@ -909,7 +904,7 @@ namespace OLKFileReader
                 UInt32 BitStreamSize = (UInt32)l_objBinReaderForAttBasicDtls.ReadInt32();
                 l_objBinReaderForAttBasicDtls.BaseStream.Position += 2;
                 ushort identCount = (ushort)dwHeaderSize;
-                l_arrayListOfAttachmentSubIdentifiers = new ArrayList((int)identCount);
+                l_arrayListOfAttachmentSubIdentifiers = new ArrayList(identCount);
                 RecordInfo l_objRecInfo;
 
                 // Each descriptor is 8 bytes: 2 skipped, an identifier, 2 skipped, a type and an
@@ -1077,7 +1072,7 @@ namespace OLKFileReader
                     l_objRecInfo.DataType = l_objBinReaderForAttribute.ReadByte();
                     l_objRecInfo.Indentifier = l_objBinReaderForAttribute.ReadByte();
                     l_objBinReaderForAttribute.BaseStream.Position += 2;
-                    Int16 uiRecSize = (Int16)l_objBinReaderForAttribute.ReadInt16();
+                    Int16 uiRecSize = l_objBinReaderForAttribute.ReadInt16();
                     l_objRecInfo.Size = ReverseBytes((UInt16)uiRecSize);
                     //    Add Identifier in list
 
@@ -1201,8 +1196,7 @@ namespace OLKFileReader
                     l_objRecInfo.DataType = l_objBinReaderForAttBasicDtls.ReadByte();
                     l_objRecInfo.Indentifier = l_objBinReaderForAttBasicDtls.ReadByte();
                     l_objBinReaderForAttBasicDtls.BaseStream.Position += 2;
-                    Int16 hh = l_objBinReaderForAttBasicDtls.ReadInt16();
-                    l_objRecInfo.Size = ReverseBytes((UInt16)hh);
+                    l_objRecInfo.Size = ReverseBytes((UInt16)l_objBinReaderForAttBasicDtls.ReadInt16());
                     l_objBinReaderForAttBasicDtls.BaseStream.Position += 2;
                     l_arrayListOfAttachmentSubIdentifiers.Insert(k++, l_objRecInfo);
                 }

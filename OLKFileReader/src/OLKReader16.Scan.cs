@@ -610,8 +610,7 @@ namespace OLKFileReader
                         break;
                     }
                     string extn = Path.GetExtension(file);
-                    string switchExtn = extn;
-                    switch (switchExtn)
+                    switch (extn)
                     {
                         case ".olk15Folder":
                         case ".olk15Message":
@@ -661,19 +660,17 @@ namespace OLKFileReader
                 // example, "0011223344556677" followed by "8899AABBCCDDEEFF" becomes
                 // "00112233-4455-6677-8899-AABBCCDDEEFF".
                 strHexValue = strHexValue.Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
-                string MsgSource;
                 if (!p_blIsAtt)
                 {
                     // The dictionary indexer throws when no source file with this key was indexed.
                     // The error is then logged and the caller gets an empty string rather than
                     // null.
-                    MsgSource = m_dicAllOlkFilePaths[strHexValue + ".olk15MsgSource"];
+                    FullFileName = m_dicAllOlkFilePaths[strHexValue + ".olk15MsgSource"];
                 }
                 else
                 {
-                    MsgSource = m_dicAllOlkFilePaths[strHexValue + ".olk15MsgAttachment"];
+                    FullFileName = m_dicAllOlkFilePaths[strHexValue + ".olk15MsgAttachment"];
                 }
-                FullFileName = MsgSource;
             }
             catch (Exception ex)
             {
@@ -780,18 +777,17 @@ namespace OLKFileReader
             uint iLoop = 0;
             int total = 0;
             short ilProgress = 0;
-            DirectoryInfo[] allDirectories = p_Alldir;
             if (m_dicCategories.Count == 0)
                 m_readAllCategories();
             try
             {
                 // The total comes from all task directories in advance, so the progress ratio
                 // covers every file across the subfolders.
-                total = getAllTaskCount(allDirectories);
+                total = getAllTaskCount(p_Alldir);
 
                 // Only the first matched task directory is walked, through its subdirectories. Its
                 // parent becomes m_TaskFolderPath.
-                String strTaskFolderName = allDirectories[0].FullName;
+                String strTaskFolderName = p_Alldir[0].FullName;
                 this.m_TaskFolderPath = Path.GetDirectoryName(strTaskFolderName);
                 DirectoryInfo[] objDirList;
                 objDirList = getDirectoryInfo(strTaskFolderName);
@@ -891,8 +887,7 @@ namespace OLKFileReader
                         strColumnName = getColumnNameForTask(objRecord);
                     if (!string.IsNullOrEmpty(strColumnName))
                     {
-                        int _datayType = objRecord.DataType;
-                        switch (_datayType)
+                        switch (objRecord.DataType)
                         {
                             //Int
                             case 0x3:
@@ -944,13 +939,12 @@ namespace OLKFileReader
                                         // Each category entry is a 4-byte int index, so a Size of
                                         // 12 yields 3 indexes.
                                         byte NoofCategories = (byte)(objRecord.Size / 4);
-                                        int[] CategoriesIndex = new int[(int)NoofCategories];
+                                        int[] CategoriesIndex = new int[NoofCategories];
                                         for (int CatCount = 0; CatCount < NoofCategories; CatCount++)
                                         {
                                             // Indexes are read little-endian at offsets 0, 4, 8
                                             // and so on, from the buffer already read above.
-                                            int CategoryInt = BitConverter.ToInt32(FreadByte, CatCount * 4);
-                                            CategoriesIndex[CatCount] = CategoryInt;
+                                            CategoriesIndex[CatCount] = BitConverter.ToInt32(FreadByte, CatCount * 4);
                                         }
                                         if (!objDataTable.Columns.Contains(strColumnName)) objDataTable.Columns.Add(strColumnName);
                                         // This resolves the indexes through the category
@@ -972,7 +966,7 @@ namespace OLKFileReader
                                     // The value is 8 bytes holding a double, which FromUnixTime
                                     // turns into a DateTime. This column is typed DateTime, unlike
                                     // the string-typed int columns.
-                                    DateTime dtDate = FromUnixTime((Convert.ToDouble(BitConverter.ToDouble(FreadByte, 0))));
+                                    DateTime dtDate = FromUnixTime(BitConverter.ToDouble(FreadByte, 0));
                                     if (!objDataTable.Columns.Contains(strColumnName))
                                     {
                                         DataColumn dc = new DataColumn(strColumnName, typeof(DateTime));
