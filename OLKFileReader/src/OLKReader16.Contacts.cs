@@ -102,7 +102,7 @@ namespace OLKFileReader
         /// </summary>
         private string getColumnNameForNote(RecordInfo p_record)
         {
-            string m_strColName = string.Empty;
+            string strColName = string.Empty;
             try
             {
                 switch (p_record.DataType)
@@ -111,25 +111,25 @@ namespace OLKFileReader
                     // under another data type does not match.
                     case 0x0003:
                         if (p_record.Indentifier == 0x0000)
-                            m_strColName = NotesProp.ItemId;
+                            strColName = NotesProp.ItemId;
                         else if (p_record.Indentifier == 0x0052)
-                            m_strColName = NotesProp.ParentId;
+                            strColName = NotesProp.ParentId;
                         break;
                     case 0x001F:
                         if (p_record.Indentifier == 0x0037)
-                            m_strColName = NotesProp.Subject;
+                            strColName = NotesProp.Subject;
                         else if (p_record.Indentifier == 0x0038)
-                            m_strColName = NotesProp.HtmlBody;
+                            strColName = NotesProp.HtmlBody;
                         break;
                     case 0x000D:
                         if (p_record.Indentifier == 0x0080)
-                            m_strColName = NotesProp.Categories;
+                            strColName = NotesProp.Categories;
                         break;
                     case 0x004D:
                         if (p_record.Indentifier == 0x0004)
-                            m_strColName = NotesProp.LastModificationTime;
+                            strColName = NotesProp.LastModificationTime;
                         else if (p_record.Indentifier == 0x0031)
-                            m_strColName = NotesProp.CreationTime;
+                            strColName = NotesProp.CreationTime;
                         break;
 
                 }
@@ -139,7 +139,7 @@ namespace OLKFileReader
                 m_objLogger.Error(ex.Message);
                 m_objLogger.Error(ex.StackTrace.ToString());
             }
-            return m_strColName;
+            return strColName;
         }
         /// <summary>
         /// Counts note files in every subfolder of the first directory passed in. Only the first
@@ -175,8 +175,8 @@ namespace OLKFileReader
         private void readAllContact(DirectoryInfo[] p_Alldir)
         {
             FileInfo[] Allfiles = null;
-            DataTable p_objDataTable = null;
-            uint EventCount = 0;
+            DataTable objDataTable = null;
+            uint ContactCount = 0;
             int TotalCount = 0;
             short curPercent = 0;
             try
@@ -205,26 +205,26 @@ namespace OLKFileReader
                         {
                             break;
                         }
-                        p_objDataTable = readOlk15Contact(curFileInfo.FullName);
+                        objDataTable = readOlk15Contact(curFileInfo.FullName);
                         ContactsItem objContact = new ContactsItem();
                         objContact.ContactFilePath = curFileInfo.FullName;
                         // ContactFilePath is set before mapping so that SysMapContactItemProp can
                         // read the file size later.
-                        readDataTableForContact(p_objDataTable, ref objContact);
-                        // EventCount is passed before it is incremented, so the first contact is
+                        readDataTableForContact(objDataTable, ref objContact);
+                        // ContactCount is passed before it is incremented, so the first contact is
                         // reported with index 0.
-                        this.ProcessSingleContact(ref objContact, EventCount, null);
-                        EventCount++;
+                        this.ProcessSingleContact(ref objContact, ContactCount, null);
+                        ContactCount++;
 
                         // Progress runs from 10 to 100. For example, 45 of 90 files gives 45*90/90
-                        // + 10 = 55. EventCount is unsigned, so the division is integer division.
+                        // + 10 = 55. ContactCount is unsigned, so the division is integer division.
                         // A TotalCount of 0 cannot happen while files exist.
-                        curPercent = (short)(((EventCount * 90) / TotalCount) + 10);
+                        curPercent = (short)(((ContactCount * 90) / TotalCount) + 10);
                         // Progress is only reported when it rises above the last reported value,
                         // which keeps it from going backwards and avoids repeated updates.
                         if (curPercent > this.m_PreviousPercent)
                             this.updateReaderPercent(curPercent);
-                        p_objDataTable = null;
+                        objDataTable = null;
                     }
                 }
             }
@@ -273,14 +273,14 @@ namespace OLKFileReader
             bool blRetValue = false;
             Dictionary<object, string> dicMailItems = null;
             SysMessagingItems::ContactItem sysContactsItem = null;
-            SysMessagingItems.ContactID m_objContactID = null;
+            SysMessagingItems.ContactID objContactID = null;
             Boolean blFiltersPassed = false;
             SysReader2CommanMethods objSysReader2CommanMethods = null;
             try
             {
                 sysContactsItem = new SysMessagingItems::ContactItem();
-                m_objContactID = new SysMessagingItems.ContactID(m_strReaderID, m_strMailBoxID, objContact.ParentId, objContact.ItemId, SysMessagingItems::FolderType.Contact);
-                sysContactsItem.Contact_ID = m_objContactID;
+                objContactID = new SysMessagingItems.ContactID(m_strReaderID, m_strMailBoxID, objContact.ParentId, objContact.ItemId, SysMessagingItems::FolderType.Contact);
+                sysContactsItem.Contact_ID = objContactID;
                 sysContactsItem.m_objIPMClassType = SysMessagingItems::IPMClassType.Contact;
                 this.SysMapContactItemProp(ref sysContactsItem, ref objContact);
                 if (this.m_blScanningIsInProgress)
@@ -290,7 +290,7 @@ namespace OLKFileReader
                     if (!this.m_dicMappingFlderToMail.ContainsKey(objContact.ParentId))
                     {
                         Dictionary<object, string> dicItems = new Dictionary<object, string>();
-                        dicItems.Add(m_objContactID, objContact.ContactFilePath);
+                        dicItems.Add(objContactID, objContact.ContactFilePath);
                         this.m_dicMappingFlderToMail.Add(objContact.ParentId, dicItems);
                     }
                     else
@@ -298,7 +298,7 @@ namespace OLKFileReader
                         this.m_dicMappingFlderToMail.TryGetValue(objContact.ParentId, out dicMailItems);
                         // Dictionary.Add throws on a duplicate key, so the same contact id seen
                         // twice in one folder ends in the catch and returns false.
-                        dicMailItems.Add(m_objContactID, objContact.ContactFilePath);
+                        dicMailItems.Add(objContactID, objContact.ContactFilePath);
                     }
                 }
 
@@ -327,7 +327,7 @@ namespace OLKFileReader
                 // These references are cleared here, but the record has already been handed to the
                 // event handlers, which may still hold it.
                 sysContactsItem = null;
-                m_objContactID = null;
+                objContactID = null;
                 objSysReader2CommanMethods = null;
             }
             return blRetValue;

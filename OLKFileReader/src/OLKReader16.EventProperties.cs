@@ -741,17 +741,17 @@ namespace OLKFileReader
             {
                 // The first byte, in hex, picks the subfolder. Its decimal value is used as the
                 // folder name, so "1A" gives folder 26.
-                string s1 = hexValueOfFilePath.Substring(0, 2);
+                string strFolderNoHex = hexValueOfFilePath.Substring(0, 2);
 
-                int i1 = int.Parse(s1, NumberStyles.HexNumber);
+                int iFolderNo = int.Parse(strFolderNoHex, NumberStyles.HexNumber);
 
                 hexValueOfFilePath = hexValueOfFilePath.Replace("-", "");
 
                 // The file name uses the same 8-4-4-4-12 grouping in stored byte order as the
                 // dictionary key.
-                string s2 = hexValueOfFilePath.Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
+                string strFileName = hexValueOfFilePath.Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
 
-                path = m_CalFolderPath + "\\Images\\" + i1 + Path.DirectorySeparatorChar + s2 + ".olk15Image";
+                path = m_CalFolderPath + "\\Images\\" + iFolderNo + Path.DirectorySeparatorChar + strFileName + ".olk15Image";
             }
             catch (Exception exc)
             {
@@ -771,15 +771,15 @@ namespace OLKFileReader
             {
                 // The first byte picks the subfolder by its decimal value. For example, "0A" gives
                 // folder 10.
-                string s1 = hexValueOfFilePath.Substring(0, 2);
-                int i1 = int.Parse(s1, NumberStyles.HexNumber);
+                string strFolderNoHex = hexValueOfFilePath.Substring(0, 2);
+                int iFolderNo = int.Parse(strFolderNoHex, NumberStyles.HexNumber);
 
                 hexValueOfFilePath = hexValueOfFilePath.Replace("-", "");
 
                 // Regrouped as 8-4-4-4-12 to match the attachment file names.
-                string s2 = hexValueOfFilePath.Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
+                string strFileName = hexValueOfFilePath.Insert(8, "-").Insert(13, "-").Insert(18, "-").Insert(23, "-");
 
-                path = m_CalFolderPath + "\\Calendar Attachments\\" + i1 + Path.DirectorySeparatorChar + s2 + ".olk15CalAttachment";
+                path = m_CalFolderPath + "\\Calendar Attachments\\" + iFolderNo + Path.DirectorySeparatorChar + strFileName + ".olk15CalAttachment";
             }
             catch (Exception exc)
             {
@@ -996,26 +996,26 @@ namespace OLKFileReader
 
                 br.BaseStream.Position += 4;
 
-                // i1 is the byte length of the ASCII part and i2 the byte length of the UTF-16
+                // iAddressLength is the byte length of the ASCII part and iNameLength the byte length of the UTF-16
                 // part. Both are read in that order after the fixed header gaps.
-                int i1 = br.ReadInt32();
+                int iAddressLength = br.ReadInt32();
 
                 br.BaseStream.Position += 4;
 
-                int i2 = br.ReadInt32();
+                int iNameLength = br.ReadInt32();
 
                 br.BaseStream.Position += 10;
 
-                byte[] btData = br.ReadBytes(i1);
+                byte[] btData = br.ReadBytes(iAddressLength);
 
-                string temp1 = Encoding.ASCII.GetString(btData);
+                string strAddress = Encoding.ASCII.GetString(btData);
 
-                btData = br.ReadBytes(i2);
+                btData = br.ReadBytes(iNameLength);
 
-                string temp2 = Encoding.Unicode.GetString(btData);
+                string strName = Encoding.Unicode.GetString(btData);
 
                 // Formatted as name<address>, with the UTF-16 text outside the angle brackets.
-                strResult = temp2 + "<" + temp1 + ">";
+                strResult = strName + "<" + strAddress + ">";
             }
             catch (Exception exc)
             {

@@ -157,12 +157,12 @@ namespace OLKFileReader
                 mobjBinReader.BaseStream.Position = 40;
                 int count = 0;
 
-                uint num = (uint)mobjBinReader.ReadInt32();
+                uint uiRecordCount = (uint)mobjBinReader.ReadInt32();
                 uint num2 = (uint)mobjBinReader.ReadInt32();
                 mobjBinReader.BaseStream.Position += 4L;
                 lstRecordInfo = new ArrayList();
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < uiRecordCount; i++)
                 {
                     RecordInfo Info = new RecordInfo();
 
@@ -684,10 +684,10 @@ namespace OLKFileReader
                                         if (InfoEntry.DataType == 0x03 && InfoEntry.Indentifier == 0x0F)
                     {
                         uint uilngValue = (uint)br.ReadInt32();
-                        DateTime m_objDate = new DateTime(1601, 1, 1);
-                        m_objDate = m_objDate.AddDays(uilngValue / 1440);
-                        f_rec.RecurrenceStartDate = m_objDate;
-                        String name = m_objDate.Month.ToString();
+                        DateTime objDate = new DateTime(1601, 1, 1);
+                        objDate = objDate.AddDays(uilngValue / 1440);
+                        f_rec.RecurrenceStartDate = objDate;
+                        String name = objDate.Month.ToString();
                         Months objMonths = new Months();
                         setMonthValue(name, ref objMonths);
                         f_oYearly.MonthOfYearEnum = objMonths;
@@ -698,9 +698,9 @@ namespace OLKFileReader
                                                                                 (f_oYearly.EndAfter || f_oYearly.EndBy))
                     {
                         uint uilngValue = (uint)br.ReadInt32();
-                        DateTime m_objDate = new DateTime(1601, 1, 1);
-                        m_objDate = m_objDate.AddDays(uilngValue / 1440);
-                        f_rec.RecurrenceEndDate = m_objDate;
+                        DateTime objDate = new DateTime(1601, 1, 1);
+                        objDate = objDate.AddDays(uilngValue / 1440);
+                        f_rec.RecurrenceEndDate = objDate;
                     }
                     else
                     {

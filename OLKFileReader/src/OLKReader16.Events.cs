@@ -614,11 +614,11 @@ namespace OLKFileReader
                             long iLen = TemPosOfAttachmentsA - curAttachmentMarkerPosition;
 
                             l_bytDataBuffer = new byte[iLen];
-                            int p_islen = 0;
+                            int iReadCount = 0;
                             // When Read returns zero, l_strAttachmentData keeps its null value and
                             // the following IndexOf throws, ending the whole loop through the
                             // outer catch.
-                            if ((p_islen = fs.Read(l_bytDataBuffer, 0, (int)iLen)) > 0)
+                            if ((iReadCount = fs.Read(l_bytDataBuffer, 0, (int)iLen)) > 0)
                             {
                                 l_strAttachmentData = System.Text.Encoding.UTF8.GetString(l_bytDataBuffer, 0, (int)iLen);
                             }
@@ -707,7 +707,7 @@ namespace OLKFileReader
         Attachment readAttachment(ref bool p_isEmbededAttach, int f_FilenameLen, string p_strAttachmentData, int p_AttCnt, string p_FolderID, string p_AppointmentID)
         {
             Attachment l_objAttachment = null;
-            string s = null;
+            string strFileName = null;
             string l_strFilename = null;
             byte[] l_bFilename = null;
             string l_strFile = null;
@@ -718,14 +718,14 @@ namespace OLKFileReader
                 try
                 {
                     //filename that converted from base64 to string
-                    s = p_strAttachmentData.Substring(9, f_FilenameLen - 12);
+                    strFileName = p_strAttachmentData.Substring(9, f_FilenameLen - 12);
                     // An encoded-word name ("=?UTF-8?B?...?=") is split on "?=" and each piece
                     // Base64-decoded; pieces that fail to decode are skipped, so a name with no
-                    // decodable piece leaves s null.
-                    if (s.Contains(utfString))
+                    // decodable piece leaves strFileName null.
+                    if (strFileName.Contains(utfString))
                     {
                         l_strFilename = null;
-                        string[] arrSplittedFileName = s.Split(new string[] { "?=" }, StringSplitOptions.None);
+                        string[] arrSplittedFileName = strFileName.Split(new string[] { "?=" }, StringSplitOptions.None);
                         for (int i = 0; i < arrSplittedFileName.Length; i++)
                         {
                             l_strFile = arrSplittedFileName[i];
@@ -739,14 +739,14 @@ namespace OLKFileReader
                             {
                             }
                         }
-                        s = l_strFilename;
+                        strFileName = l_strFilename;
                     }
                     else
                     {
-                        // A plain name is itself Base64; failure leaves s as the raw slice, logged
+                        // A plain name is itself Base64; failure leaves strFileName as the raw slice, logged
                         // above.
-                        l_bFilename = System.Convert.FromBase64String(s);
-                        s = System.Text.Encoding.UTF8.GetString(l_bFilename);
+                        l_bFilename = System.Convert.FromBase64String(strFileName);
+                        strFileName = System.Text.Encoding.UTF8.GetString(l_bFilename);
                     }
                 }
                 catch (Exception ex)
@@ -775,14 +775,14 @@ namespace OLKFileReader
                 l_objAttachment.Attachment_ID.m_strAttachmentID = p_AttCnt.ToString();
                 l_objAttachment.FileSize = decodbytes.Length;
                 l_objAttachment.Hidden = false;
-                l_objAttachment.PathName = s;
-                l_objAttachment.FileName = s;
-                l_objAttachment.DisplayName = s;
-                l_objAttachment.Attachment_Path = s;
+                l_objAttachment.PathName = strFileName;
+                l_objAttachment.FileName = strFileName;
+                l_objAttachment.DisplayName = strFileName;
+                l_objAttachment.Attachment_Path = strFileName;
                 l_objAttachment.AsArray = decodbytes;
                 // Extension includes the dot; a name without any dot makes LastIndexOf return -1
                 // and Remove throw, so no attachment is returned.
-                l_objAttachment.Extension = s.Remove(0, s.LastIndexOf('.'));
+                l_objAttachment.Extension = strFileName.Remove(0, strFileName.LastIndexOf('.'));
                 if (l_objAttachment.Extension.ToLower() == ".eml")
                 {
                     l_objAttachment.IsEmbeded = true;

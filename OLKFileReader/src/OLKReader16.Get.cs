@@ -38,7 +38,7 @@ namespace OLKFileReader
         {
             NoteItem objNote = null;            
             NoteItem objValidatedNote = null;
-            DataTable m_dtbL = null;
+            DataTable objDataTable = null;
 
             Dictionary<object, string> objMSGfileMapping = null;
             try
@@ -57,20 +57,20 @@ namespace OLKFileReader
                     foreach (KeyValuePair<object, string> pair in objMSGfileMapping)
                     {
                         NoteID objKey = (NoteID)pair.Key;
-                        string messageId = pair.Value;
+                        string strFilePath = pair.Value;
                         // Matching is by the string form of the note ID only; the key must be a
                         // NoteID or the cast above throws and the whole lookup ends in the catch
                         // block.
                         if (p_objNoteID.strNoteID == objKey.strNoteID)
                         {
-                            m_dtbL = readOlk15Note(messageId);
+                            objDataTable = readOlk15Note(strFilePath);
                             NotesItem ObjNoteItem = new NotesItem();
-                            ObjNoteItem.NoteFilePath = messageId;
+                            ObjNoteItem.NoteFilePath = strFilePath;
 
                             // The table is read into the NotesItem before the properties are
                             // built, because getNoteProperties takes its parent and item IDs from
                             // the filled item.
-                            readDataTableForNote(m_dtbL, ref ObjNoteItem);
+                            readDataTableForNote(objDataTable, ref ObjNoteItem);
                             objValidatedNote = getNoteProperties(ObjNoteItem);
                             objNote = objValidatedNote;
                         }
@@ -89,14 +89,14 @@ namespace OLKFileReader
             {
                 // The table is disposed here so it is released on both the success and the
                 // exception path.
-                if (m_dtbL != null)
+                if (objDataTable != null)
                 {
-                    m_dtbL.Dispose();
-                    m_dtbL = null;
+                    objDataTable.Dispose();
+                    objDataTable = null;
                 }
                  
                 objMSGfileMapping = null;
-                m_dtbL = null;
+                objDataTable = null;
             }
 
             return objNote;
@@ -163,7 +163,7 @@ namespace OLKFileReader
         {
             TaskItem objTask = null;
             TaskItem objValidatedTask = null;
-            DataTable m_dtbL = null;
+            DataTable objDataTable = null;
 
             Dictionary<object, string> objMSGfileMapping = null;
             try
@@ -179,14 +179,14 @@ namespace OLKFileReader
                         // The key must be a TaskID; any other key type makes the cast throw and
                         // ends in the catch block with a null result.
                         TaskID objKey = (TaskID)pair.Key;
-                        string messageId = pair.Value;
+                        string strFilePath = pair.Value;
                         if (p_objTaskID.strTaskID == objKey.strTaskID)
                         {
-                            m_dtbL = readOlk15Task(messageId);
+                            objDataTable = readOlk15Task(strFilePath);
                             TasksItem ObjTaskItem = new TasksItem();
-                            ObjTaskItem.TaskFilePath = messageId;
+                            ObjTaskItem.TaskFilePath = strFilePath;
 
-                            readDataTableForTask(m_dtbL, ref ObjTaskItem);
+                            readDataTableForTask(objDataTable, ref ObjTaskItem);
                             objValidatedTask = getTaskProperties(ObjTaskItem);
 
                             // A filter is applied only when the request carries a task filter;
@@ -218,14 +218,14 @@ namespace OLKFileReader
             {
                 // The table is disposed here so it is released whether the read succeeded or
                 // threw.
-                if (m_dtbL != null)
+                if (objDataTable != null)
                 {
-                    m_dtbL.Dispose();
-                    m_dtbL = null;
+                    objDataTable.Dispose();
+                    objDataTable = null;
                 }
 
                 objMSGfileMapping = null;
-                m_dtbL = null;
+                objDataTable = null;
             }
 
             return objTask;

@@ -520,7 +520,7 @@ namespace OLKFileReader
             // Reads an .eml from disk with Chilkat and overwrites the attachment, recipient,
             // sender, subject, size, body and header fields of the mail. The .eml file stays, as
             // the mail's m_strEMLFilePath names it.
-            int m_intAttachIdentifier = 0;
+            int iIndex = 0;
             int Count = 0;
 
             try
@@ -538,12 +538,12 @@ namespace OLKFileReader
                         // attachment.
                         p_emailItem.Attachments = new ArrayList();
 
-                        for (m_intAttachIdentifier = 0; m_intAttachIdentifier < Count; m_intAttachIdentifier++)
+                        for (iIndex = 0; iIndex < Count; iIndex++)
                         {
                             SysMessaging.Attachment l_objAttachment = new SysMessaging.Attachment();
 
                             // EML Item Properties
-                            l_objAttachment.FileName = mailItem.GetAttachmentFilename(m_intAttachIdentifier);
+                            l_objAttachment.FileName = mailItem.GetAttachmentFilename(iIndex);
 
                             try
                             {
@@ -553,11 +553,11 @@ namespace OLKFileReader
                             catch { }
 
 
-                            l_objAttachment.AsArray = mailItem.GetAttachmentData(m_intAttachIdentifier);
+                            l_objAttachment.AsArray = mailItem.GetAttachmentData(iIndex);
                             if (l_objAttachment.AsArray != null)
                                 l_objAttachment.FileSize = l_objAttachment.AsArray.Length;
 
-                            l_objAttachment.ContentID = mailItem.GetAttachmentContentID(m_intAttachIdentifier);
+                            l_objAttachment.ContentID = mailItem.GetAttachmentContentID(iIndex);
 
                             // embeded eml file
                             if (l_objAttachment != null)
@@ -574,7 +574,7 @@ namespace OLKFileReader
                                 {
                                     // IDs use the Chilkat attachment index, so a skipped entry
                                     // leaves a gap. For example, the IDs might be 0 and 2.
-                                    l_objAttachment.Attachment_ID = new SysMessaging.AttachmentID(this.m_strReaderID, this.m_strMailBoxID, p_emailItem.m_objMailID.m_objFolderID.m_strFolderID, p_emailItem.m_objMailID.m_strMailID, m_intAttachIdentifier.ToString());
+                                    l_objAttachment.Attachment_ID = new SysMessaging.AttachmentID(this.m_strReaderID, this.m_strMailBoxID, p_emailItem.m_objMailID.m_objFolderID.m_strFolderID, p_emailItem.m_objMailID.m_strMailID, iIndex.ToString());
                                     p_emailItem.Attachments.Add(l_objAttachment);
                                 }
                             }
@@ -593,9 +593,9 @@ namespace OLKFileReader
                         // replaced rather than extended. Recipients are joined as "a;b" with the
                         // final ';' trimmed.
                         p_emailItem.BCC = null;
-                        for (m_intAttachIdentifier = 0; m_intAttachIdentifier < Count; m_intAttachIdentifier++)
+                        for (iIndex = 0; iIndex < Count; iIndex++)
                         {
-                            p_emailItem.BCC += mailItem.GetBcc(m_intAttachIdentifier) + ";";
+                            p_emailItem.BCC += mailItem.GetBcc(iIndex) + ";";
                         }
                         // Trim the last ';'
                         if (!string.IsNullOrEmpty(p_emailItem.BCC))
@@ -607,9 +607,9 @@ namespace OLKFileReader
                     if (Count > 0)
                     {
                         p_emailItem.CC = null;
-                        for (m_intAttachIdentifier = 0; m_intAttachIdentifier < Count; m_intAttachIdentifier++)
+                        for (iIndex = 0; iIndex < Count; iIndex++)
                         {
-                            p_emailItem.CC += mailItem.GetCC(m_intAttachIdentifier) + ";";
+                            p_emailItem.CC += mailItem.GetCC(iIndex) + ";";
                         }
                         // Trim the last ';'
                         if (!string.IsNullOrEmpty(p_emailItem.CC))
@@ -622,9 +622,9 @@ namespace OLKFileReader
                     if (Count > 0)
                     {
                         p_emailItem.To = null;
-                        for (m_intAttachIdentifier = 0; m_intAttachIdentifier < Count; m_intAttachIdentifier++)
+                        for (iIndex = 0; iIndex < Count; iIndex++)
                         {
-                            p_emailItem.To += mailItem.GetTo(m_intAttachIdentifier) + ";";
+                            p_emailItem.To += mailItem.GetTo(iIndex) + ";";
                         }
                         // Trim the last ';'
                         if (!string.IsNullOrEmpty(p_emailItem.To))

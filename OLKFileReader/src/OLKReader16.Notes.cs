@@ -113,7 +113,7 @@ namespace OLKFileReader
         /// </summary>
         private bool ProcessSingleTask(ref TasksItem objTask, uint p_TaskCount, GetParams p_objGetParams)
         {
-            bool rchk = false;
+            bool blRetValue = false;
 
             Dictionary<object, string> dicTempMailID = null;
 
@@ -150,12 +150,12 @@ namespace OLKFileReader
                 // The mapping is recorded before the event is raised, so handlers can already look
                 // up the item's file.
                 if (raiseTaskFoundEvent(ref objTaskItem, ref objTask, p_TaskCount))
-                    rchk = true;
+                    blRetValue = true;
 
             }
             catch (Exception ex)
             {
-                rchk = false;
+                blRetValue = false;
                 m_objLogger.Error(ex.Message);
                 m_objLogger.Error(ex.StackTrace.ToString());
             }
@@ -164,7 +164,7 @@ namespace OLKFileReader
                 objTaskItem = null;
                 objOlkTskID = null;
             }
-            return rchk;
+            return blRetValue;
         }
         /// <summary>
         /// This method is used to map task attributes to the task item
@@ -425,7 +425,7 @@ namespace OLKFileReader
 
         private bool ProcessSingleNote(ref NotesItem objNote, uint p_NoteCount, GetParams p_objGetParams)
         {
-            bool rchk = false;
+            bool blRetValue = false;
 
             Dictionary<object, string> dicTempMailID = null;
 
@@ -456,12 +456,12 @@ namespace OLKFileReader
                 }
 
                 if (raiseNoteFoundEvent(ref objNotesItem, ref objNote, p_NoteCount))
-                    rchk = true;
+                    blRetValue = true;
 
             }
             catch (Exception ex)
             {
-                rchk = false;
+                blRetValue = false;
                 m_objLogger.Error(ex.Message);
                 m_objLogger.Error(ex.StackTrace.ToString());
             }
@@ -470,12 +470,12 @@ namespace OLKFileReader
                 objNotesItem = null;
                 objOlkNteID = null;
             }
-            return rchk;
+            return blRetValue;
         }
 
         private bool raiseNoteFoundEvent(ref NoteItem sysNotesItem, ref NotesItem objNote, uint p_EventCount)
         {
-            bool p_blnState = false;
+            bool blnState = false;
             try
             {
                 // Forces the folder type on the item's folder id to Note.
@@ -525,15 +525,15 @@ namespace OLKFileReader
                 }
 
                 if (eventNoteFound != null) eventNoteFound(sysNotesItem);
-                p_blnState = true;
+                blnState = true;
             }
             catch (Exception ex)
             {
-                p_blnState = false;
+                blnState = false;
                 m_objLogger.Error(ex.Message);
                 m_objLogger.Error(ex.StackTrace.ToString());
             }
-            return p_blnState;
+            return blnState;
         }
 
         private void SysMapNoteProperties(ref NoteItem sysNotesItem, ref NotesItem objNote)

@@ -141,19 +141,19 @@ namespace OLKFileReader
         /// </summary>
         private void m_readAllCategories()
         {
-            String[] m_arfilePaths = null;
+            String[] arfilePaths = null;
             try
             {
                 //Read all categories
-                m_arfilePaths = Directory.EnumerateFiles(m_strSrcFilePath, "*.olk15Category", SearchOption.AllDirectories).Distinct().ToArray<string>();
-                for (int j = 0; j < m_arfilePaths.Length; j++)
+                arfilePaths = Directory.EnumerateFiles(m_strSrcFilePath, "*.olk15Category", SearchOption.AllDirectories).Distinct().ToArray<string>();
+                for (int j = 0; j < arfilePaths.Length; j++)
                 {
                     // Stopping the scan leaves the categories read so far in place.
                     if (m_blStopScanning)
                     {
                         break;
                     }
-                    readCategory(m_arfilePaths[j]);
+                    readCategory(arfilePaths[j]);
                 }
             }
             catch (Exception Ex)
@@ -753,8 +753,8 @@ namespace OLKFileReader
 
                 byte[] l_btArr = l_objBinaryReader.ReadBytes(16);
 
-                string a = BitConverter.ToString(l_btArr).Replace("-", "");
-                l_strFolderGuid = l_folderID + "," + a;
+                string l_strGuidHex = BitConverter.ToString(l_btArr).Replace("-", "");
+                l_strFolderGuid = l_folderID + "," + l_strGuidHex;
             }
             catch (Exception Ex)
             {

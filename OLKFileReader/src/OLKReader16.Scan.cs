@@ -93,7 +93,7 @@ namespace OLKFileReader
             // Folder path
             string strFolderPath;
 
-            Boolean blLVL = false;
+            Boolean blReturn = false;
 
             string strPath = m_strSrcFilePath;
             m_StrFileName = strPath;
@@ -163,16 +163,16 @@ namespace OLKFileReader
                     readAllOlkNotes(f_AllOlk15Files);
                     f_AllOlk15Files = null;
                 }
-                blLVL = true;
+                blReturn = true;
                 m_blScanningIsInProgress = false;
             }
             catch (Exception ex)
             {
-                blLVL = false;
+                blReturn = false;
                 m_objLogger.Error(ex.Message);
                 m_objLogger.Error(ex.StackTrace.ToString());
             }
-            return blLVL;
+            return blReturn;
         }
         //--------------------------------------------------------------------------------------------
         // Function Name : public Boolean AdvanceScan(ScanParams p_objScanParams)
@@ -447,11 +447,11 @@ namespace OLKFileReader
                         break;
                     }
                     objOlk15Table = readOlk15Contact(file.FullName);
-                    ContactsItem objCal = new ContactsItem();
-                    objCal.ContactFilePath = file.FullName;
-                    readDataTableForContact(objOlk15Table, ref objCal);
+                    ContactsItem objContact = new ContactsItem();
+                    objContact.ContactFilePath = file.FullName;
+                    readDataTableForContact(objOlk15Table, ref objContact);
                     //raise mail items
-                    ProcessSingleContact(ref objCal, iLoop, null);
+                    ProcessSingleContact(ref objContact, iLoop, null);
                     iLoop++;
                     ilProgress = (short)((((iLoop * 90) / total) + 10));
                     if (ilProgress > this.m_PreviousPercent)
