@@ -315,7 +315,7 @@ namespace OLKFileReader
         public string GetReaderSubType()
         {
             // Fixed subtype string that identifies this reader variant.
-            return "2016";
+            return OlkHelper.STR_2016_FILE_TYPE;
         }
         public void Reset()
         {

@@ -17,10 +17,6 @@ namespace OLKFileReader
   internal partial class OLKReader16: IOLKReader, TORTEZA.Reader.Reader2.IReader2, TORTEZA.Reader.IReader
   {
 
-        #region Public Member Variables
-
-  #endregion
-
         #region Implementation Of Reader API
           private void readAllMessages(DirectoryInfo[] f_Alldir)
           {

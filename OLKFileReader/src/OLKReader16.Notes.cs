@@ -27,7 +27,7 @@ namespace OLKFileReader
         {
             try
             {
-                // Only the last row is read. readOlk15Note adds a single row per file.
+                // Only the last row is read. readOlk15Task adds a single row per file.
                 DataRow f_objDataRow = f_objDataTable.Rows[f_objDataTable.Rows.Count - 1];
                 foreach (DataColumn dcol in f_objDataRow.Table.Columns)
                 {

@@ -42,8 +42,8 @@ namespace OLKFileReader
 
                 // Item files sit in numbered subfolders below a known category folder. For
                 // example, for root/Messages/5/x.olk15Message, "5" lies within 1 to 255 and
-                // "Messages" matches. strParentFolderName then becomes root/Messages, and line 78
-                // turns it into root.
+                // "Messages" matches. strParentFolderName then becomes root/Messages, and the
+                // GetDirectoryName call after the catch turns it into root.
                 if (iFolderId > 0 && iFolderId < 256)
                 {
                     strParentFolderPath = Path.GetDirectoryName(strParentFolderPath);
