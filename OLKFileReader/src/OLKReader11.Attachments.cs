@@ -7,7 +7,6 @@ using log4net;
 using System.IO;
 using System.Diagnostics;
 using System.Collections;
-using System.Runtime.CompilerServices; /** added for MethodImpl() method. **/
 using System.Data; /** added to use of Datarow in this class..**/
 using TORTEZA.SysMessagingItems; /** added for FolderID object on 12 Dec2013 **/
 
@@ -18,7 +17,6 @@ namespace OLKFileReader
         /// <summary>
         /// to raise event during when new folder is discovered..
         /// </summary> 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void raiseFolderFoundEvent(ref Hashtable f_objHshTable)
         {
             try
@@ -106,7 +104,6 @@ namespace OLKFileReader
         /// <summary>
         /// to build the folder path by walking up through the parent folders..
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getFolderPath(ref Hashtable f_objHshTable, string p_strFolderId)
         {
             string strPath = string.Empty;
@@ -135,7 +132,6 @@ namespace OLKFileReader
         /// <summary>
         /// to get value from the datatable instance into hashtable..
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void getValueFromDataTableToHshTable(ref DataTable f_objDataTable, ref Hashtable f_objHshTable)
         {
             try
@@ -186,7 +182,6 @@ namespace OLKFileReader
         /// to read OLK14 message file.
         /// </summary>
         /// <param name="p_StringFilePath"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable readOlk14File(string p_StringFilePath)
         {
             FileStream f_fsObj = null;
@@ -445,7 +440,6 @@ namespace OLKFileReader
         /// <summary>
         /// to remove any invalid character for saving a file in Windows configuration.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string RemoveInvalidCharsFromFileName(string filename)
         {
             string sanitisedNamePart = filename;
@@ -467,7 +461,6 @@ namespace OLKFileReader
         /// to reverse Byte order follow by Bit order switch
         /// </summary>
         /// <param name="p_byteValue"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public long ReverseBytes(byte[] p_byteValue)
         {
             long iVal = 0;
@@ -495,7 +488,6 @@ namespace OLKFileReader
         /// <summary>
         /// to read data from identifier 0x21
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAttachmentProperty(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
             byte[] btArr = null;
@@ -589,7 +581,6 @@ namespace OLKFileReader
         /// <param name="btArr"></param>
         /// <param name="p_Row"></param>
         /// <param name="p_SingleAtt"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processAttachment(byte[] btArr, ref DataRow p_Row, bool p_SingleAtt, ref DataTable p_objDataTable)
         {
             MemoryStream ms = null;
@@ -727,7 +718,6 @@ namespace OLKFileReader
         /// <param name="btArr"></param>
         /// <param name="p_Row"></param>
         /// <param name="p_SingleAtt"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processAttachment(byte[] btArr, ref DataRow p_Row, bool p_SingleAtt, ref DataTable p_objDataTable, bool p_blVaue)
         {
             MemoryStream ms = null;
@@ -855,7 +845,6 @@ namespace OLKFileReader
         /// <param name="btArrAtt"></param>
         /// <param name="p_HeaderSize"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ArrayList getListOfAttachmentProperty(byte[] btArrAtt, uint p_HeaderSize)
         {
             ArrayList al = null;
@@ -903,7 +892,6 @@ namespace OLKFileReader
         /// <summary>
         /// to process folder's attachment.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processAttachment(byte[] btArr, ref DataRow f_Row, ref DataTable p_objDataTable)
         {
             MemoryStream f_ms = null;
@@ -958,7 +946,6 @@ namespace OLKFileReader
         /// <summary>
         /// to read single Attachment.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readSingleAttachment(byte[] btArr,ref DataRow f_Row, ref DataTable p_objDataTable)
         {
             ArrayList al = null;

@@ -10,7 +10,6 @@ using System.Diagnostics;
 using System.Data.OleDb;
 using System.Globalization;
 using System.IO;
-using System.Runtime.CompilerServices;
 
 
 namespace OLKFileReader
@@ -23,7 +22,6 @@ namespace OLKFileReader
         /// <param name="f_objDataTable">DataTable object to store the Binary data of .olk14Contact file</param>
         /// <param name="ObjContact">ContactsItem object to store the Contact Items</param>
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readDataTableForContact(DataTable f_objDataTable, ref ContactsItem ObjContact) // To Read the Data From the  Data Table of .olk14Contact and store it into the ContactItem for Single Contact.
         {
             try
@@ -262,7 +260,6 @@ namespace OLKFileReader
         /// <param name="p_StringFilePath">file path of .olk14Contact file</param>
         /// <returns>DataTable object which contains the binary data of .olk14Contact file</returns>
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable readOlk14Contact(string p_StringFilePath) // To Read the .olk14Contact file and store it into the Data Table.
         {
             FileStream f_ObjFileStream = null;
@@ -541,7 +538,6 @@ namespace OLKFileReader
         /// <param name="f_strColumnName">string to store ColumnName</param>
         /// <param name="m_objDataTable">DataTable object of the .olk14contact file(skeletonnameolk14contact.db)</param>        
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readPhotoForContact(string p_strFilePath, byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             try
@@ -586,7 +582,6 @@ namespace OLKFileReader
         /// <param name="f_strColumnName">string to store ColumnName</param>
         /// <param name="m_objDataTable">DataTable object of the .olk14contact file(olk14Contact.db)</param>        
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readCategoriesPropertyForContact(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             string CategoriesString = null;

@@ -14,7 +14,6 @@ namespace OLKFileReader
 
     public partial class OLKReader11 : IOLKReader, IReader2, IReader
     {
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getFileNameData(string p_AttachmentData)
         {
             string attachmentData = null;
@@ -38,7 +37,6 @@ namespace OLKFileReader
             return attachmentData;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ProcessSingleContact(ref ContactsItem objContact, uint p_EventCount, GetParams p_objGetParams)
         {
             bool blnSuccess = false;
@@ -111,7 +109,6 @@ namespace OLKFileReader
 
         }// END : private bool ProcessSingleContact(ref ContactsItem objContact, uint p_EventCount, GetParams p_objGetParams)
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool raiseContactFoundEvent(ref ContactItem sysContactsItem, ref ContactsItem objContact, uint p_EventCount)
         {
             bool _Success = false;
@@ -191,7 +188,6 @@ namespace OLKFileReader
             return _Success;
         }//END : private bool raiseContactFoundEvent(ref ContactItem sysContactsItem, ref ContactsItem objContact, uint p_EventCount)
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SysMapContactItemProp(ref ContactItem sysContactsItem, ref ContactsItem objContact)
         {
             try
@@ -399,7 +395,6 @@ namespace OLKFileReader
         }// END : private void SysMapContactItemProp(ref ContactItem sysContactsItem, ref ContactsItem objContact)
 
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void addUserProfilePhoto(String p_strProfilePhotoPath, ref ContactItem p_sysContactsItem)
         {
             FileStream objFileStream = null;
@@ -480,7 +475,6 @@ namespace OLKFileReader
         } //END : private void addUserProfilePhoto(String p_strProfilePhotoPath, ref ContactItem p_sysContactsItem)
 
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private String ConvertHTML_to_PlainText(String p_strHTMLText)
         {
             String strPlainNotes = null;
@@ -505,7 +499,6 @@ namespace OLKFileReader
 
         }//END : private String ConvertHTML_to_PlainText(String p_strHTMLText)
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ProcessSingleCalender(ref CalItem objEvent, uint p_EventCount, GetParams p_objGetParams)
         {
             bool blnSuccess = false;
@@ -586,7 +579,6 @@ namespace OLKFileReader
             return blnSuccess;
         }// END : private bool ProcessSingleCalender(ref CalItem objEvent, uint p_EventCount, GetParams p_objGetParams)
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool raiseCalenderFoundEvent(ref AppointmentItem p_sysAppointmentItem, ref CalItem p_objEvent, uint p_EventCount)
         {
             bool Success = false;
@@ -645,7 +637,6 @@ namespace OLKFileReader
         }//END : private bool raiseCalenderFoundEvent(ref AppointmentItem p_sysAppointmentItem, ref CalItem p_objEvent, uint p_EventCount)
 
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readDataTableForEvent(DataTable f_objDataTable, ref CalItem objEvent)
         {
             try

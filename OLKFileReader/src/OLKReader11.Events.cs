@@ -24,13 +24,11 @@ using TimeZoneConverter;
 using System.Web;
 using System.Security.Cryptography;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 
 namespace OLKFileReader
 {
     public partial class OLKReader11 : IOLKReader, TORTEZA.Reader.Reader2.IReader2, TORTEZA.Reader.IReader
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getColumnNameForContact(RecordInfo p_objRecord)
         {
 
@@ -267,7 +265,6 @@ namespace OLKFileReader
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int getAllContactCount(DirectoryInfo[] p_Alldir)
         {//get  all contact count from Database  
             int shTotalCount = 0;
@@ -319,7 +316,6 @@ namespace OLKFileReader
         /// an appointment. A file that fails is logged and skipped. Setting m_blStopScanning stops
         /// the walk at the next check.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllEvent(DirectoryInfo[] f_Alldir)
         {
 
@@ -444,7 +440,6 @@ namespace OLKFileReader
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int getAllEventCount(DirectoryInfo[] f_Alldir)
         {
             int shTotalCount = 0;
@@ -494,7 +489,6 @@ namespace OLKFileReader
         /// local time. The name is tried first as an IANA id, then as a Windows id. If neither
         /// works, the time comes back unchanged with the raw name as the display text.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DateTime GetLocalTimeFromIanaTZ(DateTime f_CalenderDate, string p_strIanaTimeZone, ref string p_str_TZdisplayName)
         {
             DateTime dt_CalenderDateTime = f_CalenderDate;
@@ -531,7 +525,6 @@ namespace OLKFileReader
         /// Copies one parsed event onto the appointment record. Any error past this point is
         /// logged, and the fields already set are kept.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SysMapAppointmentItemProp
             (ref AppointmentItem sysAppointmentItem, ref CalItem objEvent)
         {
@@ -779,7 +772,6 @@ namespace OLKFileReader
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool IsPKMarkerFound(ref byte[] p_bytMailData, ref int p_iIndex)
         {
             // The four bytes are ASCII "--B_", the start of a boundary line. The caller makes sure
@@ -797,7 +789,6 @@ namespace OLKFileReader
         /// part, and adds it to the appointment. Numbering starts at 0 and goes up only when a part
         /// decodes. Any error here is logged, and the attachments added before it are kept.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void processAttachmentForEvent(int p_FileSize, AppointmentItem sysAppointmentItem, string p_AttachmentFilePath)
         {
 
@@ -966,7 +957,6 @@ namespace OLKFileReader
                 m_objLogger.Error(ex.StackTrace.ToString());
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<long> validate_Position_Of_Attachments(List<long> f_TemPosOfAttachments, byte[] f_bytDataBuffer)
         {
             List<long> f_ActualPosOfAttachments = new List<long>();
@@ -997,7 +987,6 @@ namespace OLKFileReader
             return f_ActualPosOfAttachments;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private TORTEZA.SysMessagingItems.Attachment readAttachment(ref bool p_isEmbededAttach, int f_FilenameLen, string p_AttachmentData, int p_AttCnt, string p_FolderID, string p_AppointmentID)
         {
             TORTEZA.SysMessagingItems.Attachment objAttach = null;

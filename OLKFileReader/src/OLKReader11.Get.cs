@@ -7,7 +7,6 @@ using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.SysReader2Helper;
-using System.Runtime.CompilerServices;
 using TimeZoneConverter;
 
 namespace OLKFileReader
@@ -379,7 +378,6 @@ namespace OLKFileReader
         /// <summary>
         /// This method gets the Reader guid.
         /// </summary>
-        [MethodImpl( MethodImplOptions.NoInlining )]
         public System.Guid GetReaderGuid()
         {
             return m_ReaderGuid;
@@ -388,7 +386,6 @@ namespace OLKFileReader
         /// <summary>
         /// Gets the Reader SubType
         /// </summary>
-        [MethodImpl( MethodImplOptions.NoInlining )]
         public string GetReaderSubType()
         {
             // The subtype is fixed for this reader and does not depend on the mailbox being read.
@@ -398,7 +395,6 @@ namespace OLKFileReader
         /// <summary>
         /// This method reset's the stopcount.
         /// </summary>
-        [MethodImpl( MethodImplOptions.NoInlining )]
         public void Reset()
         {
             // Both flags are cleared together, so a reader stopped earlier can scan again.
@@ -409,7 +405,6 @@ namespace OLKFileReader
         /// <summary>
         /// This method will stop the Reader execution process.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool StopProcess()
         {
             // This only raises the flag and does not interrupt anything. The scan stops when it

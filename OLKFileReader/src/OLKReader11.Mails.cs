@@ -26,7 +26,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_oArray"></param>
         /// <param name="p_sPattern"></param>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void setWeek_day(char[] p_oArray, ref string p_sPattern)
         {
             try
@@ -59,7 +58,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_iNum"></param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private char[] GetIntBinaryString(int p_iNum)
         {
             // Builds a char array where b[i] holds bit i of the number, least significant bit
@@ -100,7 +98,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_iDay"></param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void setDayValue(int p_iDay, ref string f_StrWeekDays)
         {
             try
@@ -124,7 +121,6 @@ namespace OLKFileReader
         /// <param name="f_objArrayList"></param>
         /// <param name="f_oDaily"></param>
         /// <param name="f_rec"></param>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void setDailyRec(BinaryReader br, ArrayList f_objArrayList, ref Daily f_oDaily, ref Recurrence f_rec)
         {
             try
@@ -214,7 +210,6 @@ namespace OLKFileReader
         /// <param name="f_Row"></param>
         /// <param name="f_strColumnName"></param>
         /// <param name="m_objDataTable"></param>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readCategoriesPropertyForEvent(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             try
@@ -300,7 +295,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_byteValue"></param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private double ReverseBytesForEvent(byte[] p_byteValue)
         {
             double longValue = 0;
@@ -336,7 +330,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_StringFilePath"></param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readAttachmentPropertyForEvent(string p_StringFilePath, byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             try
@@ -369,7 +362,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="hexValueOfFilePath"></param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getCalenderAttachmentFilePath(string hexValueOfFilePath)
         {
             string filepath = null;
@@ -396,7 +388,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_record"></param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private String getColumnNameForEvent(RecordInfo p_record)
         {
             String l_strColName = String.Empty;
@@ -540,7 +531,6 @@ namespace OLKFileReader
         /// UpdatePercentage Status
         /// </summary>
         /// <param name="iPercentage"></param>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void updateReaderPercent(short iPercentage)
         {
             try
@@ -563,7 +553,6 @@ namespace OLKFileReader
         /// Read all Messages
         /// </summary>
         /// <param name="f_Alldir"></param>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readAllMessages(DirectoryInfo[] f_Alldir)
         {
             FileInfo[] l_objFiles = null;
@@ -648,7 +637,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="f_Alldir"></param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private int getAllMessageCount(DirectoryInfo[] f_Alldir)
         {
             int l_iTotalFile = 0;
@@ -694,7 +682,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="f_objDataTable"></param>
         /// <param name="objEmail"></param>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readDataTable(DataTable f_objDataTable, ref EmailItem objEmail)
         {
             try
@@ -847,7 +834,6 @@ namespace OLKFileReader
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ProcessSingleMail(ref EmailItem f_objEmailItem, uint p_msgCount, GetParams p_objGetParams)
         {
             bool blIsEmailSuccess = false;
@@ -927,7 +913,6 @@ namespace OLKFileReader
         /// To place the mail in its folder and raise the mail found event
         /// </summary>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool raiseEmailFoundEvent(ref Mail sysEmail, ref EmailItem f_objEmailItem, uint p_msgCount)
         {
             bool blIsEmailSuccess = false;
@@ -1011,7 +996,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="sysEmail"></param>
         /// <param name="p_MsgCount"></param>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void createEml(Mail sysEmail, uint p_MsgCount)
         {
             try
@@ -1040,7 +1024,6 @@ namespace OLKFileReader
         /// <param name="p_objMailID"></param>
         /// <param name="p_iMessageIndex"></param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getGenericEMLName(MailID p_objMailID, uint p_iMessageIndex)
         {
             // The name is the reader ID, folder ID and message index joined by underscores, for

@@ -10,7 +10,6 @@ using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.SysMessagingItems;
 using log4net;
-using System.Runtime.CompilerServices;
 using TimeZoneConverter;
 
 
@@ -28,7 +27,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="f_objDataTable">Table contains all the required mail data</param>
         /// <param name="ObjNote">Note Item Object that is required to be filled</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readDataTableForNote(DataTable f_objDataTable, ref NotesItem ObjNote)
         {
             try
@@ -108,7 +106,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="f_Alldir">The folder on which counting needs to be performed.</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int getAllNoteCount(DirectoryInfo[] f_Alldir)
         {
             // The count is used as the divisor for progress. Any exception returns the partial
@@ -160,7 +157,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_StringFilePath">File path whose data needs to be extracted</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable readOlk14Note(string p_StringFilePath)
         {
             FileStream objFileStream = null;
@@ -423,7 +419,6 @@ namespace OLKFileReader
             }
             return objDataTable;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getAttachmentSourceFilePathFromDictionary(string p_strFilePath, string p_strAttachmentFileName)
         {
             // Attachment files are looked up by name in m_dicAllOlkFilePaths. The prefix and
@@ -468,7 +463,6 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_record">Retrieves the mail header for a particular column</param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string getColumnNameForNote(RecordInfo p_record)
         {
             string columnName = string.Empty;
@@ -518,7 +512,6 @@ namespace OLKFileReader
 
 
      
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readAllContact(DirectoryInfo[] p_Alldir)
         {
 

@@ -6,7 +6,6 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Security.Cryptography;
 using TORTEZA.SysMessagingItems;
@@ -22,7 +21,6 @@ namespace OLKFileReader
         /// logged, and whatever table exists at that point is returned, possibly empty or without
         /// its row.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DataTable readOlk14Calender(string p_StringFilePath)
         {
             FileStream _objFilestream = null;
@@ -375,7 +373,6 @@ namespace OLKFileReader
         /// with identifier 0x65, are collected as ASCII text, each followed by a space, so the
         /// stored value ends in a trailing space.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void ReadTimeZone(byte[] p_bBytes, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             MemoryStream ms = null;
@@ -457,7 +454,6 @@ namespace OLKFileReader
         /// Decodes the recurrence blob into a Recurrence object stored in an object column. An
         /// unrecognised pattern code writes nothing.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void readRecurrencePropertyForEvent(byte[] p_bBytes, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
         {
             MemoryStream ms = new MemoryStream(p_bBytes);
@@ -570,7 +566,6 @@ namespace OLKFileReader
         /// must come before 0x08, and end type 0x03 must come before 0x10. Otherwise those records
         /// are skipped by size.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setYearlyRec(BinaryReader br, ArrayList f_objArrayList, ref Yearly f_oYearly, ref Recurrence f_rec)
         {
             try
@@ -695,7 +690,6 @@ namespace OLKFileReader
         /// Maps 1 to 5 onto First through Fifth. Any other value leaves the caller's value
         /// unchanged.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setWeekValue(int p_iWeek, ref Weeks p_objWeek)
         {
             try
@@ -727,7 +721,6 @@ namespace OLKFileReader
         /// Expects the month number as text, "1" to "12", as produced by DateTime.Month. Other
         /// strings leave the value unchanged.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setMonthValue(string f_strMonthName, ref Months f_ObjMonthName)
         {
             try
@@ -781,7 +774,6 @@ namespace OLKFileReader
         /// day, Saturday. The combinations 0x3E, 0x41 and 0x7F map to Workday, Weekend and AllWeekDays.
         /// Any other mask leaves the value unchanged.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setDayValue(int p_iDay, ref WeekDays f_WeekDaysEnum)
         {
             try
@@ -830,7 +822,6 @@ namespace OLKFileReader
         /// Fills a monthly pattern from records 1 onward, with the same ordering rules as the
         /// yearly setter.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setMonthlyRec(BinaryReader br, ArrayList f_objArrayList, ref Monthly f_oMonthly, ref Recurrence f_rec)
         {
             try
@@ -942,7 +933,6 @@ namespace OLKFileReader
         /// Fills a weekly pattern from records 1 onward. End dates are read only after an end-type
         /// record has set EndAfter or EndBy.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void setWeeklyRec(BinaryReader br, ArrayList f_objArrayList, ref Weekly f_oWeekly, ref Recurrence f_rec)
         {
             try

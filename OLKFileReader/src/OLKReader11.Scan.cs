@@ -28,7 +28,6 @@ namespace OLKFileReader
         /// record values in the same order. A category is stored only when both its id and its name
         /// were found in the file.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readCategory(string p_StringFilePath)
         {
             FileStream objFileStream = null;
@@ -162,7 +161,6 @@ namespace OLKFileReader
         /// name are skipped. The loop counter is a byte, so at most 255 ids are read. Any exception
         /// leaves the row as it stood at that point.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void readCategoriesForDataTable(byte p_noOfRecords, int[] p_iarrCatID, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
 
@@ -187,7 +185,6 @@ namespace OLKFileReader
         /// If the source path is an existing file, it is handled as a single item whatever the scan
         /// type. Otherwise it is taken as a directory and scanned by the requested mode.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Boolean Scan(ScanParams p_objScanParams)
         {
             if (File.Exists(m_strSrcFilePath))
@@ -207,7 +204,6 @@ namespace OLKFileReader
         /// Root\Messages\0T\0B\0M\0K\a.olk14Message gives a scan of Root. If any step fails to
         /// match, the scan starts at the file's own directory.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Boolean AdvanceParentScan(ScanParams p_objScanParams)
         {
             string filePath=m_strSrcFilePath;
@@ -277,7 +273,6 @@ namespace OLKFileReader
         /// Scans one item file. The file name is used as the mailbox name, and the file extension
         /// decides which reader is used.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Boolean AdvanceScanForSingleFile(ScanParams p_objScanParams)
         {
             Boolean blReturn = false;
@@ -359,7 +354,6 @@ namespace OLKFileReader
         /// Folders account for the first 10 percent of progress. Each item type then scales its own
         /// count into 10 to 100.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Boolean AdvanceScan(ScanParams p_objScanParams)
         {
             Boolean blReturn = false;
@@ -441,7 +435,6 @@ namespace OLKFileReader
         /// Loads categories on first use so that tasks can resolve their category ids. The array
         /// must not be empty because element 0 gives the folder path.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void readAllOlkTasks(FileInfo[] f_AllOlk14Files)
         {
             DataTable dtOutput = null;
@@ -488,7 +481,6 @@ namespace OLKFileReader
         /// Works like the task reader, but for notes. Categories are loaded on first use, and
         /// element 0 gives the note folder path.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void readAllOlkNotes(FileInfo[] f_AllOlk14Files)
         {
             DataTable dtOutput = null;
@@ -533,7 +525,6 @@ namespace OLKFileReader
         /// <summary>
         /// The first contact file's directory is stored in the calendar folder path field.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void readAllOlkContacts(FileInfo[] f_AllOlk14Files)
         {
             DataTable dtOutput = null;
@@ -575,7 +566,6 @@ namespace OLKFileReader
         /// Unlike the other readers, this one stores no folder path, so an empty array reaches the
         /// loop without an index error.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void readAllOlkEvents(FileInfo[] p_AllOlk14Files)
         {
             DataTable dtOutput = null;
@@ -620,7 +610,6 @@ namespace OLKFileReader
         /// Each message file is parsed into a table, mapped to an EmailItem and announced. The
         /// count passed on is the item's zero-based position in the list.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void readAllOlkMessages(FileInfo[] f_AllOlk14Files)
         {
             DataTable dtOutput = null;
@@ -664,7 +653,6 @@ namespace OLKFileReader
         /// Starts a fresh folder table on each call. All folder files are collected before the
         /// first folder event is raised.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void readAllOlkFolders(FileInfo[] f_AllOlk15Files)
         {
             DataTable dtOutput = null;
@@ -705,7 +693,6 @@ namespace OLKFileReader
         /// query is run twice, once to size the array and once to fill it. This works because the
         /// map does not change between the two runs.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private FileInfo[] getAllOlkFiles(string p_strpattern)
         {
 
@@ -737,7 +724,6 @@ namespace OLKFileReader
         /// extensions are kept. Two files with the same name in different directories keep only the
         /// last path seen. Exceptions are silently dropped, which leaves the map partly filled.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void getDictAllOlkPaths()
         {
             try
@@ -779,7 +765,6 @@ namespace OLKFileReader
         /// For message files, the source file name is built as "x27_" + name + ".olk14MsgSource"
         /// and looked up in the path map. Other extensions return "".
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getMessageSourceFilePathFromDictionary(string p_strSourceFileName, string p_strOlkFilePath)
         {            
             string sourceFilePath = "";
@@ -816,7 +801,6 @@ namespace OLKFileReader
         /// Finds store folders by directory name prefix at any depth, rather than by file
         /// extension. Folders are read before categories, and categories before any item type.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Boolean QuickScan(ScanParams p_objScanParams)
         {
             Boolean blReturn = false;
@@ -912,7 +896,6 @@ namespace OLKFileReader
         /// Only the first Tasks directory found is walked. Files are taken from the fourth level of
         /// subfolders below it. Task files at any other depth are not read.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void readAllTask(DirectoryInfo[] f_Alldir)
         {
             FileInfo[] AllFiles = null;
@@ -999,7 +982,6 @@ namespace OLKFileReader
         /// task's properties, and raises the found event. Returns true only when that event reports
         /// success.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ProcessSingleTask(ref TasksItem objTask, UInt32 p_TaskCount, GetParams p_objGetParams)
         {
             bool blReturn = false;

@@ -10,7 +10,6 @@ using TORTEZA.SysMessagingItems;
 using TORTEZA.SysReader2Helper;
 using TORTEZA.MailExaminerCommon;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using TORTEZA.MessagingHelper;
 using TimeZoneConverter;
 
@@ -21,7 +20,6 @@ namespace OLKFileReader
         #region Task Part
 
         //=================================== Task Part ===========================================================
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void SysMapTaskProperties(ref TaskItem sysTasksItem, ref TasksItem objTask)
         {
             // Copies the decoded task fields onto the common TaskItem. Fields with no value (empty
@@ -112,7 +110,6 @@ namespace OLKFileReader
         /// Attaches a folder path and raises the task event. An unknown parent ID creates a new
         /// recovered folder, which is raised first, before the task.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         bool raiseTaskFoundEvent(ref TaskItem sysTasksItem, ref TasksItem objTask, uint p_EventCount)
         {
             bool eventSucceeded = false;
@@ -176,7 +173,6 @@ namespace OLKFileReader
             return eventSucceeded;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         DataTable readOlk14Task(string p_strFilePath)
         {
             FileStream objFile = null;
@@ -469,7 +465,6 @@ namespace OLKFileReader
         /// Maps a record's type and identifier to a column name. An empty result tells the reader
         /// to skip the record.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         string getColumnNameForTask(RecordInfo p_record)
         {
             string strColumnName = string.Empty;
@@ -526,7 +521,6 @@ namespace OLKFileReader
         /// Copies the last row of the table into the task. Only columns whose names appear in the
         /// switch are used.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void readDataTableForTask(DataTable f_objDataTable, ref TasksItem ObjTask)
         {
             try
@@ -583,7 +577,6 @@ namespace OLKFileReader
         /// Counts .olk14Task files four directory levels below the first root directory. Only
         /// f_Alldir[0] is searched.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         int getAllTaskCount(DirectoryInfo[] f_Alldir)
         {
             int count = 0;
@@ -625,7 +618,6 @@ namespace OLKFileReader
         #region Note Part
 
         // ======================================= Note Part ==========================================================================
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void readAllNote(DirectoryInfo[] f_Alldir)
         {
             FileInfo[] rgFiles = null;
@@ -711,7 +703,6 @@ namespace OLKFileReader
         /// Builds the common note item, records it against its folder during a scan, and raises it.
         /// When an email filter is set, only items the filter passes are raised.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         bool ProcessSingleNote(ref NotesItem objNote, UInt32 p_NoteCount, GetParams p_objGetParams)
         {
             bool processSucceeded = false;
@@ -779,7 +770,6 @@ namespace OLKFileReader
         /// <summary>
         /// Mirrors raiseTaskFoundEvent for notes. Recovered note folders take the Inbox type.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         bool raiseNoteFoundEvent(ref NoteItem sysNotesItem, ref NotesItem objNote, uint p_EventCount)
         {
             bool eventSucceeded = false;
@@ -837,7 +827,6 @@ namespace OLKFileReader
         /// <summary>
         /// Copies note fields using the same empty-value rules and body format selection as tasks.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void SysMapNoteProperties(ref NoteItem sysNotesItem, ref NotesItem objNote)
         {
             try
