@@ -198,8 +198,7 @@ namespace OLKFileReader
                 dt = new DataTable();
                 DataRow dr = dt.NewRow();
                 al = new ArrayList(); //Will use it further to hold Record objs
-                int ix = 0;
-                UInt16 recount = ReverseBytes((UInt16)binaryReader.ReadInt16());
+                UInt16 recount = ReverseBytes(binaryReader.ReadUInt16());
                 binaryReader.BaseStream.Position += 2;
                 uint iHeaderSize = ReverseBytes(binaryReader.ReadUInt32());
                 binaryReader.BaseStream.Position += 6;
@@ -209,8 +208,7 @@ namespace OLKFileReader
                     objro = new RecordInfo();
                     objro.DataType = binaryReader.ReadByte();
                     objro.Indentifier = binaryReader.ReadByte();
-                    Int32 iSize = binaryReader.ReadInt32();
-                    objro.Size = (int)ReverseBytes((uint)iSize);
+                    objro.Size = (int)ReverseBytes(binaryReader.ReadUInt32());
                     al.Insert(iDx++, objro);
                     binaryReader.BaseStream.Position += 2;
                 }
@@ -239,8 +237,7 @@ namespace OLKFileReader
                                                rec.Indentifier == 0x1) //MessageSize,7015
                                     {
                                         /*** Guess all the data are in just 4 bytes, no other case except 0x1,0x7,036 by identifier as i know. ***/
-                                        Int32 iVal = binaryReader.ReadInt32();
-                                        uint uVal = ReverseBytes((uint)iVal);
+                                        uint uVal = ReverseBytes(binaryReader.ReadUInt32());
                                         if (!dt.Columns.Contains(colName)) /**** As similar fields are created by other properties too ****/
                                         {
                                             dt.Columns.Add(colName);
@@ -251,8 +248,7 @@ namespace OLKFileReader
                                     {
                                         /*** i guess it is containing details related to mail like whether attachemnnt added etc,read periority, 
                                         whether to be added etc. leave it as it is.***/
-                                        Int32 iVal = binaryReader.ReadInt32();
-                                        uint uVal = ReverseBytes((uint)iVal);
+                                        uint uVal = ReverseBytes(binaryReader.ReadUInt32());
                                         if (!dt.Columns.Contains(colName))/**** As similar fields are created by other properties too ****/
                                         {
                                             dt.Columns.Add(colName);
@@ -337,9 +333,7 @@ namespace OLKFileReader
                                         int[] int32val = new int[cnt];
                                         for (int f = 0; f < cnt; f++)
                                         {
-                                            int iVal = BitConverter.ToInt32(value, f * 4);
-                                            uint uVal = ReverseBytes((uint)iVal);
-                                            int32val[f] = (int)uVal;
+                                            int32val[f] = (int)ReverseBytes(BitConverter.ToUInt32(value, f * 4));
                                         }
                                         if (!dt.Columns.Contains(colName))
                                             dt.Columns.Add(colName);
@@ -378,8 +372,7 @@ namespace OLKFileReader
                             case 0x20:
                                 try
                                 {
-                                    Int32 iVal = binaryReader.ReadInt32();
-                                    uint uVal = ReverseBytes((uint)iVal);
+                                    uint uVal = ReverseBytes(binaryReader.ReadUInt32());
                                     if (!dt.Columns.Contains(colName))
                                         dt.Columns.Add(colName);
                                     dr[colName] = uVal.ToString();
@@ -392,8 +385,7 @@ namespace OLKFileReader
                             case 0x02:
                                 try
                                 {
-                                    Int16 iVal = binaryReader.ReadInt16();
-                                    UInt16 uVal = ReverseBytes((UInt16)iVal);
+                                    UInt16 uVal = ReverseBytes(binaryReader.ReadUInt16());
                                     if (!dt.Columns.Contains(colName))
                                         dt.Columns.Add(colName);
                                     dr[colName] = uVal.ToString();
@@ -502,25 +494,23 @@ namespace OLKFileReader
                 binaryReader = new BinaryReader(f_ms);
                 /*** read the count of Attchement ***/
 
-                ushort attCount = ReverseBytes((ushort)binaryReader.ReadInt16());
+                ushort attCount = ReverseBytes(binaryReader.ReadUInt16());
                 /**** ends ****/
                 if (!p_objDataTable.Columns.Contains("AttachmentCount")) /*** To avoid if other properties get executed parallel to this..***/
                     p_objDataTable.Columns.Add("AttachmentCount");
                 lushortSize = new List<ushort>();
                 if (attCount == 0)
                 {
-                    ushort finalCount = ReverseBytes((ushort)binaryReader.ReadInt16());
+                    ushort finalCount = ReverseBytes(binaryReader.ReadUInt16());
                     f_Row["AttachmentCount"] = finalCount;
                     for (int i = 0; i < finalCount; i++)
                     {
-                        var unsign = ReverseBytes((ushort)binaryReader.ReadInt16());
-                        lushortSize.Add(unsign);
+                        lushortSize.Add(ReverseBytes(binaryReader.ReadUInt16()));
                     }
                     for (int b = 0; b < lushortSize.Count; b++)
                     {
                         btArr = new byte[lushortSize[b]];
-                        var byt = binaryReader.BaseStream.Position;
-                        Array.Copy(bt, byt, btArr, 0, lushortSize[b]);
+                        Array.Copy(bt, binaryReader.BaseStream.Position, btArr, 0, lushortSize[b]);
                         processAttachment(btArr, ref f_Row, blFlag, ref p_objDataTable, true);
                         binaryReader.BaseStream.Position += lushortSize[b];
                     }
@@ -593,7 +583,7 @@ namespace OLKFileReader
             {
                 ms = new MemoryStream(btArr);
                 bin = new BinaryReader(ms);
-                ushort count = ReverseBytes((ushort)bin.ReadInt16());
+                ushort count = ReverseBytes(bin.ReadUInt16());
                 bin.BaseStream.Position += 2;
                 uint iHeaderSize = ReverseBytes(bin.ReadUInt32());
                 bin.BaseStream.Position += iHeaderSize;
@@ -628,8 +618,7 @@ namespace OLKFileReader
                     RecordInfo objro = new RecordInfo();
                     objro.DataType = bin.ReadByte();
                     objro.Indentifier = bin.ReadByte();
-                    Int32 iSize = bin.ReadInt32();
-                    objro.Size = (int)ReverseBytes((uint)iSize);
+                    objro.Size = (int)ReverseBytes(bin.ReadUInt32());
                     al.Insert(l++, objro);
                     bin.BaseStream.Position += 2;
                 }
@@ -742,8 +731,7 @@ namespace OLKFileReader
                     objro.DataType = bin.ReadByte();
                     objro.Indentifier = bin.ReadByte();
                     bin.BaseStream.Position += 2;
-                    Int32 iSize = bin.ReadInt32();
-                    objro.Size = (int)ReverseBytes((uint)iSize);
+                    objro.Size = (int)ReverseBytes(bin.ReadUInt32());
                     al.Insert(l++, objro);
                 }
                 for (int x = 0; x < al.Count; x++)
@@ -865,8 +853,7 @@ namespace OLKFileReader
                     objro.DataType = binaryReader.ReadByte();
                     objro.Indentifier = binaryReader.ReadByte();
                     binaryReader.BaseStream.Position += 2;
-                    Int16 iSize = binaryReader.ReadInt16();
-                    objro.Size = ReverseBytes((UInt16)iSize);
+                    objro.Size = ReverseBytes(binaryReader.ReadUInt16());
                     al.Insert(iDx++, objro);
                     binaryReader.BaseStream.Position += 2;
                 } while (binaryReader.BaseStream.Position < p_HeaderSize);
@@ -910,8 +897,7 @@ namespace OLKFileReader
                 lushortSize = new List<ushort>((int)Math.Min(attCount, (uint)(btArr.Length / 2)));
                 for (ushort j = 0; j < attCount; j++)
                 {
-                    var unsign = ReverseBytes(binaryReader.ReadUInt16());
-                    lushortSize.Add(unsign);
+                    lushortSize.Add(ReverseBytes(binaryReader.ReadUInt16()));
                 }
                 for (int i = 0; i < lushortSize.Count; i++)
                 {
@@ -964,8 +950,7 @@ namespace OLKFileReader
                     RecordInfo objro = new RecordInfo();
                     objro.DataType = binaryReader.ReadByte();
                     objro.Indentifier = binaryReader.ReadByte();
-                    Int32 iSize = binaryReader.ReadInt32();
-                    objro.Size = (int)ReverseBytes((uint)iSize);
+                    objro.Size = (int)ReverseBytes(binaryReader.ReadUInt32());
                     al.Insert(iDx++, objro);
                     binaryReader.BaseStream.Position += 2;
                 }

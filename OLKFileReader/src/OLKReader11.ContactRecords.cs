@@ -266,11 +266,10 @@ namespace OLKFileReader
             BinaryReader f_ObjBinaryReader = null;
             DataTable f_ObjDataTable = null;
             ArrayList _ObjRecordInfo = null;
-            string _string_FilePath = p_StringFilePath;
 
             try
             {
-                f_ObjFileStream = new FileStream(_string_FilePath, FileMode.Open, FileAccess.Read);
+                f_ObjFileStream = new FileStream(p_StringFilePath, FileMode.Open, FileAccess.Read);
                 f_ObjBinaryReader = new BinaryReader(f_ObjFileStream);
                 // The header is read from offset 20: a big-endian 16-bit field count, 2 skipped
                 // bytes, a big-endian 32-bit size, then 6 skipped bytes before the first field
@@ -285,7 +284,7 @@ namespace OLKFileReader
                 // BinaryReader reads little-endian, so every multi-byte value from this file is
                 // passed through ReverseBytes; for example the bytes 00 05 read as 0x0500 and
                 // become 5 after the swap.
-                ushort _short_materCount = ReverseBytes((ushort)f_ObjBinaryReader.ReadInt16());
+                ushort _short_materCount = ReverseBytes(f_ObjBinaryReader.ReadUInt16());
                 f_ObjBinaryReader.BaseStream.Position = f_ObjBinaryReader.BaseStream.Position + 2;
                 // This value is read only to advance the stream past it; nothing later in the
                 // method uses it.
@@ -297,10 +296,9 @@ namespace OLKFileReader
                 for (int i = 0; i < _short_materCount; i++)
                 {
                     _objRecord = new RecordInfo();
-                    _objRecord.DataType = (Byte)f_ObjBinaryReader.ReadByte();
-                    _objRecord.Indentifier = (Byte)f_ObjBinaryReader.ReadByte();
-                    int size = f_ObjBinaryReader.ReadInt32();
-                    _objRecord.Size = (int)ReverseBytes((uint)size);
+                    _objRecord.DataType = f_ObjBinaryReader.ReadByte();
+                    _objRecord.Indentifier = f_ObjBinaryReader.ReadByte();
+                    _objRecord.Size = (int)ReverseBytes(f_ObjBinaryReader.ReadUInt32());
                     // Descriptors are stored in file order, and the value loop below depends on
                     // that order because the values follow in the same sequence.
                     _ObjRecordInfo.Insert(_Record_Count++, _objRecord);
@@ -323,7 +321,7 @@ namespace OLKFileReader
 
                     // Column names are resolved only for paths containing ".olk14Contact"; for any
                     // other path every name stays empty, and every value is skipped by its Size.
-                    if (_string_FilePath.Contains(".olk14Contact")) // OLK14Cotact
+                    if (p_StringFilePath.Contains(".olk14Contact")) // OLK14Cotact
                         columnName = getColumnNameForContact(_objRec_Info);
 
                     // Fields without a known column name are skipped by their declared Size so
@@ -342,8 +340,7 @@ namespace OLKFileReader
                                     if (_objRec_Info.Indentifier == 0x07 || _objRec_Info.Indentifier == 0x03
                                         || _objRec_Info.Indentifier == 0x01 || _objRec_Info.Indentifier == 0x06)
                                     {
-                                        int n = f_ObjBinaryReader.ReadInt32();
-                                        uint valueInt = ReverseBytes((uint)n);
+                                        uint valueInt = ReverseBytes(f_ObjBinaryReader.ReadUInt32());
                                         if (!f_ObjDataTable.Columns.Contains(columnName))
                                         {
                                             f_ObjDataTable.Columns.Add(columnName);
@@ -356,7 +353,7 @@ namespace OLKFileReader
                                     if (_objRec_Info.Indentifier == 0xE8) // Attachments for .olk14Contact file
                                     {
                                         value = f_ObjBinaryReader.ReadBytes(_objRec_Info.Size);
-                                        readPhotoForContact(_string_FilePath, value, ref _Row, columnName, ref f_ObjDataTable);
+                                        readPhotoForContact(p_StringFilePath, value, ref _Row, columnName, ref f_ObjDataTable);
                                     }
                                     break;
                                 }
@@ -425,9 +422,7 @@ namespace OLKFileReader
                                         {
                                             // Any bytes left after the last whole 4-byte entry are
                                             // ignored.
-                                            Int32 _Int32Val = BitConverter.ToInt32(value, i * 4);
-                                            uint _uIntRes = ReverseBytes((uint)_Int32Val);
-                                            _intCount[i] = (int)_uIntRes;
+                                            _intCount[i] = (int)ReverseBytes(BitConverter.ToUInt32(value, i * 4));
                                         }
 
                                         if (!f_ObjDataTable.Columns.Contains(columnName))
@@ -446,8 +441,7 @@ namespace OLKFileReader
                             case 0x20:
                                 try
                                 {
-                                    int ii = f_ObjBinaryReader.ReadInt32();
-                                    uint valueInt = ReverseBytes((uint)ii);
+                                    uint valueInt = ReverseBytes(f_ObjBinaryReader.ReadUInt32());
                                     if (!f_ObjDataTable.Columns.Contains(columnName))
                                         f_ObjDataTable.Columns.Add(columnName);
                                     _Row[columnName] = valueInt.ToString();
@@ -592,7 +586,7 @@ namespace OLKFileReader
                 // code; codes without a case add nothing.
                 for (int i = 0x3; i < bt.Length; i += 0x3)
                 {
-                    Int32 n = (int)bt[i];
+                    Int32 n = bt[i];
                     i++;
                     switch (n)
                     {

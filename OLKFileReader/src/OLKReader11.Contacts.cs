@@ -399,7 +399,6 @@ namespace OLKFileReader
         {
             FileStream objFileStream = null;
             BinaryReader objBReader = null;
-            int i32Size = 0;
             byte[] b32PhotoData = null;
             Attachment objSysAttachment = null;
             int attachmentID = 0;
@@ -416,8 +415,7 @@ namespace OLKFileReader
                 // The four bytes read here hold the image length. ReverseBytes turns them into the
                 // count used below. A value that comes out negative or too large after the cast
                 // makes ReadBytes throw or return fewer bytes than asked for.
-                i32Size = objBReader.ReadInt32();
-                ui32PhotoDataLen = ReverseBytes((uint)i32Size);
+                ui32PhotoDataLen = ReverseBytes(objBReader.ReadUInt32());
 
                 // After the length field the reader is at offset 8. Skipping 12 more bytes puts
                 // the image data at offset 20. For example, a header length of 5000 reads bytes 20

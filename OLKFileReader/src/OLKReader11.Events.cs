@@ -629,7 +629,7 @@ namespace OLKFileReader
                         sysAppointmentItem.Start = objEvent.StartDateTime;
                         // get Time zone for header  in local Time :)
 
-                        DateTime time_Start = GetLocalTimeFromIanaTZ(objEvent.StartDateTime, objEvent.TimeZone, ref str_TZdisplayName);
+                        GetLocalTimeFromIanaTZ(objEvent.StartDateTime, objEvent.TimeZone, ref str_TZdisplayName);
                         sysAppointmentItem.TimeZone = str_TZdisplayName;
                         sysAppointmentItem.StartTimeZone = str_TZdisplayName;
                     }
@@ -645,8 +645,7 @@ namespace OLKFileReader
                 {
                     // A reminder time that isn't a number throws here and ends the mapping, so the
                     // recurrence and attendee fields are left unset.
-                    int rMinutes = Convert.ToInt32(objEvent.ReminderTime);
-                    sysAppointmentItem.ReminderMinutesBeforeStart = rMinutes;
+                    sysAppointmentItem.ReminderMinutesBeforeStart = Convert.ToInt32(objEvent.ReminderTime);
                     // ReminderTime holds the start time itself, not the start time minus the
                     // reminder minutes.
                     sysAppointmentItem.ReminderTime = objEvent.StartDateTime;
@@ -658,12 +657,11 @@ namespace OLKFileReader
                     {
                         string str_TZdisplayName = "";
 
-                        int duration = Convert.ToInt32(objEvent.Duration);
-                        sysAppointmentItem.Duration = duration;
+                        sysAppointmentItem.Duration = Convert.ToInt32(objEvent.Duration);
 
                         sysAppointmentItem.End = objEvent.EndDateTime;
                         // get Time zone for header  in local Time :)
-                        DateTime time_End = GetLocalTimeFromIanaTZ(objEvent.StartDateTime, objEvent.TimeZone, ref str_TZdisplayName);
+                        GetLocalTimeFromIanaTZ(objEvent.StartDateTime, objEvent.TimeZone, ref str_TZdisplayName);
                         sysAppointmentItem.EndTimeZone = str_TZdisplayName;
                     }
                     catch (Exception ex)
@@ -675,8 +673,7 @@ namespace OLKFileReader
                 {
                     FileInfo fileinfo = new FileInfo(objEvent.AttachmentFilePath);
                     sysAppointmentItem.Size += Convert.ToInt32(fileinfo.Length);
-                    int fileSize = Convert.ToInt32(fileinfo.Length);
-                    processAttachmentForEvent(fileSize, sysAppointmentItem, objEvent.AttachmentFilePath);
+                    processAttachmentForEvent(Convert.ToInt32(fileinfo.Length), sysAppointmentItem, objEvent.AttachmentFilePath);
 
                 }
                 #endregion
@@ -881,10 +878,8 @@ namespace OLKFileReader
                     // data passed on starts just after that header. This throws when the 10
                     // characters run past the end of the text.
                     entireData = entireData.Remove(0, ((entireData.IndexOf(substr)) + 10));
-                    int attachmentDataLength = entireData.Length;
-                    string base64EncodedMSG = entireData.Substring(0, attachmentDataLength);
 
-                    objAttach = readAttachment(ref isEmbedded, filenameLen, base64EncodedMSG, no_AttCnt, str_FolderID, str_MessageID);
+                    objAttach = readAttachment(ref isEmbedded, filenameLen, entireData, no_AttCnt, str_FolderID, str_MessageID);
 
                     if (objAttach != null)
                     {

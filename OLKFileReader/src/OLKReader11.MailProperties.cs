@@ -562,8 +562,7 @@ namespace OLKFileReader
                     // cleared.
                     if (oChilkatEML.HasHtmlBody())
                     {
-                        string strBody = null;
-                        strBody = oChilkatEML.GetHtmlBody();
+                        string strBody = oChilkatEML.GetHtmlBody();
                         if (!string.IsNullOrEmpty(strBody))
                         {
                             // A missing <html> or </html> is added so the stored body is always

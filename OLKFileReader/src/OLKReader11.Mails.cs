@@ -135,9 +135,7 @@ namespace OLKFileReader
                     {
                         // Stored values are byte-swapped before use, so the stream holds them in
                         // the opposite byte order to the one BinaryReader reads.
-                        Int32 v_iInt = br.ReadInt32();
-                        uint v_x = ReverseBytes((uint)v_iInt);
-                        int v_iRes = (int)v_x;
+                        int v_iRes = (int)ReverseBytes(br.ReadUInt32());
                         // The interval is stored in minutes, and dividing by 1440 gives whole
                         // days, so 2880 becomes an interval of 2. Any remainder under a full day
                         // is dropped.
@@ -145,10 +143,9 @@ namespace OLKFileReader
                     }
                     else if (v_oRecordInfo.DataType == 0x03 && v_oRecordInfo.Indentifier == 0x03)
                     {
-                        Int32 v_iInt = br.ReadInt32();
                         // Only these three end-type codes set a flag. Any other value leaves all
                         // three flags false, and the end-date record is then skipped.
-                        switch (ReverseBytes((uint)v_iInt))
+                        switch (ReverseBytes(br.ReadUInt32()))
                         {
                             case 0x00002023:
                                 f_oDaily.NoEndDate = true;
@@ -163,14 +160,11 @@ namespace OLKFileReader
                     }
                     else if (v_oRecordInfo.DataType == 0x03 && v_oRecordInfo.Indentifier == 0x04)
                     {
-                        Int32 v_iInt = br.ReadInt32();
-                        uint v_x = ReverseBytes((uint)v_iInt);
-                        f_oDaily.Occurrence = (int)v_x;
+                        f_oDaily.Occurrence = (int)ReverseBytes(br.ReadUInt32());
                     }
                     else if (v_oRecordInfo.DataType == 0x03 && v_oRecordInfo.Indentifier == 0x0F)
                     {
-                        Int32 v_iInt = br.ReadInt32();
-                        uint v_x = ReverseBytes((uint)v_iInt);
+                        uint v_x = ReverseBytes(br.ReadUInt32());
                         // Dates are stored as minutes counted from 1 January 1601. Integer
                         // division by 1440 keeps whole days only, so any time of day is lost. For
                         // example, 1440 becomes 2 January 1601.
@@ -180,8 +174,7 @@ namespace OLKFileReader
                     }
                     else if (v_oRecordInfo.DataType == 0x03 && v_oRecordInfo.Indentifier == 0x10 && (f_oDaily.EndAfter || f_oDaily.EndBy))
                     {
-                        Int32 v_iInt = br.ReadInt32();
-                        uint v_x = ReverseBytes((uint)v_iInt);
+                        uint v_x = ReverseBytes(br.ReadUInt32());
                         DateTime datetime = new DateTime(1601, 1, 1);
                         datetime = datetime.AddDays(v_x / 1440);
                         f_rec.RecurrenceEndDate = datetime;
@@ -882,7 +875,7 @@ namespace OLKFileReader
                 if (p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsEmailFilter)
                 {
                     objComFunction = new SysReader2CommanMethods();
-                    objComFunction.applyFilter(ref blIsFilterMatch, p_objGetParams, (object)sysMail, MailItemType.MAIL);
+                    objComFunction.applyFilter(ref blIsFilterMatch, p_objGetParams, sysMail, MailItemType.MAIL);
                     if (blIsFilterMatch)
                         if (raiseEmailFoundEvent(ref sysMail, ref f_objEmailItem, p_msgCount))
                             blIsEmailSuccess = true;

@@ -186,13 +186,13 @@ namespace OLKFileReader
                 objArrayList = new ArrayList();
 
                 //Reads the only variable out of all the 20 fixed data types on the data row.
-                ushort count = ReverseBytes((ushort)objBinaryReader.ReadInt16());
+                ushort count = ReverseBytes(objBinaryReader.ReadUInt16());
 
                 //Increses position by 2, as 21, 22 byte position donates no useful informaion
                 objBinaryReader.BaseStream.Position += 2;
 
                 //Reads 4 byte of data (type of file/header)
-                uint a9 = ReverseBytes((uint)objBinaryReader.ReadInt32());
+                uint a9 = ReverseBytes(objBinaryReader.ReadUInt32());
 
                 //Increses position by 6, as 31, 32 36 byte position donates no useful informaion
                 objBinaryReader.BaseStream.Position += 6;
@@ -205,9 +205,8 @@ namespace OLKFileReader
                     objRecordInfo = new RecordInfo();
                     objRecordInfo.DataType = objBinaryReader.ReadByte();
                     objRecordInfo.Indentifier = objBinaryReader.ReadByte();
-                    int size = objBinaryReader.ReadInt32();
 
-                    objRecordInfo.Size = (int)ReverseBytes((uint)size);
+                    objRecordInfo.Size = (int)ReverseBytes(objBinaryReader.ReadUInt32());
 
                     objArrayList.Insert(j++, objRecordInfo);
 
@@ -367,9 +366,7 @@ namespace OLKFileReader
                                             int[] _arrArr2 = new int[i2];
                                             for (int i1 = 0; i1 < i2; i1++)
                                             {
-                                                int myInt2 = BitConverter.ToInt32(Olk_Bytes, i1 * 4);
-                                                uint _uint2 = ReverseBytes((uint)myInt2);
-                                                _arrArr2[i1] = (int)_uint2;
+                                                _arrArr2[i1] = (int)ReverseBytes(BitConverter.ToUInt32(Olk_Bytes, i1 * 4));
                                             }
 
                                             if (!objDataTable.Columns.Contains(strColumn))

@@ -42,7 +42,7 @@ namespace OLKFileReader
                 _objAL = new ArrayList();
                 // With a count of zero the descriptor loop and the value loop both do nothing, and
                 // an empty row with no columns is added.
-                ushort _iNumRecords = ReverseBytes((ushort)_objBinaryReader.ReadInt16());
+                ushort _iNumRecords = ReverseBytes(_objBinaryReader.ReadUInt16());
                 _objBinaryReader.BaseStream.Position += 2;
                 UInt32 _iIndex = ReverseBytes(_objBinaryReader.ReadUInt32());
                 _objBinaryReader.BaseStream.Position += 6;
@@ -53,8 +53,7 @@ namespace OLKFileReader
                     _objRecordInfo = new RecordInfo();
                     _objRecordInfo.DataType = _objBinaryReader.ReadByte();
                     _objRecordInfo.Indentifier = _objBinaryReader.ReadByte();
-                    int l = _objBinaryReader.ReadInt32();
-                    _objRecordInfo.Size = (int)ReverseBytes((UInt32)l);
+                    _objRecordInfo.Size = (int)ReverseBytes(_objBinaryReader.ReadUInt32());
                     // Descriptors are kept in file order because the values that follow appear in
                     // the same order, one per descriptor.
                     _objAL.Insert(iIndexArrayList++, _objRecordInfo);
@@ -94,8 +93,7 @@ namespace OLKFileReader
                                 {
                                     if (_objInfo.Indentifier == 0x07 || _objInfo.Indentifier == 0x03 || _objInfo.Indentifier == 0x01 || _objInfo.Indentifier == 0x06)
                                     {
-                                        int intVal = _objBinaryReader.ReadInt32();
-                                        UInt32 getData = ReverseBytes((UInt32)intVal);
+                                        UInt32 getData = ReverseBytes(_objBinaryReader.ReadUInt32());
                                         if (!_objData.Columns.Contains(_strColumnName))
                                         {
                                             _objData.Columns.Add(_strColumnName);
@@ -107,8 +105,7 @@ namespace OLKFileReader
                                         // The value counts minutes from 1601-01-01. For example,
                                         // 1440 gives 1601-01-02 00:00.
                                         DateTime dt = new DateTime(1601, 01, 01);
-                                        int intVal = _objBinaryReader.ReadInt32();
-                                        UInt32 getData = ReverseBytes((UInt32)intVal);
+                                        UInt32 getData = ReverseBytes(_objBinaryReader.ReadUInt32());
                                         dt = dt.AddMinutes(getData);
                                         if (!_objData.Columns.Contains(_strColumnName))
                                         {
@@ -119,8 +116,7 @@ namespace OLKFileReader
                                     }
                                     else if (_objInfo.Indentifier == 0x1d)
                                     {
-                                        int intVal = _objBinaryReader.ReadInt32();
-                                        UInt32 getData = ReverseBytes((UInt32)intVal);
+                                        UInt32 getData = ReverseBytes(_objBinaryReader.ReadUInt32());
                                         if (!_objData.Columns.Contains(_strColumnName))
                                         {
                                             _objData.Columns.Add(_strColumnName);
@@ -129,11 +125,9 @@ namespace OLKFileReader
                                     }
                                     else if (_objInfo.Indentifier == 0x13)
                                     {
-                                        int intVal = _objBinaryReader.ReadInt32();
-                                        UInt32 getData = ReverseBytes((UInt32)intVal);
+                                        UInt32 getData = ReverseBytes(_objBinaryReader.ReadUInt32());
 
-                                        int intVal1 = _objBinaryReader.ReadInt32();
-                                        UInt32 getData1 = ReverseBytes((UInt32)intVal1);
+                                        UInt32 getData1 = ReverseBytes(_objBinaryReader.ReadUInt32());
                                         // This subtraction is unsigned, so if the second value is
                                         // smaller it wraps to a large number instead of going
                                         // negative.
@@ -165,7 +159,7 @@ namespace OLKFileReader
                                 try
                                 {
                                     // A boolean takes one byte. Any non-zero byte counts as true.
-                                    short bv = (short)_objBinaryReader.ReadByte();
+                                    short bv = _objBinaryReader.ReadByte();
                                     if (!_objData.Columns.Contains(_strColumnName))
                                         _objData.Columns.Add(_strColumnName, typeof(Boolean));
                                     if (bv == 0)
@@ -235,9 +229,7 @@ namespace OLKFileReader
                                         Int32[] CategoryOffset = new Int32[lCount];
                                         for (int k = 0; k < lCount; k++)
                                         {
-                                            Int32 di = BitConverter.ToInt32(m_aryBytes, k * 4);
-                                            UInt32 Offset = ReverseBytes((uint)di);
-                                            CategoryOffset[k] = (Int32)Offset;
+                                            CategoryOffset[k] = (int)ReverseBytes(BitConverter.ToUInt32(m_aryBytes, k * 4));
                                         }
 
                                         if (!_objData.Columns.Contains(_strColumnName))
@@ -291,8 +283,7 @@ namespace OLKFileReader
                                 {
                                     // Type 0x02 is a 2-byte value. Only identifier 0x80 is stored,
                                     // and it becomes true only when the value equals 2.
-                                    ushort num = (ushort)_objBinaryReader.ReadInt16();
-                                    num = ReverseBytes(num);
+                                    ushort num = ReverseBytes(_objBinaryReader.ReadUInt16());
                                     if (_objInfo.Indentifier == 0x80)
                                     {
                                         if (!_objData.Columns.Contains(_strColumnName))
@@ -314,8 +305,7 @@ namespace OLKFileReader
                                 {
                                     // Type 0x20 is read as a 4-byte unsigned value and stored as
                                     // text.
-                                    int intVal = _objBinaryReader.ReadInt32();
-                                    UInt32 getData = ReverseBytes((UInt32)intVal);
+                                    UInt32 getData = ReverseBytes(_objBinaryReader.ReadUInt32());
                                     if (!_objData.Columns.Contains(_strColumnName))
                                         _objData.Columns.Add(_strColumnName);
                                     _objNewRow[_strColumnName] = getData.ToString();
@@ -387,15 +377,14 @@ namespace OLKFileReader
                 ArrayList _alInnerRecords = new ArrayList();
                 // The record count sits at offset 0 and the descriptors start at offset 14. They
                 // use the same 8-byte layout and 2-byte step back as the main file.
-                ushort NumRecordsIncluded = ReverseBytes((ushort)br.ReadInt16());
+                ushort NumRecordsIncluded = ReverseBytes(br.ReadUInt16());
                 br.BaseStream.Position += 12;
                 for (int i = 0; i < NumRecordsIncluded; i++)
                 {
                     RecordInfo n_objRecord = new RecordInfo();
                     n_objRecord.DataType = br.ReadByte();
                     n_objRecord.Indentifier = br.ReadByte();
-                    UInt32 IdValue = ReverseBytes(br.ReadUInt32());
-                    n_objRecord.Size = (int)IdValue;
+                    n_objRecord.Size = (int)ReverseBytes(br.ReadUInt32());
                     br.BaseStream.Position += 2;
                     _alInnerRecords.Insert(i, n_objRecord);
                 }
@@ -462,7 +451,7 @@ namespace OLKFileReader
             try
             {
                 int icount = 0;
-                ushort NumRecordsIncluded = ReverseBytes((ushort)br.ReadInt16());
+                ushort NumRecordsIncluded = ReverseBytes(br.ReadUInt16());
                 // The descriptors start at offset 14, as in the time zone blob.
                 br.BaseStream.Position = 14;
                 for (int i = 0; i < NumRecordsIncluded; i++)
@@ -470,8 +459,7 @@ namespace OLKFileReader
                     RecordInfo n_objRecord = new RecordInfo();
                     n_objRecord.DataType = br.ReadByte();
                     n_objRecord.Indentifier = br.ReadByte();
-                    int size = br.ReadInt32();
-                    n_objRecord.Size = (int)ReverseBytes((UInt32)size);
+                    n_objRecord.Size = (int)ReverseBytes(br.ReadUInt32());
                     _alInnerRecords.Insert(icount++, n_objRecord);
                     br.BaseStream.Position += 2;
                 }
@@ -480,9 +468,8 @@ namespace OLKFileReader
                 // Record 0 holds the pattern code. It is read here as 16 bits, which is why the
                 // per-pattern setters start their loops at index 1.
                 RecordInfo r_Info = (RecordInfo)_alInnerRecords[0];
-                short check = br.ReadInt16();
                 // 0x200A is daily, 0x200B weekly, 0x200C monthly and 0x200D yearly.
-                switch (ReverseBytes((UInt16)check))
+                switch (ReverseBytes(br.ReadUInt16()))
                 {
                     case 0x200A:
                         Daily f_Daily = new Daily();
@@ -575,8 +562,7 @@ namespace OLKFileReader
                     RecordInfo nested_rInfo = (RecordInfo)(f_objArrayList[i]);
                     if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x01)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 type = ReverseBytes((UInt32)value);
+                        UInt32 type = ReverseBytes(br.ReadUInt32());
                         // Values other than 2 or 3 leave the sub-type unchanged.
                         if (type == 0x0002)
                             f_oYearly.RecSubType = RecSubType.Monthly;
@@ -586,8 +572,7 @@ namespace OLKFileReader
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x06)
                     {
                         // This value is read only to keep the stream aligned and is not stored.
-                        int value = br.ReadInt32();
-                        UInt32 Data = ReverseBytes((UInt32)value);
+                        UInt32 Data = ReverseBytes(br.ReadUInt32());
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x03)
                     {
@@ -610,29 +595,24 @@ namespace OLKFileReader
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x04)
                     {
                         int value = br.ReadInt32(); //in case of occurences
-                        UInt32 OccurenceRep = ReverseBytes((UInt32)value);
-                        f_oYearly.Occurrence = (int)OccurenceRep;
+                        f_oYearly.Occurrence = (int)ReverseBytes((UInt32)value);
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x02)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 interval = ReverseBytes((UInt32)value);
                         // The interval is stored in months and converted to years by integer
                         // division, so 24 gives 2 and 18 gives 1.
-                        f_oYearly.Interval = ((int)interval / 12);
+                        f_oYearly.Interval = ((int)ReverseBytes(br.ReadUInt32()) / 12);
 
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x08 && f_oYearly.RecSubType == RecSubType.Monthly)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 day = ReverseBytes((UInt32)value);
+                        UInt32 day = ReverseBytes(br.ReadUInt32());
                         f_oYearly.RepeatforUnit = day.ToString();
                         f_oYearly.DayOfMonth = day.ToString();
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x0a)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 week = ReverseBytes((UInt32)value);
+                        UInt32 week = ReverseBytes(br.ReadUInt32());
 
                         Weeks weeks = default(Weeks);
                         setWeekValue((int)week, ref weeks);
@@ -642,8 +622,7 @@ namespace OLKFileReader
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x09)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 day = ReverseBytes((UInt32)value);
+                        UInt32 day = ReverseBytes(br.ReadUInt32());
                         WeekDays weekd = WeekDays.Sunday;
                         setDayValue((int)day, ref weekd);
                         f_oYearly.WeekDaysEnum = weekd;
@@ -651,8 +630,7 @@ namespace OLKFileReader
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x0f)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 start = ReverseBytes((UInt32)value);
+                        UInt32 start = ReverseBytes(br.ReadUInt32());
                         DateTime dt = new DateTime(1601, 01, 01);
                         // Minutes are cut down to whole days, so 4420 minutes (3 days plus 100
                         // minutes) gives 1601-01-04. The month of that date selects the month of
@@ -669,8 +647,7 @@ namespace OLKFileReader
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x10 && (f_oYearly.EndAfter || f_oYearly.EndBy))
                     {
 
-                        int value = br.ReadInt32();
-                        UInt32 end = ReverseBytes((UInt32)value);
+                        UInt32 end = ReverseBytes(br.ReadUInt32());
                         DateTime dt = new DateTime(1601, 01, 01);
                         dt = dt.AddDays((int)(end / 1440));// value returned is in minutes from jan 1 1601
                         f_rec.RecurrenceEndDate = dt;
@@ -831,8 +808,7 @@ namespace OLKFileReader
                     RecordInfo nested_rInfo = (RecordInfo)(f_objArrayList[i]);
                     if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x01)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 type = ReverseBytes((UInt32)value);
+                        UInt32 type = ReverseBytes(br.ReadUInt32());
                         // Unlike the yearly setter, every value other than 2 is treated as Yearly
                         // here.
                         if (type == 0x00000002)
@@ -842,8 +818,7 @@ namespace OLKFileReader
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x0a)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 week = ReverseBytes((UInt32)value);
+                        UInt32 week = ReverseBytes(br.ReadUInt32());
                         Weeks weeks = default(Weeks);
                         setWeekValue((int)week, ref weeks);
                         // The raw week number is stored even when it falls outside 1 to 5. In that
@@ -853,9 +828,7 @@ namespace OLKFileReader
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x02)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 interval = ReverseBytes((UInt32)value);
-                        f_oMonthly.Interval = (int)interval;
+                        f_oMonthly.Interval = (int)ReverseBytes(br.ReadUInt32());
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x03)
                     {
@@ -876,34 +849,28 @@ namespace OLKFileReader
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x04)
                     {
                         int value = br.ReadInt32(); //in case of occurences
-                        UInt32 OccurenceRep = ReverseBytes((UInt32)value);
-                        f_oMonthly.Occurrence = (int)OccurenceRep;
+                        f_oMonthly.Occurrence = (int)ReverseBytes((UInt32)value);
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x06)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 interval = ReverseBytes((UInt32)value);
                         // The result is not stored. The read only keeps the stream aligned.
-                        int count = (int)interval / 44640;
+                        int count = (int)ReverseBytes(br.ReadUInt32()) / 44640;
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x08 && f_oMonthly.RecSubType == RecSubType.Monthly) //case for specified day
                     {
-                        int value = br.ReadInt32();
-                        UInt32 day = ReverseBytes((UInt32)value);
+                        UInt32 day = ReverseBytes(br.ReadUInt32());
                         f_oMonthly.DayOfMonth = day.ToString();
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x09)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 day = ReverseBytes((UInt32)value);
+                        UInt32 day = ReverseBytes(br.ReadUInt32());
                         WeekDays weekd = WeekDays.Sunday;
                         setDayValue((int)day, ref weekd);
                         f_oMonthly.Week_Day = weekd.ToString();
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x0f)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 start = ReverseBytes((UInt32)value);
+                        UInt32 start = ReverseBytes(br.ReadUInt32());
                         DateTime dt = new DateTime(1601, 01, 01);
                         dt = dt.AddDays((int)(start / 1440));// value returned is in minutes from jan 1 1601
                         f_rec.RecurrenceStartDate = dt;
@@ -911,8 +878,7 @@ namespace OLKFileReader
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x10 && (f_oMonthly.EndAfter || f_oMonthly.EndBy))
                     {
 
-                        int value = br.ReadInt32();
-                        UInt32 end = ReverseBytes((UInt32)value);
+                        UInt32 end = ReverseBytes(br.ReadUInt32());
                         DateTime dt = new DateTime(1601, 01, 01);
                         dt = dt.AddDays((int)(end / 1440));// value returned is in minutes from jan 1 1601
                         f_rec.RecurrenceEndDate = dt;
@@ -942,9 +908,7 @@ namespace OLKFileReader
                     RecordInfo nested_rInfo = (RecordInfo)(f_objArrayList[i]);
                     if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x02)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 interval = ReverseBytes((UInt32)value);
-                        f_oWeekly.Interval = (int)interval;
+                        f_oWeekly.Interval = (int)ReverseBytes(br.ReadUInt32());
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x03)
                     {
@@ -965,21 +929,18 @@ namespace OLKFileReader
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x04)
                     {
                         int value = br.ReadInt32(); //in case of occurences
-                        UInt32 OccurenceRep = ReverseBytes((UInt32)value);
-                        f_oWeekly.Occurrence = (int)OccurenceRep;
+                        f_oWeekly.Occurrence = (int)ReverseBytes((UInt32)value);
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x06)
                     {
-                        int value = br.ReadInt32();
                         // This value is not stored. It is read only to keep the stream aligned.
-                        UInt32 interval = ReverseBytes((UInt32)value);
+                        UInt32 interval = ReverseBytes(br.ReadUInt32());
 
 
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x07)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 day = ReverseBytes((UInt32)value);
+                        UInt32 day = ReverseBytes(br.ReadUInt32());
                         string weekday = null;
                         setDayValue((int)day, ref weekday);
                         f_oWeekly.WeekDays = weekday;
@@ -987,8 +948,7 @@ namespace OLKFileReader
                     }
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x0f)
                     {
-                        int value = br.ReadInt32();
-                        UInt32 start = ReverseBytes((UInt32)value);
+                        UInt32 start = ReverseBytes(br.ReadUInt32());
                         DateTime dt = new DateTime(1601, 01, 01);
                         // Minutes are truncated to whole days, so any time of day is dropped from
                         // the start date.
@@ -998,8 +958,7 @@ namespace OLKFileReader
                     else if (nested_rInfo.DataType == 0x03 && nested_rInfo.Indentifier == 0x10 && (f_oWeekly.EndAfter || f_oWeekly.EndBy))
                     {
 
-                        int value = br.ReadInt32();
-                        UInt32 end = ReverseBytes((UInt32)value);
+                        UInt32 end = ReverseBytes(br.ReadUInt32());
                         DateTime dt = new DateTime(1601, 01, 01);
                         dt = dt.AddDays((int)(end / 1440));// value returned is in minutes from jan 1 1601
                         f_rec.RecurrenceEndDate = dt;

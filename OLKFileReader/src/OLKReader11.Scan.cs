@@ -32,7 +32,6 @@ namespace OLKFileReader
         {
             FileStream objFileStream = null;
             BinaryReader brPstReader = null;
-            DataTable dtBCatID = null;
             
             ArrayList lstAllRecords = new ArrayList();
             int i32CatId = -1;
@@ -46,11 +45,9 @@ namespace OLKFileReader
                 brPstReader.BaseStream.Position = 20;
                 RecordInfo objRecord;             
                 int count = 0;
-                dtBCatID = new DataTable();
-                DataRow dr = dtBCatID.NewRow();
 
                 lstAllRecords = new ArrayList();
-                ushort noOfRecords = ReverseBytes((UInt16)brPstReader.ReadInt16());
+                ushort noOfRecords = ReverseBytes(brPstReader.ReadUInt16());
                 // Skips two header bytes. After the content size, six more bytes are skipped
                 // before the first descriptor.
                 brPstReader.BaseStream.Position += 2;
@@ -63,8 +60,7 @@ namespace OLKFileReader
                     objRecord = new RecordInfo();
                     objRecord.DataType = brPstReader.ReadByte();
                     objRecord.Indentifier = brPstReader.ReadByte();
-                    Int32 size = brPstReader.ReadInt32();
-                    objRecord.Size = (Int32)ReverseBytes((UInt32)size);
+                    objRecord.Size = (Int32)ReverseBytes(brPstReader.ReadUInt32());
                     lstAllRecords.Insert(count++, objRecord);
                     brPstReader.BaseStream.Position += 2;
                 }
@@ -86,8 +82,7 @@ namespace OLKFileReader
                         case 32://Signed 32-bit value
                             try
                             {
-                                int iCatId = brPstReader.ReadInt32();
-                                UInt32 nFolderID = (UInt32)ReverseBytes((UInt32)iCatId);                                
+                                UInt32 nFolderID = ReverseBytes(brPstReader.ReadUInt32());                                
                                 if (objRecordInfo.Indentifier == 0)
                                 {
                                     i32CatId = (Int32)nFolderID;
@@ -988,8 +983,6 @@ namespace OLKFileReader
             Dictionary<object, string> m_CollectionTaskFilesAndPath = null;
             TaskItem objTaskItem = null;
             TaskID objTaskID = null;
-            bool messageCreated = false;
-            SysReader2CommanMethods objCommonMethod = null;
             try
             {
 
@@ -1031,7 +1024,6 @@ namespace OLKFileReader
             {
                 objTaskItem = null;
                 objTaskID = null;
-                objCommonMethod = null;
             }
             return blReturn;
         }

@@ -195,11 +195,11 @@ namespace OLKFileReader
 
             // Numbers in this file are stored big-endian, so every multi-byte read is passed
             // through ReverseBytes before use.
-            ushort recordCount = ReverseBytes((ushort)br.ReadInt16());
+            ushort recordCount = ReverseBytes(br.ReadUInt16());
             br.BaseStream.Position += 2; //Skip Next 2 Bytes
             // totalDataSize is read to keep the stream position in step with the header layout;
             // the data loop below does not use it.
-            uint totalDataSize = ReverseBytes((uint)br.ReadInt32());
+            uint totalDataSize = ReverseBytes(br.ReadUInt32());
             br.BaseStream.Position += 6; //Skip Next 6 Bytes
 
             //Reading RecordTable
@@ -208,8 +208,7 @@ namespace OLKFileReader
                 record = new RecordInfo();
                 record.DataType = br.ReadByte();
                 record.Indentifier = br.ReadByte();
-                int intRecordSize = br.ReadInt32();
-                record.Size = (int)ReverseBytes((uint)intRecordSize);
+                record.Size = (int)ReverseBytes(br.ReadUInt32());
                 arrRecord.Insert(z++, record);
                 br.BaseStream.Position += 2; //Skip Next 2 Bytes
             }
@@ -242,8 +241,7 @@ namespace OLKFileReader
                         case (byte)DataType.PtypInteger32:
                             try
                             {
-                                int intReadData = br.ReadInt32();
-                                uint value = ReverseBytes((uint)intReadData);
+                                uint value = ReverseBytes(br.ReadUInt32());
                                 if (dt.Columns.Contains(columnName) == false)
                                 {
                                     dt.Columns.Add(columnName);
@@ -268,9 +266,7 @@ namespace OLKFileReader
                                     int[] arrCategoryIDs = new int[intNoOfCategoryIDs];
                                     for (int j = 0; j < intNoOfCategoryIDs; j++)
                                     {
-                                        int intReadData = System.BitConverter.ToInt32(bytData, (j * 4));
-                                        uint value = ReverseBytes((uint)intReadData);
-                                        arrCategoryIDs[j] = (int)value;
+                                        arrCategoryIDs[j] = (int)ReverseBytes(System.BitConverter.ToUInt32(bytData, (j * 4)));
                                     }
                                     if (dt.Columns.Contains(columnName) == false)
                                         dt.Columns.Add(columnName);
@@ -294,8 +290,7 @@ namespace OLKFileReader
                                 // 2-byte value. Other Integer16 records are skipped by their size.
                                 if (record1.Indentifier == 129)
                                 {
-                                    ushort intReadData = br.ReadUInt16();
-                                    intReadData = ReverseBytes(intReadData);
+                                    ushort intReadData = ReverseBytes(br.ReadUInt16());
                                     if (dt.Columns.Contains(columnName) == false)
                                         dt.Columns.Add(columnName);
                                     dr[columnName] = intReadData;
@@ -331,7 +326,7 @@ namespace OLKFileReader
                         case (byte)DataType.PtypBoolean:
                             try
                             {
-                                Int16 intValue = (Int16)br.ReadByte();
+                                Int16 intValue = br.ReadByte();
                                 if (dt.Columns.Contains(columnName) == false)
                                 {
                                     // Boolean columns are created typed, so readDataTableForTask
@@ -387,8 +382,7 @@ namespace OLKFileReader
                                 // any other size is consumed as raw bytes.
                                 if (record1.Indentifier == 0)
                                 {
-                                    int intReadData = br.ReadInt32();
-                                    uint value = ReverseBytes((uint)intReadData);
+                                    uint value = ReverseBytes(br.ReadUInt32());
                                     if (dt.Columns.Contains(columnName) == false)
                                     {
                                         dt.Columns.Add(columnName);
@@ -397,8 +391,7 @@ namespace OLKFileReader
                                 }
                                 else if (record1.Size == 8)
                                 {
-                                    Int64 intReadData = br.ReadInt64();
-                                    UInt64 value = ReverseBytes((UInt64)intReadData);
+                                    UInt64 value = ReverseBytes(br.ReadUInt64());
                                     if (dt.Columns.Contains(columnName) == false)
                                     {
                                         dt.Columns.Add(columnName);
@@ -407,8 +400,7 @@ namespace OLKFileReader
                                 }
                                 else if (record1.Size == 4)
                                 {
-                                    int intReadData = br.ReadInt32();
-                                    uint value = ReverseBytes((uint)intReadData);
+                                    uint value = ReverseBytes(br.ReadUInt32());
                                     if (dt.Columns.Contains(columnName) == false)
                                     {
                                         dt.Columns.Add(columnName);
