@@ -21,24 +21,24 @@ namespace OLKFileReader
         {
             try
             {
-                int a = 0;
-                foreach (FolderObj f in f_objHshTable.Values)
+                int iUnnamedCount = 0;
+                foreach (FolderObj objFld in f_objHshTable.Values)
                 {
                     string strFolderName = "";
 
                     /*** Use updated logic to fetch FolderId, ParentFolder id , FolderType and FolderName ***/
-                    string strFolderId = f.FolderId;
-                    string strParentFolderID = f.ParentFolderId;
-                    string strFolderType = f.FolderType;
+                    string strFolderId = objFld.FolderId;
+                    string strParentFolderID = objFld.ParentFolderId;
+                    string strFolderType = objFld.FolderType;
                     if (strParentFolderID == "0" || strParentFolderID == "4294967294")
                     {
                         strParentFolderID = m_strMailBoxID;
-                        lstraisedFolders.Add(f.ParentFolderId);
+                        lstraisedFolders.Add(objFld.ParentFolderId);
                     }
-                    if (f.strFolderName == "" || f.strFolderName == null)
-                        strFolderName = "Unnamed Folder ("+(a++)+")";
+                    if (objFld.strFolderName == "" || objFld.strFolderName == null)
+                        strFolderName = "Unnamed Folder ("+(iUnnamedCount++)+")";
                     else
-                        strFolderName = f.strFolderName;
+                        strFolderName = objFld.strFolderName;
                     Folder objOlkFolder = new Folder(null, m_strMailBoxName, strParentFolderID, strFolderName);
                     objOlkFolder.m_strMailboxName = m_strMailBoxName;
                     if (strFolderType == "2")
@@ -72,15 +72,15 @@ namespace OLKFileReader
                     objOlkFolder.m_folderPath = m_strMailBoxName + objOlkFolder.m_folderPath + "\\";
                     
                     /*** ends here  ***/
-                    if (lstraisedFolders.Contains(f.ParentFolderId))
+                    if (lstraisedFolders.Contains(objFld.ParentFolderId))
                     {
                         /*** Records which were appearing blank but which are present in original database folders 
                          * should be shown in the userform. This blank issue was occuring because of if user clicked on the
                          * Folder entry then it was not able to fetch the message Id properly instead replaced with other folder id.
                          * Because of which the folder was showing totally blank.
                          * ***/
-                        m_objOlkFolders[f.FolderId] = objOlkFolder;
-                        lstraisedFolders.Add(f.FolderId); /*** later we will traverse whether this folder 
+                        m_objOlkFolders[objFld.FolderId] = objOlkFolder;
+                        lstraisedFolders.Add(objFld.FolderId); /*** later we will traverse whether this folder 
 																	* contains any other child. ***/
                                                           /** if event is provided then raise an event..**/
                         if (eGetFolder != null)
@@ -89,8 +89,8 @@ namespace OLKFileReader
                     }
                     else
                     {
-                        m_objOlkFolders[f.FolderId] = objOlkFolder;
-                        lstWaitingFolders.Add(f.FolderId);
+                        m_objOlkFolders[objFld.FolderId] = objOlkFolder;
+                        lstWaitingFolders.Add(objFld.FolderId);
                     }
                 }
             }
@@ -198,12 +198,12 @@ namespace OLKFileReader
                 dt = new DataTable();
                 DataRow dr = dt.NewRow();
                 al = new ArrayList(); //Will use it further to hold Record objs
-                UInt16 recount = ReverseBytes(binaryReader.ReadUInt16());
+                UInt16 recordCount = ReverseBytes(binaryReader.ReadUInt16());
                 binaryReader.BaseStream.Position += 2;
                 uint iHeaderSize = ReverseBytes(binaryReader.ReadUInt32());
                 binaryReader.BaseStream.Position += 6;
                 /**** Read all the fields and keep inside an arraylist for later processing ****/
-                for (int i = 0; i < recount; i++)
+                for (int i = 0; i < recordCount; i++)
                 {
                     objro = new RecordInfo();
                     objro.DataType = binaryReader.ReadByte();
@@ -329,15 +329,15 @@ namespace OLKFileReader
                                         readAttachmentProperty(value, ref dr, colName,ref dt);
                                     else if (rec.Indentifier == 0x80) //Categotoris
                                     {
-                                        byte cnt = (byte)(rec.Size / 4);
-                                        int[] int32val = new int[cnt];
-                                        for (int f = 0; f < cnt; f++)
+                                        byte noOfCategoryIDs = (byte)(rec.Size / 4);
+                                        int[] arrCategoryIDs = new int[noOfCategoryIDs];
+                                        for (int f = 0; f < noOfCategoryIDs; f++)
                                         {
-                                            int32val[f] = (int)ReverseBytes(BitConverter.ToUInt32(value, f * 4));
+                                            arrCategoryIDs[f] = (int)ReverseBytes(BitConverter.ToUInt32(value, f * 4));
                                         }
                                         if (!dt.Columns.Contains(colName))
                                             dt.Columns.Add(colName);
-                                        readCategoriesForDataTable(cnt, int32val, ref dr, colName,ref dt);
+                                        readCategoriesForDataTable(noOfCategoryIDs, arrCategoryIDs, ref dr, colName,ref dt);
                                     }
                                     else
                                     {

@@ -415,20 +415,20 @@ namespace OLKFileReader
                                         // example a Size of 12 gives 3 entries. The byte cast
                                         // keeps only the low 8 bits, so 1024 or more entries wrap
                                         // around; for example 1028 / 4 = 257 becomes 1.
-                                        Byte _bytes = (byte)(_objRec_Info.Size / 4);
-                                        int[] _intCount = new int[_bytes];
+                                        Byte _noOfCategoryIDs = (byte)(_objRec_Info.Size / 4);
+                                        int[] _arrCategoryIDs = new int[_noOfCategoryIDs];
 
-                                        for (int i = 0; i < _bytes; i++)
+                                        for (int i = 0; i < _noOfCategoryIDs; i++)
                                         {
                                             // Any bytes left after the last whole 4-byte entry are
                                             // ignored.
-                                            _intCount[i] = (int)ReverseBytes(BitConverter.ToUInt32(value, i * 4));
+                                            _arrCategoryIDs[i] = (int)ReverseBytes(BitConverter.ToUInt32(value, i * 4));
                                         }
 
                                         if (!f_ObjDataTable.Columns.Contains(columnName))
                                             f_ObjDataTable.Columns.Add(columnName);
 
-                                        readCategoriesForDataTable(_bytes, _intCount, ref _Row, columnName, ref f_ObjDataTable);
+                                        readCategoriesForDataTable(_noOfCategoryIDs, _arrCategoryIDs, ref _Row, columnName, ref f_ObjDataTable);
                                     }
                                     break;
                                 }
@@ -532,7 +532,7 @@ namespace OLKFileReader
         /// <param name="f_strColumnName">string to store ColumnName</param>
         /// <param name="m_objDataTable">DataTable object of the .olk14contact file(skeletonnameolk14contact.db)</param>        
 
-        private void readPhotoForContact(string p_strFilePath, byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
+        private void readPhotoForContact(string p_strFilePath, byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
             try
             {
@@ -557,8 +557,8 @@ namespace OLKFileReader
                     _Attachment_Source_File_Path = getAttachmentSourceFilePathFromDictionary(p_strFilePath, _Attachment_Identifier_String);
                 }
 
-                if (!m_objDataTable.Columns.Contains(f_strColumnName))
-                    m_objDataTable.Columns.Add(f_strColumnName);
+                if (!p_objDataTable.Columns.Contains(f_strColumnName))
+                    p_objDataTable.Columns.Add(f_strColumnName);
                 f_Row[f_strColumnName] = _Attachment_Source_File_Path;
             }
             catch (Exception ex)
@@ -576,7 +576,7 @@ namespace OLKFileReader
         /// <param name="f_strColumnName">string to store ColumnName</param>
         /// <param name="m_objDataTable">DataTable object of the .olk14contact file(olk14Contact.db)</param>        
 
-        private void readCategoriesPropertyForContact(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
+        private void readCategoriesPropertyForContact(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
             string CategoriesString = null;
             try
@@ -642,9 +642,9 @@ namespace OLKFileReader
                 }
                 // The column is created when missing and the value written either way. If no code
                 // matched, CategoriesString stays null, TrimEnd throws, and the error is only logged.
-                if (!m_objDataTable.Columns.Contains(f_strColumnName))
+                if (!p_objDataTable.Columns.Contains(f_strColumnName))
                 {
-                    m_objDataTable.Columns.Add(f_strColumnName);
+                    p_objDataTable.Columns.Add(f_strColumnName);
                 }
                 f_Row[f_strColumnName] = CategoriesString.TrimEnd(new char[] { ',' });
             }

@@ -46,7 +46,7 @@ namespace OLKFileReader
 
             SysReader2CommanMethods objSysReader2CommanMethods = null;
 
-            Dictionary<object, string> dictEmailData = null;
+            Dictionary<object, string> dictContactData = null;
 
             try
             {
@@ -75,8 +75,8 @@ namespace OLKFileReader
                         // The key was just checked, so the lookup finds the existing inner
                         // dictionary. Adding the same contact id twice to one folder throws, and
                         // the outer catch then returns false without raising the event.
-                        m_dicMappingFlderToMail.TryGetValue(objContact.ParentId, out dictEmailData);
-                        dictEmailData.Add(objContactId, objContact.ContactFilePath);
+                        m_dicMappingFlderToMail.TryGetValue(objContact.ParentId, out dictContactData);
+                        dictContactData.Add(objContactId, objContact.ContactFilePath);
                     }
                 }
                 // With an email filter, the contact is reported only when it passes the filter.
@@ -501,7 +501,7 @@ namespace OLKFileReader
         {
             bool blnSuccess = false;
 
-            Dictionary<object, string> dictEmailData = null;
+            Dictionary<object, string> dictEventData = null;
 
             AppointmentItem objSysAppointmentItem = null;
             AppointmentID objAppID = null;
@@ -540,8 +540,8 @@ namespace OLKFileReader
                     }
                     else
                     {
-                        m_dicMappingFlderToMail.TryGetValue(objEvent.ParentId, out dictEmailData);
-                        dictEmailData.Add(objAppID, objEvent.CalFilePath);
+                        m_dicMappingFlderToMail.TryGetValue(objEvent.ParentId, out dictEventData);
+                        dictEventData.Add(objAppID, objEvent.CalFilePath);
                     }
                 }
                     

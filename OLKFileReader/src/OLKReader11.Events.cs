@@ -267,7 +267,7 @@ namespace OLKFileReader
 
         private int getAllContactCount(DirectoryInfo[] p_Alldir)
         {//get  all contact count from Database  
-            int shTotalCount = 0;
+            int iTotalCount = 0;
             FileInfo[] allFiles = null;
             try
             {
@@ -295,7 +295,7 @@ namespace OLKFileReader
 
                                 string exts = @"*.olk14Contact";
                                 allFiles = getAllFiles(f_tenLevelDir[m].FullName, exts);
-                                shTotalCount += allFiles.Length;
+                                iTotalCount += allFiles.Length;
                             }
                         }
 
@@ -308,7 +308,7 @@ namespace OLKFileReader
                 m_objLogger.Error(ex.Message);
                 m_objLogger.Error(ex.StackTrace.ToString());
             }
-            return shTotalCount;
+            return iTotalCount;
         }
 
         /// <summary>
@@ -321,13 +321,13 @@ namespace OLKFileReader
 
             FileInfo[] allFiles = null;
             DataTable dt = null;
-            uint iMsgCnt = 0;
-            int shTotalCount = 0;
+            uint iEventCnt = 0;
+            int iTotalCount = 0;
             short Percent = 0;
 
             try
             {
-                shTotalCount = getAllEventCount(f_Alldir);
+                iTotalCount = getAllEventCount(f_Alldir);
                 string f_OneLevelDir = f_Alldir[0].FullName;
                 // The parent of the top folder is kept as the calendar root for the later
                 // processing steps.
@@ -367,7 +367,7 @@ namespace OLKFileReader
 
                                             string exts = @"*.olk14Event";
                                             allFiles = getAllFiles(f_tenLevelDir[m].FullName, exts);
-                                            foreach (FileInfo File in allFiles)
+                                            foreach (FileInfo objFile in allFiles)
                                             {
                                                 try
                                                 {
@@ -378,12 +378,12 @@ namespace OLKFileReader
                                                     // file-reading call. Each event gets a fresh
                                                     // CalItem, so no value carries over from the event
                                                     // before it.
-                                                    dt = readOlk14Calender(File.FullName);
+                                                    dt = readOlk14Calender(objFile.FullName);
                                                     CalItem objEvent = new CalItem();
-                                                    objEvent.CalFilePath = File.FullName;
+                                                    objEvent.CalFilePath = objFile.FullName;
                                                     readDataTableForEvent(dt, ref objEvent);
-                                                    ProcessSingleCalender(ref objEvent, iMsgCnt, null);
-                                                    iMsgCnt++;
+                                                    ProcessSingleCalender(ref objEvent, iEventCnt, null);
+                                                    iEventCnt++;
                                                     // Progress runs from 10 to 100: the first 10 points
                                                     // are left for earlier steps and each file adds its
                                                     // share of the other 90. With 200 events, the 50th
@@ -391,7 +391,7 @@ namespace OLKFileReader
                                                     // throws here, but only inside a branch that runs
                                                     // once a file has been found, so an empty store
                                                     // never reaches this division.
-                                                    Percent = (short)((iMsgCnt * 90) / shTotalCount + 10);
+                                                    Percent = (short)((iEventCnt * 90) / iTotalCount + 10);
                                                     // The bar is only ever pushed forward, so a step
                                                     // that rounds to the same or a lower value sends no
                                                     // update.
@@ -442,7 +442,7 @@ namespace OLKFileReader
 
         private int getAllEventCount(DirectoryInfo[] f_Alldir)
         {
-            int shTotalCount = 0;
+            int iTotalCount = 0;
             FileInfo[] allFiles = null;
 
             try
@@ -470,7 +470,7 @@ namespace OLKFileReader
                                 string exts = @"*.olk14Event";
                                 allFiles = getAllFiles(f_tenLevelDir[m].FullName, exts);
                                 // The progress percentage in readAllEvent divides by this number.
-                                shTotalCount += allFiles.Length;
+                                iTotalCount += allFiles.Length;
                             }
                         }
                     }
@@ -481,7 +481,7 @@ namespace OLKFileReader
                 m_objLogger.Error(ex.Message);
                 m_objLogger.Error(ex.StackTrace.ToString());
             }
-            return shTotalCount;
+            return iTotalCount;
         }
 
         /// <summary>
@@ -709,17 +709,17 @@ namespace OLKFileReader
                     }
                 }
                 #endregion
-                string[] arr_ARRAY = null;
+                string[] arrFrom = null;
                 if (!string.IsNullOrEmpty(objEvent.From))
                 {
                     // From is split at '<' into a display name and an address. With more than one
                     // '<', the address is not set.
-                    arr_ARRAY = objEvent.From.Split('<');
-                    if (!String.IsNullOrEmpty(arr_ARRAY[0]))
-                        sysAppointmentItem.SenderName = arr_ARRAY[0];
-                    if (arr_ARRAY.Length == 2 && !String.IsNullOrEmpty(arr_ARRAY[1]))
+                    arrFrom = objEvent.From.Split('<');
+                    if (!String.IsNullOrEmpty(arrFrom[0]))
+                        sysAppointmentItem.SenderName = arrFrom[0];
+                    if (arrFrom.Length == 2 && !String.IsNullOrEmpty(arrFrom[1]))
                     {
-                        sysAppointmentItem.SenderEmailAddress = arr_ARRAY[1].Replace(">", "");
+                        sysAppointmentItem.SenderEmailAddress = arrFrom[1].Replace(">", "");
                         sysAppointmentItem.SenderEmailAddress = sysAppointmentItem.SenderEmailAddress.TrimEnd(';');
                     }
                 }
@@ -769,7 +769,7 @@ namespace OLKFileReader
 
         }
 
-        private bool IsPKMarkerFound(ref byte[] p_bytMailData, ref int p_iIndex)
+        private bool IsBoundaryMarkerFound(ref byte[] p_bytMailData, ref int p_iIndex)
         {
             // The four bytes are ASCII "--B_", the start of a boundary line. The caller makes sure
             // index + 3 lies inside the buffer.
@@ -818,7 +818,7 @@ namespace OLKFileReader
                         break;
 
                     }
-                    if (IsPKMarkerFound(ref dataBuffer, ref position))
+                    if (IsBoundaryMarkerFound(ref dataBuffer, ref position))
                     {
                         // endSpos goes up with position on every pass, so here it is the byte
                         // offset where the marker starts.
@@ -849,9 +849,9 @@ namespace OLKFileReader
                 //This logic to avoid count is 0 and where first attachment contains EML file. 
                 if (Attachment_Position.Count == 0 || substr_EmbAttachments.Contains("content-type: message/rfc822"))
                 {
-                    byte[] strMailMessage = File.ReadAllBytes(p_AttachmentFilePath);
+                    byte[] bytMailMessage = File.ReadAllBytes(p_AttachmentFilePath);
 
-                    entireData = System.Text.Encoding.UTF8.GetString(strMailMessage, 0, strMailMessage.Length);
+                    entireData = System.Text.Encoding.UTF8.GetString(bytMailMessage, 0, bytMailMessage.Length);
                     #region TO IDENTIFY EMBEDED EML ATTACHMENT
 
                     // The file name is taken to begin 6 characters after the first "name". If

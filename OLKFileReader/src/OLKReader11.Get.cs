@@ -72,17 +72,17 @@ namespace OLKFileReader
             ContactItem objmContactItem = null;
             bool bFiltered = false;
             SysReader2CommanMethods objGeneralApplyFilter = null;
-            DataTable dtMail = null;
-            Dictionary<Object, string> dicMailPath = null;
+            DataTable dtContact = null;
+            Dictionary<Object, string> dicContactPath = null;
             try
             {
-                string m_strFolderId = p_objContactID.m_objFolderID.m_strFolderID;
-                // An unknown folder ID leaves dicMailPath null, so the method returns null without
+                string strFolderId = p_objContactID.m_objFolderID.m_strFolderID;
+                // An unknown folder ID leaves dicContactPath null, so the method returns null without
                 // reading anything.
-                m_dicMappingFlderToMail.TryGetValue( m_strFolderId, out dicMailPath );
-                if ( dicMailPath != null && dicMailPath.Count > 0 )
+                m_dicMappingFlderToMail.TryGetValue( strFolderId, out dicContactPath );
+                if ( dicContactPath != null && dicContactPath.Count > 0 )
                 {
-                    foreach( var item in dicMailPath )
+                    foreach( var item in dicContactPath )
                     {
                         // Every key in this folder's map must be a ContactID. Any other key type
                         // throws InvalidCastException, which the catch below logs, and the method
@@ -94,10 +94,10 @@ namespace OLKFileReader
                         // one wins.
                         if (p_objContactID.strContactID == key.strContactID)
                         {
-                            dtMail = readOlk14Contact( value );
+                            dtContact = readOlk14Contact( value );
                             ContactsItem objolk14contact = new ContactsItem();
                             objolk14contact.ContactFilePath = value;
-                            readDataTableForContact( dtMail, ref objolk14contact );
+                            readDataTableForContact( dtContact, ref objolk14contact );
                             objmContactItem = getContactProperties( objolk14contact );
 
                             // The contact is filtered only when bIsEmailFilter is set. With no
@@ -129,14 +129,14 @@ namespace OLKFileReader
             finally
             {
                 // The DataTable is released here on both the success path and the error path.
-                if ( dtMail != null )
+                if ( dtContact != null )
                 {
-                    dtMail.Dispose();
-                    dtMail = null;
+                    dtContact.Dispose();
+                    dtContact = null;
                 }
                 objGeneralApplyFilter = null;
-                dicMailPath = null;
-                dtMail = null;
+                dicContactPath = null;
+                dtContact = null;
             }
             return objContactItem;
         }
@@ -189,15 +189,15 @@ namespace OLKFileReader
             NoteItem objmNoteItem = null;
             bool bFiltered = false;
             SysReader2CommanMethods objGeneralApplyFilter = null;
-            DataTable dtMail = null;
-            Dictionary<Object, string> dicMailPath = null;
+            DataTable dtNote = null;
+            Dictionary<Object, string> dicNotePath = null;
             try
             {
-                string m_strFolderId = p_objNoteID.m_objFolderID.m_strFolderID;
-                m_dicMappingFlderToMail.TryGetValue( m_strFolderId, out dicMailPath );
-                if ( dicMailPath != null && dicMailPath.Count > 0 )
+                string strFolderId = p_objNoteID.m_objFolderID.m_strFolderID;
+                m_dicMappingFlderToMail.TryGetValue( strFolderId, out dicNotePath );
+                if ( dicNotePath != null && dicNotePath.Count > 0 )
                 {
-                    foreach( var item in dicMailPath )
+                    foreach( var item in dicNotePath )
                     {
                         // Every key in this folder's map must be a NoteID. Any other key type is
                         // caught, logged, and gives a null result.
@@ -207,10 +207,10 @@ namespace OLKFileReader
                         // p_objGetParams holds.
                         if ( p_objNoteID.strNoteID == key.strNoteID )
                         {
-                            dtMail = readOlk14Note( value );
+                            dtNote = readOlk14Note( value );
                             NotesItem objnote = new NotesItem();
                             objnote.NoteFilePath = value;
-                            readDataTableForNote( dtMail, ref objnote );
+                            readDataTableForNote( dtNote, ref objnote );
                             objmNoteItem = getNoteProperties( objnote );
                             objNoteItem = objmNoteItem;
                         }
@@ -224,14 +224,14 @@ namespace OLKFileReader
             }
             finally
             {
-                if ( dtMail != null )
+                if ( dtNote != null )
                 {
-                    dtMail.Dispose();
-                    dtMail = null;
+                    dtNote.Dispose();
+                    dtNote = null;
                 }
                 objGeneralApplyFilter = null;
-                dicMailPath = null;
-                dtMail = null;
+                dicNotePath = null;
+                dtNote = null;
             }
             return objNoteItem;
         }
@@ -282,15 +282,15 @@ namespace OLKFileReader
             TaskItem objmTaskItem = null;
             bool bFiltered = false;
             SysReader2CommanMethods objGeneralApplyFilter = null;
-            DataTable dtMail = null;
-            Dictionary<Object, string> dicMailPath = null;
+            DataTable dtTask = null;
+            Dictionary<Object, string> dicTaskPath = null;
             try
             {
-                string m_strFolderId = p_objTaskID.m_objFolderID.m_strFolderID;
-                m_dicMappingFlderToMail.TryGetValue( m_strFolderId, out dicMailPath );
-                if( dicMailPath != null && dicMailPath.Count > 0 )
+                string strFolderId = p_objTaskID.m_objFolderID.m_strFolderID;
+                m_dicMappingFlderToMail.TryGetValue( strFolderId, out dicTaskPath );
+                if( dicTaskPath != null && dicTaskPath.Count > 0 )
                 {
-                    foreach( var item in dicMailPath )
+                    foreach( var item in dicTaskPath )
                     {
                         // Every key in this folder's map must be a TaskID. Any other key type is
                         // caught, logged, and gives a null result.
@@ -298,10 +298,10 @@ namespace OLKFileReader
                         var value = item.Value;
                         if ( p_objTaskID.strTaskID == key.strTaskID )
                         {
-                            dtMail = readOlk14Task( value );
+                            dtTask = readOlk14Task( value );
                             TasksItem objtask = new TasksItem();
                             objtask.TaskFilePath = value;
-                            readDataTableForTask( dtMail, ref objtask );
+                            readDataTableForTask( dtTask, ref objtask );
                             objmTaskItem = getTaskProperties( objtask );
                             // Tasks are filtered only when bIsTaskFilter is set. A rejected task
                             // leaves objTaskItem null.
@@ -327,14 +327,14 @@ namespace OLKFileReader
             }
             finally
             {
-                if ( dtMail != null )
+                if ( dtTask != null )
                 {
-                    dtMail.Dispose();
-                    dtMail = null;
+                    dtTask.Dispose();
+                    dtTask = null;
                 }
                 objGeneralApplyFilter = null;
-                dicMailPath = null;
-                dtMail = null;
+                dicTaskPath = null;
+                dtTask = null;
             }
             return objTaskItem;
         }

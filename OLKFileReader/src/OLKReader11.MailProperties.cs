@@ -249,53 +249,53 @@ namespace OLKFileReader
                             if (!string.IsNullOrEmpty(objAttachment.SourceFileName) && File.Exists(objAttachment.SourceFileName))
                             {
                                 byte[] data = null;
-                                byte[] ab = File.ReadAllBytes(objAttachment.SourceFileName);
+                                byte[] btSideFile = File.ReadAllBytes(objAttachment.SourceFileName);
                                 // The side file holds a header that ends in btPattern, followed by
                                 // the content. The bytes before the pattern are read as text only
                                 // to find the transfer encoding.
-                                int val = Search(ab, btPattern);
-                                byte[] bt = new byte[val > 0 ? val : 0];
-                                Array.Copy(ab, 0, bt, 0, bt.Length);
-                                string xy = System.Text.Encoding.UTF8.GetString(bt, 0, bt.Length);
+                                int iPatternIndex = Search(btSideFile, btPattern);
+                                byte[] btHeader = new byte[iPatternIndex > 0 ? iPatternIndex : 0];
+                                Array.Copy(btSideFile, 0, btHeader, 0, btHeader.Length);
+                                string strText = System.Text.Encoding.UTF8.GetString(btHeader, 0, btHeader.Length);
 
-                                if (xy.Contains("Content-transfer-encoding: base64"))
+                                if (strText.Contains("Content-transfer-encoding: base64"))
                                 {
-                                    xy = null;
+                                    strText = null;
                                     // Two bytes after the start of the pattern are skipped before
                                     // the content. This offset of 2 is shared by the base64 and
                                     // raw branches.
-                                    val = val + 2;
-                                    xy = System.Text.Encoding.UTF8.GetString(ab, val, ab.Length - val);
-                                    data = Convert.FromBase64String(xy);
-                                    xy = null;
+                                    iPatternIndex = iPatternIndex + 2;
+                                    strText = System.Text.Encoding.UTF8.GetString(btSideFile, iPatternIndex, btSideFile.Length - iPatternIndex);
+                                    data = Convert.FromBase64String(strText);
+                                    strText = null;
                                     objAttachment.AsArray = data;
                                     objAttachment.FileSize = data.Length;
                                 }
-                                else if (val >= 1)
+                                else if (iPatternIndex >= 1)
                                 {
-                                    val += 2;
-                                    byte[] ab1 = new byte[ab.Length - val];
-                                    Array.Copy(ab, val, ab1, 0, ab.Length - val);
-                                    objAttachment.AsArray = ab1;
-                                    objAttachment.FileSize = ab1.Length;
-                                    ab1 = null;
+                                    iPatternIndex += 2;
+                                    byte[] btContent = new byte[btSideFile.Length - iPatternIndex];
+                                    Array.Copy(btSideFile, iPatternIndex, btContent, 0, btSideFile.Length - iPatternIndex);
+                                    objAttachment.AsArray = btContent;
+                                    objAttachment.FileSize = btContent.Length;
+                                    btContent = null;
                                 }
                                 else
                                 {
                                     // When the pattern is not found, a fixed 40-byte header is
                                     // assumed and dropped. A file shorter than 40 bytes leaves no
                                     // content.
-                                    byte[] ab1 = new byte[Math.Max(ab.Length - 40, 0)];
-                                    Array.Copy(ab, ab.Length - ab1.Length, ab1, 0, ab1.Length);
-                                    objAttachment.AsArray = ab1;
-                                    objAttachment.FileSize = ab1.Length;
-                                    ab1 = null;
+                                    byte[] btContent = new byte[Math.Max(btSideFile.Length - 40, 0)];
+                                    Array.Copy(btSideFile, btSideFile.Length - btContent.Length, btContent, 0, btContent.Length);
+                                    objAttachment.AsArray = btContent;
+                                    objAttachment.FileSize = btContent.Length;
+                                    btContent = null;
 
                                 }
 
-                                ab = null;
+                                btSideFile = null;
                                 data = null;
-                                bt = null;
+                                btHeader = null;
 
                                 if (!string.IsNullOrEmpty(objAttachment.Extension))
                                     if (objAttachment.Extension.ToLower() == ".eml")
@@ -330,14 +330,14 @@ namespace OLKFileReader
                         }
                     }
                 }
-                byte[] ba = null;
+                byte[] btBody = null;
                 if (!string.IsNullOrEmpty(f_objEmailItem.Body))
                 {
-                    ba = System.Text.Encoding.UTF8.GetBytes(f_objEmailItem.Body);
+                    btBody = System.Text.Encoding.UTF8.GetBytes(f_objEmailItem.Body);
                     // Size is the UTF-8 byte count of the body plus the sizes of the kept
                     // attachments. Example: a 1200-byte body and two 3000-byte attachments give
                     // 7200. With no body, 1 is added instead, so the size is at least 1.
-                    sysEmail.Size = ba.Length + intEmailSize;
+                    sysEmail.Size = btBody.Length + intEmailSize;
                 }
                 else
                     sysEmail.Size = intEmailSize + 1;
@@ -351,17 +351,17 @@ namespace OLKFileReader
                         strMessageSourceFilePath = getMessageSourceFilePathFromDictionary(f_objEmailItem.MessageSourceFileName, f_objEmailItem.olkFilePath);
                     if (!string.IsNullOrEmpty(strMessageSourceFilePath) && File.Exists(strMessageSourceFilePath))
                     {
-                        byte[] ab = File.ReadAllBytes(strMessageSourceFilePath);
+                        byte[] btSource = File.ReadAllBytes(strMessageSourceFilePath);
                         // The message source file starts with a 20-byte header that is dropped
                         // before the rest is saved as an EML. A file shorter than 20 bytes throws
                         // here.
-                        byte[] ab1 = new byte[ab.Length - 20];
-                        Array.Copy(ab, 20, ab1, 0, ab.Length - 20);
-                        uint i1 = UInt32.Parse(f_objEmailItem.ItemId);
-                        string strEMLName = getGenericEMLName(sysEmail.m_objMailID, i1);
+                        byte[] btEml = new byte[btSource.Length - 20];
+                        Array.Copy(btSource, 20, btEml, 0, btSource.Length - 20);
+                        uint uiItemId = UInt32.Parse(f_objEmailItem.ItemId);
+                        string strEMLName = getGenericEMLName(sysEmail.m_objMailID, uiItemId);
                         string strEMLPath = System.IO.Path.Combine(m_strDestFolderPath, strEMLName);
 
-                        File.WriteAllBytes(strEMLPath, ab1);
+                        File.WriteAllBytes(strEMLPath, btEml);
                         sysEmail.m_strEMLFilePath = strEMLPath;
                         // Values parsed from the EML replace many fields set above, such as
                         // recipients, sender, subject, body and attachments, but only where the
@@ -369,7 +369,7 @@ namespace OLKFileReader
                         ConvertEmlToMailObj(ref sysEmail, strEMLPath);
                     }
                 }
-                ba = null;
+                btBody = null;
                 try
                 {
                     if (!string.IsNullOrEmpty(f_objEmailItem.CalAttachment))
@@ -388,11 +388,11 @@ namespace OLKFileReader
 
                         // The invitation text is encoded as ASCII, so non-ASCII characters become
                         // '?'.
-                        byte[] ab = System.Text.Encoding.ASCII.GetBytes(f_objEmailItem.CalAttachment);
-                        objAttachment.AsArray = ab;
+                        byte[] btInvitation = System.Text.Encoding.ASCII.GetBytes(f_objEmailItem.CalAttachment);
+                        objAttachment.AsArray = btInvitation;
                         // The .ics file is written only to be deleted again. The attachment itself
                         // keeps its bytes in memory.
-                        File.WriteAllBytes(strAttachmentPath, ab);
+                        File.WriteAllBytes(strAttachmentPath, btInvitation);
                         sysEmail.Attachments.Add(objAttachment);
                         if (System.IO.File.Exists(strAttachmentPath))
                             System.IO.File.Delete(strAttachmentPath);
@@ -606,20 +606,20 @@ namespace OLKFileReader
             bool isCompleted = true;
             try
             {
-                int m_Increment = 0;
+                int lowIncrement = 0;
                 int newIncrement = 999;
                 // A negative or non-numeric number throws and returns the empty path. A number of
                 // 99000 or more gives a six-digit upper bound and leaves the folder name empty.
                 int fileNo = int.Parse(p_strFileName);
                 while (isCompleted)
                 {
-                    if (fileNo >= m_Increment && fileNo <= newIncrement)
+                    if (fileNo >= lowIncrement && fileNo <= newIncrement)
                     {
                         isCompleted = false;
                     }
                     else
                     {
-                        m_Increment = m_Increment + 1000;
+                        lowIncrement = lowIncrement + 1000;
                         newIncrement = newIncrement + 1000;
                     }
 
@@ -723,18 +723,18 @@ namespace OLKFileReader
             bool isCompleted = true;
             try
             {
-                int m_Increment = 0;
+                int lowIncrement = 0;
                 int newIncrement = 999;
                 int fileNo = int.Parse(p_strFileName);
                 while (isCompleted)
                 {
-                    if (fileNo >= m_Increment && fileNo <= newIncrement)
+                    if (fileNo >= lowIncrement && fileNo <= newIncrement)
                     {
                         isCompleted = false;
                     }
                     else
                     {
-                        m_Increment = m_Increment + 1000;
+                        lowIncrement = lowIncrement + 1000;
                         newIncrement = newIncrement + 1000;
                     }
                 }
@@ -838,17 +838,17 @@ namespace OLKFileReader
                     }
                 }
                 raiseFolderFoundEvent(ref m_objHshTable);
-                int o1 = lstWaitingFolders.Count;
-                int o2 = 0;
+                int iWaitingCount = lstWaitingFolders.Count;
+                int iPass = 0;
                 // One pass is run per folder initially waiting. Each pass reports at least the
                 // next level of the tree, so that many passes are enough for any depth. Folders
                 // whose parent is never reported stay unreported.
-                while (o1 != o2)
+                while (iWaitingCount != iPass)
                 {
 
                     raiseWaitingFolderFoundEvent(ref m_objHshTable);
                     updateWaitinglistFolder();
-                    o2 += 1;
+                    iPass += 1;
                 }
                 // Cleared so that a later scan starts with no parents counted as reported.
                 lstraisedFolders.Clear();
@@ -868,10 +868,10 @@ namespace OLKFileReader
         {
             try
             {
-                foreach (string o in lstraisedFolders)
+                foreach (string strFolderId in lstraisedFolders)
                 {
-                    if (lstWaitingFolders.Contains(o))
-                        lstWaitingFolders.Remove(o);
+                    if (lstWaitingFolders.Contains(strFolderId))
+                        lstWaitingFolders.Remove(strFolderId);
                 }
 
             }
@@ -890,11 +890,11 @@ namespace OLKFileReader
         {
             try
             {
-                foreach (string o in lstWaitingFolders)
+                foreach (string strFolderId in lstWaitingFolders)
                 {
                     // Every waiting id must have an entry in the table. A missing one gives null,
                     // and the next line throws, which ends the whole pass.
-                    FolderObj objFolderObj = (FolderObj)p_objHshTable[o];
+                    FolderObj objFolderObj = (FolderObj)p_objHshTable[strFolderId];
                     var folder = new TORTEZA.SysMessagingItems.Folder(null, m_strMailBoxName, objFolderObj.ParentFolderId, objFolderObj.strFolderName);
                     folder.m_folderPath = getFolderPath(ref p_objHshTable, objFolderObj.FolderId);
                     folder.m_folderPath = m_strMailBoxName + folder.m_folderPath + "\\";

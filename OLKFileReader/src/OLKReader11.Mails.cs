@@ -202,12 +202,12 @@ namespace OLKFileReader
         /// <param name="bt"></param>
         /// <param name="f_Row"></param>
         /// <param name="f_strColumnName"></param>
-        /// <param name="m_objDataTable"></param>
-        private void readCategoriesPropertyForEvent(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
+        /// <param name="p_objDataTable"></param>
+        private void readCategoriesPropertyForEvent(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
             try
             {
-                string MyCts = null;
+                string strCategories = null;
 
                 // The loop body advances p once more, so together with the += 3 the step is 4.
                 // Only bytes 3, 7, 11 and so on are read as category codes.
@@ -220,62 +220,62 @@ namespace OLKFileReader
                     switch (decimalNumber)
                     {
                         case 28:
-                            MyCts += Categories.Holiday_Card;
+                            strCategories += Categories.Holiday_Card;
                             break;
                         case 22:
-                            MyCts += Categories.Red_Categories;
+                            strCategories += Categories.Red_Categories;
                             break;
                         case 23:
-                            MyCts += Categories.Orange_Categories;
+                            strCategories += Categories.Orange_Categories;
                             break;
                         case 8:
-                            MyCts += Categories.Travel;
+                            strCategories += Categories.Travel;
                             break;
                         case 10:
-                            MyCts += Categories.Team;
+                            strCategories += Categories.Team;
                             break;
                         case 3:
-                            MyCts += Categories.Personal;
+                            strCategories += Categories.Personal;
                             break;
                         case 7:
-                            MyCts += Categories.Networking;
+                            strCategories += Categories.Networking;
                             break;
                         case 4:
-                            MyCts += Categories.Manager;
+                            strCategories += Categories.Manager;
                             break;
                         case 1:
-                            MyCts += Categories.Junk;
+                            strCategories += Categories.Junk;
                             break;
                         case 9:
-                            MyCts += Categories.Holiday;
+                            strCategories += Categories.Holiday;
                             break;
                         case 5:
-                            MyCts += Categories.Friends;
+                            strCategories += Categories.Friends;
                             break;
                         case 6:
-                            MyCts += Categories.Family;
+                            strCategories += Categories.Family;
                             break;
                         case 11:
-                            MyCts += Categories.Category_Amrila;
+                            strCategories += Categories.Category_Amrila;
                             break;
                         case 12:
-                            MyCts += Categories.Archive_CMW;
+                            strCategories += Categories.Archive_CMW;
                             break;
                         case 21:
-                            MyCts += Categories.Blue_Categories;
+                            strCategories += Categories.Blue_Categories;
                             break;
                     }
                 }
                 // The column is created when missing and the value written either way. If no
-                // code matched, MyCts is still null and TrimEnd throws. The catch logs that and
+                // code matched, strCategories is still null and TrimEnd throws. The catch logs that and
                 // the cell stays empty.
-                if (!m_objDataTable.Columns.Contains(f_strColumnName))
+                if (!p_objDataTable.Columns.Contains(f_strColumnName))
                 {
-                    m_objDataTable.Columns.Add(f_strColumnName);
+                    p_objDataTable.Columns.Add(f_strColumnName);
                 }
                 // Trailing commas are trimmed, which relies on the Categories values ending
                 // with one.
-                f_Row[f_strColumnName] = MyCts.TrimEnd(new char[] { ',' });
+                f_Row[f_strColumnName] = strCategories.TrimEnd(new char[] { ',' });
             }
             catch (Exception ex)
             {
@@ -323,26 +323,26 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="p_StringFilePath"></param>
         /// <returns></returns>
-        private void readAttachmentPropertyForEvent(string p_StringFilePath, byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
+        private void readAttachmentPropertyForEvent(string p_StringFilePath, byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
             try
             {
                 // Bytes 2 and 3 are read as a big-endian 16-bit number through their hex text. For
                 // example, 0x01 0x2C gives "012C", which is 300 and is passed on as "300".
-                string s = BitConverter.ToString(bt, 2, 2);
-                s = s.Replace("-", "");
-                Int32 value = Int32.Parse(s, NumberStyles.HexNumber);
-                string myStr = Convert.ToString(value);
-                string myString = ""; ;
+                string strHexNumber = BitConverter.ToString(bt, 2, 2);
+                strHexNumber = strHexNumber.Replace("-", "");
+                Int32 value = Int32.Parse(strHexNumber, NumberStyles.HexNumber);
+                string strAttachmentNumber = Convert.ToString(value);
+                string strAttachmentFilePath = ""; ;
                 // When no file paths have been collected, the attachment source is searched for on
                 // disk. Otherwise it is looked up in the collected dictionary.
                 if (m_dicAllOlkFilePaths.Count == 0)
-                    myString = getAttachmentSourceFilePath(p_StringFilePath, myStr);
+                    strAttachmentFilePath = getAttachmentSourceFilePath(p_StringFilePath, strAttachmentNumber);
                 else
-                    myString = getAttachmentSourceFilePathFromDictionary(p_StringFilePath, myStr);
-                if (!m_objDataTable.Columns.Contains(f_strColumnName))
-                    m_objDataTable.Columns.Add(f_strColumnName);
-                f_Row[f_strColumnName] = myString;
+                    strAttachmentFilePath = getAttachmentSourceFilePathFromDictionary(p_StringFilePath, strAttachmentNumber);
+                if (!p_objDataTable.Columns.Contains(f_strColumnName))
+                    p_objDataTable.Columns.Add(f_strColumnName);
+                f_Row[f_strColumnName] = strAttachmentFilePath;
             }
             catch (Exception ex)
             {
@@ -549,7 +549,7 @@ namespace OLKFileReader
         private void readAllMessages(DirectoryInfo[] f_Alldir)
         {
             FileInfo[] l_objFiles = null;
-            DataTable f_objEventDataTable = null;
+            DataTable f_objMailDataTable = null;
             uint l_msgSrNo = 0;
 
             int l_iTotalFile = 0;
@@ -591,10 +591,10 @@ namespace OLKFileReader
                                 l_objFiles = getAllFiles(subdir3[l].FullName, strFileExt);
                                 foreach (FileInfo file in l_objFiles)
                                 {
-                                    f_objEventDataTable = readOlk14File(file.FullName);
+                                    f_objMailDataTable = readOlk14File(file.FullName);
                                     EmailItem objEmail = new EmailItem();
                                     objEmail.olkFilePath = file.FullName;
-                                    readDataTable(f_objEventDataTable, ref objEmail);
+                                    readDataTable(f_objMailDataTable, ref objEmail);
 
                                     // Messages are numbered from 0 in reading order. The same
                                     // number is used in the EML file name, which keeps names
@@ -611,7 +611,7 @@ namespace OLKFileReader
                                     if (perCount > m_PreviousPercent)
                                         updateReaderPercent(perCount);
 
-                                    f_objEventDataTable = null;
+                                    f_objMailDataTable = null;
                                 }
                             }
                         }
@@ -830,7 +830,7 @@ namespace OLKFileReader
         private bool ProcessSingleMail(ref EmailItem f_objEmailItem, uint p_msgCount, GetParams p_objGetParams)
         {
             bool blIsEmailSuccess = false;
-            Dictionary<object, string> objHshTable = null;
+            Dictionary<object, string> dictMailData = null;
             Mail sysMail = null;
             MailID mailID = null;
             bool blIsFilterMatch = false;
@@ -859,14 +859,14 @@ namespace OLKFileReader
                 {
                     if (!m_dicMappingFlderToMail.ContainsKey(f_objEmailItem.ParentId))
                     {
-                        Dictionary<object, string> objHshTable1 = new Dictionary<object, string>();
-                        objHshTable1.Add(mailID, f_objEmailItem.olkFilePath);
-                        m_dicMappingFlderToMail.Add(f_objEmailItem.ParentId, objHshTable1);
+                        Dictionary<object, string> objDicMapping = new Dictionary<object, string>();
+                        objDicMapping.Add(mailID, f_objEmailItem.olkFilePath);
+                        m_dicMappingFlderToMail.Add(f_objEmailItem.ParentId, objDicMapping);
                     }
                     else
                     {
-                        m_dicMappingFlderToMail.TryGetValue(f_objEmailItem.ParentId, out objHshTable);
-                        objHshTable.Add(mailID, f_objEmailItem.olkFilePath);
+                        m_dicMappingFlderToMail.TryGetValue(f_objEmailItem.ParentId, out dictMailData);
+                        dictMailData.Add(mailID, f_objEmailItem.olkFilePath);
                     }
                 }
 

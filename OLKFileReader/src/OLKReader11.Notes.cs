@@ -192,7 +192,7 @@ namespace OLKFileReader
                 objBinaryReader.BaseStream.Position += 2;
 
                 //Reads 4 byte of data (type of file/header)
-                uint a9 = ReverseBytes(objBinaryReader.ReadUInt32());
+                uint totalDataSize = ReverseBytes(objBinaryReader.ReadUInt32());
 
                 //Increses position by 6, as 31, 32 36 byte position donates no useful informaion
                 objBinaryReader.BaseStream.Position += 6;
@@ -223,7 +223,7 @@ namespace OLKFileReader
                     // Data blocks follow one after another with no separators. Every branch below
                     // must consume exactly the bytes of its record, or every later column is read
                     // from the wrong offset.
-                    string nam = string.Empty;
+                    string strText = string.Empty;
                     Byte[] Olk_Bytes = null;
 
                     //Gets the olk column name for the data type from a particular objArrayList index position
@@ -258,10 +258,10 @@ namespace OLKFileReader
                                     {
                                         try
                                         {
-                                            nam = Encoding.BigEndianUnicode.GetString(Olk_Bytes, 0, Olk_Bytes.Length);
+                                            strText = Encoding.BigEndianUnicode.GetString(Olk_Bytes, 0, Olk_Bytes.Length);
                                             if (!objDataTable.Columns.Contains(strColumn))
                                                 objDataTable.Columns.Add(strColumn);
-                                            arow[strColumn] = nam;
+                                            arow[strColumn] = strText;
 
                                         }
                                         catch (Exception)
@@ -279,16 +279,16 @@ namespace OLKFileReader
                             case 3:
                                 try
                                 {
-                                    int num = objBinaryReader.ReadInt32();
+                                    int intParentId = objBinaryReader.ReadInt32();
                                     if (arecord.Indentifier == 1)
                                     {
                                         //"Parent ID"
-                                        uint num1 = ReverseBytes((uint)num);
+                                        uint uiParentId = ReverseBytes((uint)intParentId);
                                         if (!objDataTable.Columns.Contains(strColumn))
                                         {
                                             objDataTable.Columns.Add(strColumn);
                                         }
-                                        arow[strColumn] = num1.ToString();
+                                        arow[strColumn] = uiParentId.ToString();
                                     }
                                 }
                                 catch (Exception)
@@ -300,16 +300,16 @@ namespace OLKFileReader
                             case 32:
                                 try
                                 {
-                                    int n = objBinaryReader.ReadInt32();
+                                    int intItemId = objBinaryReader.ReadInt32();
                                     if (arecord.Indentifier == 0)
                                     {
                                         //"Message ID"
-                                        uint num2 = ReverseBytes((uint)n);
+                                        uint uiItemId = ReverseBytes((uint)intItemId);
                                         if (!objDataTable.Columns.Contains(strColumn))
                                         {
                                             objDataTable.Columns.Add(strColumn);
                                         }
-                                        arow[strColumn] = num2.ToString();
+                                        arow[strColumn] = uiItemId.ToString();
                                     }
                                 }
                                 catch (Exception)
@@ -362,17 +362,17 @@ namespace OLKFileReader
 
                                             // The id count is held in a byte, and the loop and
                                             // readCategoriesForDataTable both depend on it.
-                                            byte i2 = (byte)(arecord.Size / 4);
-                                            int[] _arrArr2 = new int[i2];
-                                            for (int i1 = 0; i1 < i2; i1++)
+                                            byte noOfCategoryIDs = (byte)(arecord.Size / 4);
+                                            int[] arrCategoryIDs = new int[noOfCategoryIDs];
+                                            for (int i1 = 0; i1 < noOfCategoryIDs; i1++)
                                             {
-                                                _arrArr2[i1] = (int)ReverseBytes(BitConverter.ToUInt32(Olk_Bytes, i1 * 4));
+                                                arrCategoryIDs[i1] = (int)ReverseBytes(BitConverter.ToUInt32(Olk_Bytes, i1 * 4));
                                             }
 
                                             if (!objDataTable.Columns.Contains(strColumn))
                                                 objDataTable.Columns.Add(strColumn);
 
-                                            readCategoriesForDataTable(i2, _arrArr2, ref arow, strColumn, ref objDataTable);
+                                            readCategoriesForDataTable(noOfCategoryIDs, arrCategoryIDs, ref arow, strColumn, ref objDataTable);
                                         }
                                     }
                                     catch (Exception)
@@ -513,7 +513,7 @@ namespace OLKFileReader
         {
 
             FileInfo[] FilesInfo = null;
-            DataTable olk14Message = null;
+            DataTable dtContact = null;
             UInt32 nProcessedItemCount = 0;
             int totalContactCount = 0;
             short percent = 0;
@@ -596,14 +596,14 @@ namespace OLKFileReader
                                                     }
                                                     /********************************************For Every File*********************************************************/
 
-                                                    olk14Message = readOlk14Contact(objFile.FullName);
+                                                    dtContact = readOlk14Contact(objFile.FullName);
 
                                                     ContactsItem ObjContactItem = new ContactsItem();
                                                     // The file path is set before the table is read, so
                                                     // it is present even if no columns could be parsed.
                                                     ObjContactItem.ContactFilePath = objFile.FullName;
 
-                                                    readDataTableForContact(olk14Message, ref ObjContactItem);
+                                                    readDataTableForContact(dtContact, ref ObjContactItem);
 
                                                     // The count passed in is zero-based. It is the
                                                     // number of contacts processed before this one.
@@ -620,36 +620,36 @@ namespace OLKFileReader
                                                         updateReaderPercent(percent);
                                                     // The table is released after each contact, so only
                                                     // one parsed file is held in memory at a time.
-                                                    olk14Message = null;
+                                                    dtContact = null;
                                                 }
-                                                catch (Exception foo)
+                                                catch (Exception ex)
                                                 {
                                                     // A failure on one file is logged, and the loop goes
                                                     // on to the next file in the same directory.
-                                                    m_objLogger.Error(" --> readAllContact:Iterate in f_ThousandLevelDir file loop :  " + foo.Message);
-                                                    m_objLogger.Error(foo.StackTrace.ToString());
+                                                    m_objLogger.Error(" --> readAllContact:Iterate in f_ThousandLevelDir file loop :  " + ex.Message);
+                                                    m_objLogger.Error(ex.StackTrace.ToString());
                                                 }
                                             }
                                         }
-                                        catch (Exception foo)
+                                        catch (Exception ex)
                                         {
-                                            m_objLogger.Error(" --> readAllContact:Iterate in f_MillionLevelDir file loop :  " + foo.Message);
-                                            m_objLogger.Error(foo.StackTrace.ToString());
+                                            m_objLogger.Error(" --> readAllContact:Iterate in f_MillionLevelDir file loop :  " + ex.Message);
+                                            m_objLogger.Error(ex.StackTrace.ToString());
                                         }
                                     }
                                 }
-                                catch (Exception foo)
+                                catch (Exception ex)
                                 {
-                                    m_objLogger.Error(" --> readAllContact:Iterate in f_BillionLevelDir file loop :  " + foo.Message);
-                                    m_objLogger.Error(foo.StackTrace.ToString());
+                                    m_objLogger.Error(" --> readAllContact:Iterate in f_BillionLevelDir file loop :  " + ex.Message);
+                                    m_objLogger.Error(ex.StackTrace.ToString());
                                 }
                             }
                         }
                     }
-                    catch (Exception foo)
+                    catch (Exception ex)
                     {
-                        m_objLogger.Error(" --> readAllContact:Iterate in f_TrillionLevelDir file loop :  " + foo.Message);
-                        m_objLogger.Error(foo.StackTrace.ToString());
+                        m_objLogger.Error(" --> readAllContact:Iterate in f_TrillionLevelDir file loop :  " + ex.Message);
+                        m_objLogger.Error(ex.StackTrace.ToString());
                     }
                 }
             }

@@ -44,7 +44,7 @@ namespace OLKFileReader
                 // an empty row with no columns is added.
                 ushort _iNumRecords = ReverseBytes(_objBinaryReader.ReadUInt16());
                 _objBinaryReader.BaseStream.Position += 2;
-                UInt32 _iIndex = ReverseBytes(_objBinaryReader.ReadUInt32());
+                UInt32 _iTotalDataSize = ReverseBytes(_objBinaryReader.ReadUInt32());
                 _objBinaryReader.BaseStream.Position += 6;
                 // Each descriptor is 8 bytes: a type byte, an identifier byte, a 4-byte size, and
                 // 2 bytes skipped after it.
@@ -69,7 +69,7 @@ namespace OLKFileReader
                 for (int i = 0; i < _objAL.Count; i++)
                 {
                     string strBody = string.Empty;
-                    byte[] m_aryBytes = null;
+                    byte[] _aryBytes = null;
                     RecordInfo _objInfo = (RecordInfo)_objAL[i];
                     int datatype = _objInfo.DataType;
 
@@ -177,8 +177,8 @@ namespace OLKFileReader
                                 {
                                     // Type 0x1F holds UTF-16 big-endian text whose size is its
                                     // length in bytes.
-                                    m_aryBytes = _objBinaryReader.ReadBytes(_objInfo.Size);
-                                    strBody = System.Text.Encoding.BigEndianUnicode.GetString(m_aryBytes, 0, m_aryBytes.Length);
+                                    _aryBytes = _objBinaryReader.ReadBytes(_objInfo.Size);
+                                    strBody = System.Text.Encoding.BigEndianUnicode.GetString(_aryBytes, 0, _aryBytes.Length);
                                     if (!_objData.Columns.Contains(_strColumnName))
                                         _objData.Columns.Add(_strColumnName);
                                     _objNewRow[_strColumnName] = strBody;
@@ -192,11 +192,11 @@ namespace OLKFileReader
                             case 0x1E:
                                 try
                                 {
-                                    m_aryBytes = _objBinaryReader.ReadBytes(_objInfo.Size);
+                                    _aryBytes = _objBinaryReader.ReadBytes(_objInfo.Size);
                                     // Type 0x1E is ASCII text. It is written only while the cell
                                     // is still empty, so a UTF-16 value already stored under the
                                     // same name is kept.
-                                    strBody = System.Text.Encoding.ASCII.GetString(m_aryBytes, 0, m_aryBytes.Length);
+                                    strBody = System.Text.Encoding.ASCII.GetString(_aryBytes, 0, _aryBytes.Length);
                                     if (!_objData.Columns.Contains(_strColumnName))
                                         _objData.Columns.Add(_strColumnName);
 
@@ -215,29 +215,29 @@ namespace OLKFileReader
                                     // Type 0x0D is a nested blob. The whole blob is read first, so
                                     // the main stream stays aligned whichever sub-parser handles
                                     // it or fails.
-                                    m_aryBytes = _objBinaryReader.ReadBytes(_objInfo.Size);
+                                    _aryBytes = _objBinaryReader.ReadBytes(_objInfo.Size);
                                     if (_objInfo.Indentifier == 0x09)
-                                        ReadTimeZone(m_aryBytes, ref _objNewRow, _strColumnName, ref _objData);
+                                        ReadTimeZone(_aryBytes, ref _objNewRow, _strColumnName, ref _objData);
                                     else if (_objInfo.Indentifier == 0x02)
-                                        readRecurrencePropertyForEvent(m_aryBytes, ref _objNewRow, _strColumnName, ref _objData);
+                                        readRecurrencePropertyForEvent(_aryBytes, ref _objNewRow, _strColumnName, ref _objData);
                                     else if (_objInfo.Indentifier == 0x80)
                                     {
-                                        // The blob holds one 4-byte big-endian offset per
-                                        // category, so a size of 12 gives 3 offsets. The count is
+                                        // The blob holds one 4-byte big-endian id per
+                                        // category, so a size of 12 gives 3 ids. The count is
                                         // cast to a byte and so wraps after 255 entries.
                                         byte lCount = (byte)(_objInfo.Size / 4);
-                                        Int32[] CategoryOffset = new Int32[lCount];
+                                        Int32[] CategoryIds = new Int32[lCount];
                                         for (int k = 0; k < lCount; k++)
                                         {
-                                            CategoryOffset[k] = (int)ReverseBytes(BitConverter.ToUInt32(m_aryBytes, k * 4));
+                                            CategoryIds[k] = (int)ReverseBytes(BitConverter.ToUInt32(_aryBytes, k * 4));
                                         }
 
                                         if (!_objData.Columns.Contains(_strColumnName))
                                             _objData.Columns.Add(_strColumnName);
-                                        readCategoriesForDataTable(lCount, CategoryOffset, ref _objNewRow, _strColumnName, ref _objData);
+                                        readCategoriesForDataTable(lCount, CategoryIds, ref _objNewRow, _strColumnName, ref _objData);
                                     }
                                     else if (_objInfo.Indentifier == 0x82)
-                                        readAttachmentPropertyForEvent(p_StringFilePath, m_aryBytes, ref _objNewRow, _strColumnName, ref _objData);
+                                        readAttachmentPropertyForEvent(p_StringFilePath, _aryBytes, ref _objNewRow, _strColumnName, ref _objData);
                                     else
                                     {
                                         // Blobs with other identifiers are decoded only for the
@@ -245,7 +245,7 @@ namespace OLKFileReader
                                         if (!_objData.Columns.Contains(_strColumnName))
                                         {
                                             _objData.Columns.Add(_strColumnName);
-                                            readEmbeededValueForEvent(m_aryBytes, ref _objNewRow, _strColumnName);
+                                            readEmbeededValueForEvent(_aryBytes, ref _objNewRow, _strColumnName);
                                         }
                                     }
                                 }
@@ -260,10 +260,10 @@ namespace OLKFileReader
                                     // Type 0x07 is read by its full size. For identifiers other
                                     // than 0x05 the bytes are turned into a double of seconds
                                     // counted from 1904-01-01, so 86400 gives 1904-01-02.
-                                    m_aryBytes = _objBinaryReader.ReadBytes(_objInfo.Size);
+                                    _aryBytes = _objBinaryReader.ReadBytes(_objInfo.Size);
                                     if (_objInfo.Indentifier != 0x05)
                                     {
-                                        double olDate = ReverseBytesForEvent(m_aryBytes);
+                                        double olDate = ReverseBytesForEvent(_aryBytes);
                                         DateTime dt = new DateTime(1904, 01, 01).AddSeconds(olDate);
                                         if (!_objData.Columns.Contains(_strColumnName))
                                         {
@@ -363,7 +363,7 @@ namespace OLKFileReader
         /// with identifier 0x65, are collected as ASCII text, each followed by a space, so the
         /// stored value ends in a trailing space.
         /// </summary>
-        private void ReadTimeZone(byte[] p_bBytes, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
+        private void ReadTimeZone(byte[] p_bBytes, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
             MemoryStream ms = null;
             BinaryReader br = null;
@@ -407,9 +407,9 @@ namespace OLKFileReader
                         br.BaseStream.Position += recSize;
                 }
                 // The text is written only if this call creates the column.
-                if (!m_objDataTable.Columns.Contains(f_strColumnName))
+                if (!p_objDataTable.Columns.Contains(f_strColumnName))
                 {
-                    m_objDataTable.Columns.Add(f_strColumnName);
+                    p_objDataTable.Columns.Add(f_strColumnName);
                     f_Row[f_strColumnName] = strValue;
                 }
             }
@@ -443,7 +443,7 @@ namespace OLKFileReader
         /// Decodes the recurrence blob into a Recurrence object stored in an object column. An
         /// unrecognised pattern code writes nothing.
         /// </summary>
-        private void readRecurrencePropertyForEvent(byte[] p_bBytes, ref DataRow f_Row, string f_strColumnName, ref DataTable m_objDataTable)
+        private void readRecurrencePropertyForEvent(byte[] p_bBytes, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
             MemoryStream ms = new MemoryStream(p_bBytes);
             BinaryReader br = new BinaryReader(ms);
@@ -478,10 +478,10 @@ namespace OLKFileReader
                         setDailyRec(br, _alInnerRecords, ref f_Daily, ref rec);
                         rec.DailyRecurrence = f_Daily;
                         rec.RecurrencePattern = TORTEZA.SysMessagingItems.RecType.Daily;
-                        if (!m_objDataTable.Columns.Contains(f_strColumnName))
+                        if (!p_objDataTable.Columns.Contains(f_strColumnName))
                         {
                             DataColumn dc = new DataColumn(f_strColumnName, typeof(object));
-                            m_objDataTable.Columns.Add(dc);
+                            p_objDataTable.Columns.Add(dc);
                         }
                         f_Row[f_strColumnName] = rec;
                         break;
@@ -490,10 +490,10 @@ namespace OLKFileReader
                         setWeeklyRec(br, _alInnerRecords, ref f_Weekly, ref rec);
                         rec.WeeklyRecurrence = f_Weekly;
                         rec.RecurrencePattern = TORTEZA.SysMessagingItems.RecType.Weekly;
-                        if (!m_objDataTable.Columns.Contains(f_strColumnName))
+                        if (!p_objDataTable.Columns.Contains(f_strColumnName))
                         {
                             DataColumn dc = new DataColumn(f_strColumnName, typeof(object));
-                            m_objDataTable.Columns.Add(dc);
+                            p_objDataTable.Columns.Add(dc);
                         }
                         f_Row[f_strColumnName] = rec;
                         break;
@@ -502,10 +502,10 @@ namespace OLKFileReader
                         setMonthlyRec(br, _alInnerRecords, ref f_Monthly, ref rec);
                         rec.MonthlyRecurrence = f_Monthly;
                         rec.RecurrencePattern = TORTEZA.SysMessagingItems.RecType.Monthly;
-                        if (!m_objDataTable.Columns.Contains(f_strColumnName))
+                        if (!p_objDataTable.Columns.Contains(f_strColumnName))
                         {
                             DataColumn dc = new DataColumn(f_strColumnName, typeof(object));
-                            m_objDataTable.Columns.Add(dc);
+                            p_objDataTable.Columns.Add(dc);
                         }
                         f_Row[f_strColumnName] = rec;
                         break;
@@ -514,10 +514,10 @@ namespace OLKFileReader
                         setYearlyRec(br, _alInnerRecords, ref f_Yearly, ref rec);
                         rec.YearlyRecurrence = f_Yearly;
                         rec.RecurrencePattern = TORTEZA.SysMessagingItems.RecType.Yearly;
-                        if (!m_objDataTable.Columns.Contains(f_strColumnName))
+                        if (!p_objDataTable.Columns.Contains(f_strColumnName))
                         {
                             DataColumn dc = new DataColumn(f_strColumnName, typeof(object));
-                            m_objDataTable.Columns.Add(dc);
+                            p_objDataTable.Columns.Add(dc);
                         }
                         f_Row[f_strColumnName] = rec;
                         break;

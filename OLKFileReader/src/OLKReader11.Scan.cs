@@ -31,7 +31,7 @@ namespace OLKFileReader
         private void readCategory(string p_StringFilePath)
         {
             FileStream objFileStream = null;
-            BinaryReader brPstReader = null;
+            BinaryReader brCategoryReader = null;
             
             ArrayList lstAllRecords = new ArrayList();
             int i32CatId = -1;
@@ -39,34 +39,34 @@ namespace OLKFileReader
             try
             {
                 objFileStream = new FileStream(p_StringFilePath, FileMode.Open, FileAccess.Read);
-                brPstReader = new BinaryReader(objFileStream);
+                brCategoryReader = new BinaryReader(objFileStream);
                 // The record count is at byte 20. Values are big-endian, so each read is passed
                 // through ReverseBytes.
-                brPstReader.BaseStream.Position = 20;
+                brCategoryReader.BaseStream.Position = 20;
                 RecordInfo objRecord;             
                 int count = 0;
 
                 lstAllRecords = new ArrayList();
-                ushort noOfRecords = ReverseBytes(brPstReader.ReadUInt16());
+                ushort noOfRecords = ReverseBytes(brCategoryReader.ReadUInt16());
                 // Skips two header bytes. After the content size, six more bytes are skipped
                 // before the first descriptor.
-                brPstReader.BaseStream.Position += 2;
-                uint contentSize = ReverseBytes(brPstReader.ReadUInt32());
-                brPstReader.BaseStream.Position += 6;
+                brCategoryReader.BaseStream.Position += 2;
+                uint contentSize = ReverseBytes(brCategoryReader.ReadUInt32());
+                brCategoryReader.BaseStream.Position += 6;
                 // Each descriptor takes 8 bytes: a type byte, an identifier byte, a 4-byte
                 // big-endian size and 2 bytes that are skipped.
                 for (int i = 0; i < noOfRecords; i++)
                 {
                     objRecord = new RecordInfo();
-                    objRecord.DataType = brPstReader.ReadByte();
-                    objRecord.Indentifier = brPstReader.ReadByte();
-                    objRecord.Size = (Int32)ReverseBytes(brPstReader.ReadUInt32());
+                    objRecord.DataType = brCategoryReader.ReadByte();
+                    objRecord.Indentifier = brCategoryReader.ReadByte();
+                    objRecord.Size = (Int32)ReverseBytes(brCategoryReader.ReadUInt32());
                     lstAllRecords.Insert(count++, objRecord);
-                    brPstReader.BaseStream.Position += 2;
+                    brCategoryReader.BaseStream.Position += 2;
                 }
                 // Steps back over the 2 bytes skipped after the last descriptor, so the first
                 // value is read directly after that descriptor's size field.
-                brPstReader.BaseStream.Position -= 2;
+                brCategoryReader.BaseStream.Position -= 2;
                 // Values must be read in descriptor order. Every branch has to move the stream by
                 // exactly one value, or every later value is misread.
                 for (int i = 0; i < lstAllRecords.Count; i++)
@@ -82,10 +82,10 @@ namespace OLKFileReader
                         case 32://Signed 32-bit value
                             try
                             {
-                                UInt32 nFolderID = ReverseBytes(brPstReader.ReadUInt32());                                
+                                UInt32 nCatId = ReverseBytes(brCategoryReader.ReadUInt32());                                
                                 if (objRecordInfo.Indentifier == 0)
                                 {
-                                    i32CatId = (Int32)nFolderID;
+                                    i32CatId = (Int32)nCatId;
                                 }                                
                                 
                                 // The continue goes straight to the next record. The break below
@@ -102,7 +102,7 @@ namespace OLKFileReader
                         case 31:// PtypString
                             try
                             {
-                                arrName = brPstReader.ReadBytes(objRecordInfo.Size);
+                                arrName = brCategoryReader.ReadBytes(objRecordInfo.Size);
                                 if (objRecordInfo.Indentifier == 1)
                                 {
                                     try
@@ -125,7 +125,7 @@ namespace OLKFileReader
                         // Unknown types are skipped by their declared size, which keeps the stream
                         // aligned for the records that follow.
                         default:
-                            brPstReader.BaseStream.Position += objRecordInfo.Size;
+                            brCategoryReader.BaseStream.Position += objRecordInfo.Size;
                             continue;
                     }
                 }                               
@@ -648,13 +648,13 @@ namespace OLKFileReader
         /// Starts a fresh folder table on each call. All folder files are collected before the
         /// first folder event is raised.
         /// </summary>
-        void readAllOlkFolders(FileInfo[] f_AllOlk15Files)
+        void readAllOlkFolders(FileInfo[] f_AllOlk14Files)
         {
             DataTable dtOutput = null;
             try
             {                
                 m_objHshTable = new System.Collections.Hashtable();
-                foreach (FileInfo fileFoundInQuery in f_AllOlk15Files)
+                foreach (FileInfo fileFoundInQuery in f_AllOlk14Files)
                 {
                     if (m_blStopScanning)
                     {
@@ -980,7 +980,7 @@ namespace OLKFileReader
         private bool ProcessSingleTask(ref TasksItem objTask, UInt32 p_TaskCount, GetParams p_objGetParams)
         {
             bool blReturn = false;
-            Dictionary<object, string> m_CollectionTaskFilesAndPath = null;
+            Dictionary<object, string> dicTaskFilesAndPath = null;
             TaskItem objTaskItem = null;
             TaskID objTaskID = null;
             try
@@ -999,14 +999,14 @@ namespace OLKFileReader
                 {
                     if (!m_dicMappingFlderToMail.ContainsKey(objTask.ParentId))
                     {
-                        Dictionary<object, string> m_objDicTaskAndFileLoc = new Dictionary<object, string>();
-                        m_objDicTaskAndFileLoc.Add(objTaskID, objTask.TaskFilePath);
-                        m_dicMappingFlderToMail.Add(objTask.ParentId, m_objDicTaskAndFileLoc);
+                        Dictionary<object, string> objDicTaskAndFileLoc = new Dictionary<object, string>();
+                        objDicTaskAndFileLoc.Add(objTaskID, objTask.TaskFilePath);
+                        m_dicMappingFlderToMail.Add(objTask.ParentId, objDicTaskAndFileLoc);
                     }
                     else
                     {
-                        m_dicMappingFlderToMail.TryGetValue(objTask.ParentId, out m_CollectionTaskFilesAndPath);
-                        m_CollectionTaskFilesAndPath.Add(objTaskID, objTask.TaskFilePath);
+                        m_dicMappingFlderToMail.TryGetValue(objTask.ParentId, out dicTaskFilesAndPath);
+                        dicTaskFilesAndPath.Add(objTaskID, objTask.TaskFilePath);
                     }
 
                 }

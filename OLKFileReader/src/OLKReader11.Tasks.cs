@@ -698,7 +698,7 @@ namespace OLKFileReader
         bool ProcessSingleNote(ref NotesItem objNote, UInt32 p_NoteCount, GetParams p_objGetParams)
         {
             bool processSucceeded = false;
-            Dictionary<object,string> dicMail = null;
+            Dictionary<object,string> dicNote = null;
             NoteItem sysNotesItem = null;
             TORTEZA.SysMessagingItems.NoteID sysNoteId = null;
             bool ItemsFiltered = false;
@@ -724,8 +724,8 @@ namespace OLKFileReader
                    }
                    else
                    {
-                       m_dicMappingFlderToMail.TryGetValue(objNote.ParentId, out dicMail);
-                       dicMail.Add(sysNoteId, objNote.NoteFilePath);
+                       m_dicMappingFlderToMail.TryGetValue(objNote.ParentId, out dicNote);
+                       dicNote.Add(sysNoteId, objNote.NoteFilePath);
                    }
                }
                 if (p_objGetParams != null && p_objGetParams.ObjectFilter != null && p_objGetParams.ObjectFilter.bIsEmailFilter)

@@ -564,20 +564,20 @@ namespace OLKFileReader
         /// </summary>
         private void m_readAllCategories()
         {
-            string[] p_objCategoryFiles = null;
+            string[] arrCategoryFiles = null;
             try
             {
                 // Every subdirectory under the source path is searched. The result is turned into
                 // an array first, so the count is fixed before any category file is read.
-                p_objCategoryFiles = Directory.EnumerateFiles(m_strSrcFilePath, "*.olk14Category", SearchOption.AllDirectories).Distinct().ToArray();
+                arrCategoryFiles = Directory.EnumerateFiles(m_strSrcFilePath, "*.olk14Category", SearchOption.AllDirectories).Distinct().ToArray();
 
-                for (int p_intFileCount = 0; p_intFileCount < p_objCategoryFiles.Length; p_intFileCount++)
+                for (int intFileCount = 0; intFileCount < arrCategoryFiles.Length; intFileCount++)
                 {
                     // The stop flag is checked only between files. A category file that has
                     // already started is read to the end, and the files after it are skipped.
                     if (m_blStopScanning)
                     { break; }
-                    readCategory(p_objCategoryFiles[p_intFileCount]);
+                    readCategory(arrCategoryFiles[intFileCount]);
                 }
             }
             catch (Exception p_exAllCat)
