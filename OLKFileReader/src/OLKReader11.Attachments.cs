@@ -943,7 +943,7 @@ namespace OLKFileReader
                 f_ms = new MemoryStream(btArr);
                 binaryReader = new BinaryReader(f_ms);
                 ushort attCount = ReverseBytes(binaryReader.ReadUInt16());
-                al = new ArrayList((int)attCount);
+                al = new ArrayList(attCount);
                 binaryReader.BaseStream.Position += 12;
                 for (int i = 0; i < attCount; i++) // from here property handling starts...
                 {

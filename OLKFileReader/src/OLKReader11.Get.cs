@@ -389,7 +389,7 @@ namespace OLKFileReader
         public string GetReaderSubType()
         {
             // The subtype is fixed for this reader and does not depend on the mailbox being read.
-            return "2011";
+            return OlkHelper.STR_2011_FILE_TYPE;
         }
 
         /// <summary>
