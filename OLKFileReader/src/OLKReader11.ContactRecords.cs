@@ -530,7 +530,7 @@ namespace OLKFileReader
         /// <param name="bt">byte[] to store the attachment</param>
         /// <param name="f_Row">DataRow object which contains the Binary data of .olk14Contact file</param>
         /// <param name="f_strColumnName">string to store ColumnName</param>
-        /// <param name="m_objDataTable">DataTable object of the .olk14contact file(skeletonnameolk14contact.db)</param>        
+        /// <param name="p_objDataTable">DataTable object of the .olk14contact file(skeletonnameolk14contact.db)</param>        
 
         private void readPhotoForContact(string p_strFilePath, byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {
@@ -574,7 +574,7 @@ namespace OLKFileReader
         /// <param name="bt">Byte[] to address out of array index out of bond</param>
         /// <param name="f_Row">DataRow object which contains the Binary data of .olk14Contact file</param>
         /// <param name="f_strColumnName">string to store ColumnName</param>
-        /// <param name="m_objDataTable">DataTable object of the .olk14contact file(olk14Contact.db)</param>        
+        /// <param name="p_objDataTable">DataTable object of the .olk14contact file(olk14Contact.db)</param>        
 
         private void readCategoriesPropertyForContact(byte[] bt, ref DataRow f_Row, string f_strColumnName, ref DataTable p_objDataTable)
         {

@@ -164,19 +164,19 @@ namespace OLKFileReader
                     }
                     else if (v_oRecordInfo.DataType == 0x03 && v_oRecordInfo.Indentifier == 0x0F)
                     {
-                        uint v_x = ReverseBytes(br.ReadUInt32());
+                        uint v_uMinutes = ReverseBytes(br.ReadUInt32());
                         // Dates are stored as minutes counted from 1 January 1601. Integer
                         // division by 1440 keeps whole days only, so any time of day is lost. For
                         // example, 1440 becomes 2 January 1601.
                         DateTime datetime = new DateTime(1601, 1, 1);
-                        datetime = datetime.AddDays(v_x / 1440);
+                        datetime = datetime.AddDays(v_uMinutes / 1440);
                         f_rec.RecurrenceStartDate = datetime;
                     }
                     else if (v_oRecordInfo.DataType == 0x03 && v_oRecordInfo.Indentifier == 0x10 && (f_oDaily.EndAfter || f_oDaily.EndBy))
                     {
-                        uint v_x = ReverseBytes(br.ReadUInt32());
+                        uint v_uMinutes = ReverseBytes(br.ReadUInt32());
                         DateTime datetime = new DateTime(1601, 1, 1);
-                        datetime = datetime.AddDays(v_x / 1440);
+                        datetime = datetime.AddDays(v_uMinutes / 1440);
                         f_rec.RecurrenceEndDate = datetime;
                     }
                     else
@@ -362,8 +362,8 @@ namespace OLKFileReader
             {
                 // Only the first two hex characters are used, as the name of a numbered subfolder.
                 // For example, "1A..." selects folder "26" under Calendar Attachments.
-                string val = hexValueOfFilePath.Substring(0, 2);
-                Int32 value = Int32.Parse(val, NumberStyles.HexNumber);
+                string strHex = hexValueOfFilePath.Substring(0, 2);
+                Int32 value = Int32.Parse(strHex, NumberStyles.HexNumber);
                 string filename = m_CalFolderPath + "\\Calendar Attachments\\" + value;
                 // Takes the first file in that folder. A missing or empty folder throws, is
                 // logged, and null is returned.

@@ -187,7 +187,7 @@ namespace OLKFileReader
             br.BaseStream.Position = 20;
 
             RecordInfo record;
-            int z = 0;
+            int iDx = 0;
 
             dt = new DataTable();
             DataRow dr = dt.NewRow();
@@ -209,7 +209,7 @@ namespace OLKFileReader
                 record.DataType = br.ReadByte();
                 record.Indentifier = br.ReadByte();
                 record.Size = (int)ReverseBytes(br.ReadUInt32());
-                arrRecord.Insert(z++, record);
+                arrRecord.Insert(iDx++, record);
                 br.BaseStream.Position += 2; //Skip Next 2 Bytes
             }
 
