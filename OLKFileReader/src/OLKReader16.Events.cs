@@ -481,7 +481,7 @@ namespace OLKFileReader
         /// <param name="p_bytMailData">Data buffer</param>
         /// <param name="p_iIndex">Index to check</param>
         /// <returns>true if the marker is found else false</returns>
-        bool IsPKMarkerFound(ref byte[] p_bytMailData, ref int p_iIndex)
+        bool IsBoundaryMarkerFound(ref byte[] p_bytMailData, ref int p_iIndex)
         {
             // Byte values are ASCII for '-', '-', 'B', '_'; the caller guarantees index+3 is
             // inside the buffer.
@@ -527,7 +527,7 @@ namespace OLKFileReader
                         l_iAttCnt = l_iAttCnt + 4;
                         break;
                     }
-                    if (IsPKMarkerFound(ref l_bytDataBuffer, ref i))
+                    if (IsBoundaryMarkerFound(ref l_bytDataBuffer, ref i))
                     {
                         curAttachmentPositon = l_iAttCnt;
                         // Only offsets that increase are kept, so the list stays sorted ascending;
