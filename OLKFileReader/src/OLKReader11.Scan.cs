@@ -290,7 +290,7 @@ namespace OLKFileReader
                 DirectoryInfo dirFolders = new DirectoryInfo(Path.Combine(strStore, "Folders"));
                 if (!m_blStopScanning) readAllOlkFolders(dirFolders.Exists ? dirFolders.GetFiles("*.olk14Folder", SearchOption.AllDirectories) : new FileInfo[0]);
                 m_strSrcFilePath = Path.Combine(strStore, "Categories");
-                if (Directory.Exists(m_strSrcFilePath)) m_readAllCategories();
+                if (Directory.Exists(m_strSrcFilePath)) readAllCategories();
                 m_strSrcFilePath = fileFullName;
                 string fileExtension = Path.GetExtension(fileFullName);
 
@@ -367,7 +367,7 @@ namespace OLKFileReader
                 if (!m_blStopScanning) readAllOlkFolders(AllOlk14Files);
                 AllOlk14Files = null;
                 if (m_dicCategories.Count == 0)
-                    m_readAllCategories();
+                    readAllCategories();
                 nPercentage = 10;
                 updateReaderPercent(nPercentage);
                 // Must be set before messages are read so that forensic mode applies to them. It
@@ -437,7 +437,7 @@ namespace OLKFileReader
             int noOfTaskFiles = 0;
             Int16 nPercentage = 0;
             if (m_dicCategories.Count == 0)
-                m_readAllCategories();
+                readAllCategories();
             
             try
             {
@@ -483,7 +483,7 @@ namespace OLKFileReader
             int noOfNoteFiles = 0;
             Int16 nPercentage = 0;
             if (m_dicCategories.Count == 0)
-               m_readAllCategories();
+               readAllCategories();
             
             try
             {
@@ -818,7 +818,7 @@ namespace OLKFileReader
                 readAllFolders(AllFolders);
                 AllFolders = null;
                 if (m_dicCategories.Count == 0) 
-                m_readAllCategories();
+                readAllCategories();
                 
                 nPercentage = 10;
                 updateReaderPercent(nPercentage);
@@ -899,7 +899,7 @@ namespace OLKFileReader
             Int16 nPercentage = 0;
             int nFolderCount = 0;
             if (m_dicCategories.Count == 0)
-                m_readAllCategories();
+                readAllCategories();
             
             try
             {

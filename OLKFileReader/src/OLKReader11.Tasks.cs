@@ -619,7 +619,7 @@ namespace OLKFileReader
             int totalCnt = 0;
             // Categories are loaded once, before any note is read, so category IDs can be turned
             // into names.
-            if (m_dicCategories.Count == 0) m_readAllCategories();
+            if (m_dicCategories.Count == 0) readAllCategories();
             try
             {
                 // Files are counted first so progress can be scaled. The counting pass and this

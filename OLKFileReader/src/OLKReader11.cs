@@ -562,7 +562,7 @@ namespace OLKFileReader
         /// <summary>
         /// Reads all category files found under the source path
         /// </summary>
-        private void m_readAllCategories()
+        private void readAllCategories()
         {
             string[] arrCategoryFiles = null;
             try

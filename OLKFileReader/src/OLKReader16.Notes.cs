@@ -372,7 +372,7 @@ namespace OLKFileReader
             // Categories are loaded once, before any note is read, so category ids can be resolved
             // while the files are parsed.
             if (m_dicCategories.Count == 0)
-                m_readAllCategories();
+                readAllCategories();
             try
             {
                 f_TotalNote = getAllNoteCount(p_Alldir);

@@ -139,7 +139,7 @@ namespace OLKFileReader
         /// m_dicCategories. Message rows need this map before their category ids can be turned into
         /// names.
         /// </summary>
-        private void m_readAllCategories()
+        private void readAllCategories()
         {
             String[] arfilePaths = null;
             try

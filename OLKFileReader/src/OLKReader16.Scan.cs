@@ -124,7 +124,7 @@ namespace OLKFileReader
                 {
                     m_strSrcFilePath = objRoot.FullName;
                     getDictAllOlkPaths();
-                    m_readAllCategories();
+                    readAllCategories();
                     m_strSrcFilePath = strPath;
                 }
                 // Read and raise the all folders
@@ -202,7 +202,7 @@ namespace OLKFileReader
                 //Extract all the file names and its path
                 getDictAllOlkPaths();
                 if (m_dicCategories.Count == 0)
-                    m_readAllCategories();
+                    readAllCategories();
                 //Get all folder files with olk15Folder  pattern
                 FileInfo[] f_AllOlk15Files = getAllOlkFiles(".olk15Folder");
 
@@ -478,7 +478,7 @@ namespace OLKFileReader
             // Categories must be loaded before notes are decoded, because category indexes are
             // resolved against m_dicCategories.
             if (m_dicCategories.Count == 0)
-                m_readAllCategories();
+                readAllCategories();
             try
             {
                 total = f_AllOlk15Files.Length;
@@ -525,7 +525,7 @@ namespace OLKFileReader
             // Tasks need the same category lookup as notes, so the categories are loaded first
             // here too.
             if (m_dicCategories.Count == 0)
-                m_readAllCategories();
+                readAllCategories();
             try
             {
                 total = f_AllOlk15Files.Length;
@@ -709,7 +709,7 @@ namespace OLKFileReader
                 DirList = null;
                 //To fetch categories
                 if (m_dicCategories.Count == 0)
-                    m_readAllCategories();
+                    readAllCategories();
 
                 // The quick scan uses the same 10 percent allotment for folders as the advanced
                 // scan.
@@ -778,7 +778,7 @@ namespace OLKFileReader
             int total = 0;
             short ilProgress = 0;
             if (m_dicCategories.Count == 0)
-                m_readAllCategories();
+                readAllCategories();
             try
             {
                 // The total comes from all task directories in advance, so the progress ratio
